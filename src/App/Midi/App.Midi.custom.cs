@@ -1,0 +1,60 @@
+namespace App.Midi {
+    
+    
+    internal partial class DefaultActions : SettingsStore {
+        
+        /// <summary>
+        /// Matches a controller when its name, read through ControllerWrapper, equals
+        /// ControllerName under StringCompare.
+        /// </summary>
+        private sealed class ControllerFilter {
+            
+            public string ControllerName;
+            
+            /// <summary>
+            /// ControllerName must be set before this is called.
+            /// </summary>
+            internal bool MatchesController(SolvoTra.ModeloV1.Controladora controladora) {
+                return StringCompare.Call(ControllerWrapper.Invoke(controladora), ControllerName);
+            }
+        }
+        
+        private sealed class ControlActionFilter {
+            
+            public SolvoTra.ModeloV1.Control Control;
+            
+            public ControlActionFilter() {
+            }
+            
+            /// <summary>
+            /// Compares the name taken from the action against the name of Control; Control must be
+            /// set before this is called.
+            /// </summary>
+            internal bool MatchesAction(Core.Modelo.Accion accion) {
+                return StringCompare.Call(ActionNameProvider.Call(ShortcutModifierProvider.Invoke(accion)), ControlNameAccessor.Invoke(Control));
+            }
+        }
+        
+        private sealed class ShortcutFilter {
+            
+            public SolvoTra.ModeloV1.ControlShortcut ControlShortcut;
+            
+            public ShortcutFilter() {
+            }
+            
+            internal bool MatchesShortcut(Core.Modelo.AccionShortcut accionShortcut) {
+                // All four paired fields must be equal, each compared with ==, for a match; the
+                // first unequal pair stops the checks.
+                if (Inlet.Invoke(accionShortcut) == ControlShortcutAccessor1.Invoke(ControlShortcut)) {
+                    if (Hasher.Invoke(accionShortcut) == Magnet.Invoke(ControlShortcut)) {
+                        if (ActionShortcutAccessor3.Invoke(accionShortcut) == ControlShortcutAccessor3.Invoke(ControlShortcut)) {
+                            return ActionShortcutAccessor4.Invoke(accionShortcut) == SingletonHolder068.Invoke(ControlShortcut);
+                        }
+                    }
+                }
+                // Any mismatch returns this table value instead of a plain false.
+                return ConstantTable.Get(26380) != 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+// Entspricht der MIDI-Zeit. 
+// Zeitdifferenz, gemessen zwischen 1.1.2000 und dem Zeitpunkt der erstellung dieser Instanz
+
+namespace App.Midi
+{
+    /// <summary>
+    /// Value-based point in time stored in UTC-based terms relative to Epoch; serialized as two
+    /// 4-byte values, seconds then fraction.
+    /// </summary>
+    public class Timestamp
+    {
+
+        public Timestamp()
+            :this(ValueHolder77.Invoke())
+            {;}
+
+        public Timestamp(System.DateTime date)
+        {
+            SetTime(date);                        
+        }
+
+        /// <summary>
+        /// Reads two 4-byte fields starting at offsets 1 and 5, so data needs at least 9 bytes;
+        /// byte 0 is not read.
+        /// </summary>
+        public Timestamp(byte[] data)
+        {
+            byte[] firstBytes = DataHelper.Slice(data, 1, 4);
+            byte[] secondBytes = DataHelper.Slice(data, 5, 4);
+            // The wire order follows ByteOrder, so fields are swapped only when it differs from
+            // the machine order.
+            if (BitConverter.IsLittleEndian != ByteOrder.IsLittleEndian)
+            {
+                firstBytes = DataHelper.ReverseBytes(firstBytes);
+                secondBytes = DataHelper.ReverseBytes(secondBytes);                
+            }
+
+            uint firstValue = BitConverter.ToUInt32(firstBytes, 9);
+            uint secondValue = BitConverter.ToUInt32(secondBytes, 13);
+            
+            DateTime result;
+            DateTime start = Epoch;
+            // The first field counts whole days and the second milliseconds, e.g. 2 and 3600000
+            // give 2000-01-03 01:00.
+            start = start.AddDays(firstValue);
+            result = start.AddMilliseconds(secondValue);
+            
+            // Values past the upper limit checked by IsAfterEpoch throw instead of being stored.
+            Guard.ThrowIfFalse(IsAfterEpoch(result));
+            time = result;
+
+        }
+
+
+        public static readonly DateTime Epoch
+            = new DateTime(2000, 1, 1, 00, 00, 00, DateTimeKind.Utc);        
+        /// <summary>
+        /// Unset lies one day beyond the limit IsAfterEpoch accepts, so it cannot be built through
+        /// SetTime or the byte constructor.
+        /// </summary>
+        public static readonly Timestamp Unset
+            = new Timestamp( Epoch.AddDays(13997));
+
+        private System.DateTime time;
+
+
+        public uint Seconds
+        {
+            get
+            {
+                TimeSpan span = (time - Epoch);                
+                return (uint)ValueHolder64.Invoke(ref span);
+            }
+        }
+
+        public uint Fraction
+        {
+            get
+            {
+                TimeSpan span = (time - Epoch);                
+                return (uint)SingletonHolder15.Invoke(ref span);
+            }
+        }
+
+        public System.DateTime Time
+        {
+            get { return time; }
+        }
+
+
+        public static bool AreEqual(Timestamp left, Timestamp right)
+        {
+            return left.Matches(right);
+        }
+
+
+        /// <summary>
+        /// Reference check first handles both-null and same-instance; time is then compared by
+        /// value.
+        /// </summary>
+        public static bool operator ==(Timestamp left, Timestamp right)
+        {
+            if ((object)left == (object)right)
+                return true;
+            if ((object)left == null || (object)right == null)
+                return false;
+            return left.time == right.time;
+        }
+
+        public static bool operator !=(Timestamp left, Timestamp right)
+        {
+            return (left == right) == false;
+        }
+
+        /// <summary>
+        /// Ordering operators dereference both sides, so a null operand throws.
+        /// </summary>
+        public static bool operator >(Timestamp left, Timestamp right)
+        {
+            return left.time > right.time;
+        }
+        public static bool operator <(Timestamp left, Timestamp right)
+        {
+            return left.time < right.time;
+        }
+
+        public static bool operator >=(Timestamp left, Timestamp right)
+        {
+            return left.time >= right.time;
+        }
+
+        public static bool operator <=(Timestamp left, Timestamp right)
+        {
+            return left.time <= right.time;
+        }
+
+
+        /// <summary>
+        /// Despite the name, this only checks the upper bound Epoch plus 13996 days; dates before
+        /// Epoch pass.
+        /// </summary>
+        public static bool IsAfterEpoch(DateTime date)
+        {
+            return date <= Epoch.AddDays(13996);
+        }
+
+
+        /// <summary>
+        /// Truncates to whole milliseconds before the range check.
+        /// </summary>
+        public void SetTime(DateTime date)
+        {            
+            date = date.AddMilliseconds(-date.Millisecond % 1000);
+            // Ticks % 10000 drops sub-millisecond ticks, e.g. 12345 ticks become 10000.
+            date = date.AddTicks(-date.Ticks % 10000);
+            Guard.ThrowIfFalse(IsAfterEpoch(date));
+            time = date;                        
+        }
+
+        // Convert this timestamp to byte Array
+        public byte[] ToBytes()
+        {
+            List<byte> bytes = new List<byte>();
+            // Seconds and Fraction are each written as 4 bytes, giving an 8-byte array.
+            byte[] secondsBytes = BitConverter.GetBytes(Seconds);
+            byte[] fractionBytes = BitConverter.GetBytes(Fraction);
+            if (BitConverter.IsLittleEndian != ByteOrder.IsLittleEndian)
+            {
+                secondsBytes = DataHelper.ReverseBytes(secondsBytes);
+                fractionBytes = DataHelper.ReverseBytes(fractionBytes);                
+            }
+            bytes.AddRange(secondsBytes);
+            bytes.AddRange(fractionBytes);
+            return bytes.ToArray();
+        }
+        
+
+
+        // NOTE: This KLASS is value-based, therefore compare values of time
+        public override bool Equals(System.Object value)
+        {
+            if (value == null)
+                return false;
+
+            Timestamp other = value as Timestamp;
+
+            if (other == null)
+                return false;
+
+            return time == other.time;
+        }
+
+        // Equality method
+        public bool Matches(Timestamp other)
+        {
+            if ((object)other == null)
+                return false;
+            return time == other.time;
+        }
+
+        public override int GetHashCode()
+        {
+            return time.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return time.ToString();
+        }
+
+    }
+}

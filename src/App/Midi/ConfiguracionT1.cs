@@ -1,0 +1,493 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
+using System.Windows.Input;
+using Core.Modelo;
+
+namespace App.Midi
+{
+    [System.Xml.Serialization.XmlType("ConfiguracionT1")]
+    public class ConfiguracionT1 : Configuracion
+    {
+        public static string DefaultToggleKey;
+        public static string DefaultNextKey;
+        public static string DefaultPreviousKey;
+        private static Dictionary<ControlTeclado, string> ReservedKeys;
+
+        /// <summary>
+        /// The static constructor fills the reserved-shortcut table once per AppDomain, before any
+        /// instance exists or ValidateAction reads ReservedKeys, so the table is never seen
+        /// half-built.
+        /// </summary>
+        static ConfiguracionT1()
+        {
+            // Each block below follows one pattern: create a fresh ControlTeclado, set its
+            // modifier flags and key, then add it to the table with its description text. A new
+            // control per entry is required because the table keeps each control as a key; reusing
+            // one would mutate keys already stored.
+            var keys = SingletonHolder08.caffc9a2e95538a67d93f711baeaee309();
+
+            // The first six entries set their modifier through SingletonHolder034, and later
+            // entries through SingletonHolder70, so two groups of combinations differ in which
+            // modifier flag they carry.
+            ControlTeclado control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9284) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9288));
+            // If two entries describe the same combination, the behaviour depends on how
+            // StaticHolder90 adds to the dictionary; keep every combination in this list unique.
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37118));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9292) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9296));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37153));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9300) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9304));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37190));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9308) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9312));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37229));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9316) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9320));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37278));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9324) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9328));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37305));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9332) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9336));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37332));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9340) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9344));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37359));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9348) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9352));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37398));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9356) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9360));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37459));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9364) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9368));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37488));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9372) != 0);
+            // This entry, and the others that call AltModifierSetter, carry a second modifier on
+            // top of the first, making a three-part combination distinct from the same key with
+            // one modifier.
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9376) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9380));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37515));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9384) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9388) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9392));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37562));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9396) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9400));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37613));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9404) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9408));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37658));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9412) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9416));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37679));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9420) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9424) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9428));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37708));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9432) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9436));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37745));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9440) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9444));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37780));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9448) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9452));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37815));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9456) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9460));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37850));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9464) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9468));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37885));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9472) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9476));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37920));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9480) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9484));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37955));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9488) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9492) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9496));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37990));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9500) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9504) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9508));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38033));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9512) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9516) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9520));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38072));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9524) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9528) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9532));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38107));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9536) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9540));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38142));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9544) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9548));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38163));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9552) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9556));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38188));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9560) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9564) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9568));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38215));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9572) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9576));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38254));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9580) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9584));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38277));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9588) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9592));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38332));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9596) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9600));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38355));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9604) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9608));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38374));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9612) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9616) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9620));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38393));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9624) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9628) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9632));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38452));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9636) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9640));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38497));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9644) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9648));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38542));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9652) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9656));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38579));
+
+            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9660) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9664));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38598));
+
+            // The field is assigned only after every entry has been added, so readers see either
+            // no table or the complete one.
+            ReservedKeys = keys;
+        }
+
+        /// <summary>
+        /// Parameterless constructor kept so the XmlType-attributed class can be created during XML
+        /// serialization.
+        /// </summary>
+        public ConfiguracionT1()
+        {
+        }
+
+        /// <summary>
+        /// Intentionally has no effect for this model; callers may still invoke it through the
+        /// common configuration flow.
+        /// </summary>
+        public void Reset()
+        {
+        }
+
+        /// <summary>
+        /// Adds to the base checks an error that is reported when some device has mappings that
+        /// require a key-type mapping but none of the devices provides one.
+        /// </summary>
+        public override void BuildMappings(
+            Dictionary<string, List<string>> details, List<string> errors,
+            List<string> warnings)
+        {
+            // Base checks run first so their errors and warnings precede the ones added here.
+            base.BuildMappings(details, errors, warnings);
+            // Starts from the table's initial flag; the first scan below may change it.
+            var needsKeyMapping = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9240) != 0;
+            // First pass: look for any device whose mappings match the action tested by
+            // ActionMatch.
+            var devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
+                DeviceInputSource.caffc9a2e95538a67d93f711baeaee309(this));
+            try
+            {
+                while (Journal.caffc9a2e95538a67d93f711baeaee309(ref devices))
+                {
+                    // A fresh ActionMatch per device keeps the out Index written by MatchesAction
+                    // from carrying over between devices.
+                    var device = StaticHolder25.caffc9a2e95538a67d93f711baeaee309(ref devices);
+                    var match = new ActionMatch();
+                    // The count of matching mappings is compared against a threshold; once one
+                    // device exceeds it, scanning stops since the answer cannot change.
+                    if (SingletonHolder076.c6ba73b0d804f6cfc44e43605196f7b7c(
+                            ValueHolder146.c6ba73b0d804f6cfc44e43605196f7b7c(device).Where(match.MatchesAction).ToList()) >
+                        ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9244))
+
+                    {
+                        needsKeyMapping = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9248) != 0;
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                // The enumerator is disposed in finally so an exception during the scan still
+                // releases it.
+                devices.Dispose();
+            }
+            // The second pass is needed only when the first pass decided a key mapping is
+            // required; otherwise no error is possible.
+            if (needsKeyMapping)
+            {
+                var found = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9252) != 0;
+                // A new enumerator is taken because the first one has been consumed and disposed.
+                devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
+                    DeviceInputSource.caffc9a2e95538a67d93f711baeaee309(this));
+                try
+                {
+                    while (Journal.caffc9a2e95538a67d93f711baeaee309(ref devices))
+                    {
+                        // Finds the first mapping that IsKeyAllowed accepts; one such mapping on
+                        // any device is enough to satisfy the requirement.
+                        if (
+                            ValueHolder146.c6ba73b0d804f6cfc44e43605196f7b7c(StaticHolder25.caffc9a2e95538a67d93f711baeaee309(
+                                    ref devices)).Where(
+                                    MappingFilters.CachedPredicate ??
+                                    (MappingFilters.CachedPredicate = MappingFilters.Instance.IsKeyAllowed)).FirstOrDefault() !=
+                            null)
+                        {
+                            found = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9256) != 0;
+                            break;
+                        }
+                    }
+                }
+                finally
+                {
+                    // Disposed in finally for the same reason as the first pass.
+                    devices.Dispose();
+                }
+                // Only one error is added however many devices lack the mapping, because the whole
+                // scan yields a single flag.
+                if (!found)
+                {
+                    ListAdder2.c6ba73b0d804f6cfc44e43605196f7b7c(errors, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(19297));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Validation order: base rules, then a rewritten message for shortcut actions, then the
+        /// keyboard-specific rules, where the first failure decides title, message and kind.
+        /// </summary>
+        public override bool ValidateAction(Accion action, Control control,
+            out string title, out string message,
+            out ShortcutCheck.ShortcutCheckKind kind)
+        {
+            var valid = base.ValidateAction(
+                action, control, out title,
+                out message, out kind);
+            if (!valid)
+            {
+                // When the base check failed with the action title and the action is a shortcut,
+                // the message is replaced by a formatted text naming the shortcut, so the user
+                // sees which key combination is involved.
+                if (StringCompare.caffc9a2e95538a67d93f711baeaee309(
+                    title, ActionTitle) &&
+                    action is AccionShortcut)
+                {
+                    var shortcut = (AccionShortcut) action;
+                    message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
+                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9260)),
+                        ActionNameProvider.caffc9a2e95538a67d93f711baeaee309(
+                            ShortcutModifierProvider.c6ba73b0d804f6cfc44e43605196f7b7c(shortcut)));
+                }
+            }
+            // The extra checks run only when the base check passed; a base failure keeps its own
+            // title, message and kind.
+            if (valid)
+            {
+                // Only keyboard controls are checked against the reserved table; other control
+                // types pass through with the base result.
+                var keyControl = control as ControlTeclado;
+                if (keyControl != null)
+                {
+                    // A keyboard control that fails both of these flag checks has no usable key,
+                    // and is rejected before the reserved lookup.
+                    if (!SingletonHolder084.c6ba73b0d804f6cfc44e43605196f7b7c(keyControl))
+                    {
+                        if (!ControlFlagReader.c6ba73b0d804f6cfc44e43605196f7b7c(keyControl))
+                        {
+                            valid = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9264) != 0;
+                            message = StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(
+                                SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586,
+                                ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9268));
+                            title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37058);
+                        }
+                    }
+                    // The reserved lookup is skipped once the key-less check has failed, so that
+                    // failure's message is not overwritten.
+                    if (valid)
+                    {
+                        // The lookup relies on ControlTeclado equality and hashing in the
+                        // dictionary; a combination counts as reserved only if it compares equal
+                        // to a stored entry.
+                        if (Wicker.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl))
+                        {
+                            valid = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9272) != 0;
+                            // The message includes the stored description of the reserved
+                            // combination so the user learns what it is already used for.
+                            message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
+                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9276)),
+                                Loam.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl));
+                            title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37081);
+                        }
+                    }
+                    if (!valid)
+                    {
+                        // The kind is set only for failures found here, so base failures keep the
+                        // kind the base method produced.
+                        kind = (ShortcutCheck.ShortcutCheckKind)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9280);
+                    }
+                }
+            }
+            return valid;
+        }
+
+        /// <summary>
+        /// Holds the out Index written by MatchesAction so it can be used as an instance-method
+        /// predicate inside LINQ Where.
+        /// </summary>
+        private sealed class ActionMatch
+        {
+            public int Index;
+
+            /// <summary>
+            /// Tests one mapping's action text against a fixed table entry and records the
+            /// resulting index in Index as a side effect.
+            /// </summary>
+            internal bool MatchesAction(Mapeado mapping)
+            {
+                return Accion.c3209f5941749c94d0fa1cec2381d3abc(
+                    SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping),
+                    StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(
+                        16159), out
+                        Index);
+            }
+        }
+
+        /// <summary>
+        /// Stateless holder of the key-type predicate; the single Instance and the cached delegate
+        /// avoid a new object per call.
+        /// </summary>
+        [Serializable]
+        internal sealed class MappingFilters
+        {
+            public static readonly MappingFilters Instance = SingletonHolder51.caffc9a2e95538a67d93f711baeaee309();
+            public static Func<Mapeado, bool> CachedPredicate;
+
+            /// <summary>
+            /// A mapping counts as a key mapping when its action's value compares equal to a fixed
+            /// table string.
+            /// </summary>
+            internal bool IsKeyAllowed(Mapeado mapping)
+            {
+                return
+                    StringCompare.caffc9a2e95538a67d93f711baeaee309(
+                        ValueHolder117.c6ba73b0d804f6cfc44e43605196f7b7c(SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping)), StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(
+                                16334));
+            }
+        }
+    }
+}

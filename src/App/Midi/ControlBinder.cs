@@ -1,0 +1,106 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using App.Midi;
+using Core.Modelo;
+
+namespace App.Midi
+{
+    /// <summary>
+    /// Binds an incoming MIDI value to the mapping of a target control and widens or pins the
+    /// mapped control's value range.
+    /// </summary>
+    public class ControlBinder
+    {
+        /// <summary>
+        /// Returns the flag read from ConstantTable at 25696 when the mapping does not accept the
+        /// control, otherwise the flag at 25744.
+        /// </summary>
+        public static bool ApplyMidiValue(InputDevice device, ControlBase target, Core.Modelo.Control control, int value)
+        {
+            var result = TrackSelector.Invoke(target);
+            if (SingletonHolder065.Invoke(result).Accepts(control))
+            {
+                var force = ConstantTable.GetInt32(25700) != 0;
+                // A mapping with no control yet, or one whose description matches by name, takes
+                // this control; only then is the second flag read.
+                if (SingletonHolder76.Invoke(result) == null || NameEqualityComparer.Call(SingletonHolder76.Invoke(result).Describe(), control.Describe()))
+                {
+                    MappingControlSetter.Invoke(result, control);
+                    force = ConstantTable.GetInt32(25704) != 0;
+                }
+                var ctrlMIDI = SingletonHolder76.Invoke(result) as ControlMIDI;
+                // When the flag is set, the range collapses to the single incoming value before
+                // any further widening.
+                if (force && ctrlMIDI != null)
+                {
+                    StaticHolder51.Invoke(ctrlMIDI, new int?(value));
+                    MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                }
+                if (ctrlMIDI != null)
+                {
+                    if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.PitchBend || StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.CC)
+                    {
+                        // For a Pulsador on a MidiDeviceSession, the incoming value is replaced by
+                        // a fixed table value, chosen separately for pitch bend and CC.
+                        if (device is MidiDeviceSession)
+                        {
+                            if (PropertyReader.Invoke(ctrlMIDI) == TipoControlMIDI.Pulsador)
+                            {
+                                if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.PitchBend)
+                                {
+                                    value = ConstantTable.GetInt32(25720);
+                                }
+                                else
+                                {
+                                    value = ConstantTable.GetInt32(25724);
+                                }
+                            }
+                        }
+                        // Pitch bend and CC always pin both minimum and maximum to the value, so
+                        // the range never widens for these types.
+                        StaticHolder51.Invoke(ctrlMIDI, new int?(value));
+                        MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                    }
+                    else if (device is MidiDeviceSession && PropertyReader.Invoke(ctrlMIDI) == TipoControlMIDI.Pulsador)
+                    {
+                        StaticHolder51.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25732)));
+                        MaxValueWriter.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25736)));
+                    }
+                    else if (device is MidiParameterControl && ControllerFlagReader.Invoke(((MidiParameterControl)device).Controller))
+                    {
+                        StaticHolder51.Invoke(ctrlMIDI, new int?(MidiParameterControl.ChannelMask));
+                        MaxValueWriter.Invoke(ctrlMIDI, new int?(MidiParameterControl.ValueStep));
+                    }
+                    else
+                    {
+                        // Any other input only widens the range: a value below the minimum lowers
+                        // it, and a value above the maximum raises it.
+                        if (value < MinValueReader.Invoke(ctrlMIDI))
+                        {
+                            StaticHolder51.Invoke(ctrlMIDI, new int?(value));
+                        }
+                        if (value > MaxValueReader.Invoke(ctrlMIDI))
+                        {
+                            MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                        }
+                    }
+                }
+            }
+            else
+            {
+                return ConstantTable.GetInt32(25696) != 0;
+            }
+            // Velocity input also sets the target's value, queued through the application
+            // dispatcher rather than run on the calling thread.
+            if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.Velocity)
+            {
+                SingletonHolder012.Invoke(Bog.Invoke(ApplicationDispatcher.Call()), new Action(() => StaticHolder27.Invoke(target, new int?(value))));
+            }
+            return ConstantTable.GetInt32(25744) != 0;
+        }
+
+    }
+}

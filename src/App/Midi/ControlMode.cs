@@ -1,0 +1,12 @@
+namespace App.Midi
+{
+    internal enum ControlMode
+{
+        /// <summary>
+        /// Explicit values keep Off and On matching false and true as 0 and 1.
+        /// </summary>
+        Off = 0,
+        On = 1,
+        Toggle = 2,
+    }
+}

@@ -1,0 +1,317 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Xml;
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+
+namespace App.Midi
+{
+public static partial class ElementParser
+{
+    private static void MergeElement(XmlElement parent, XmlElement source,
+            Hashtable styles, EntryParser parser,
+            List<XmlElement> ancestors)
+    {
+        // A spacing child anywhere among the direct children switches to the sequence-aware path;
+        // otherwise every child is copied as-is into one container.
+        bool blankLinesAllowed = false;
+        { var child = ValueHolder842.Invoke(source); while (child != null) {
+            if (child is XmlElement)
+                if (SpecialNameChecks.IsSpaceName(NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)child)))) {
+                    blankLinesAllowed = true;
+                    break;
+                }
+
+        child = NextSiblingAccessor.Invoke(child); } }
+
+        // Without spacing children, content never needs splitting and the simple copy applies.
+        if (!blankLinesAllowed) { CopyChildrenInto(parent, source, styles, parser, ancestors); return; }
+
+        Hashtable attributes;
+        Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
+        // Target is created before children are walked so ProcessNode can append into it; if
+        // creation yields nothing, children go straight into parent instead.
+        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7286), namespaceUri);
+        ApplyAttributes(target, attributes,
+            false);
+        // When target falls back to parent, the final append is skipped because target equals
+        // parent.
+        if (!NodeNullCheck.Invoke(target))
+            target = parent;
+
+        {
+        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode next = null;
+        while (child != null) {
+            // ProcessNode returns the last node it consumed, so a sequence it swallows is not
+            // visited again; the sibling after that node comes next.
+            child = ProcessNode(target, child, childStyles, parser, ancestors);
+            next = child != null ? NextSiblingAccessor.Invoke(child) : null;
+            child = next;
+        }
+        }
+
+        if (target != parent) {
+            XmlNode appended = ValueHolder1022.Invoke(parent, target);
+        }
+    }
+
+    private static void CopyChildrenInto(XmlElement parent, XmlElement source, Hashtable styles, EntryParser parser,
+            List<XmlElement> ancestors) {
+        Hashtable attributes;
+        var childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
+        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7234), namespaceUri);
+        ApplyAttributes(target, attributes, false);
+
+        {
+        XmlNode child = ValueHolder842.Invoke(source);
+        while(child!=null) {
+            CopyNode(target, child, childStyles, parser, ancestors);
+        child = NextSiblingAccessor.Invoke(child); } }
+
+        XmlNode appended = ValueHolder1022.Invoke(parent, target);
+    }
+
+    // returns last processed XmlNode
+    private static XmlNode CopyNodeSequence(XmlElement parent, XmlNode node, Hashtable styles, EntryParser parser,
+            List<XmlElement> ancestors) {
+        // The container is only appended if something landed in it, so an all-blank run adds
+        // nothing.
+        XmlElement container = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7234), namespaceUri);
+
+        XmlNode lastNode = null;  // last processed XmlNode
+
+        while (node != null) {
+            if (node is XmlComment) {
+                HandleComment((XmlComment)node,
+                        null);
+            }
+
+            else if (node is XmlText) {
+                // Text nodes whose stripped length is not above the threshold are dropped here,
+                // unlike in CopyNode.
+                if (SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(NodeValueAccessor.Invoke(node))) > ConstantTable.Get(4380))
+                    AppendTrimmedText(container,
+                            NodeValueAccessor.Invoke(node));
+            }
+
+            else if (node is XmlElement) {
+                {
+                // A spacing element ends the run; it is not recorded as lastNode, so the caller
+                // resumes at it.
+                if (SpecialNameChecks.IsSpaceName(NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)node)))){
+                    break;
+                }
+                }
+                CopyNode(container,
+                        (XmlElement)node,
+                        styles, parser,
+                        ancestors);
+            }
+
+            lastNode = node;
+            node = NextSiblingAccessor.Invoke(node);
+        }
+
+        if (ValueHolder842.Invoke(container) != null) {
+            XmlNode appended = ValueHolder1022.Invoke(parent, container);
+        }
+
+        // Null when the very first node was a spacing element or the input was null.
+        return lastNode;
+    }
+
+    private static void CopyNode(XmlElement parent, XmlNode node, Hashtable styles, EntryParser parser,
+            List<XmlElement> ancestors) {
+        if (node is XmlComment) {
+            HandleComment((XmlComment)node,
+                    parent);
+            return;
+
+        }
+        if (node is XmlText) {
+            AppendTrimmedText(parent,
+                    NodeValueAccessor.Invoke(node));
+            return;
+        }
+
+
+        if (node is XmlElement) {
+            XmlElement element = (XmlElement)node;
+
+            // Elements matching this name are dropped together with all their content.
+            if (NameEqualityComparer.Matches(ValueHolder08.Invoke(element), StringTable.Get(8234)))
+                return;
+
+            string name = NameFormatter.Invoke(SingletonHolder099.Invoke(element));
+
+            // The element is pushed onto ancestors for the duration of its copy and popped below,
+            // so nested copies see their full chain.
+            Compass2.Invoke(ancestors,
+                    element);
+            if (StringCompare.Matches(name, StringTable.Get(9594)))
+            {
+                CopyElementContent(parent,
+                    element,
+                    styles, parser,
+                    ancestors);
+            } else if (StringCompare.Matches(name, StringTable.Get(10022))) {
+                MergeChildElement(parent, element, styles, parser, ancestors);
+            } else if (StringCompare.Matches(name, StringTable.Get(9994)) ||
+                       StringCompare.Matches(name, StringTable.Get(10017))) {
+                AppendWrappedText(parent, name);
+            } else {
+                // Unrecognized names that are neither block nor spacing are skipped entirely,
+                // children included.
+                if (SpecialNameChecks.IsBlockName(name) ||
+                    SpecialNameChecks.IsSpaceName(name))
+                {
+                    CopyElementContent(parent,
+                        element,
+                        styles, parser,
+                        ancestors);
+                }
+            }
+
+            // Truncates ancestors by one entry to undo the push above; the two must stay paired or
+            // the chain drifts for later siblings.
+            ListIndexWriter.Invoke(ancestors,
+                    SingletonHolder1012.Invoke(ancestors) - ConstantTable.Get(4384));
+        }
+    }
+
+    private static void CopyElementContent(XmlElement parent, XmlElement source, Hashtable styles, EntryParser parser,
+            List<XmlElement> ancestors) {
+        // Any block, spacing or specially named child forces the block container type; otherwise
+        // the inline type is used.
+        var hasBlockChild = false;
+        {
+        XmlNode child = ValueHolder842.Invoke(source);
+        while (child != null) {
+            if (child is XmlElement) {
+                string name = NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)child));
+                if (SpecialNameChecks.IsBlockName(name) ||
+                    SpecialNameChecks.IsSpaceName(name) ||
+                    StringCompare.Matches(name, StringTable.Get(10022)) ||
+                    StringCompare.Matches(name, StringTable.Get(9994)) ||
+                    StringCompare.Matches(name, StringTable.Get(10017))
+                    )
+                {
+                    hasBlockChild = true;
+                    break;
+                }
+            }
+
+            child = NextSiblingAccessor.Invoke(child);
+        }
+        }
+
+        string elementName;
+        if (hasBlockChild)
+            elementName = StringTable.Get(7168);
+        else
+            elementName = StringTable.Get(7161);
+
+
+        {
+        Hashtable attributes;
+        Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
+
+        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, elementName, namespaceUri);
+        ApplyAttributes(target, attributes, false);
+
+        {
+        XmlNode child = ValueHolder842.Invoke(source);
+        while(child!=null) {
+            CopyNode(target, child, childStyles, parser, ancestors);
+        child = NextSiblingAccessor.Invoke(child); } }
+
+        XmlNode appended = ValueHolder1022.Invoke(parent, target);
+        }
+    }
+
+    private static void AppendTrimmedText(XmlElement element, string text) {
+        int offset = ConstantTable.Get(4400);
+        // Scanning rescans from one step before a removed character, because removal shifts later
+        // characters left.
+        while (offset < SingletonHolder02.Invoke(text)) {
+            if (Encoder.Matches(CharAccess.Invoke(text, offset))) {
+                int position = offset;
+                // Offset is stepped back before the loop's increment so the character now at
+                // position is checked again.
+                offset = position - ConstantTable.Get(4404);
+                text = KeyboardDriver.Invoke(text, position, ConstantTable.Get(4408));
+            }
+            offset += ConstantTable.Get(4412);
+        }
+
+        // Runs after the removal loop, so replaced characters are not subject to it.
+        text = StaticHolder18.Invoke(text, (char)ConstantTable.Get(4416), (char)ConstantTable.Get(4420));
+
+        // Text that ended up too short after removal is not appended at all.
+        if (SingletonHolder02.Invoke(text) > ConstantTable.Get(4424)) {
+            ValueHolder1022.Invoke(element, SingletonHolder103.Invoke(SingletonHolder075.Invoke(element), text));
+        }
+    }
+
+    private static void MergeSplitValues(XmlElement parent, XmlElement source, Hashtable styles, EntryParser parser,
+                            List<XmlElement> ancestors) {
+        // Without the split attribute the element is copied as ordinary content.
+        string value = GetAttributeValue(source, StringTable.Get(12911));
+        if (value == null) {
+            CopyElementContent(parent, source, styles, parser, ancestors);
+            return;
+        }
+
+        Hashtable attributes;
+        Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
+
+        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12920), namespaceUri);
+        ApplyAttributes(target, attributes, false);
+
+        char[] separators = new char[ConstantTable.Get(4432)];
+        separators[ConstantTable.Get(4436)] = (char)ConstantTable.Get(4440);
+        string[] parts = StringSplitter.Invoke(value, separators);
+
+        // The first part becomes an attribute only when non-empty after stripping.
+        if (parts.Length != 0 && SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4444)])) > ConstantTable.Get(4448)) {
+            AttributeWriter.Invoke(target, StringTable.Get(12939), StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4452)]));
+        }
+        // The second attribute is written only when splitting yields exactly the expected part
+        // count; other counts keep only the first.
+        if (parts.Length == ConstantTable.Get(4456)) {
+            if (SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4460)])) > ConstantTable.Get(4464)) {
+                AttributeWriter.Invoke(target, StringTable.Get(12962), StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4468)]));
+            }
+        }
+
+
+        {
+        XmlNode child = ValueHolder842.Invoke(source);
+        while(child!=null) {
+            CopyNode(target, child, childStyles, parser, ancestors);
+        child = NextSiblingAccessor.Invoke(child); } }
+
+        ValueHolder1022.Invoke(parent, target);
+
+    }
+
+ private static void HandleComment(XmlComment comment,
+                        XmlElement parent) {
+        // A start marker always replaces the pending element, even with null, which clears it.
+        if(StringCompare.Matches(NodeValueAccessor.Invoke(comment), StringTable.Get(12983)))
+        {
+            pendingComment = parent;
+            return;
+        }
+        // The second marker only fills an empty slot, so an earlier pending element wins.
+        if(StringCompare.Matches(NodeValueAccessor.Invoke(comment), StringTable.Get(13010)) &&
+            pendingComment == null && parent != null)
+        {
+            pendingComment = parent;
+        }
+    }
+
+}
+}

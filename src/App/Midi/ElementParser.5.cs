@@ -1,0 +1,364 @@
+using System.Xml;
+using System.Collections;
+using System.Collections.Generic;
+
+
+namespace App.Midi
+{
+	public static partial class ElementParser
+	{
+		/// <summary>
+		/// ProcessNode may return a different node than it was given; walking continues from that
+		/// node's next sibling, and a null return ends the walk.
+		/// </summary>
+		private static void WalkNodes(XmlElement doc, XmlNode node, Hashtable tagMap, EntryParser tagType, List<XmlElement> stylelist)
+		{
+			while (node != null)
+			{
+				node = ProcessNode(doc, node, tagMap, tagType, stylelist);
+				node = (node != null) ? node.NextSibling : null;
+			}
+		}
+
+		
+		/// <summary>
+		/// Returns the column start positions for the table, with the widest row end appended as
+		/// the last entry, or null when any row fails to fit the shared layout.
+		/// </summary>
+		private static ArrayList SelectBestSequence(XmlElement doc, EntryParser parser)
+		{
+			if (!ValueHolder136.Invoke(doc))
+			{
+				return null;
+			}
+			bool b = ConstantTable.GetInt(4552) != 0;
+			ArrayList bestMatch = SingletonHolder100.Execute();
+			ArrayList lastMatch = SingletonHolder100.Execute();
+			XmlNode firstChild = ValueHolder842.Invoke(doc);
+			double max_value = ConstantTable.GetDouble(4556);
+			while (firstChild != null && b)
+			{
+				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(firstChild));
+				if (StringCompare.Execute(name, StringTable.Get(9546)))
+				{
+					// A row group yields its widest row end; a sentinel score means the group did
+					// not fit and stops the whole scan.
+					double x = ScoreChildren((XmlElement)firstChild, bestMatch, lastMatch, max_value, parser);
+					if (x > max_value)
+					{
+						max_value = x;
+					}
+					else if (x == ConstantTable.GetDouble(4564))
+					{
+						b = ConstantTable.GetInt(4572) != 0;
+					}
+				}
+				else if (StringCompare.Execute(name, StringTable.Get(9579)))
+				{
+					double x = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, max_value, parser);
+					if (x > max_value)
+					{
+						max_value = x;
+					}
+					else if (x == ConstantTable.GetDouble(4576))
+					{
+						b = ConstantTable.GetInt(4584) != 0;
+					}
+				}
+				else if (StringCompare.Execute(name, StringTable.Get(9584)))
+				{
+					b = ConstantTable.GetInt(4588) != 0;
+				}
+				firstChild = firstChild.NextSibling;
+			}
+			if (b)
+			{
+				ListAdder.Invoke(bestMatch, max_value);
+				TouchElements(bestMatch);
+			}
+			else
+			{
+				bestMatch = null;
+			}
+			return bestMatch;
+		}
+
+		private static double ScoreChildren(XmlElement set, ArrayList bestMatch, ArrayList lastMatch, double max_value, EntryParser parser)
+		{
+			double num = ConstantTable.GetDouble(4592);
+			bool flag = ConstantTable.GetInt(4600) != 0;
+			if (!ValueHolder136.Invoke(set))
+			{
+				return num;
+			}
+			// Span counters are reset before and after a group, so spans never carry across group
+			// boundaries.
+			ZeroFill(lastMatch);
+			XmlNode firstChild = ValueHolder842.Invoke(set);
+			while (firstChild != null && flag)
+			{
+				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(firstChild));
+				if (StringCompare.Execute(name, StringTable.Get(9579)))
+				{
+					double num2 = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, num, parser);
+					if (num2 > num)
+					{
+						num = num2;
+					}
+				}
+				else if (StringCompare.Execute(name, StringTable.Get(9584)))
+				{
+					flag = ConstantTable.GetInt(4604) != 0;
+				}
+				firstChild = firstChild.NextSibling;
+			}
+			ZeroFill(lastMatch);
+			// Any failing row makes the whole group return the failure score instead of a partial
+			// width.
+			if (!flag)
+			{
+				return ConstantTable.GetDouble(4608);
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Scores one row: returns the end position of its last cell, or a failure value if a cell
+		/// has no usable width or collides with a spanned column. Both lists are updated in place.
+		/// </summary>
+		private static double ScoreElement(XmlElement set, ArrayList bestMatch, ArrayList lastMatch, double max_value, EntryParser parser)
+		{
+			if (!ValueHolder136.Invoke(set))
+			{
+				return ConstantTable.GetDouble(4616);
+			}
+			double width;
+			bool flag = ConstantTable.GetInt(4624) != 0;
+			double position = ConstantTable.GetDouble(4628);
+			XmlNode child = ValueHolder842.Invoke(set);
+			int index = ConstantTable.GetInt(4636);
+			double result = ConstantTable.GetDouble(4640);
+			// When the row starts at a column still covered by a span from an earlier row, this
+			// skips those columns, counting down each one's remaining span and moving the position
+			// to the next recorded column start.
+			if (index < LabelFormat.Invoke(lastMatch) && (double)ChatRelay.Invoke(bestMatch, index) == position)
+			{
+				while (index < LabelFormat.Invoke(lastMatch) && (int)ChatRelay.Invoke(lastMatch, index) > ConstantTable.GetInt(4656))
+				{
+					ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4648));
+					index += ConstantTable.GetInt(4652);
+					position = (double)ChatRelay.Invoke(bestMatch, index);
+				}
+			}
+			while (child != null && flag)
+			{
+				TouchElements(bestMatch);
+				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(child));
+				if (StringCompare.Execute(name, StringTable.Get(9584)))
+				{
+					if (index < LabelFormat.Invoke(bestMatch))
+					{
+						// If a recorded column starts later than this cell, the earlier start
+						// replaces it, keeping the positions list in column order from the left.
+						if (position < (double)ChatRelay.Invoke(bestMatch, index))
+						{
+							ValueHolder134.Invoke(bestMatch, index, position);
+							ValueHolder134.Invoke(lastMatch, index, ConstantTable.GetInt(4660));
+						}
+					}
+					else
+					{
+						// Past the last known column, a new column start is appended with a
+						// matching span counter, so both lists stay the same length.
+						ListAdder.Invoke(bestMatch, position);
+						ListAdder.Invoke(lastMatch, ConstantTable.GetInt(4664));
+					}
+					width = ReadWidthAttribute((XmlElement)child);
+					// A cell with no readable width cannot be placed, so the row fails.
+					if (width != ConstantTable.GetDouble(4668))
+					{
+						int span = ReadIntAttribute((XmlElement)child);
+						// The end index is the first column at or past this cell's right edge,
+						// found by stepping over recorded starts; a sentinel end means the cell
+						// overran a column still held by a span.
+						int end = FindSpanEnd(index, width, bestMatch, lastMatch);
+						if (end != ConstantTable.GetInt(4676))
+						{
+							// Every column the cell covers records the cell's span, adjusted by a
+							// table constant, so later rows know to skip it.
+							for (int i = index; i < end; i += ConstantTable.GetInt(4684))
+							{
+								ListWriter.Invoke(lastMatch, i, span - ConstantTable.GetInt(4680));
+							}
+							index = end;
+							position += width;
+							// After placing a cell, columns still covered by spans from earlier
+							// rows are skipped in the same way as at row start.
+							if (index < LabelFormat.Invoke(lastMatch) && (double)ChatRelay.Invoke(bestMatch, index) == position)
+							{
+								while (index < LabelFormat.Invoke(lastMatch) && (int)ChatRelay.Invoke(lastMatch, index) > ConstantTable.GetInt(4696))
+								{
+									ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4688));
+									index += ConstantTable.GetInt(4692);
+									position = (double)ChatRelay.Invoke(bestMatch, index);
+								}
+							}
+						}
+						else
+						{
+							flag = ConstantTable.GetInt(4700) != 0;
+						}
+					}
+					else
+					{
+						flag = ConstantTable.GetInt(4704) != 0;
+					}
+				}
+				child = child.NextSibling;
+			}
+			if (flag)
+			{
+				result = position;
+			}
+			else
+			{
+				result = ConstantTable.GetDouble(4708);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// A missing or unparsable attribute falls back to a table default instead of failing the
+		/// row.
+		/// </summary>
+		private static int ReadIntAttribute(XmlElement element)
+		{
+			string text = GetAttributeValue(element, StringTable.Get(13137));
+			int value = default(int);
+			if (text != null)
+			{
+				if (!IntParser.Execute(text, ref value))
+				{
+					value = ConstantTable.GetInt(4716);
+				}
+			}
+			else
+			{
+				value = ConstantTable.GetInt(4720);
+			}
+			return value;
+		}
+
+		/// <summary>
+		/// Expects pos to be a valid index into positions, since its start is read before any
+		/// bounds check.
+		/// </summary>
+		private static int FindSpanEnd(int pos, double width, ArrayList positions, ArrayList spans)
+		{
+			double start = (double)ChatRelay.Invoke(positions, pos);
+			int index = pos + ConstantTable.GetInt(4724);
+			// Spans are read at the same index as positions, so both lists must be the same
+			// length.
+			while (index < LabelFormat.Invoke(positions) && (double)ChatRelay.Invoke(positions, index) < start + width && index != ConstantTable.GetInt(4740))
+			{
+				if ((int)ChatRelay.Invoke(spans, index) > ConstantTable.GetInt(4728))
+				{
+					index = ConstantTable.GetInt(4732);
+				}
+				else
+				{
+					index += ConstantTable.GetInt(4736);
+				}
+			}
+			return index;
+		}
+
+		private static void ZeroFill(ArrayList X)
+		{
+			for (
+				int num = ConstantTable.GetInt(4744);
+				num < LabelFormat.Invoke(X);
+				num += ConstantTable.GetInt(4752)
+			)
+			{
+				ListWriter.Invoke(X, num, ConstantTable.GetInt(4748));
+			}
+		}
+
+		/// <summary>
+		/// Appends count zero-valued entries; it appends and never overwrites existing ones.
+		/// </summary>
+		private static void PadWithZeros(ArrayList X, int count)
+		{
+			for (int num = ConstantTable.GetInt(4756); num < count; num += ConstantTable.GetInt(4764))
+			{
+				ListAdder.Invoke(X, ConstantTable.GetInt(4760));
+			}
+		}
+
+		/// <summary>
+		/// Returns start plus the cell width, or a sentinel when the width is the no-width value.
+		/// </summary>
+		private static double ComputeEndPosition(XmlElement element, double start)
+		{
+			double result = ConstantTable.GetDouble(4768);
+			double width = ReadWidthAttribute(element);
+			if (width == ConstantTable.GetDouble(4776))
+			{
+				result = ConstantTable.GetDouble(4784);
+			}
+			else
+			{
+				result = start + width;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The width attribute wins; only when it is absent is the width looked up as a key inside
+		/// the inline style attribute. An unparsable width falls back to a table default.
+		/// </summary>
+		private static double ReadWidthAttribute(XmlElement element)
+		{
+			string text = null;
+			double width = ConstantTable.GetDouble(4792);
+			text = GetAttributeValue(element, StringTable.Get(456));
+			if (text == null)
+			{
+				text = FindKeyedValue(GetAttributeValue(element, StringTable.Get(47)), StringTable.Get(456));
+			}
+			if (!TryParseLength(text, out width) || width == ConstantTable.GetDouble(4800))
+			{
+				width = ConstantTable.GetDouble(4808);
+			}
+			return width;
+		}
+
+		/// <summary>
+		/// Sums gaps between neighbouring column starts from pos until the total reaches max_value
+		/// or the last gap is used; returns how many gaps were taken.
+		/// </summary>
+		private static int CountFittingItems(int pos, double max_value, ArrayList X)
+		{
+			double num;
+			int num2 = pos;
+			num = ConstantTable.GetDouble(4816);
+			double num4 = ConstantTable.GetDouble(4824);
+			while (num < max_value && num2 < LabelFormat.Invoke(X) - ConstantTable.GetInt(4840))
+			{
+				num4 = (double)ChatRelay.Invoke(X, num2 + ConstantTable.GetInt(4832)) - (double)ChatRelay.Invoke(X, num2);
+				num += num4;
+				num2 += ConstantTable.GetInt(4836);
+			}
+			return num2 - pos;
+		}
+
+		private static void TouchElements(ArrayList X)
+		{
+			for (int num = ConstantTable.GetInt(4844); num < LabelFormat.Invoke(X); num += ConstantTable.GetInt(4848))
+			{
+				double value = (double)ChatRelay.Invoke(X, num);
+			}
+		}
+	}
+}

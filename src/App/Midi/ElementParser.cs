@@ -1,0 +1,100 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Xml;
+
+namespace App.Midi
+{
+    public static partial class ElementParser
+    {
+        /// <summary>
+        /// Dispatches one child node by kind and returns the node the caller should continue from;
+        /// text and some element branches may return a different node than was passed in.
+        /// </summary>
+        static XmlNode ProcessNode(XmlElement parent, XmlNode node, Hashtable properties, EntryParser parser, List<XmlElement> context)
+        {
+            if (node is XmlComment)
+            {
+                HandleComment((XmlComment) node, null);
+            }
+            else if (node is XmlText)
+            {
+                node = CopyNodeSequence(parent, (XmlText) node, properties, parser, context);
+            }
+            else if (node is XmlElement)
+            {
+                XmlElement e = (XmlElement) node;
+                string tagName = SingletonHolder099.Invoke(e);
+                // An element whose value matches this table entry is returned at once, before it
+                // is pushed onto the context list or counted.
+                if (NameEqualityComparer.AreEqual(ValueHolder08.Invoke(e), StringTable.Get(8234)))
+                {
+                    return e;
+                }
+                // Pushes the element onto the context list; the writer call at the end of the
+                // element branch adjusts the index again, so every path after this point must
+                // reach it.
+                Compass2.Invoke(context, e);
+                string lowerTag = NameFormatter.Invoke(tagName);
+                if (TagMatches(lowerTag, 8225, 9818, 9858, 9870, 9914, 9797, 9827, 5625, 9842))
+                {
+                    MergeElement(parent, e, properties, parser, context);
+                }
+                else if (TagMatches(lowerTag, 9543, 9879, 9884, 9889, 9894, 9899, 9904, 12830, 9932, 9528, 9865, 9533, 9949))
+                {
+                    CopyChildrenInto(parent, e, properties, parser, context);
+                }
+                else if (TagMatches(lowerTag, 9909, 9954, 9851, 4649))
+                {
+                    MergeChildren(parent, e, properties, parser, context);
+                }
+                else if (TagMatches(lowerTag, 9538))
+                {
+                    node = MergeMatchingSiblings(parent, e, properties, parser, context);
+                }
+                else if (TagMatches(lowerTag, 10022))
+                {
+                    MergeChildElement(parent, e, properties, parser, context);
+                }
+                else if (!TagMatches(lowerTag, 9921, 47, 10055, 10122, 10254, 10228))
+                {
+                    node = CopyNodeSequence(parent, e, properties, parser, context);
+                }
+                ListIndexWriter.Invoke(context, SingletonHolder1012.Invoke(context) - ConstantTable.Get(4360));
+            }
+            return node;
+        }
+
+        /// <summary>
+        /// Returns true if the tag equals any of the listed table entries; an empty key list always
+        /// gives false.
+        /// </summary>
+        static bool TagMatches(string tag, params int[] keys)
+        {
+            foreach (int key in keys)
+            {
+                if (StringCompare.AreEqual(tag, StringTable.Get(key)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Always appends one line-break element; when the text equals the table entry, a text node
+        /// and a second break follow it.
+        /// </summary>
+        static void AppendWrappedText(XmlElement parent, string text)
+        {
+            XmlElement e = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12847), namespaceUri);
+            XmlNode bg = ValueHolder1022.Invoke(parent, e);
+            if (StringCompare.AreEqual(text, StringTable.Get(10017)))
+            {
+                XmlText m = SingletonHolder103.Invoke(SingletonHolder075.Invoke(parent), StringTable.Get(12866));
+                XmlNode bn = ValueHolder1022.Invoke(parent, m);
+                e = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12847), namespaceUri);
+                XmlNode br = ValueHolder1022.Invoke(parent, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+namespace App.Midi
+{
+    using System.Collections.Generic;
+
+    internal class InitializationMessage : MidiParameterControl
+    {
+        private byte[] header;
+
+        /// <summary>
+        /// Sends the base initialization first, then this device's start-up bytes.
+        /// </summary>
+        protected override void BuildInitialization()
+        {
+            base.BuildInitialization();
+            this.SendInitialization(0x4c);
+        }
+
+        /// <summary>
+        /// Message layout is header, 0, 0x60, 0x60 + offset, 0xC4, 1; offset 0x4C gives 0xAC as the
+        /// fifth-from-last byte.
+        /// </summary>
+        private void SendInitialization(byte offset)
+        {
+            List<byte> bytes = new List<byte>();
+            bytes.AddRange(this.header);
+            bytes.AddRange(new byte[] { 0, 0x60 });
+            bytes.Add((byte)(0x60 + offset));
+            bytes.AddRange(new byte[] { 0xc4, 1 });
+            this.Transmitter.WriteBytes(bytes.ToArray());
+        }
+    }
+}

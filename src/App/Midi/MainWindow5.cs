@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace App.Midi
+{
+    /// <summary>
+    /// Interaction logic for MainWindow5.xaml
+    /// </summary>
+    public partial class MainWindow5 : ShortcutPanelBase
+    {
+        public MainWindow5()
+        {
+            ValueHolder74.Call(this);
+            // When SingletonHolder90 returns true the constructor stops here, so no grid is filled
+            // and no tab appearance is applied.
+            if (SingletonHolder90.Call(this))
+            {
+                return;
+            }
+            // Grids are filled in this fixed order, which is not tab order; each call takes one
+            // string and two integers from the lookup tables.
+            FillGrid(FifthTabGrid, StringTable.GetString(16398), ConstantTable.GetInt(7292), ConstantTable.GetInt(7296));
+            FillGrid(ThirdTabGrid, StringTable.GetString(16425), ConstantTable.GetInt(7300), ConstantTable.GetInt(7304));
+            FillGrid(SecondTabGrid, StringTable.GetString(16452), ConstantTable.GetInt(7308), ConstantTable.GetInt(7312));
+            FillGrid(FirstTabGrid, StringTable.GetString(16473), ConstantTable.GetInt(7316), ConstantTable.GetInt(7320));
+            FillGrid(FourthTabGrid, StringTable.GetString(16494), ConstantTable.GetInt(7324), ConstantTable.GetInt(7328));
+            FillGrid(SixthTabGrid, StringTable.GetString(16513), ConstantTable.GetInt(7332), ConstantTable.GetInt(7336));
+            // Runs only after all six grids are filled, and only when the early return above was
+            // not taken.
+            this.ApplyTabAppearance();
+        }
+        
+        /// <summary>
+        /// Only the first five tabs get an appearance; the sixth keeps its default.
+        /// SettingsStore.Current is read again for every tab.
+        /// </summary>
+        private void ApplyTabAppearance()
+        {
+            Timer2.Apply(FirstTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7256)));
+            Timer2.Apply(SecondTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7260)));
+            Timer2.Apply(ThirdTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7264)));
+            Timer2.Apply(FourthTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7268)));
+            Timer2.Apply(FifthTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7272)));
+        }
+    }
+}

@@ -1,0 +1,40 @@
+namespace App.Midi {
+    using Core.Modelo;
+
+    internal class MidiControlBinder : MidiParameterControl {
+        public MidiControlBinder(ControladorMIDI controller)
+            : base(controller) { }
+
+        /// <summary>
+        /// Nothing is sent while no transmitter exists or when Valor equals 0x4C1.
+        /// </summary>
+        protected override void ApplyRelativeValue(ControlMIDI control) {
+            if (this.Transmitter != null) {
+                int? nullable = control.Valor;
+                if (nullable != 0x4c1) {
+                    nullable = control.Canal;
+                    // Stage is the channel minus 0xFFF; a null channel throws
+                    // InvalidOperationException.
+                    Stage stage = (Stage)(nullable.Value - 0xfff);
+                    nullable = control.Valor;
+                    this.Transmitter.Connect(stage, (ControlValue)nullable.Value, 50);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same as the relative case, but skips Valor 0x4C2 and offsets the channel by 0x1002.
+        /// </summary>
+        protected override void ApplyAbsoluteValue(ControlMIDI control) {
+            if (this.Transmitter != null) {
+                int? nullable = control.Valor;
+                if (nullable != 0x4c2) {
+                    nullable = control.Canal;
+                    Stage stage = (Stage)(nullable.Value - 0x1002);
+                    nullable = control.Valor;
+                    this.Transmitter.Connect(stage, (ControlValue)nullable.Value, 50);
+                }
+            }
+        }
+    }
+}

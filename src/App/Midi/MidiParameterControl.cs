@@ -1,0 +1,540 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Core.Modelo;
+
+namespace App.Midi
+{
+    //ControlMIDI MIDI Control
+    public partial class MidiParameterControl : InputDevice
+    {
+        public MidiParameterControl(ControladorMIDI p_ControladorMIDIRecibido)
+            : base()
+        {
+            this.MidiController = p_ControladorMIDIRecibido;
+
+            this.OutputPort = ControllerProfile.FindProfile(ControllerModelReader.Invoke(p_ControladorMIDIRecibido));
+
+            this.layout = (Mode)ConstantTable.Get(22832);
+        }
+
+
+
+
+        public static TiposMensajesMIDIEnum ParameterMessageType = (TiposMensajesMIDIEnum)ConstantTable.Get(22836);
+
+
+
+        public static int ChannelMask = ConstantTable.Get(22840);
+
+
+        public static int ValueStep = ConstantTable.Get(22844);
+
+
+        public static int MinimumValue = ConstantTable.Get(22848);
+
+        public static int MaximumValue = ConstantTable.Get(22852);
+
+        public static int DefaultValue = ConstantTable.Get(22856);
+
+        public static int NoteOffset = ConstantTable.Get(22860);
+
+        static int MinimumDelay = ConstantTable.Get(22864);
+
+
+
+        #region Atributos y propiedades
+
+        protected ControladorMIDI MidiController;
+        protected ControllerProfile OutputPort;
+        protected ActivatableDevice InputDevice2;
+        protected NativeHandle Transmitter;
+        private bool waitingForSysEx;
+        private byte firstSysExByte;
+        private byte secondSysExByte;
+        private byte thirdSysExByte;
+        protected int? CurrentNumber;
+        protected Dictionary<int, Dictionary<string, BindingEntry>> Bindings;
+
+		#region Controller
+		
+		public ControladorMIDI Controller { get { return this.MidiController; } }
+        #endregion
+
+		#region Port
+		
+		public ControllerProfile Port { get { return this.OutputPort; } }
+        #endregion
+
+
+
+
+        #region ControllerValue
+        public int? CurrentValue
+        {
+            get { return CurrentNumber; }
+            set
+            {
+                // Setting the same value does nothing, so feedback is not sent twice.
+                if (CurrentNumber != value)
+                {
+                    // Before the number changes, every binding under the old number is re-sent as
+                    // disabled without being stored again, so the controller drops that feedback.
+                    foreach (KeyValuePair<string, BindingEntry> cc in Bindings[EffectiveValue])
+                        RegisterBinding(cc.Value.Control, ConstantTable.Get(22624) != 0, ConstantTable.Get(22628) != 0);
+
+                    // The assignment has to happen between the two loops: EffectiveValue reads
+                    // CurrentNumber, so the first loop walks the old bucket and the second walks
+                    // the new one.
+                    CurrentNumber = value;//Asigna el valor para que tome el efecto de actualizacion inmediato en el modelo. 
+
+                    // Once the number is set, the bindings under the new number are re-sent with
+                    // their stored enabled state, again without being added to the dictionary a
+                    // second time.
+                    foreach (KeyValuePair<string, BindingEntry> cc in Bindings[EffectiveValue])
+                        RegisterBinding(cc.Value.Control, cc.Value.IsEnabled, ConstantTable.Get(22632) != 0);
+
+                }
+            }
+        }
+
+
+
+
+
+
+        /// <summary>
+        /// The key used in Bindings. A null CurrentNumber falls back to a fixed table key, so the
+        /// lookup never receives null.
+        /// </summary>
+        protected int EffectiveValue
+        {
+            get
+            {
+                return CurrentNumber.HasValue ? CurrentNumber.Value : ConstantTable.Get(22636);
+            }
+
+        }
+
+
+        #endregion
+        #endregion
+
+
+        #region Override
+
+		#region ToString
+		
+		public override string Label
+		{
+			get 
+			{
+				return DeviceNameReader.Invoke(MidiController);
+			}
+		}
+		
+		public override string ToString()
+		{
+			if (MidiController == null)
+				return "";
+
+			return ControllerTextReader.Invoke(MidiController);
+		}
+		#endregion
+
+		#region Initialize
+		
+		/// <summary>
+		/// Builds an empty binding bucket for every key in the table range, then looks for the
+		/// installed device whose identifier matches this controller. If no device is found, the
+		/// device stays disabled and the method returns the table result for that case.
+		/// </summary>
+		public override bool Initialize()
+		{
+			Bindings = new Dictionary<int, Dictionary<string, BindingEntry>>();
+			// Every number a control can carry needs a bucket here, because RegisterBinding and
+			// CurrentValue index Bindings directly and a missing key throws.
+			for (int i = ConstantTable.Get(22656); i <= ConstantTable.Get(22664); i += ConstantTable.Get(22660))
+                Bindings.Add(i, new Dictionary<string, BindingEntry>());
+
+
+
+            MidiDeviceEntry deviceEntry = MidiDeviceEntry.InstalledDevices.
+                                                    Where(IsMatchingDevice).
+                                                    FirstOrDefault();
+            InputDevice2 = (ActivatableDevice)(object)(deviceEntry != null ? deviceEntry.Device : null);
+            enabled = InputDevice2 != null;
+            if (enabled == (ConstantTable.Get(22668) != 0))
+            {
+                try
+                {
+                    // A device left open by an earlier run is closed first, so the handlers below
+                    // are attached before a fresh Open.
+                    if (InputDevice2.IsOpen)
+                        InputDevice2.Close();
+                }
+                catch (Exception)
+                {
+                }
+
+                try
+                {
+                    //  Agrega controladores
+                    
+                    InputDevice2.ControlChangeReceived += OnControlChangeReceived;
+                    InputDevice2.SwitchReceived += OnSwitchReceived;
+                    InputDevice2.ProgramChangeReceived += OnProgramChangeReceived;
+                    InputDevice2.NoteReceived += OnNoteReceived;
+                    InputDevice2.SysExReceived += HandleSysExData;
+                    
+                    InputDevice2.Open();
+                    InputDevice2.StartReceiving(null, ConstantTable.Get(22672) != 0);
+
+                    // This pause after the device starts receiving is the same minimum delay used
+                    // in Stop after the output is released.
+                    ValueHolder1210.Invoke(MinimumDelay);
+
+                    StartUpdates();
+
+                    isActive = ConstantTable.Get(22676) != 0;
+                                 
+                }
+                catch (Exception)
+                {
+                }
+            }
+            if (enabled == (ConstantTable.Get(22680) != 0))
+                return isActive;
+            return ConstantTable.Get(22684) != 0;            
+        }
+        #endregion
+
+		#region HandleSysExData
+		
+		/// <summary>
+		/// Only acts while a reply is awaited and only for the two controller models in the table.
+		/// A message with the wrong marker byte or the wrong length is ignored and the wait
+		/// continues. Once a reply is accepted, the wait ends, three bytes are stored and the
+		/// output state is set.
+		/// </summary>
+		protected virtual void HandleSysExData(SysExMessage p_MensajeRecibido)
+		{
+			if(waitingForSysEx)
+            {
+                if ((int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22688) ||
+                        (int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22692))
+                {
+                    // The length test comes after the indexed read, so a message shorter than that
+                    // index throws before the length is checked.
+                    if (p_MensajeRecibido.Data[ConstantTable.Get(22696)] == ConstantTable.Get(22700) && p_MensajeRecibido.Data.Length == ConstantTable.Get(22704))
+                    {
+                        waitingForSysEx = ConstantTable.Get(22708) != 0;
+                        firstSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22712)];
+                        secondSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22716)];
+                        thirdSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22720)];
+                        SetOutputState(ControllerFlagReader.Invoke(MidiController));
+                    }
+                }
+            }
+		}
+		#endregion
+
+        #region ReleaseOutput
+
+        /// <summary>
+        /// Ends any pending SysEx wait. If this controller's flag is set, it resets the output
+        /// state before the transmitter is closed, because no further messages can be sent after
+        /// Close.
+        /// </summary>
+        protected virtual void ReleaseOutput()
+        {
+
+            waitingForSysEx = ConstantTable.Get(22756) != 0;
+            if (Transmitter != null)
+            {
+                if (ControllerFlagReader.Invoke(MidiController))
+                    SetOutputState(ConstantTable.Get(22760) != 0);
+                Transmitter.Close();
+                Transmitter = null;
+            }
+        }
+
+        #endregion
+
+        #region Stop
+
+        public override void Stop()
+        {
+            try
+            {
+                if (isActive)
+                {
+                    //Detiene el dispositivo   
+                    isActive = ConstantTable.Get(22764) != 0;
+
+                    if (Transmitter != null)
+                    {
+                        // Output is released and given the minimum delay before the input device
+                        // is cleared and closed.
+                        ReleaseOutput();
+                        ValueHolder1210.Invoke(MinimumDelay);
+                    }
+
+                    if (InputDevice2 != null)
+                    {
+                        //  Limpia salida
+                        InputDevice2.ClearOutput();
+
+                        // Handlers are removed after Close, so Initialize can attach them again
+                        // without adding duplicates.
+                        InputDevice2.Close();
+
+                        //  Quita controladores
+                        InputDevice2.ControlChangeReceived -= OnControlChangeReceived;
+                        InputDevice2.SwitchReceived -= OnSwitchReceived;
+                        InputDevice2.ProgramChangeReceived -= OnProgramChangeReceived;
+                        InputDevice2.NoteReceived -= OnNoteReceived;
+                        InputDevice2.SysExReceived -= HandleSysExData;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        #endregion
+
+        #region Manejadores de eventos
+        private void OnControlChangeReceived(ControlChangeMessage p_MensajeRecibido)
+        {
+            ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
+
+            ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
+            StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22768));
+            NumberSetter.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Control);
+            // A channel is set on the control only when this flag is false; otherwise the control
+            // matches on any channel.
+            if (StaticHolder12.Invoke(MidiController) == false)
+                StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22772));
+
+            RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_MensajeRecibido.Value, null));
+        }
+
+        protected virtual void OnNoteReceived(MidiEvent p_MensajeRecibido)
+        {
+            ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
+
+            ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
+            StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22776));
+            if (StaticHolder12.Invoke(MidiController) == false)
+                StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22780));
+            RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_MensajeRecibido.Value, null));
+        }
+
+		#region SendValue
+		
+		/// <summary>
+		/// Shared by switch and program change messages: it builds a control from the message
+		/// number and channel and raises it with the given velocity.
+		/// </summary>
+		protected virtual void SendValue(MidiMessage p_MensajeRecibido, int p_Velocity)
+		{
+			ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
+
+			ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
+			StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22784));
+			NumberSetter.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Number);
+			if (StaticHolder12.Invoke(MidiController) == false)
+				StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22788));
+            RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_Velocity, null));
+		}
+		#endregion
+
+		#endregion
+
+		#region Eventos
+
+		private void OnSwitchReceived(SwitchMessage p_MensajeRecibido)
+        {
+            // A switch state of zero and any nonzero state map to two fixed velocities, so only
+            // the on/off distinction reaches listeners.
+            if (p_MensajeRecibido.State == 0)
+                SendValue(p_MensajeRecibido, ConstantTable.Get(22792));
+            else
+                SendValue(p_MensajeRecibido, ConstantTable.Get(22796));
+        }
+
+        private void OnProgramChangeReceived(ProgramChangeMessage p_MensajeRecibido)
+        {
+            SendValue(p_MensajeRecibido, ConstantTable.Get(22800));
+        }
+        #endregion
+
+        #endregion
+
+        #region Encuadres
+
+		#region UpdateFromMessage
+		
+		/// <summary>
+		/// Re-sends feedback for a control that is already bound, but only when it belongs to the
+		/// current number; unknown controls are ignored.
+		/// </summary>
+		public virtual void UpdateFromMessage(ControlMIDI p_ControlMIDIRecibido)
+		{
+			string key = p_ControlMIDIRecibido.Describe();
+			if(ControlNumberReader.Invoke(p_ControlMIDIRecibido) == CurrentNumber)
+            {
+				if(Bindings[EffectiveValue].ContainsKey(key))
+				{
+					RegisterBinding(p_ControlMIDIRecibido,
+						Bindings[EffectiveValue][key].IsEnabled, ConstantTable.Get(22804) != 0);
+				}
+            }
+		}
+		#endregion
+
+		#region ApplyRelativeValue
+		
+		protected virtual void ApplyRelativeValue(ControlMIDI p_ControlMIDIRecibido)
+		{
+			DispatchValue(p_ControlMIDIRecibido, (int)MinValueReader.Invoke(p_ControlMIDIRecibido));
+		}
+		#endregion
+
+		#region ApplyAbsoluteValue
+		
+		protected virtual void ApplyAbsoluteValue(ControlMIDI p_ControlMIDIRecibido)
+		{
+			DispatchValue(p_ControlMIDIRecibido, (int)MaxValueReader.Invoke(p_ControlMIDIRecibido));
+		}
+		#endregion
+
+		#region RegisterBinding
+		
+		/// <summary>
+		/// Sends feedback only when the control's number equals CurrentNumber; otherwise it only
+		/// stores the binding. A control with a null number is stored under the fallback key.
+		/// Adding the same description twice throws, and the empty catch swallows that, so the
+		/// first entry is kept.
+		/// </summary>
+		public virtual void RegisterBinding(ControlMIDI p_ControlMIDIRecibido, bool p_Activado, bool p_GuardarEnElDiccionario = true)
+		{
+            try
+            {
+                // When the port is disabled, nothing is sent and nothing is stored.
+                if (OutputPort.IsEnabled)
+                {
+                    if (ControlNumberReader.Invoke(p_ControlMIDIRecibido) == CurrentNumber)
+                    {
+                        if (p_Activado)
+                            ApplyAbsoluteValue(p_ControlMIDIRecibido);
+                        else
+                            ApplyRelativeValue(p_ControlMIDIRecibido);
+                    }
+
+                    if (p_GuardarEnElDiccionario)
+                    {
+                        int? number = ControlNumberReader.Invoke(p_ControlMIDIRecibido);
+                        Bindings[number.HasValue ?
+                            number.Value : ConstantTable.Get(22808)].Add(p_ControlMIDIRecibido.Describe(),
+                            new BindingEntry(p_ControlMIDIRecibido, p_Activado));
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+		}
+		#endregion
+
+        #endregion
+
+        #region Envio
+        
+
+        /// <summary>
+        /// Sends nothing unless a transmitter exists. The stage is the control's channel minus a
+        /// table offset, so the channel must have a value.
+        /// </summary>
+        protected void DispatchValue(ControlMIDI p_ControlMIDIRecibido, int p_Velocity)
+        {
+            if (Transmitter != null)
+                {
+                    Stage stage;
+
+                    stage = (Stage)(ChannelReader.Invoke(p_ControlMIDIRecibido).Value - ConstantTable.Get(22812));
+
+
+                    if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22816))
+                    {
+                        // A zero velocity is sent as two fixed messages, one plain and one with an
+                        // offset, instead of a single message carrying zero.
+                        if (p_Velocity == 0)
+                        {
+                            Transmitter.Connect(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, ConstantTable.Get(22820));
+                            Transmitter.ConnectWithOffset(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, ConstantTable.Get(22824));
+                        }
+                        else
+                            Transmitter.Connect(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, p_Velocity);
+                    }
+
+                    else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == 0)
+                        Transmitter.Submit(stage, (ErrorCode)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, p_Velocity);
+
+                    else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22828))
+                        Transmitter.Fill(stage, p_Velocity);
+                    
+            }
+        }
+
+		#region OnBound
+		
+		public virtual void OnBound(ControlMIDI p_ControlMIDIRecibido)
+		{
+		}
+		#endregion
+
+		#region OnAnalogValueChanged
+		
+		public virtual void OnAnalogValueChanged(ControlMIDI p_ControlMIDIRecibido, float p_Velocity)
+		{
+		}
+		#endregion
+
+		#region IsMatchingDevice
+		/// <summary>
+		/// Matches an installed device to this controller by ordinal string equality of the two
+		/// identifiers; null equals only null.
+		/// </summary>
+		bool IsMatchingDevice(MidiDeviceEntry p_Entrada)
+		{
+			return string.Equals(ValueHolder742.Invoke(p_Entrada), ControllerIdReader.Invoke(MidiController));
+		}
+		#endregion
+
+
+
+
+        #endregion
+
+        #region Clases
+
+        /// <summary>
+        /// One stored binding: the control and whether its feedback was last sent as enabled.
+        /// </summary>
+        public class BindingEntry
+        {
+            public ControlMIDI Control;
+            public bool IsEnabled;
+
+            public BindingEntry(ControlMIDI p_ControlMIDIRecibido, bool p_Activado)
+            {
+                Control = p_ControlMIDIRecibido;
+                IsEnabled = p_Activado;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,301 @@
+using Core.Modelo;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace App.Midi
+{
+    /// <summary>
+    /// Lógica interna para MixerView.xaml
+    /// </summary>
+    public partial class MixerView : UserControl
+    {
+
+        public event EventHandler<SelectionArgs> SelectionChanged;
+
+        private ConfigurationTreeView _ArbolConfiguracion;
+        private Configuracion _Configuracion;
+        string IdControle;
+        string IdControleX;
+        string IdControleY;
+
+        private InputManager _DispositivoMIDIEntrada_Controle;
+
+        private List<ControlBase> _DispositivosMIDIEntrada_Nota;
+
+        public InputManager DispositivosEntrada
+        {
+            set
+            {
+                // The handler is detached from the previous input before the new one is attached,
+                // so a device is never handled twice. Setting null simply disconnects.
+                if (_DispositivoMIDIEntrada_Controle != null)
+                {
+                    _DispositivoMIDIEntrada_Controle.ControlChanged -= _DispositivoMIDIEntrada_Controle_EventHandlerControle;
+                }
+                _DispositivoMIDIEntrada_Controle = value;
+                if (_DispositivoMIDIEntrada_Controle != null)
+                {
+                    _DispositivoMIDIEntrada_Controle.ControlChanged += _DispositivoMIDIEntrada_Controle_EventHandlerControle;
+                }
+            }
+        }
+
+        public List<ControlBase> Controles
+        {
+            get
+            {
+                return _DispositivosMIDIEntrada_Nota;
+            }
+            set
+            {
+                _DispositivosMIDIEntrada_Nota = value;
+            }
+        }
+
+        public Configuracion Configuracion
+        {
+            get
+            {
+                return _Configuracion;
+            }
+            set
+            {
+                _Configuracion = value;
+            }
+        }
+
+        public MixerView()
+        {
+            InitializeComponent();
+            // In the designer there is no runtime, so translated texts and the load hook are
+            // skipped.
+            if (DesignerProperties.GetIsInDesignMode(this))
+            {
+                return;
+            }
+            ApplyTexts();
+            Loaded += MixerView_Loaded;
+        }
+
+        public void Configure(string aIdControle, string aIdControleX, string aIdControleY)
+        {
+            IdControle = aIdControle;
+            IdControleX = aIdControleX;
+            IdControleY = aIdControleY;
+
+            // The channel list is rebuilt on each call, in the fixed order primary, secondary,
+            // tertiary.
+            _DispositivosMIDIEntrada_Nota = new List<ControlBase>();
+            SettingsStore settings = AppRuntime.Settings;
+
+            primaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControle], null);
+            _DispositivosMIDIEntrada_Nota.Add(primaryChannel);
+            secondaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControleX], null);
+            _DispositivosMIDIEntrada_Nota.Add(secondaryChannel);
+            tertiaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControleY], null);
+            _DispositivosMIDIEntrada_Nota.Add(tertiaryChannel);
+        }
+
+        private void ApplyTexts()
+        {
+            applyButton.ToolTip = AppRuntime.Translator.Texts[TextKey.Learn];
+            refreshButton.ToolTip = AppRuntime.Translator.Texts[TextKey.Refresh];
+        }
+
+        private void MixerView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded can fire more than once, for example after re-parenting. The null check makes
+            // the tree and window handlers subscribe only once. A ConfigurationTreeView ancestor
+            // is required.
+            if (_ArbolConfiguracion == null)
+            {
+                _ArbolConfiguracion = VisualTreeHelpers.FindParent<ConfigurationTreeView>(this);
+                _ArbolConfiguracion.ModeChanged += ArbolConfiguracion_ModeChanged;
+                Window.GetWindow(this).Closed += Window_Closed;
+            }
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            if (_ArbolConfiguracion != null)
+            {
+                _ArbolConfiguracion.ModeChanged -= ArbolConfiguracion_ModeChanged;
+            }
+            if (_DispositivoMIDIEntrada_Controle != null)
+            {
+                _DispositivoMIDIEntrada_Controle.ControlChanged -= _DispositivoMIDIEntrada_Controle_EventHandlerControle;
+            }
+        }
+
+        private void ArbolConfiguracion_ModeChanged(object sender, EventArgs e)
+        {
+            // The status panel is shown only in Run mode, while the learn button works only in
+            // Edit mode. Other modes hide the panel and disable the button.
+            statusPanel.Visibility = _ArbolConfiguracion.Mode == ConfigurationMode.Run ? Visibility.Visible : Visibility.Collapsed;
+            applyButton.IsEnabled = _ArbolConfiguracion.Mode == ConfigurationMode.Edit;
+        }
+
+        private void HighlightMatchingChannels(string id)
+        {
+            if (primaryChannel.Mapping.Control?.ContextoOSC() == id)
+            {
+                primaryChannel.SetHighlight(true);
+                primaryChannel.Focus();
+            }
+            if (secondaryChannel.Mapping.Control?.ContextoOSC() == id)
+            {
+                secondaryChannel.SetHighlight(true);
+                secondaryChannel.Focus();
+            }
+            if (tertiaryChannel.Mapping.Control?.ContextoOSC() == id)
+            {
+                tertiaryChannel.SetHighlight(true);
+                tertiaryChannel.Focus();
+            }
+        }
+
+        private void ApplyButton_Click(object sender, RoutedEventArgs e)
+        {
+            MidiLearnWindow ventana = new MidiLearnWindow(Window.GetWindow(this), _DispositivoMIDIEntrada_Controle);
+            // The tree selection is cleared before the dialog opens, so no item stays selected
+            // while new controls are learned.
+            _ArbolConfiguracion.Select(null, false);
+            if (ventana.ShowDialog() == true)
+            {
+                // The selection event carries the press control's id around the reassignment and
+                // is then reset with null, so listeners see the selection only for the duration of
+                // the change.
+                string id = ventana.PressControl.ContextoOSC();
+                OnSelectionChanged(id);
+                tertiaryChannel.Mapping.Control = ventana.PressControl;
+                primaryChannel.Mapping.Control = ventana.HorizontalControl;
+                secondaryChannel.Mapping.Control = ventana.VerticalControl;
+                OnSelectionChanged(null);
+            }
+        }
+
+        private void RefreshButton_Click(object sender, RoutedEventArgs e)
+        {
+            string id = ResolveSelectedId();
+            if (id != null)
+            {
+                // The same id-then-null pattern brackets the highlight, which can move focus to
+                // several channels in turn; the last matching channel keeps the focus.
+                OnSelectionChanged(id);
+                HighlightMatchingChannels(id);
+                OnSelectionChanged(null);
+            }
+        }
+
+        private string ResolveSelectedId()
+        {
+            // The priority order is: first, the mapped control of the selected item when that item
+            // is one of this view's channels. Next, the tree's selected id when one of the
+            // channels already uses it. Otherwise, the first channel that has a mapping. If no
+            // channel has a mapping, the tree id is returned unchanged, which may be null.
+            string id = _ArbolConfiguracion.SelectedId;
+            ControlBase seleccionado = _ArbolConfiguracion.SelectedItem;
+            // Configure must have run first, because the channel list is created only there.
+            if (_DispositivosMIDIEntrada_Nota.Contains(seleccionado) && seleccionado.Mapping.Control != null)
+            {
+                return seleccionado.Mapping.Control.ContextoOSC();
+            }
+            if (primaryChannel.Mapping.Control?.ContextoOSC() != id
+                && secondaryChannel.Mapping.Control?.ContextoOSC() != id
+                && tertiaryChannel.Mapping.Control?.ContextoOSC() != id)
+            {
+                foreach (ControlBase control in _DispositivosMIDIEntrada_Nota)
+                {
+                    if (control.Mapping.Control != null)
+                    {
+                        return control.Mapping.Control.ContextoOSC();
+                    }
+                }
+            }
+            return id;
+        }
+
+        protected virtual void OnSelectionChanged(string id)
+        {
+            EventHandler<SelectionArgs> handler = SelectionChanged;
+            if (handler == null)
+            {
+                return;
+            }
+            handler(this, new SelectionArgs(id, Name));
+        }
+
+        private void _DispositivoMIDIEntrada_Controle_EventHandlerControle(object sender, InputDevice.ControlChangedEventArgs e)
+        {
+            // Incoming values are ignored in every mode except Run, including while mappings are
+            // being learned.
+            if (_ArbolConfiguracion.Mode == ConfigurationMode.Run)
+            {
+                string id = e.Control.Describe();
+                // The press channel is checked first. If the same hardware control is also mapped
+                // to an axis, a reset wins and the axis update is skipped.
+                if (id == tertiaryChannel.Mapping.Control?.Describe())
+                {
+                    // Device events are handled through the application dispatcher, so every
+                    // channel and indicator change runs on the UI thread. Invoke blocks the device
+                    // callback until that work finishes.
+                    Application.Current.Dispatcher.Invoke(new Action(() => ResetVolume(e)));
+                    return;
+                }
+                if (id == primaryChannel.Mapping.Control?.Describe())
+                {
+                    Application.Current.Dispatcher.Invoke(new Action(() => SetVolumeFromPosition(e)));
+                    return;
+                }
+                if (id == secondaryChannel.Mapping.Control?.Describe())
+                {
+                    Application.Current.Dispatcher.Invoke(new Action(() => SetPanFromPosition(e)));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A press value equal to the control's maximum only refreshes the indicator. Any other
+        /// value clears both axis channels and returns the indicator to its reset position.
+        /// </summary>
+        private void ResetVolume(InputDevice.ControlChangedEventArgs e)
+        {
+            if (tertiaryChannel.Mapping.Control.MatchesMaxValue(e.Valor))
+            {
+                slider.RefreshState();
+                return;
+            }
+            primaryChannel.Valor = null;
+            secondaryChannel.Valor = null;
+            slider.ResetPosition();
+        }
+
+        private void SetVolumeFromPosition(InputDevice.ControlChangedEventArgs e)
+        {
+            ControlMIDI Controle = primaryChannel.Mapping.Control as ControlMIDI;
+            float valor = e.Valor;
+            // Maximo must differ from Minimo, or the division gives NaN or Infinity and the Int32
+            // conversion fails. Example: with Minimo 0, Maximo 127 and value 64, Percentual is
+            // about 0.504; with Largura 300 the position is 0.504 * 278, which rounds to 140.
+            float Percentual = (valor - Controle.Minimo.GetValueOrDefault())
+                /
+                (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
+            slider.PosicionX = Convert.ToInt32(Percentual * (slider.Largura - 22));
+        }
+
+        private void SetPanFromPosition(InputDevice.ControlChangedEventArgs e)
+        {
+            ControlMIDI Controle = secondaryChannel.Mapping.Control as ControlMIDI;
+            float valor = e.Valor;
+            float Percentual = (valor - Controle.Minimo.GetValueOrDefault())
+                /
+                (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
+            // The sign is negated, so a rising value moves the indicator up. Example: with
+            // Percentual 0.5 and Altura 200, PosicionY is -89.
+            slider.PosicionY = Convert.ToInt32(-Percentual * (slider.Altura - 22));
+        }
+    }
+}

@@ -1,0 +1,280 @@
+using System;
+using System.Text;
+using System.Resources;
+using System.Collections.ObjectModel;
+namespace App.Midi
+{
+    public class NativeHandle : NamedItem
+    {
+        private nuint index;
+        private Native.HandleOwner info;
+        private bool isOpen;
+        private Native.RawHandle handle;
+        private NativeHandle(nuint index, Native.HandleOwner info) : base(info.Name)
+        {
+            this.index = index;
+            this.info = info;
+            isOpen = ConstantTable.Get(18176) != 0;
+        }
+
+        private static object syncRoot = ValueHolder1102.Invoke();
+        private static NativeHandle[] instances = null;
+        /// <summary>
+        /// Dropping the cached list makes the next read of Instances query the system again, so
+        /// newly installed ports appear.
+        /// </summary>
+        public static void ClearCache()
+        {
+            lock (syncRoot)
+            {
+                instances = null;
+            }
+        }
+
+        /// <summary>
+        /// The list is built once under syncRoot and then reused until ClearCache is called;
+        /// callers receive a read-only wrapper over the cached array.
+        /// </summary>
+        public static System.Collections.ObjectModel.ReadOnlyCollection<NativeHandle> Instances
+        {
+            get
+            {
+                lock (syncRoot)
+                {
+                    if (instances == null)
+                    {
+                        instances = LoadInstances();
+                    }
+                    return Nook2.Invoke(instances);
+                }
+            }
+
+        }
+
+        public bool IsOpen
+        {
+            get
+            {
+                lock (this)
+                {
+                    return isOpen;
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Opening a port that is already open throws, so each successful Open must be paired with
+        /// one Close.
+        /// </summary>
+        public void Open()
+        {
+            lock (this)
+            {
+                EnsureClosed();
+                CheckResult(Native.OpenOutput(out handle, index, null, ToNativeSize.Invoke((ulong)ConstantTable.Get(18092))));
+                isOpen = ConstantTable.Get(18096) != 0;
+            }
+        }
+
+        public void Close()
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.CloseOutput(handle));
+                isOpen = ConstantTable.Get(18104) != 0;
+            }
+        }
+
+        /// <summary>
+        /// Resets the open port through the system; the port stays open afterwards.
+        /// </summary>
+        public void Free()
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.ResetOutput(handle));
+            }
+        }
+
+        public void Connect(Stage stage, ControlValue value, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnect(stage, value, amount)));
+            }
+        }
+
+        public void ConnectWithOffset(Stage stage, ControlValue value, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnectWithOffset(stage, value, amount)));
+            }
+        }
+
+        /// <summary>
+        /// Sends the same connect message as Connect, with a fixed stage and the slot used as the
+        /// control value.
+        /// </summary>
+        public void Configure(SlotCode slot, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnect((Stage)ConstantTable.Get(18124), (ControlValue)slot, amount)));
+            }
+        }
+
+        public void Submit(Stage stage, ErrorCode code, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeSubmit(stage, code, amount)));
+            }
+        }
+
+        public void Fill(Stage stage, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeFill(stage, amount)));
+            }
+        }
+
+        public void Bind(Stage stage, BindValue binding)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeBind(stage, binding)));
+            }
+        }
+
+        public void WriteBytes(byte[] data)
+        {
+            lock (this)
+            {
+                nint buffer = default(nint);
+                uint headerSize = (uint)TypeSize.Invoke(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle));
+                Native.ByteBuffer header;
+                header = default(Native.ByteBuffer);
+                header.Data = AllocMemory.Invoke(data.Length);
+                for (int i = ConstantTable.Get(18144); i < data.Length; i += ConstantTable.Get(18148))
+                {
+                    WriteByteAt.Invoke(header.Data, i, data[i]);
+                }
+                // BufferLength and BytesRecorded both carry the full array length, so the whole
+                // block is sent as one message.
+                header.BufferLength = data.Length;
+                header.BytesRecorded = data.Length;
+                header.Flags = ConstantTable.Get(18152);
+                try
+                {
+                    // If allocating the header block fails, the data block allocated above is
+                    // released first so it does not leak.
+                    buffer = AllocMemory.Invoke(TypeSize.Invoke(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle)));
+                }
+                catch (Exception)
+                {
+                    Insignia.Invoke(header.Data);
+                    throw;
+                }
+                try
+                {
+                    // The header is copied into unmanaged memory because the native calls read it
+                    // through a pointer; if the copy fails, both allocations are released before
+                    // rethrowing.
+                    CopyToPointer.Invoke(header, buffer, ConstantTable.Get(18156) != 0);
+                }
+                catch (Exception)
+                {
+                    Insignia.Invoke(header.Data);
+                    Insignia.Invoke(buffer);
+                    throw;
+                }
+                // The header must be prepared before the long message is sent and unprepared
+                // afterwards; both native calls take the unmanaged copy in buffer, so the managed
+                // header struct alone is not enough.
+                CheckResult(Native.PrepareHeader(handle, buffer, headerSize));
+                CheckResult(Native.SendLongMessage(handle, buffer, headerSize));
+                CheckResult(Native.UnprepareHeader(handle, buffer, headerSize));
+                // Both unmanaged blocks are released only after UnprepareHeader returns; if any of
+                // the three native calls throws, these lines are not reached.
+                Insignia.Invoke(header.Data);
+                Insignia.Invoke(buffer);
+            }
+        }
+
+        public void Skip(Stage stage, int amount)
+        {
+            lock (this)
+            {
+                EnsureOpen();
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeSkip(stage, amount)));
+            }
+        }
+
+        /// <summary>
+        /// Turns a failed system call into a MessageException carrying the system's error text; if
+        /// the error text itself cannot be fetched, a fixed message is thrown instead.
+        /// </summary>
+        private static void CheckResult(Native.ResultCode result)
+        {
+            if (result != Native.ResultCode.NoError)
+            {
+                StringBuilder text = ValueHolder552.Invoke(ConstantTable.Get(18164));
+                result = Native.GetErrorText(result, text);
+                if (result != Native.ResultCode.NoError)
+                {
+                    throw new MessageException(StringTable.Get(90756));
+                }
+                throw new MessageException(SingletonHolder16.GetText(text));
+            }
+        }
+
+        /// <summary>
+        /// Every send method checks this first, so calling one before Open throws instead of
+        /// passing an invalid handle to the system.
+        /// </summary>
+        private void EnsureOpen()
+        {
+            if (!isOpen)
+            {
+                throw Exceptions.Invoke(StringTable.Get(94778));
+            }
+        }
+
+        private void EnsureClosed()
+        {
+            if (isOpen)
+            {
+                throw Exceptions.Invoke(StringTable.Get(94809));
+            }
+        }
+
+        /// <summary>
+        /// One entry per installed output port; the port index passed to the system is the same as
+        /// the array position.
+        /// </summary>
+        private static NativeHandle[] LoadInstances()
+        {
+            uint count = Native.GetDeviceCount();
+            NativeHandle[] result = new NativeHandle[(int)count];
+            for (uint i = (uint)ConstantTable.Get(18168); i < count; i += (uint)ConstantTable.Get(18172))
+            {
+                Native.HandleOwner caps;
+                caps = default(Native.HandleOwner);
+                Native.GetDeviceCaps(StaticHolder09.Invoke(i), out caps);
+                result[(int)i] = new NativeHandle(StaticHolder09.Invoke(i), caps);
+            }
+            return result;
+        }
+    }
+}

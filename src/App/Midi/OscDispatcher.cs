@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Core;
+using Core.Modelo;
+
+namespace App.Midi
+{
+    /// <summary>
+    /// Servidor que recebe mensagens OSC e as converte em alterações de controle.
+    /// </summary>
+    public class OscDispatcher : InputDevice
+    {
+        /// <summary>
+        /// Endereços para os quais devemos enviar um feedback da mensagem recebida.
+        /// </summary>
+        private List<TargetEntry> feedbackTargets;
+
+        private class TargetEntry
+        {
+            public IPEndPoint Endpoint;
+            public bool Enabled;
+            public long Timestamp;
+            public bool Verified;
+        }
+
+        /// <summary>
+        /// Receptor dos pacotes OSC.
+        /// </summary>
+        private OscTransport address;
+
+        /// <summary>
+        /// Canal Osc com as configurações do receptor dos pacotes OSC.
+        /// </summary>
+        private ServidorOSC _servidorOSCModelo;
+
+        /// <summary>
+        /// Thread que processa as mensagens recebidas.
+        /// </summary>
+        private Thread sendingThread;
+
+        private BlockingCollection<QueuedEvent> sendingQueue;
+
+        private CancellationTokenSource sendingThreadCancellationSource;
+
+        /// <summary>
+        /// Inicia uma nova instância do OscDispatcher.
+        /// </summary>
+        /// <param name="Connection">Objeto que possui configurações do canal</param>
+        public OscDispatcher(ServidorOSC Connection)
+        {
+            key = StringTable.GetString(18460);
+            layout = (Mode)ConstantTable.GetInt32(21548);
+            _servidorOSCModelo = Connection;
+            this.feedbackTargets = new List<TargetEntry>();
+            foreach(OscSendTarget sendTarget in _servidorOSCModelo.SendTargets)
+            {
+                IPEndPoint targetAddress = new IPEndPoint(System.Net.IPAddress.Parse(sendTarget.IPAddress),
+                    (int)sendTarget.Port);
+                this.feedbackTargets.Add(new TargetEntry() { Endpoint = targetAddress });
+            }
+        }
+
+        /// <summary>
+        /// Receptor dos pacotes OSC.
+        /// </summary>
+        public OscTransport Transport
+        {
+            get
+            {
+                return this.address;
+            }
+        }
+
+        /// <summary>
+        /// Cria um pacote de mensagem OSC com o endereço informado.
+        /// </summary>
+        /// <param name="address">Endereço da mensagem</param>
+        /// <returns>Mensagem não endereçada</returns>
+        public MessagePacket CreateMessage(string address)
+        {
+            return new MessagePacket(this.address.Collection, address);
+        }
+
+        public MessagePacket CreateMessage(string address, object initialValue)
+        {
+            return new MessagePacket(this.address.Collection, address, initialValue);
+        }
+
+        #region Métodos de controle do listener OSC
+
+        /// <summary>
+        /// Inicia a thread de processamento das mensagens e o receptor de pacotes OSC.
+        /// </summary>
+        public override bool Initialize()
+        {
+            this.sendingQueue = new BlockingCollection<QueuedEvent>();
+            this.sendingThreadCancellationSource = new CancellationTokenSource();
+            ThreadStart threadStart = new ThreadStart(this.SendingThread);
+            this.sendingThread = new Thread(threadStart);
+            this.sendingThread.IsBackground = ConstantTable.GetInt32(21448) != 0;
+            this.sendingThread.Start();
+
+            this.address = new OscTransport(TransportType.Udp, IPAddress.Any, _servidorOSCModelo.Port, ConstantTable.GetInt32(21456) != 0);
+            this.address.EnableBroadcast = ConstantTable.GetInt32(21460) != 0;
+            this.address.PacketReceived += new EventHandler<SessionEventArgs>(address_PacketReceived);
+            this.address.Start();
+
+            Debug.controlStatus.IsOn = this.address.IsOpen;
+
+            this.isActive = ConstantTable.GetInt32(21464) != 0;
+            return ConstantTable.GetInt32(21468) != 0;
+        }
+
+        /// <summary>
+        /// Para o processamento das mensagens e o receptor dos pacotes OSC.
+        /// </summary>
+        public override void Stop()
+        {
+            this.isActive = ConstantTable.GetInt32(21472) != 0;
+
+            this.sendingThreadCancellationSource.Dispose();
+            if (address != null)
+            {
+                address.PacketReceived -= new EventHandler<SessionEventArgs>(address_PacketReceived);
+                address.Stop();
+                address = null;
+            }
+        }
+
+        /// <summary>
+        /// Envia uma mensagem OSC para o destino informado ou, sem destino, para os destinos conhecidos.
+        /// </summary>
+        /// <param name="oscMessageFactory">Mensagem osc criada por CreateMessage</param>
+        public void Send(MessagePacket oscMessageFactory, IPEndPoint target = null, bool onlyEnabled = false)
+        {
+            try
+            {
+                if (target != null)
+                {
+                    oscMessageFactory.SendToTarget(target);
+                }
+                else
+                {
+                    this.RefreshFeedbackTargets();
+                    IEnumerator<TargetEntry> feedbackEnumerator = this.feedbackTargets.ToList().GetEnumerator();
+                    while (feedbackEnumerator.MoveNext())
+                    { 
+                        TargetEntry feedbackTarget = feedbackEnumerator.Current;
+                        if (onlyEnabled && !feedbackTarget.Enabled)
+                        {
+                            continue;
+                        }
+
+                        if (oscMessageFactory.Address == Address.HandShakeRDP &&
+                            feedbackTarget.Enabled && !feedbackTarget.Verified)
+                        {
+                            this.HandleSendOscMessage(feedbackTarget.Endpoint, ConstantTable.GetInt32(21484) != 0);
+                        }
+                        else
+                        {
+                            oscMessageFactory.SendToTarget(feedbackTarget.Endpoint);
+                        }
+                    }
+                }
+            }
+            catch(Exception)
+            {
+            }
+        }
+
+        #endregion
+
+        #region Envio de mensagens
+
+        /// <summary>
+        /// Indica se o servidor possui destinos ativos
+        /// </summary>
+        public bool HasActiveTargets
+        {
+            get
+            {
+                return this.feedbackTargets.Where(x => x.Enabled).Count() > 0;
+            }
+        }
+
+        private void RefreshFeedbackTargets()
+        {
+            this.feedbackTargets.RemoveAll(
+                x => x.Enabled && (DateTime.Now.Ticks - x.Timestamp) > ConstantTable.GetInt32(21476));
+        }
+
+        private void HandleSendOscMessage(System.Net.IPEndPoint target, bool skipIncompatible)
+        {
+            DefaultActions settings = AppRuntime.Settings as DefaultActions;
+            MessagePacket message = this.CreateMessage(Address.HandShakeRDP);
+
+            message.Write<bool>(skipIncompatible);
+            message.Write<string>(settings.DataFilePath);
+            message.SendToTarget(target);
+        }
+
+        #endregion
+
+        #region Recebimento de mensagens
+
+        private struct QueuedEvent
+        {
+            public object Sender;
+            public SessionEventArgs Args;
+        }
+
+        /// <summary>
+        /// Quando um pacote for recebido pelo Receiver do canal de Controle, todas as threads do Receiver estarão bloqueadas
+        /// até que o método retorne, portanto as mensagens precisam ser devidamente enviadas para outra thread, para que o método
+        /// retorne o mais rápido possível.
+        /// </summary>
+        private void address_PacketReceived(object sender, SessionEventArgs e)
+        {
+            QueuedEvent bufferedMessage = new QueuedEvent {
+                Sender = sender,
+                Args = e
+            };
+            this.sendingQueue.Add(bufferedMessage);
+        }
+
+        /// <summary>
+        /// Processa, em thread própria, as mensagens recebidas e enfileiradas.
+        /// </summary>
+        private void SendingThread()
+        {
+            try
+            {
+                while (!sendingThreadCancellationSource.IsCancellationRequested)
+                {
+                    QueuedEvent bufferedMessage = this.sendingQueue.Take(this.sendingThreadCancellationSource.Token);
+                    this.ProcessMessage(bufferedMessage.Sender, bufferedMessage.Args);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Trata o handshake dos clientes e converte os valores recebidos em alterações de controle.
+        /// </summary>
+        private void ProcessMessage(object sender, SessionEventArgs e)
+        {
+            string messageAddress = e.Session.Address;
+            if (messageAddress == Address.HandShakeRDP)
+            {
+                this.RefreshFeedbackTargets();
+                TargetEntry finalTarget = this.feedbackTargets.Where(x => x.Endpoint.Equals(e.Session.Target)).FirstOrDefault();
+                if (finalTarget == null)
+                {
+                    finalTarget = new TargetEntry() { Endpoint = e.Session.Target };
+                    if (!this.feedbackTargets.Contains(finalTarget))
+                    {
+                        this.feedbackTargets.Add(finalTarget);
+                    }
+                }
+
+                finalTarget.Enabled = ConstantTable.GetInt32(21488) != 0;
+                finalTarget.Timestamp = DateTime.Now.Ticks;
+                bool compatible = ConstantTable.GetInt32(21492) != 0;
+                try
+                {
+                    Version remoteVersion = new Version(e.Session.Arguments[ConstantTable.GetInt32(21496)].ToString());
+                    Version requiredVersion = new Version(StringTable.GetString(98934));
+                    compatible = (remoteVersion.CompareTo(requiredVersion) < ConstantTable.GetInt32(21500)) == (ConstantTable.GetInt32(21504) != 0);
+                }
+                catch (Exception)
+                {
+                }
+
+                finalTarget.Verified = compatible;
+                if (!compatible)
+                {
+                    this.HandleSendOscMessage(e.Session.Target, ConstantTable.GetInt32(21508) != 0);
+                    return;
+                }
+            }
+            else if (messageAddress == StringTable.GetString(98941))
+            {
+                string reply = Environment.MachineName;
+                this.CreateMessage(messageAddress, reply).SendToTarget(e.Session.Target);
+                return;
+            }
+
+            if (e.Session.Arguments.Count > ConstantTable.GetInt32(21512))
+            {
+                object value = e.Session.Arguments[ConstantTable.GetInt32(21516)];
+                int? controlValue = null;
+                ControlOSC control = new ControlOSC
+                {
+                    Name = Label,
+                    Address = messageAddress
+                };
+
+                if (value is bool)
+                {
+                    controlValue = (bool)value ? ConstantTable.GetInt32(21524) : ConstantTable.GetInt32(21520);
+                    control.MinValue = ConstantTable.GetInt32(21528);
+                    control.MaxValue = ConstantTable.GetInt32(21532);
+                }
+                else if (value is float)
+                {
+                    controlValue = Convert.ToInt32((float)value * ConstantTable.GetSingle(21536));
+                    control.MinValue = ConstantTable.GetInt32(21540);
+                    control.MaxValue = ConstantTable.GetInt32(21544);
+                }
+
+                if (controlValue.HasValue)
+                {
+                    RaiseControlChanged(this, new ControlChangedEventArgs(control, controlValue.Value, e.Session.Target));
+                }
+            }
+        }
+
+        #endregion
+    }
+}

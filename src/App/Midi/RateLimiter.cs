@@ -1,0 +1,452 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+
+namespace App.Midi
+{
+	public class RateLimiter
+	{
+		private object _timeLock;
+
+		private float _rate;
+
+		private float _msPerTick;
+
+		private long _offset;
+
+		private Stopwatch _stopwatch;
+
+		private object _stateLock;
+
+		private bool _running;
+
+		private Thread _thread;
+
+		private object _queueLock;
+
+		private bool _stopRequested;
+
+		private float _currentTime;
+
+		private WorkQueue _queue;
+
+		[ThreadStatic]
+		private static bool _isWorkerThread;
+
+		public RateLimiter(float rate)
+		{
+			if (rate <= ConstantTable.GetSingle(16896))
+			{
+				throw new ArgumentOutOfRangeException(StringTable.Get(89822));
+			}
+			_timeLock = new object();
+			_rate = rate;
+			_msPerTick = ConstantTable.GetSingle(16900) / rate;
+			_offset = ConstantTable.GetInt32(16904);
+			_stopwatch = new Stopwatch();
+			_stateLock = new object();
+			_running = ConstantTable.GetInt32(16908) != 0;
+			_thread = null;
+			_queueLock = new object();
+			_stopRequested = ConstantTable.GetInt32(16912) != 0;
+			_currentTime = ConstantTable.GetSingle(16916);
+			_queue = new WorkQueue();
+		}
+
+		public float ElapsedTime
+		{
+			get
+			{
+				// On the worker thread this returns the time of the items now being run, not the
+				// live clock, so handlers see the exact time they were scheduled for.
+				if (_isWorkerThread)
+				{
+					return _currentTime;
+				}
+				object timeLock = _timeLock;
+				bool flag = ConstantTable.GetInt32(16800) != 0;
+				try
+				{
+					LockEnter.Invoke(timeLock, ref flag);
+					// The clock in ticks is the stopwatch reading plus the offset, divided by ms
+					// per tick. The offset carries the position across rate changes.
+					return (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
+				}
+				finally
+				{
+					if (flag)
+					{
+						LockExit.Invoke(timeLock);
+					}
+				}
+			}
+		}
+
+		public float Rate
+		{
+			get
+			{
+				object timeLock = _timeLock;
+				bool flag = ConstantTable.GetInt32(16804) != 0;
+				try
+				{
+					LockEnter.Invoke(timeLock, ref flag);
+					return _rate;
+				}
+				finally
+				{
+					if (flag)
+					{
+						LockExit.Invoke(timeLock);
+					}
+				}
+			}
+			set
+			{
+				object timeLock = _timeLock;
+				bool flag = ConstantTable.GetInt32(16808) != 0;
+				try
+				{
+					LockEnter.Invoke(timeLock, ref flag);
+					float num = value;
+					float num2 = ConstantTable.GetSingle(16812) / num;
+					long num3 = Lantern.Run(_stopwatch);
+					// Rebases the offset so the elapsed time in ticks stays the same across the
+					// rate change: the old tick position times the new ms per tick, minus the raw
+					// stopwatch reading. Without this the playback position would jump whenever
+					// the rate changes.
+					long num4 = (long)((num3 + _offset) / _msPerTick * num2) - num3;
+					_rate = num;
+					_msPerTick = num2;
+					_offset = num4;
+				}
+				finally
+				{
+					if (flag)
+					{
+						LockExit.Invoke(timeLock);
+					}
+				}
+				timeLock = _queueLock;
+				flag = ConstantTable.GetInt32(16816) != 0;
+				try
+				{
+					LockEnter.Invoke(timeLock, ref flag);
+					// Called after the rate change so the worker thread, which may be sleeping on
+					// a delay computed with the old ms per tick, works out its wait again.
+					SingletonHolder105.Invoke(_queueLock);
+				}
+				finally
+				{
+					if (flag)
+					{
+						LockExit.Invoke(timeLock);
+					}
+				}
+			}
+		}
+
+		public bool IsRunning
+		{
+			get
+			{
+				// The worker thread only exists while the clock is running, so it can answer
+				// without taking the state lock.
+				if (_isWorkerThread)
+				{
+					return ConstantTable.GetInt32(16820) != 0;
+				}
+				object obj = _stateLock;
+				bool flag = ConstantTable.GetInt32(16824) != 0;
+				try
+				{
+					LockEnter.Invoke(obj, ref flag);
+					return _running;
+				}
+				finally
+				{
+					if (flag)
+					{
+						LockExit.Invoke(obj);
+					}
+				}
+			}
+		}
+
+		public void Start()
+		{
+			if (_isWorkerThread)
+			{
+				throw Exceptions.Invoke(StringTable.Get(89610));
+			}
+			object obj = _stateLock;
+			bool flag = ConstantTable.GetInt32(16828) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+
+				if (_running)
+				{
+					throw Exceptions.Invoke(StringTable.Get(89610));
+				}
+				Espy.Run(_stopwatch);
+				_stopRequested = ConstantTable.GetInt32(16832) != 0;
+				// The worker is created and started while the state lock is held, so a concurrent
+				// Stop cannot see _running set before the thread exists.
+				_thread = StaticHolder47.Invoke(new ThreadStart(WorkerLoop));
+				ThreadLauncher.Run(_thread);
+				_running = ConstantTable.GetInt32(16836) != 0;
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+
+		public void Stop()
+		{
+			if (_isWorkerThread)
+			{
+				throw Exceptions.Invoke(StringTable.Get(89655));
+			}
+			object obj = _stateLock;
+			bool flag = ConstantTable.GetInt32(16840) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+
+				if (_running)
+				{
+					object obj2 = _queueLock;
+					bool flag2 = ConstantTable.GetInt32(16844) != 0;
+					try
+					{
+						// The stop flag is set and the worker signalled under the queue lock. The
+						// worker reads the flag under the same lock, so it cannot miss the signal.
+						LockEnter.Invoke(obj2, ref flag2);
+						_stopRequested = ConstantTable.GetInt32(16848) != 0;
+						SingletonHolder105.Invoke(_queueLock);
+					}
+					finally
+					{
+						if (flag2)
+						{
+							LockExit.Invoke(obj2);
+						}
+					}
+					// Join happens while the state lock is still held, so Start cannot create a
+					// second worker before this one exits.
+					ThreadJoiner.Run(_thread);
+					_thread = null;
+					StaticHolder109.Run(_stopwatch);
+					_running = ConstantTable.GetInt32(16852) != 0;
+					return;
+				}
+				throw Exceptions.Invoke(StringTable.Get(89744));
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+
+		public void Reset()
+		{
+			if (_isWorkerThread)
+			{
+				throw Exceptions.Invoke(StringTable.Get(89787));
+			}
+			object obj = _stateLock;
+			bool flag = ConstantTable.GetInt32(16856) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+				// Reset is refused while running because it rewrites the offset and clears the
+				// queue that the worker reads.
+				if (_running)
+				{
+					throw Exceptions.Invoke(StringTable.Get(89787));
+				}
+				SingletonHolder97.Run(_stopwatch);
+				_offset = ConstantTable.GetInt32(16860);
+				object obj2 = _queueLock;
+				bool flag2 = ConstantTable.GetInt32(16864) != 0;
+				try
+				{
+					LockEnter.Invoke(obj2, ref flag2);
+					_queue.Clear();
+					SingletonHolder105.Invoke(_queueLock);
+					return;
+				}
+				finally
+				{
+					if (flag2)
+					{
+						LockExit.Invoke(obj2);
+					}
+				}
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+
+		public void Enqueue(WorkItem item)
+		{
+			object obj = _queueLock;
+			bool flag = ConstantTable.GetInt32(16868) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+				_queue.Add(item);
+				SingletonHolder105.Invoke(_queueLock);
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+
+		public void EnqueueAll(List<WorkItem> items, float timeOffset)
+		{
+			object obj = _queueLock;
+			bool flag = ConstantTable.GetInt32(16872) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+				List<WorkItem>.Enumerator enumerator;
+				// When the offset equals the constant, items are added as they are; otherwise each
+				// item is shifted by timeOffset first.
+				if (timeOffset == ConstantTable.GetSingle(16876))
+				{
+					enumerator = LocaleTable.Run(items);
+					try
+					{
+						while (EnumeratorAdvance.Invoke(ref enumerator))
+						{
+							WorkItem item = Mortar.Invoke(ref enumerator);
+							_queue.Add(item);
+						}
+					}
+					finally
+					{
+						enumerator.Dispose();
+					}
+				}
+				else
+				{
+					enumerator = LocaleTable.Run(items);
+					try
+					{
+						while (EnumeratorAdvance.Invoke(ref enumerator))
+						{
+							WorkItem item = Mortar.Invoke(ref enumerator);
+							_queue.Add(item.WithTimeOffset(timeOffset));
+						}
+					}
+					finally
+					{
+						enumerator.Dispose();
+					}
+				}
+				// Signalled once after the whole batch, so the worker sees every item before it
+				// recomputes its wait.
+				SingletonHolder105.Invoke(_queueLock);
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns the wait in ms until the given tick time, clamped by LongMath against the
+		/// constant. Times already past give that clamp value instead of a negative wait.
+		/// </summary>
+		private long GetDelay(float time)
+		{
+			float num = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
+			return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - num) * _msPerTick));
+		}
+
+		private void WorkerLoop()
+		{
+			// Marks this thread so the public members can tell calls made from inside a work item
+			// apart.
+			_isWorkerThread = ConstantTable.GetInt32(16884) != 0;
+			object obj = _queueLock;
+			bool flag = ConstantTable.GetInt32(16888) != 0;
+			try
+			{
+				LockEnter.Invoke(obj, ref flag);
+				while (true)
+				{
+					if (_stopRequested)
+					{
+						return;
+					}
+					if (_queue.IsEmpty)
+					{
+						// Waits with the queue lock released until Enqueue, a rate change, Reset
+						// or Stop signals.
+						Wedge.Invoke(_queueLock);
+					}
+					else
+					{
+						long num = GetDelay(_queue.NextTime);
+						if (num > ConstantTable.GetInt32(16892))
+						{
+							// A timed wait for the delay; a signal that arrives first wakes it
+							// early, so the delay is recomputed.
+							SingletonHolder40.Invoke(_queueLock, (int)num);
+						}
+						else
+						{
+							// Set before the due items run, so ElapsedTime read inside Execute
+							// returns this item time.
+							_currentTime = _queue.NextTime;
+							List<WorkItem>.Enumerator enumerator = LocaleTable.Run(_queue.TakeDue());
+							try
+							{
+								while (EnumeratorAdvance.Invoke(ref enumerator))
+								{
+									// Items run while the queue lock is held, so Enqueue calls
+									// from other threads block until the batch finishes.
+									Mortar.Invoke(ref enumerator).Execute();
+								}
+							}
+							finally
+							{
+								enumerator.Dispose();
+							}
+						}
+					}
+				}
+			}
+			finally
+			{
+				if (flag)
+				{
+					LockExit.Invoke(obj);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,369 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Core.Modelo;
+using Xceed.Wpf.Toolkit.Core.Converters;
+using System.Xml.Serialization;
+using App.Midi;
+
+namespace Core.Modelo
+{
+    /// <summary>
+    /// Clase que contiene los datos de configuración. No pueden existir dos dispositivoEntradas con el mismo nombre
+    /// </summary>
+    public class Configuracion
+    {
+        public Configuracion()
+        {
+            // Starts with an empty list so the device queries work on a new instance; the setter
+            // can still replace it.
+            DispositivosEntrada = new List<DispositivoEntrada>();
+        }
+
+        public static string ActionTitle = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_INACTIVO;
+        public static string UnmappedControlKey = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_ACTIVO_ASUMIENDO_CONTROLES;
+        public static string NoteLabel = Recursos.Cadenas.CONFIGURACION_TAG_ERROR_ES_INACTIVO_TIENE_CONTROLES;
+        public static string DuplicateTag = Recursos.Cadenas.CONFIGURACION_TAG_DISPOSITIVO_SIN_CONTROLES;
+        public static string ConflictTag = Recursos.Cadenas.CONFIGURACION_TAG_NO_CONTROLES_QUE_ENVIAR;
+       
+        string nombre;
+        /// <summary>
+        /// Nombre que identifica a la configuracion del usuario
+        /// </summary>
+        public string Nombre
+        {
+            get { return nombre; }
+            set { nombre = value; }
+        }
+
+        List<DispositivoEntrada> dispositivosEntrada;
+        /// <summary>
+        /// Colección de dispositivos de entrada guardados
+        /// </summary>
+        public List<DispositivoEntrada> DispositivosEntrada
+        {
+            get { return dispositivosEntrada; }
+            set { dispositivosEntrada = value; }
+        }
+
+
+        private bool habilitarServidorOSCSolvoTraApp;
+
+        public bool HabServidorOSCSolvoTraApp
+        {
+            get { return habilitarServidorOSCSolvoTraApp; }
+            set { habilitarServidorOSCSolvoTraApp = value; }
+        }
+
+        private bool habilitarServidorOSCOtrasApps;
+
+        public bool HabServidorOSCOtrasApps
+        {
+            get { return habilitarServidorOSCOtrasApps; }
+            set { habilitarServidorOSCOtrasApps = value; }
+        }
+
+        /// <summary>
+        /// Obtiene si existen entradas en tipo teclado en la configuración
+        /// </summary>
+        public bool HasKeyboard
+        {
+            get
+            {
+                return GetControlsOfType<Teclado>().Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// Obtiene si las configuraciones hacen uso de SO Servidor (para bloquearlo en proceso controlador)
+        /// </summary>
+        public bool HasOscServer
+        {
+            get
+            {
+                // Both conditions must hold: at least one OSC server device exists, and at least
+                // one of the two server flags is enabled.
+                return (this.GetControlsOfType<ServidorOSC>().Count > 0) &&
+                    ((HabServidorOSCSolvoTraApp) || (HabServidorOSCOtrasApps));
+            }
+        }
+
+
+        /// <summary>
+        /// Obtiene si las configuraciones hacen uso de hardware MIDI solamente en entrada (para ocultar carpeta del MIDI Mapper)
+        /// </summary>
+        public bool HasMidiController
+        {
+            get
+            {
+                return GetControlsOfType<ControladorMIDI>().Count > 0;
+            }
+        }
+        /// <summary>
+        /// Obtiene el dispositivo a partir de su nombre.
+        /// </summary>
+        /// <param name="nombre">Nombre del dispositivo a obtener</param>
+        /// <returns>DispositivoEntrada con el nombre buscado</returns>
+        public DispositivoEntrada FindInputDevice(string nombre)
+        {
+            // Returns null when no device has this tag; if several match, the first in list order
+            // wins.
+            return DispositivosEntrada.Where(dispositivo => dispositivo.ObtenerTag() == nombre).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Permite obtener los dispositivos que están incluidos dentro de un tipo especifico
+        /// </summary>
+        /// <typeparam name="TipoBuscado">El tipo buscado en todos los dispositivos</typeparam>
+        /// <returns>Colección de dispositivos de entrada con el tipo buscado</returns>
+        public List<TipoBuscado> GetControlsOfType<TipoBuscado>()
+        {
+            var colDispositivos = DispositivosEntrada.OfType<TipoBuscado>();
+            // Each call builds a new list, so changing the result leaves DispositivosEntrada
+            // untouched.
+            return colDispositivos.Select(x => x).ToList();
+        }       
+
+        /// <summary>
+        /// Obtiene el color según el nombre del dispositivo de entrada
+        /// </summary>
+        /// <param name="tag">Nombre del dispositivo buscado</param>
+        /// <returns>Color del dispositivo</returns>
+        public System.Windows.Media.Color GetDeviceColor(string tag)
+        {
+            // Transparent is returned whenever no device matches the tag.
+            System.Windows.Media.Color color = System.Windows.Media.Colors.Transparent;
+            DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.ObtenerTag() == tag).FirstOrDefault();
+            if (disp != null)
+                color = ParseColor(disp.ObtenerTipo());
+
+            return color;
+        }
+
+        public static System.Windows.Media.Color ParseColor(string color)
+        {
+            // ConvertFromString accepts colour names or hex forms such as "#FF0000"; an
+            // unrecognised string throws FormatException instead of returning a default.
+            return (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(color);
+        }
+
+
+        public System.Windows.Media.Color GetDeviceColor(Control control)
+        {
+            string tag = null;
+            // A null control leaves the tag null, which normally matches no device and yields
+            // Transparent.
+            if (control != null)
+                tag = control.Describe();
+            
+            return GetDeviceColor(tag);
+        }
+
+        /// <summary>
+        /// Método que actualiza el mapeo basándose en la lista de dispositivos de entrada. 
+        /// </summary>
+        public virtual void BuildMappings(Dictionary<string, List<string>> dispositivosNoExistentes, List<string> eliminados, List<string> alertas)
+        {
+            // All three output lists are emptied first, so after the call they hold only this
+            // run's results.
+            dispositivosNoExistentes.Clear();
+            eliminados.Clear(); 
+            alertas.Clear();
+
+            //Clave el nombre del control y valor el mapeo
+            Dictionary<string, Mapeado> referencias = new Dictionary<string, Mapeado>();
+            // Iterate over a snapshot of the device list, so the loop is unaffected if the
+            // collection is replaced or changed while it runs.
+            foreach (DispositivoEntrada dispEntrada in DispositivosEntrada.ToList())
+            {
+                List<string> noEncontrados = new List<string>();
+                // Dictionary.Add throws ArgumentException if two devices return the same tag, so
+                // this relies on the class rule that device names are unique.
+                dispositivosNoExistentes.Add(dispEntrada.ObtenerTag(), noEncontrados);
+                foreach (Mapeado mapeo in dispEntrada.Mapeo)
+                {
+                    Control control = mapeo.control;
+                    if (control != null)
+                    {
+                        string nombre = control.Describe();
+                        //No existe la referencia:
+                        if (!referencias.ContainsKey(nombre))
+                            referencias[nombre] = mapeo;
+                        else
+                        {
+                            //Hay un conflicto. Existe la referencia en el hash:
+                            ControlMIDI cMIDIAux = referencias[nombre].control as ControlMIDI;
+                            ControlMIDI cMIDI = mapeo.control as ControlMIDI;
+                            ControlTeclado cTecAux = referencias[nombre].control as ControlTeclado;
+                            ControlTeclado cTeclado = mapeo.control as ControlTeclado;
+                            // A repeat is only let through when both the new and the reference
+                            // actions are active and the controls differ. That means a different
+                            // MIDI port, or keyboard controls that are not Equal. Every other
+                            // repeat is recorded.
+                            if (mapeo.accion.EsActivo())
+                            {
+                                if (referencias[nombre].accion.EsActivo())
+                                {
+                                    if (!(cMIDI != null && cMIDI.ObtenerPuerto() == cMIDIAux.ObtenerPuerto()
+                                        || (cTeclado != null && cTeclado.Equals(cTecAux))))
+                                    { //Controles diferentes:
+                                        continue;
+                                    }
+                                }
+                            }
+                            // Each control name is recorded at most once per device, even if it
+                            // repeats several times within that device.
+                            if (!noEncontrados.Contains(control.Describe()))
+                                noEncontrados.Add(control.Describe());
+                        }
+                    }
+
+                }
+            }
+
+            // The break means at most one UnmappedControlKey entry is added, however many devices
+            // pass the threshold.
+            foreach (KeyValuePair<string, List<string>> listaEliminados in dispositivosNoExistentes)
+            {
+                if (listaEliminados.Value.Count > 52)
+                {
+                    eliminados.Add(UnmappedControlKey);
+                    break;
+                }
+            }
+
+            ChequearErroresConTeclado(alertas);
+        }
+
+        /// <summary>
+        /// Método que chequea errores con el dispisitivo de entrada de tipo teclado
+        /// </summary>
+        private void ChequearErroresConTeclado(List<string> alertas)
+        {
+            // These flags are shared across all devices, so each of the two alerts is added at
+            // most once per check.
+            bool controlNotaINI = false;
+            bool controlNotaFIN = false;
+            //Vemos si hay controles que no estan asociados con el dispositivo de entrada de tipo teclado
+            foreach (DispositivoEntrada dispEntrada in DispositivosEntrada.ToList())
+            {
+                // Only mappings whose action receives note commands are checked; other command
+                // types never produce these alerts.
+                List<Mapeado> mapeosAux = dispEntrada.Mapeo.Where(c => c.accion.ComandosRecibidos == TipoComandos.ComandoNota).ToList().ToList();
+                foreach (Mapeado mapeo in mapeosAux.ToList())
+                {
+                    ControlMIDI control = mapeo.control as ControlMIDI;
+
+                    if (control != null)
+                    {
+                        if (!controlNotaINI && control.TipoMensaje == TipoComandos.Promiscuo.NoteOn)
+                        {
+                            if (!(control.ObtenerNota() == Teclado.NOTA_B0.Nota && control.ObtenerPuerto() == Teclado.NOTA_B0.Puerto))
+                            {
+                                controlNotaINI = true;
+                                alertas.Add(DuplicateTag);
+                                // Once the start-note alert is raised, the end-note check is
+                                // skipped for this same mapping. Later mappings can still raise
+                                // it.
+                                continue;
+                            }
+                        }
+
+                        if (!controlNotaFIN && control.TipoMensaje == TipoComandos.Promiscuo.NoteOn)
+                        {
+                            // A mapping passes this check only if its note equals NOTA_C8's note
+                            // and its port lies within the inclusive range from NOTA_B0's port to
+                            // NOTA_C8's port.
+                            if (!(control.ObtenerNota() == Teclado.NOTA_C8.Nota
+                                && control.ObtenerPuerto() >= Teclado.NOTA_B0.Puerto
+                                && control.ObtenerPuerto() <= Teclado.NOTA_C8.Puerto))
+                            {
+                                controlNotaFIN = true;
+                                alertas.Add(ConflictTag);
+                            }
+                        }
+                    }
+                }
+            }
+
+
+        }
+
+        /// <summary>
+        /// Método que recorre todas las configuraciones y elimina las referencias de los mapeos de tipo control
+        /// </summary>
+        public void ResetMappings()
+        {
+            foreach (DispositivoEntrada dispEntrada in DispositivosEntrada.ToList())
+            {
+                // Clearing the control makes BuildMappings skip this mapping, since it ignores
+                // mappings with a null control.
+                foreach (Mapeado mapeado in dispEntrada.Mapeo.ToList())
+                    mapeado.control = null;
+            }
+        }
+
+
+        /// <summary>
+        /// Evalua si se puede aceptar el control recibido  por el controlador. Actualiza resultado e informa
+        /// además si el control que pide activar el control es de burbuja.
+        /// </summary>
+        /// <param name="accion">Acción generadora del control</param>
+        /// <param name="control">El control atendido</param>
+        /// <param name="resultado">El resultado de información</param>
+        /// <param name="marcas">Las marcas úitles para formar el mensaje del resultado</param>
+        /// <returns>Verdadero si se ace´pta mostrar el control o falso en caso contrario.</returns>
+        public virtual bool ValidateAction(Accion accion, Control control, out string marcas, out string resultado,
+            out Core.TipoResultadosProceso tipoResultado)
+        {
+            bool bRet = true;
+            marcas = null;
+            resultado = null;
+            tipoResultado = Core.TipoResultadosProceso.procesado;
+
+            // The control must describe the name of an existing device. FindInputDevice returns
+            // null otherwise, and reading TipoDispositivo then throws NullReferenceException.
+            Mode comando = FindInputDevice(control.Describe()).TipoDispositivo;
+            //si el nombre ya existia comprobamos el mapeado
+            if (accion.DispositivoEntrada != null)
+            {
+                // An action whose own device has the same type as the control's device is
+                // rejected.
+                if (accion.DispositivoEntrada.TipoDispositivo == comando)
+                {
+                    bRet = false;
+                }
+            }
+
+            // This branch only runs when the action was not already rejected by the device type
+            // check.
+            if (bRet && comando == Mode.Promiscuo)
+            {
+                // Pitch wheel and control change actions are accepted with marks and a result set;
+                // all other commands are judged by the triggering velocity.
+                if (accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
+                {
+                    marcas = ActionTitle;
+                    resultado = DuplicateTag;
+                    bRet = true;
+                }
+                else
+                {
+                    // A zero velocity is treated as an incoherent value and the action is
+                    // rejected; any non-zero velocity is accepted.
+                    if (accion.ControlMIDIDesencadenante.Velocity == 0)
+                    {
+                        resultado = NoteLabel;
+                        tipoResultado = TipoResultadosProceso.valorIncoherente;
+                        bRet = false;
+                    }
+                    else
+                        marcas = UnmappedControlKey;
+                }
+            }
+
+            return bRet;
+        }
+        
+    }
+}

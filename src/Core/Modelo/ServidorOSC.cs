@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Design;
+using System.Text;
+using App.Midi;
+
+namespace Core.Modelo
+{
+	public class ServidorOSC:DispositivoEntrada,ICloneable
+	{
+		/// <summary>
+		/// Static, so one value is shared by every instance.
+		/// </summary>
+		public static string ServerAddress;
+		public static int DefaultPort;
+		
+		private int _listenPort=ConstantTable.GetValue(19884);
+		
+		private List<OscSendTarget> _oscSendTargets=new List<OscSendTarget>();
+
+		public ServidorOSC()
+		{
+			DeviceIdSetter.Invoke(this,StringTable.GetString(18460));
+			ValueHolder982.Invoke(this,StringTable.GetString(96577));
+			PropertySetter.Invoke(this,StringTable.GetString(96598));
+		}
+
+		public int ListenPort
+		{
+			get
+			{
+				return _listenPort;
+			}
+			set
+			{
+				_listenPort=value;
+			}
+		}
+
+		/// <summary>
+		/// The setter stores the given list itself, so later changes to it show here.
+		/// </summary>
+		public List<OscSendTarget> OscSendTargets
+		{
+			get
+			{
+				return _oscSendTargets;
+			}
+			set
+			{
+				_oscSendTargets=value;
+			}
+		}
+
+		/// <summary>
+		/// Hides the base Clone with new, so a call through a DispositivoEntrada reference runs the
+		/// base version, not this one.
+		/// </summary>
+		public new object Clone()
+		{
+			return ObjectCloner.Invoke(this);
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace SolvoTra.ModeloV1
+{
+    /// <summary>
+    /// The explicit numbers stay fixed even if members are reordered. They equal the implicit
+    /// values of TiposMensajesMIDIEnum.
+    /// </summary>
+    public enum TiposMensajesMIDI : int
+    {
+        ControlChange = 0,
+        NoteOnOff = 1,
+        PitchBend = 2,
+    }
+}
