@@ -60,5 +60,15 @@ internal class StringTable
         // Interning makes repeated reads of the same text return one shared instance.
         return string.Intern(text);
     }
+
+    internal static string GetString(int offset)
+    {
+        return Get(offset);
+    }
+
+    internal static string cdf4dd11e5e75ac22010e8ee4250f81d3(int offset)
+    {
+        return Get(offset);
+    }
 }
 }
