@@ -7,9 +7,7 @@ namespace App.Midi {
         /// Matches a controller when its name, read through ControllerWrapper, equals
         /// ControllerName under StringCompare.
         /// </summary>
-        private sealed class ControllerFilter {
-            
-            public string ControllerName;
+        private sealed partial class ControllerFilter {
             
             /// <summary>
             /// ControllerName must be set before this is called.

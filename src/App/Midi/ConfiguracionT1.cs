@@ -373,7 +373,7 @@ namespace App.Midi
         /// </summary>
         public override bool ValidateAction(Accion action, Control control,
             out string title, out string message,
-            out ShortcutCheck.ShortcutCheckKind kind)
+            out Core.TipoResultadosProceso kind)
         {
             var valid = base.ValidateAction(
                 action, control, out title,
@@ -438,7 +438,7 @@ namespace App.Midi
                     {
                         // The kind is set only for failures found here, so base failures keep the
                         // kind the base method produced.
-                        kind = (ShortcutCheck.ShortcutCheckKind)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9280);
+                        kind = (Core.TipoResultadosProceso)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9280);
                     }
                 }
             }

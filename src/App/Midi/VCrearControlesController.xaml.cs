@@ -267,7 +267,7 @@ namespace App.Midi
 
                 string _cIdControlador;
                 string _cNomControlador;
-                ShortcutCheck.ShortcutCheckKind _cTipoAtajo;
+                Core.TipoResultadosProceso _cTipoAtajo;
 
                 // The binding is written into the parameter before ValidateAction runs, so a
                 // rejected binding still stays on _cOParametro.Mapeo.Control after the dialog
