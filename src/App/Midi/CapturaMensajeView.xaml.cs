@@ -71,34 +71,34 @@ namespace App.Midi {
 
         private void m_MIDIDecoder_InformaMensajeAnalizado(object sender, InputDevice.ControlChangedEventArgs e) {
             Core.Modelo.ControlMIDI control = e.Control as Core.Modelo.ControlMIDI;
-            MidiParameterControl parametro = m_MIDIDecoder.DevicesByKey[control.DeviceName] as MidiParameterControl;
+            MidiParameterControl parametro = m_MIDIDecoder.DevicesByKey[control.IdDispositivo] as MidiParameterControl;
 
             // Dispositivo con mapeo fijo del pad: no hace falta capturar
             if (parametro.Port.Label == DeviceLabel.XYPad) {
                 if (parametro.Controller.HasXYPad) {
                     this._ref_CtrlTouch = new Core.Modelo.ControlMIDI() {
-                        DeviceName = control.DeviceName,
-                        Channel = MidiParameterControl.MinimumValue,
-                        MessageType = MidiParameterControl.ParameterMessageType,
-                        Number = MidiParameterControl.NoteOffset,
-                        MinValue = MidiParameterControl.ChannelMask,
-                        MaxValue = MidiParameterControl.ValueStep
+                        IdDispositivo = control.IdDispositivo,
+                        Canal = MidiParameterControl.MinimumValue,
+                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
+                        Direccion = MidiParameterControl.NoteOffset,
+                        ValorMin = MidiParameterControl.ChannelMask,
+                        ValorMax = MidiParameterControl.ValueStep
                     };
                     this._ref_CtrlX = new Core.Modelo.ControlMIDI() {
-                        DeviceName = control.DeviceName,
-                        Channel = MidiParameterControl.MinimumValue,
-                        MessageType = MidiParameterControl.ParameterMessageType,
-                        Number = MidiParameterControl.MaximumValue,
-                        MinValue = MidiParameterControl.ChannelMask,
-                        MaxValue = MidiParameterControl.ValueStep
+                        IdDispositivo = control.IdDispositivo,
+                        Canal = MidiParameterControl.MinimumValue,
+                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
+                        Direccion = MidiParameterControl.MaximumValue,
+                        ValorMin = MidiParameterControl.ChannelMask,
+                        ValorMax = MidiParameterControl.ValueStep
                     };
                     this._ref_CtrlY = new Core.Modelo.ControlMIDI() {
-                        DeviceName = control.DeviceName,
-                        Channel = MidiParameterControl.MinimumValue,
-                        MessageType = MidiParameterControl.ParameterMessageType,
-                        Number = MidiParameterControl.DefaultValue,
-                        MinValue = MidiParameterControl.ChannelMask,
-                        MaxValue = MidiParameterControl.ValueStep
+                        IdDispositivo = control.IdDispositivo,
+                        Canal = MidiParameterControl.MinimumValue,
+                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
+                        Direccion = MidiParameterControl.DefaultValue,
+                        ValorMin = MidiParameterControl.ChannelMask,
+                        ValorMax = MidiParameterControl.ValueStep
                     };
                     // The fixed mapping skips the whole wizard. Closing is queued on the
                     // dispatcher, and the early return keeps this message out of any step's
@@ -109,7 +109,7 @@ namespace App.Midi {
             }
 
             if (control != null) {
-                if (control.MessageType == MidiMessageType.ControlChange || control.MessageType == MidiMessageType.Note) {
+                if (control.TipoMensajeMIDI == MidiMessageType.ControlChange || control.TipoMensajeMIDI == MidiMessageType.Note) {
                     PageState msgInfo = m_MAP_UI[m_Estado];
                     List<MidiSample> muestras = msgInfo.Samples;
                     // The timeout starts with the first sample of a step and is not restarted by
@@ -232,11 +232,11 @@ namespace App.Midi {
                 if (touch == null) {
                     touch = ctrlUltimo;
                     // Touch values are taken from its edges: the last sample (release) becomes
-                    // MinValue and the first (press) becomes MaxValue. For example, press 127 and
+                    // ValorMin and the first (press) becomes ValorMax. For example, press 127 and
                     // release 0 give Min 0 and Max 127.
-                    touch.MinValue = ultimo.Position;
-                    touch.MaxValue = primero.Position;
-                } else if (touch.Describe() != ctrlUltimo.Describe() || touch.MinValue != ultimo.Position || touch.MaxValue != primero.Position) {
+                    touch.ValorMin = ultimo.Position;
+                    touch.ValorMax = primero.Position;
+                } else if (touch.Describe() != ctrlUltimo.Describe() || touch.ValorMin != ultimo.Position || touch.ValorMax != primero.Position) {
                     resultado = false;
                     break;
                 }
@@ -320,18 +320,18 @@ namespace App.Midi {
                                 if (muestra.Device.Describe() == eje.Describe()) {
                                     // The range is seeded from the first matching sample. After
                                     // that it widens across every remaining sample of every step.
-                                    if (!eje.MinValue.HasValue) {
-                                        eje.MinValue = muestra.Position;
-                                        eje.MaxValue = muestra.Position;
+                                    if (!eje.ValorMin.HasValue) {
+                                        eje.ValorMin = muestra.Position;
+                                        eje.ValorMax = muestra.Position;
                                     } else if (!invertido[i]) {
-                                        eje.MinValue = Math.Min(eje.MinValue.GetValueOrDefault(), muestra.Position);
-                                        eje.MaxValue = Math.Max(eje.MaxValue.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMin = Math.Min(eje.ValorMin.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMax = Math.Max(eje.ValorMax.GetValueOrDefault(), muestra.Position);
                                     } else {
-                                        // For a reversed axis, MinValue holds the largest value
-                                        // and MaxValue the smallest. For example, samples 100, 60
+                                        // For a reversed axis, ValorMin holds the largest value
+                                        // and ValorMax the smallest. For example, samples 100, 60
                                         // and 20 give Min 100 and Max 20.
-                                        eje.MinValue = Math.Max(eje.MinValue.GetValueOrDefault(), muestra.Position);
-                                        eje.MaxValue = Math.Min(eje.MaxValue.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMin = Math.Max(eje.ValorMin.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMax = Math.Min(eje.ValorMax.GetValueOrDefault(), muestra.Position);
                                     }
                                 }
                             }
@@ -348,9 +348,9 @@ namespace App.Midi {
                     // The first control, the touch, sets the reference device and description. X
                     // and Y must be on that device and must differ from the touch control.
                     if (dispositivo == null) {
-                        dispositivo = ctrl.DeviceName;
+                        dispositivo = ctrl.IdDispositivo;
                         descripcion = ctrl.Describe();
-                    } else if (dispositivo != ctrl.DeviceName || descripcion == ctrl.Describe()) {
+                    } else if (dispositivo != ctrl.IdDispositivo || descripcion == ctrl.Describe()) {
                         resultado = false;
                         break;
                     }

@@ -46,7 +46,7 @@ namespace App.Midi
                 // Shortcut entries are bound through the Shortcut property rather than an action
                 // looked up by key.
                 Mapeado mapeado = new Mapeado();
-                mapeado.Shortcut = item;
+                mapeado.Accion = item;
                 ctrlAtributo.Setup(mapeado);
                 ctrlAtributo.Margin = new Thickness(ConstantTable.GetDouble(7136), ConstantTable.GetDouble(7144), ConstantTable.GetDouble(7152), ConstantTable.GetDouble(7160));
                 Grid.SetColumn(ctrlAtributo, coluna);

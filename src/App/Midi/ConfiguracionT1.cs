@@ -459,7 +459,7 @@ namespace App.Midi
             /// </summary>
             internal bool MatchesAction(Mapeado mapping)
             {
-                return Accion.c3209f5941749c94d0fa1cec2381d3abc(
+                return Accion.TryMatchKey(
                     SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping),
                     StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(
                         16159), out

@@ -1,4 +1,3 @@
-using Core.Excepciones;
 using Core.Modelo;
 using System;
 using System.Collections.Generic;
@@ -91,7 +90,7 @@ namespace App.Midi
                                                     // entry in the application's action catalog.
                                                     if (SingletonHolder065.Invoke(mapeado) != null)
                                                     {
-                                                        StaticHolder84.Invoke(mapeado, Krypton.Invoke(AppRuntime.Settings.ActionCatalog, ValueHolder117.Invoke(SingletonHolder065.Invoke(mapeado))));
+                                                        StaticHolder84.Invoke(mapeado, Krypton.Invoke(AppRuntime.Settings.Actions, ValueHolder117.Invoke(SingletonHolder065.Invoke(mapeado))));
                                                     }
                                                 }
                                             }

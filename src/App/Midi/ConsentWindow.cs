@@ -56,21 +56,21 @@ namespace App.Midi {
             if (((ValueHolder126.Invoke(ref agreed) == expected) 
                         & ValueHolder7.Invoke(ref agreed))) {
                 AppRuntime.Settings.AgreedTerms = this.terms;
-                AppRuntime.Settings.Save();
+                AppRuntime.Settings.SaveSettings();
             }
         }
         
         private void OnLinkClicked(object sender, System.Windows.RoutedEventArgs args) {
-            ClipboardWriter.Invoke(UriFactory.Invoke(AppRuntime.Settings.Url));
+            ClipboardWriter.Invoke(UriFactory.Invoke(AppRuntime.Settings.Version));
         }
         
         private void ApplyTexts() {
             PathResolver.Invoke(this, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21016)));
             Ballast.Call(this.TitleText, StringFormatter.Invoke(StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21020)), this.terms));
             InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrefixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21024)));
-            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrivacyLink)))), AppRuntime.Settings.Url);
+            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrivacyLink)))), AppRuntime.Settings.Version);
             InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.SuffixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21028)));
-            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.TermsLink)))), AppRuntime.Settings.Url);
+            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.TermsLink)))), AppRuntime.Settings.Version);
             ValueHolder132.Call(this.AgreeCheckBox, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21032)));
             ValueHolder132.Call(this.ContinueButton, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21036)));
         }

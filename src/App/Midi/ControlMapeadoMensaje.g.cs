@@ -73,11 +73,11 @@ namespace App.Midi {
                 this.StatusLabel.Content = null;
             }
             if ((midiMapeado != null)) {
-                this.TypeLabel.Content = this.DescribeMessageType(midiMapeado.TipoMensaje);
-                this.ValueLabel.Content = midiMapeado.Parametro1.ToString();
-                this.ShowNullableValue(this.ChannelLabel, midiMapeado.Parametro2);
-                this.ShowNullableValue(this.DataLabel, midiMapeado.NumeroCanal);
-                this.ShowNullableValue(this.StatusLabel, midiMapeado.Puerto);
+                this.TypeLabel.Content = this.DescribeMessageType(midiMapeado.TipoMensajeMIDI);
+                this.ValueLabel.Content = midiMapeado.Direccion.ToString();
+                this.ShowNullableValue(this.ChannelLabel, midiMapeado.ValorMax);
+                this.ShowNullableValue(this.DataLabel, midiMapeado.Canal);
+                this.ShowNullableValue(this.StatusLabel, midiMapeado.Shift);
             }
             else if ((tecladoMapeado != null)) {
                 this.TypeLabel.Content = "Teclado";
@@ -88,13 +88,13 @@ namespace App.Midi {
                 if (tecladoMapeado.Shift) {
                     strAux = (strAux + "+Shift");
                 }
-                if (tecladoMapeado.Ctrl) {
+                if (tecladoMapeado.Control) {
                     strAux = (strAux + "+Ctrl");
                 }
                 if (!string.IsNullOrEmpty(strAux)) {
                     strAux = (strAux + "+");
                 }
-                string strLetra = tecladoMapeado.Letra.ToString();
+                string strLetra = tecladoMapeado.Tecla.ToString();
                 this.ValueLabel.Content = strAux;
                 this.ChannelLabel.Content = strLetra;
                 this.ShowNullableValue(this.DataLabel, default(int?));
@@ -132,7 +132,7 @@ namespace App.Midi {
         
         protected string DescribeMessageType(Core.Modelo.TiposMensajesMIDIEnum tipoMensaje) {
             string tmStr = null;
-            if ((tipoMensaje == Core.Modelo.TiposMensajesMIDIEnum.NoteOn)) {
+            if ((tipoMensaje == Core.Modelo.TiposMensajesMIDIEnum.NoteOnOff)) {
                 tmStr = "NoteOn";
             }
             else if ((tipoMensaje == Core.Modelo.TiposMensajesMIDIEnum.NoteOff)) {

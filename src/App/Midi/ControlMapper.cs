@@ -77,7 +77,7 @@ namespace App.Midi
 		public static void ApplyMappings(Configuracion ConfiguracionControles, List<ControlMapper> ListaDeGestores)
 		{
 			List<Mapeado> NuevoMapeado = new List<Mapeado>();
-			foreach (var Entrada in ConfiguracionControles.Entradas)
+			foreach (var Entrada in ConfiguracionControles.DispositivosEntrada)
 			{
 				List<Mapeado> MapeadoDeEntrada = Entrada.Mapeados;
 				// Only note actions are kept; all other mappings in the configuration are skipped
@@ -88,7 +88,7 @@ namespace App.Midi
 			}
 			foreach (Mapeado NuevoMapeado1 in NuevoMapeado)
 			{
-				if (NuevoMapeado1.Accion.Codigo == StringTable.Get(16334))
+				if (NuevoMapeado1.Accion.NombreGUI_CBBox_Actual == StringTable.Get(16334))
 				{
 					foreach (ControlMapper Ghost in ListaDeGestores)
 					{
@@ -104,17 +104,17 @@ namespace App.Midi
 				if (Indice.HasValue && Indice.Value - ConstantTable.GetInt32(8944) < ListaDeGestores.Count)
 				{
 					int Numero;
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.Codigo, StringTable.Get(16196), out Numero))
+					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16196), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(NuevoMapeado1.Control.Nombre, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
 					}
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.Codigo, StringTable.Get(16241), out Numero))
+					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16241), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(NuevoMapeado1.Control.Nombre, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
 					}
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.Codigo, StringTable.Get(16159), out Numero))
+					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16159), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].FeedbackControls.Add(NuevoMapeado1.Control.Nombre, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].FeedbackControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
 					}
 				}
 
@@ -208,7 +208,7 @@ namespace App.Midi
 		{
 			Control ControlBuscado;
 			Toggle2 TipoControl;
-			String Nombre = Mapeado.Control.Nombre;
+			String Nombre = Mapeado.Control.Describe();
 			String Descripcion = Mapeado.Control.Describe();
 			if (_ControlesGestosOSC.TryGetValue(Descripcion, out ControlBuscado))
 			{
@@ -232,14 +232,14 @@ namespace App.Midi
 					ControlOSC COSCc = _ControlesMIDI[Nombre] as ControlOSC;
 					if (ControlMIDI != null)
 					{
-						if (ControlMIDI.TipoDeControl == TiposDeControl.General)
+						if (ControlMIDI.TipoMensajeMIDI == TiposDeControl.General)
 						{
 							if (ControlMIDI.Describe() == ControlMIDIGesto.Describe())
 							{
 								Int32 NuevoValor = MIDIValue;
 								// The value is given to whichever of the two mapped controls has
 								// the nearer Maximo, and that decides the scroll direction.
-								if (Math.Abs(NuevoValor - ControlMIDI.Maximo.Value) < Math.Abs(NuevoValor - ControlMIDIGesto.Maximo.Value))
+								if (Math.Abs(NuevoValor - ControlMIDI.ValorMax.Value) < Math.Abs(NuevoValor - ControlMIDIGesto.ValorMax.Value))
 								{
 									WheelDelta += ConstantTable.GetInt32(9028);
 									return;
@@ -258,7 +258,7 @@ namespace App.Midi
 						}
 						// For circular controls, only a step that reports this exact value counts;
 						// any other value is ignored.
-						if (ControlMIDI.TipoDeControl != TiposDeControl.Circular || MIDIValue != ConstantTable.GetInt32(9048)) return;
+						if (ControlMIDI.TipoMensajeMIDI != TiposDeControl.Circular || MIDIValue != ConstantTable.GetInt32(9048)) return;
 						if (ControlMIDI.Describe() == Descripcion)
 						{
 							WheelDelta += ConstantTable.GetInt32(9052);

@@ -93,8 +93,8 @@ namespace App.Midi {
             if (valor.HasValue) {
                 control.Mapeo.Configuracion = (Core.Modelo.ControlMIDI)selected.Mapeo.Configuracion.Clone();
                 Core.Modelo.ControlMIDI configuracion = control.Mapeo.Configuracion as Core.Modelo.ControlMIDI;
-                configuracion.Valor = valor;
-                configuracion.ValorPorDefecto = valor;
+                configuracion.Direccion = valor;
+                configuracion.ValorMin = valor;
             }
             return control;
         }
@@ -174,8 +174,8 @@ namespace App.Midi {
             Core.Modelo.ControlMIDI controlMidi;
             Core.Modelo.ControlOSC controlOsc;
             if ((controlMidi = this.Mapeo.Configuracion as Core.Modelo.ControlMIDI) != null) {
-                valueSlider.Minimum = controlMidi.ValorMinimo.GetValueOrDefault();
-                valueSlider.Maximum = controlMidi.ValorMaximo.GetValueOrDefault();
+                valueSlider.Minimum = controlMidi.ValorMin.GetValueOrDefault();
+                valueSlider.Maximum = controlMidi.ValorMax.GetValueOrDefault();
             }
             else if ((controlOsc = this.Mapeo.Configuracion as Core.Modelo.ControlOSC) != null) {
                 valueSlider.Minimum = controlOsc.ValorMinimo.GetValueOrDefault();

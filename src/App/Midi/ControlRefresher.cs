@@ -28,7 +28,7 @@ namespace App.Midi
             // Toggle mappings switch the parent panel on or off instead of taking the value;
             // ctrlXbtn1 is used without a null check, so a toggle item must sit inside a
             // ControlPanel.
-            if (SingletonHolder065.Invoke(TrackSelector.Invoke(item)).IsToggle())
+            if (DefaultActions.IsToggleAction(SingletonHolder065.Invoke(TrackSelector.Invoke(item))))
             {
                 var ctrlXbtn1 = VisualTreeFinder.FindParent<ControlPanel>(item);
                 var buttonSelect = new MappingResolver { Primary = TrackSelector.Invoke(ctrlXbtn1.primaryControl), Secondary = TrackSelector.Invoke(ctrlXbtn1.secondaryControl) };

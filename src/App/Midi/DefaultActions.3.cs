@@ -212,11 +212,11 @@ namespace App.Midi
                 // The dictionary key joins the display name, the key text from Teclado.TextoTecla
                 // and the modifier flags with single spaces. Two shortcuts share a slot only if
                 // all three parts match.
-                accionShortcut.Nombre = accionShortcut.Name + " " + Teclado.TextoTecla(accionShortcut) + " " + accionShortcut.Modificadores.ToString();
+                accionShortcut.NombreGUI_CBBox_Actual = accionShortcut.Name + " " + Teclado.TextoTecla(accionShortcut) + " " + accionShortcut.Modificadores.ToString();
                 // Every shortcut receives the same list instance, so a change to one shortcut's
                 // Modos changes them all.
                 accionShortcut.Modos = modosShortcut;
-                actions[accionShortcut.Nombre] = accionShortcut;
+                actions[accionShortcut.NombreGUI_CBBox_Actual] = accionShortcut;
             }
         }
 

@@ -20,63 +20,63 @@ namespace App.Midi
         // The first matching check wins, so the order decides the address. NoteOn_ON and
         // NoteOn_OFF share the noteOn format, and the NoteOff variants share the noteOff format.
         if (Accion.Comprueba(accion, Alias.cpTablero.pitchbend, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.pitchbend.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.control, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.control.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.noteOn, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOn.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.noteOff, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOff.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.aftertouchcontrol, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.aftertouchcontrol.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.aftertouchnote, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.aftertouchnote.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOn_ON, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOn.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOn_OFF, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOn.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOff_ON, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOff.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOff_OFF, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.noteOff.ToString(),
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.Aftertouch_Nota_ON, out apuntadorMidiHost))
-          ActionValues.Add(accion.Mensaje, string.Format(
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
             Alias.cpMidiHost.aftertouchnote.ToString(),
             apuntadorMidiHost));
-        else if (accion.Mensaje == Alias.cpTablero.cambioDeSet.ToString())
-          ActionValues.Add(accion.Mensaje, $"{Alias.ct_prefijo_osc}.cambio_de_set");
-        else if (accion.Mensaje == Alias.cpTablero.Boton_ON.ToString())
-          ActionValues.Add(accion.Mensaje, $"{Alias.ct_prefijo_osc}.boton");
-        else if (accion.Mensaje == Alias.cpTablero.BotonNotaON.ToString())
-          ActionValues.Add(accion.Mensaje, $"{Alias.ct_prefijo_osc}.boton");
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.cambioDeSet.ToString())
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.cambio_de_set");
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.Boton_ON.ToString())
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.boton");
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.BotonNotaON.ToString())
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.boton");
         else
         {
           // Fallback address: the prefix plus the URL-encoded message. Replace removes every
           // "_AUTO", not only the trailing one. For example, "a_AUTOb_AUTO" loses both.
-          string apuntador = string.Concat(Alias.ct_prefijo_osc, HttpUtility.UrlEncode(accion.Mensaje));
+          string apuntador = string.Concat(Alias.ct_prefijo_osc, HttpUtility.UrlEncode(accion.NombreGUI_CBBox_Actual));
           if (apuntador.EndsWith("_AUTO"))
             apuntador = apuntador.Replace("_AUTO", string.Empty);
-          ActionValues.Add(accion.Mensaje, apuntador);
+          ActionValues.Add(accion.NombreGUI_CBBox_Actual, apuntador);
         }
       }
     }
@@ -89,7 +89,7 @@ namespace App.Midi
         return;
       // The map is cleared before the HasOscServer check, so a configuration without an OSC server
       // leaves the server with an empty map rather than the previous mappings.
-      servidorOSC.Mapa.Clear();
+      servidorOSC.Mapeados.Clear();
 
       if (configuracion.HasOscServer)
       {
@@ -101,7 +101,7 @@ namespace App.Midi
             control.ControlPropietario = Alias.cpOsJob.pad;
             // The indexer throws KeyNotFoundException if BuildActionValues has not run since this
             // action was added to actions.
-            control.DefineCodigoControl(ActionValues[accion.Mensaje]);
+            control.Direccion = ActionValues[accion.NombreGUI_CBBox_Actual];
 
             bool optional = false;
             int value;
@@ -127,7 +127,7 @@ namespace App.Midi
                 control.ValorMaximo = 127;
               }
               Mapeado mapeado = new Mapeado(accion, control);
-              servidorOSC.Mapa.Add(mapeado);
+              servidorOSC.Mapeados.Add(mapeado);
             }
           }
         }
@@ -176,7 +176,7 @@ namespace App.Midi
     public static bool IsToggleAction(Accion accion)
     {
       // A null Mensaje throws here. The same applies to the other classifiers.
-      var mensaje = accion.Mensaje;
+      var mensaje = accion.NombreGUI_CBBox_Actual;
       return
         mensaje.StartsWith("BtnSimple") ||
         mensaje.StartsWith("BtnToggle") ||
@@ -185,7 +185,7 @@ namespace App.Midi
 
     public static bool IsSliderAction(Accion accion)
     {
-      var mensaje = accion.Mensaje;
+      var mensaje = accion.NombreGUI_CBBox_Actual;
       return
         mensaje.StartsWith(nameNoteOn) ||
         mensaje.StartsWith(nameControl) ||
@@ -196,7 +196,7 @@ namespace App.Midi
 
     public static bool IsNoteAction(Accion accion)
     {
-      var mensaje = accion.Mensaje;
+      var mensaje = accion.NombreGUI_CBBox_Actual;
       return
         mensaje.StartsWith("pitchbend") ||
         mensaje.StartsWith("control") ||
@@ -206,7 +206,7 @@ namespace App.Midi
 
     public static bool IsControlChangeAction(Accion accion)
     {
-      var mensaje = accion.Mensaje;
+      var mensaje = accion.NombreGUI_CBBox_Actual;
       // Matches on suffixes, unlike the other classifiers, which test prefixes.
       return
         mensaje.EndsWith(nameSufijo3) || 

@@ -100,12 +100,12 @@ namespace App.Midi
                 {
                     // A saved snapshot wins over the device's mappings. Every current host must be
                     // a key in it, or the lookup throws.
-                    if (savedStates.ContainsKey(inputDevice.Name))
+                    if (savedStates.ContainsKey(inputDevice.Nombre))
                     {
 
                         foreach (var item in items)
                         {
-                            item.State = savedStates[inputDevice.Name][item];
+                            item.State = savedStates[inputDevice.Nombre][item];
                         }
                     }
                     else
@@ -114,8 +114,8 @@ namespace App.Midi
                         {
                             // Compared by source name, and only the first match counts. A mapping
                             // with no control leaves the host Pending.
-                            var mapped = inputDevice.Mappings
-                                .Where(m => m.Source.Name == item.Control.Mapping.Source.Name)
+                            var mapped = inputDevice.Mapeados
+                                .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Source.Name)
                                 .FirstOrDefault();
                             item.State = mapped != null && mapped.Control != null 
                                 ? Toggle.Assigned 
@@ -134,11 +134,11 @@ namespace App.Midi
         /// </summary>
         public void PrepareMappings()
         {
-            if (!savedStates.ContainsKey(inputDevice.Name)) savedStates.Add(inputDevice.Name, new Dictionary<ContentHost, Toggle>());
-            savedStates[inputDevice.Name].Clear();
+            if (!savedStates.ContainsKey(inputDevice.Nombre)) savedStates.Add(inputDevice.Nombre, new Dictionary<ContentHost, Toggle>());
+            savedStates[inputDevice.Nombre].Clear();
             foreach (var item in items)
             {
-                savedStates[inputDevice.Name].Add(item, item.State);
+                savedStates[inputDevice.Nombre].Add(item, item.State);
             }
         }
 
@@ -160,16 +160,16 @@ namespace App.Midi
                     }
                     if (!hasMappings)
                     {
-                        foreach (var device in configuration.InputDevices)
+                        foreach (var device in configuration.DispositivosEntrada)
                         {
                             // Skips the current device by name. With no device selected, every
                             // configured device is checked.
-                            if (device.Name != (inputDevice == null ? null : inputDevice.Name))
+                            if (device.Nombre != (inputDevice == null ? null : inputDevice.Nombre))
                             {
                                 foreach (var item in items)
                                 {
-                                    var mapped = device.Mappings
-                                        .Where(m => m.Source.Name == item.Control.Mapping.Source.Name)
+                                    var mapped = device.Mapeados
+                                        .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Source.Name)
                                         .FirstOrDefault();
                                     if ((mapped == null ? null : mapped.Control) != null)
                                     {

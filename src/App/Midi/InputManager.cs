@@ -36,19 +36,19 @@ namespace App.Midi
             //Controles que se envían de forma diferida
             if (_hotplug_enabled)
             {
-                foreach (var d in config.lista_DipositivoIO)
+                foreach (var d in config.DispositivosEntrada)
                 {
-                    foreach (var mapeado in d.lista_Mapeado)
+                    foreach (var mapeado in d.Mapeados)
                     {
                         // Only mappings whose action type is 1 are batched; the list is built only
                         // when hot plug is enabled.
-                        if ((int)mapeado.Accion.tipo == 1)
+                        if ((int)mapeado.Accion.Tipo == 1)
                             _hotplug_lista.Add(mapeado.Control.Describe());
                     }
                 }
             }
 
-            foreach (var d in config.lista_DipositivoIO)
+            foreach (var d in config.DispositivosEntrada)
             {
                 // Devices of an unrecognised type get no driver and are skipped.
                 if (d is Teclado)
@@ -63,11 +63,11 @@ namespace App.Midi
                     MidiParameterControl driver;
                     // The MIDI model is checked in this order, so the iRig flag only applies when
                     // the type matches none of the earlier models.
-                    if ((int)(d as ControladorMIDI).tipo == 0)
+                    if ((int)(d as ControladorMIDI).TipoControladorMIDI == 0)
                         driver = new MidiDeviceSession(d as ControladorMIDI);
-                    else if ((int)(d as ControladorMIDI).tipo == (int)InitializationMessage.TipoControlador.MACKIE_C4)
+                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)InitializationMessage.TipoControlador.MACKIE_C4)
                         driver = new InitializationMessage(d as ControladorMIDI);
-                    else if ((int)(d as ControladorMIDI).tipo == (int)MidiControlBinder.TipoControlador.Launchpad_MK2)
+                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MidiControlBinder.TipoControlador.Launchpad_MK2)
                         driver = new MidiControlBinder(d as ControladorMIDI);
                     else if ((d as ControladorMIDI).esControladorIRig)
                         driver = new MIDIiRig_MK2(d as ControladorMIDI);

@@ -18,13 +18,13 @@ namespace App.Midi
         {
             _mapeosControles = new Dictionary<string, Mapeado>();
             _mapeosControlNotas = new Dictionary<string, Dictionary<int, MappingResolver>>();
-            foreach (DispositivoEntrada cadaDispositivo in configuracion.ObtenNodoRaizDispositivosEntrada)
+            foreach (DispositivoEntrada cadaDispositivo in configuracion.DispositivosEntrada)
             {
-                foreach (Mapeado cadaMapeado in cadaDispositivo.ObtenNodoRaizMapeado())
+                foreach (Mapeado cadaMapeado in cadaDispositivo.Mapeados)
                 {
                     // Keys are the control's description across all devices, so two mappings
                     // describing the same control make Add throw and abort the whole build.
-                    _mapeosControles.Add(cadaMapeado.ObtenNombreComponente().Describe(), cadaMapeado);
+                    _mapeosControles.Add(cadaMapeado.Control.Describe(), cadaMapeado);
                     if (cadaMapeado.CambiaClase())
                     {
                         int? numeroCanal = cadaMapeado.obtenCanalMidiEntrada();
@@ -32,11 +32,11 @@ namespace App.Midi
                         // FindMapping returns null for them.
                         if (numeroCanal != null)
                         {
-                            if (!_mapeosControlNotas.ContainsKey(cadaDispositivo.ObtenNombreDispositivo()))
+                            if (!_mapeosControlNotas.ContainsKey(cadaDispositivo.Id))
                             {
-                                _mapeosControlNotas.Add(cadaDispositivo.ObtenNombreDispositivo(), new Dictionary<int, MappingResolver>());
+                                _mapeosControlNotas.Add(cadaDispositivo.Id, new Dictionary<int, MappingResolver>());
                             }
-                            Dictionary<int, MappingResolver> idxCanal = _mapeosControlNotas[cadaDispositivo.ObtenNombreDispositivo()];
+                            Dictionary<int, MappingResolver> idxCanal = _mapeosControlNotas[cadaDispositivo.Id];
                             MappingResolver mapNotas;
                             if (!idxCanal.ContainsKey((int)numeroCanal))
                             {
@@ -77,7 +77,7 @@ namespace App.Midi
                 if (mapeado.CambiaClase())
                 {
                     int? numeroCanal = mapeado.obtenCanalMidiEntrada();
-                    string nombreDispositivo = mapeado.ObtenNombreDispositivo();
+                    string nombreDispositivo = mapeado.Control.IdDispositivo;
                     mapeado = null;
                     Dictionary<int, MappingResolver> idxCanal;
                     if (numeroCanal != null && _mapeosControlNotas.TryGetValue(nombreDispositivo, out idxCanal))

@@ -28,12 +28,12 @@ namespace App.Midi
 
 		public void RecordSample(Mapeado ItemMapeadoActivado, int Valor)
 		{
-			string etiqueta = ItemMapeadoActivado.Accion.EtiquetaNota;
+			string etiqueta = ItemMapeadoActivado.Accion.NombreGUI_CBBox_Actual;
 			if (etiqueta == "F#0")
 			{
 				// The switch note arms or disarms tracking, and dropping the stored values makes
 				// the first change after switching only set a new baseline.
-				esCirculo = ItemMapeadoActivado.Disparador.EstaActivo(Valor);
+				esCirculo = ItemMapeadoActivado.Control.MatchesMaxValue(Valor);
 				this.ultimosValoresFiltro = new int?[7];
 			}
 			else if

@@ -78,7 +78,7 @@ namespace App.Midi
             {
                 return;
             }
-            if (AppRuntime.Settings.HasKeyboard)
+            if (AppRuntime.Settings.EnableLogging)
             {
                 KeyboardHook.Initialize(this, ConstantTable.GetValue(25620) != 0);
             }
@@ -427,11 +427,11 @@ namespace App.Midi
                     // The mapping dialog may move the control to another device; then the picker
                     // is moved to that device and the mapping updated. The tree item is refreshed
                     // in either case.
-                    if (this.configurationTree.SelectedDevice != editedControl.Dispositivo)
+                    if (this.configurationTree.SelectedDevice != editedControl.IdDispositivo)
                     {
                         if (controllerPicker != null)
                         {
-                            controllerPicker.SelectDevice(editedControl.Dispositivo);
+                            controllerPicker.SelectDevice(editedControl.IdDispositivo);
                         }
                         selectedItem.Mapping.UpdateControl(editedControl);
                     }
@@ -650,7 +650,7 @@ namespace App.Midi
         /// </summary>
         private void UpdateTitle()
         {
-            var title = string.Concat(AppRuntime.Settings.ApplicationName, StringTable.GetString(5930), AppRuntime.Settings.Version);
+            var title = string.Concat(AppRuntime.Settings.AppName, StringTable.GetString(5930), AppRuntime.Settings.Version);
 
             if (this.connectivityMonitor.IsConnected == true)
             {
@@ -731,7 +731,7 @@ namespace App.Midi
             // Subscribing before SetState makes the initial language state also fill in the ribbon
             // captions.
             StateLabels.StateChanged += OnStateChanged;            
-            StateLabels.SetState(AppRuntime.Settings.Language);
+            StateLabels.SetState(AppRuntime.Settings.StartupPath);
             this.UpdateControlStates();
             if (this.startHidden)
             {
@@ -840,7 +840,7 @@ namespace App.Midi
                     if (!configurationTree.Configuracion.FindInputDevice(device.Nombre).IsActive)
                     {
                         inactiveDevices[device.Nombre] = true;
-                        inactiveNames.Add(device.Descripcion);
+                        inactiveNames.Add(device.Nombre);
                     }
                 }
                 foreach (Core.Modelo.DispositivoEntrada device in CurrentConfiguration.DispositivosEntrada)
@@ -848,7 +848,7 @@ namespace App.Midi
                     if (configurationTree.Mappings.GetControls(device.Nombre).Count > 0)
                     {
                         deviceUsage[device.Nombre] = true;
-                        usedNames.Add(device.Descripcion);
+                        usedNames.Add(device.Nombre);
                     }
                 }
                 controllerPicker.SetInactiveDevices(inactiveDevices);

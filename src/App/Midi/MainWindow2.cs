@@ -89,7 +89,7 @@ namespace App.Midi
             isSuppressed = false;
             isReadOnly = readOnly;
 
-            if (AppRuntime.Settings.HasKeyboard)
+            if (AppRuntime.Settings.EnableLogging)
             {
                 KeyboardHook.Initialize(this, ConstantTable.GetInt32(11028) != 0);
             }
@@ -221,7 +221,7 @@ namespace App.Midi
                     if (!string.IsNullOrEmpty(path))
                     {
                         Dictionary<string, string> values = KeyValueFile.Read(path);
-                        if (values[StringTable.GetString(39628)] == AppRuntime.Settings.ProductId)
+                        if (values[StringTable.GetString(39628)] == AppRuntime.Settings.AppName)
                         {
                             new ConsentWindow(this, values[StringTable.GetString(39628)], values[StringTable.GetString(39643)]).ShowDialog();
                         }
@@ -264,7 +264,7 @@ namespace App.Midi
             inputMonitor.StateChanged += new CountdownNotifier.StateChangedHandler(OnCountdownStateChanged);
 
             StateLabels.StateChanged += new NotifyHandler(OnLabelsChanged);
-            StateLabels.SetState(AppRuntime.Settings.ChannelName);
+            StateLabels.SetState(AppRuntime.Settings.StartupPath);
             UpdateRibbonToggles();
 
             // A countdown left over from the last session is resumed only while connected. A
@@ -338,7 +338,7 @@ namespace App.Midi
                 // A saved device name that is not currently present gives null, which leaves the
                 // box with no selection. Validation then refuses to start until the user picks
                 // one.
-                MidiDeviceEntry inputDevice = inputDevices.Where(x => x.Name == controllers[i].NombreDispositivoEntrada).FirstOrDefault();
+                MidiDeviceEntry inputDevice = inputDevices.Where(x => x.Name == controllers[i].NombreDispositivo).FirstOrDefault();
                 inputComboBoxes[i].SelectedItem = inputDevice;
 
                 outputComboBoxes[i].DisplayMemberPath = StringTable.GetString(39681);
@@ -443,7 +443,7 @@ namespace App.Midi
                     }
                 }
                 AppRuntime.Settings.RemainingTicks = remaining;
-                AppRuntime.Settings.Save();
+                AppRuntime.Settings.SaveSettings();
             }
         }
 
@@ -513,7 +513,7 @@ namespace App.Midi
             applicationMenu.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10764)];
             RibbonHelper.RefreshMenu(applicationMenu);
             exitMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10768)];
-            mainTab.Header = AppRuntime.Settings.ProductName;
+            mainTab.Header = AppRuntime.Settings.Theme;
             configurationGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10772)];
             configurationButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10776)];
             channelGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10780)];
@@ -564,7 +564,7 @@ namespace App.Midi
             if (!e.Cancel)
             {
                 ((Window)sender).Closing -= new CancelEventHandler(OnWindowClosing);
-                ((MainWindow2)AppRuntime.Settings.CreateMainWindow(ConstantTable.GetInt32(10836) != 0)).Show();
+                ((MainWindow2)AppRuntime.Settings.CreateWindow(ConstantTable.GetInt32(10836) != 0)).Show();
             }
         }
 
@@ -575,16 +575,16 @@ namespace App.Midi
         protected virtual void OnAutoDetectChecked(object sender, RoutedEventArgs e)
         {
             StateLabels.State = ReleaseChannel.Stable;
-            AppRuntime.Settings.ChannelName = StateLabels.GetCurrentLabel();
-            AppRuntime.Settings.Save();
+            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            AppRuntime.Settings.SaveSettings();
             UpdateRibbonToggles();
         }
 
         protected virtual void OnAutoDetectUnchecked(object sender, RoutedEventArgs e)
         {
             StateLabels.State = ReleaseChannel.Beta;
-            AppRuntime.Settings.ChannelName = StateLabels.GetCurrentLabel();
-            AppRuntime.Settings.Save();
+            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            AppRuntime.Settings.SaveSettings();
             UpdateRibbonToggles();
         }
 
@@ -601,7 +601,7 @@ namespace App.Midi
         /// </summary>
         protected virtual void LogStatus(object sender, RoutedEventArgs e)
         {
-            string path = Path.Combine(AppRuntime.Settings.DataFolder, StringTable.GetString(39690));
+            string path = Path.Combine(AppRuntime.DataFolder, StringTable.GetString(39690));
             if (StateLabels.State == ReleaseChannel.Stable)
             {
                 path = Path.Combine(path, StringTable.GetString(39703));
@@ -652,7 +652,7 @@ namespace App.Midi
         /// </summary>
         protected void UpdateTitle()
         {
-            string title = string.Concat(AppRuntime.Settings.ProductName, StringTable.GetString(5930), AppRuntime.Settings.VersionText);
+            string title = string.Concat(AppRuntime.Settings.Theme, StringTable.GetString(5930), AppRuntime.Settings.Version);
             if (deviceManager.IsConnected)
             {
                 title = title + StringTable.GetString(39778);
@@ -741,7 +741,7 @@ namespace App.Midi
 
             for (int i = 0; i < controllers.Count; i++)
             {
-                controllers[i].NombreDispositivoEntrada = ((MidiDeviceEntry)inputComboBoxes[i].SelectedItem).Name;
+                controllers[i].NombreDispositivo = ((MidiDeviceEntry)inputComboBoxes[i].SelectedItem).Name;
                 controllers[i].NombreDispositivoSalida = ((MidiDeviceEntry)outputComboBoxes[i].SelectedItem).Name;
             }
 
@@ -769,7 +769,7 @@ namespace App.Midi
                 {
                     if (ShouldAutoStart())
                     {
-                        if (AppRuntime.Settings.MinimizeOnStart)
+                        if (AppRuntime.Settings.StartMinimized)
                         {
                             WindowState = WindowState.Minimized;
                         }
@@ -779,7 +779,7 @@ namespace App.Midi
                         SaveMappings();
 
                         mapIndex = new InputMapIndex(settings);
-                        deviceWatcher = new InputManager(settings, AppRuntime.Settings.PollingInterval);
+                        deviceWatcher = new InputManager(settings, AppRuntime.Settings.AutoSave);
                         deviceWatcher.ControlChanged += new EventHandler<InputDevice.ControlChangedEventArgs>(OnControlChanged);
                         deviceWatcher.Initialize();
 
@@ -935,7 +935,7 @@ namespace App.Midi
         private void SwitchToSetupWindow()
         {
             isSuppressed = true;
-            MainWindow3 setupWindow = (MainWindow3)AppRuntime.Settings.CreateSetupWindow(isAutoDetected);
+            MainWindow3 setupWindow = (MainWindow3)AppRuntime.Settings.OpenWindow(isAutoDetected);
             setupWindow.Closing += new CancelEventHandler(OnWindowClosing);
             setupWindow.Show();
             Close();

@@ -169,7 +169,7 @@ namespace App.Midi
 
                                 if (configuracion != null)
                                 {
-                                    AppRuntime.Model.Add(configuracion);
+                                    AppRuntime.Model.AddConfiguration(configuracion);
                                 }
                                 else
                                 {

@@ -39,11 +39,11 @@ namespace App.Midi
             // the input type is 0; otherwise the mapping is chosen by matching description.
             if (midi != null && midi_primario != null && midi_secundario != null
                 && midi_primario.Describe() == midi_secundario.Describe()
-                && (int)midi.TipoEntrada == 0)
+                && (int)midi.TipoMensajeMIDI == 0)
             {
                 //Distancia del valor a cada mapeado
-                int distancia_primario = Math.Abs(valor - midi_primario.valorMaximo.Value);
-                int distancia_secundario = Math.Abs(valor - midi_secundario.valorMaximo.Value);
+                int distancia_primario = Math.Abs(valor - midi_primario.ValorMax.Value);
+                int distancia_secundario = Math.Abs(valor - midi_secundario.ValorMax.Value);
 
                 // On a tie the secondary mapping wins. Example: maxima 64 and 127 with value 100
                 // give distances 36 and 27, so secondary with offset 28.

@@ -10,13 +10,13 @@ namespace App.Midi {
         /// </summary>
         protected override void ApplyRelativeValue(ControlMIDI control) {
             if (this.Transmitter != null) {
-                int? nullable = control.Valor;
+                int? nullable = control.Direccion;
                 if (nullable != 0x4c1) {
                     nullable = control.Canal;
                     // Stage is the channel minus 0xFFF; a null channel throws
                     // InvalidOperationException.
                     Stage stage = (Stage)(nullable.Value - 0xfff);
-                    nullable = control.Valor;
+                    nullable = control.Direccion;
                     this.Transmitter.Connect(stage, (ControlValue)nullable.Value, 50);
                 }
             }
@@ -27,11 +27,11 @@ namespace App.Midi {
         /// </summary>
         protected override void ApplyAbsoluteValue(ControlMIDI control) {
             if (this.Transmitter != null) {
-                int? nullable = control.Valor;
+                int? nullable = control.Direccion;
                 if (nullable != 0x4c2) {
                     nullable = control.Canal;
                     Stage stage = (Stage)(nullable.Value - 0x1002);
-                    nullable = control.Valor;
+                    nullable = control.Direccion;
                     this.Transmitter.Connect(stage, (ControlValue)nullable.Value, 50);
                 }
             }

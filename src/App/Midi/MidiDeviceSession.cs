@@ -91,8 +91,8 @@ namespace App.Midi
         {
             Core.Modelo.ControlMIDI control = new Core.Modelo.ControlMIDI();
 
-            control.IdControlador = Label;
-            control.TipoMensaje = (Core.Modelo.TiposMensajesMIDIEnum)ConstantTable.GetInt(21576);
+            control.IdDispositivo = Label;
+            control.TipoMensajeMIDI = (Core.Modelo.TiposMensajesMIDIEnum)ConstantTable.GetInt(21576);
             control.Canal = new int?((int)stage + ConstantTable.GetInt(21580));
 
             return control;
@@ -121,7 +121,7 @@ namespace App.Midi
 
             // The text timer is created only when at least one display exists; Stop checks for
             // null before disposing it.
-            if (MidiController.HasPrimaryDisplay || (MidiController.HasTertiaryDisplay || MidiController.HasSecondaryDisplay))
+            if (MidiController.LCDs || (MidiController.AssignmentDisplay || MidiController.TimecodeDisplay))
             {
                 textTimer = new Timer(new TimerCallback(TextTimerTick), null, ConstantTable.GetInt(21600), ConstantTable.GetInt(21604));
             }
@@ -140,7 +140,7 @@ namespace App.Midi
 
             overloadStates = new Dictionary<Stage, bool>();
 
-            if (Controller.SupportsLevels)
+            if (Controller.Meters)
             {
                 meterTimer = new Timer(new TimerCallback(MeterTimerTick), null, ConstantTable.GetInt(21620), ConstantTable.GetInt(21624));
             }
@@ -152,19 +152,19 @@ namespace App.Midi
         {
             // The displays are reset and sent before base.Stop runs, so the blank text goes out
             // while the transmitter is still in use.
-            if (MidiController.HasPrimaryDisplay)
+            if (MidiController.LCDs)
             {
                 ResetPrimaryText(ConstantTable.GetInt(21628) != 0);
                 SendPrimaryText(primaryText);
             }
 
-            if (MidiController.HasTertiaryDisplay)
+            if (MidiController.AssignmentDisplay)
             {
                 TertiaryText = StringTable.GetString(98960);
                 SendTertiaryText(tertiaryText);
             }
 
-            if (MidiController.HasSecondaryDisplay)
+            if (MidiController.TimecodeDisplay)
             {
                 SecondaryText = StringTable.GetString(98965);
                 SendSecondaryText(secondaryText);
@@ -280,7 +280,7 @@ namespace App.Midi
                 // because PendingNote stamps the current TickCount.
                 pendingNotes[midiEvent.Channel] = new PendingNote(midiEvent.Channel, midiEvent.Value);
 
-                if (Controller.SupportsFeedback)
+                if (Controller.FadersMotorizados)
                 {
                     controlStates[midiEvent.Channel] = ConstantTable.GetInt(21676) != 0;
                 }
@@ -299,21 +299,21 @@ namespace App.Midi
         {
             if (Transmitter != null)
             {
-                if ((int)control.TipoMensaje == ConstantTable.GetInt(21680))
+                if ((int)control.TipoMensajeMIDI == ConstantTable.GetInt(21680))
                 {
-                    if (control.Numero == CurrentNumber)
+                    if (control.Shift == CurrentNumber)
                     {
                         if (connect)
                         {
                             // Both branches convert the one-based channel the same way and differ
                             // only in the last argument passed to Connect.
                             int channel = (control.Canal - ConstantTable.GetInt(21684)).Value;
-                            Transmitter.Connect((Stage)channel, (ControlValue)control.Valor.Value, ConstantTable.GetInt(21688));
+                            Transmitter.Connect((Stage)channel, (ControlValue)control.Direccion.Value, ConstantTable.GetInt(21688));
                         }
                         else
                         {
                             int channel = (control.Canal - ConstantTable.GetInt(21692)).Value;
-                            Transmitter.Connect((Stage)channel, (ControlValue)control.Valor.Value, ConstantTable.GetInt(21696));
+                            Transmitter.Connect((Stage)channel, (ControlValue)control.Direccion.Value, ConstantTable.GetInt(21696));
                         }
                     }
 
@@ -322,7 +322,7 @@ namespace App.Midi
                         // A control with no number is filed under a default key from the table;
                         // entries are keyed by Describe, so the same control registered again
                         // overwrites its earlier entry.
-                        Bindings[control.Numero ?? ConstantTable.GetInt(21700)][control.Describe()] = new BindingEntry(control, connect);
+                        Bindings[control.Shift ?? ConstantTable.GetInt(21700)][control.Describe()] = new BindingEntry(control, connect);
                     }
                 }
             }
@@ -334,7 +334,7 @@ namespace App.Midi
             {
                 // The control value is shifted by two table constants into an ErrorCode before it
                 // is submitted.
-                int code = control.Valor.Value - ConstantTable.GetInt(21704) + ConstantTable.GetInt(21708);
+                int code = control.Direccion.Value - ConstantTable.GetInt(21704) + ConstantTable.GetInt(21708);
                 int channel = (control.Canal - ConstantTable.GetInt(21712)).Value;
 
                 Transmitter.Submit((Stage)channel, (ErrorCode)code, ConstantTable.GetInt(21716));
@@ -370,7 +370,7 @@ namespace App.Midi
         {
             if (Transmitter != null)
             {
-                if (Controller.SupportsFeedback)
+                if (Controller.FadersMotorizados)
                 {
                     // A value is sent only when forced, when the stage has never been sent, or
                     // when it differs from the last value recorded for that stage; this is the
@@ -407,7 +407,7 @@ namespace App.Midi
 
         public void SetPrimaryText(Stage stage, ToggleState state, string text, bool pending = false)
         {
-            if (MidiController.HasPrimaryDisplay)
+            if (MidiController.LCDs)
             {
                 if ((int)stage <= ConstantTable.GetInt(21800))
                 {
@@ -448,7 +448,7 @@ namespace App.Midi
         {
             if (Transmitter != null)
             {
-                if (MidiController.HasPrimaryDisplay)
+                if (MidiController.LCDs)
                 {
                     List<byte> data = new List<byte>
                     {
@@ -465,7 +465,7 @@ namespace App.Midi
 
         public void SetSecondaryText(string text)
         {
-            if (MidiController.HasSecondaryDisplay)
+            if (MidiController.TimecodeDisplay)
             {
                 if (text.Length > ConstantTable.GetInt(21856))
                 {
@@ -479,7 +479,7 @@ namespace App.Midi
 
         private void SendSecondaryText(string text)
         {
-            if (Transmitter != null && MidiController.HasSecondaryDisplay)
+            if (Transmitter != null && MidiController.TimecodeDisplay)
             {
                 int position = ConstantTable.GetInt(21876);
 
@@ -518,7 +518,7 @@ namespace App.Midi
 
         public void SetTertiaryText(string text)
         {
-            if (MidiController.HasTertiaryDisplay)
+            if (MidiController.AssignmentDisplay)
             {
                 if (text.Length > ConstantTable.GetInt(21924))
                 {
@@ -536,7 +536,7 @@ namespace App.Midi
         {
             if (Transmitter != null)
             {
-                if (MidiController.HasTertiaryDisplay)
+                if (MidiController.AssignmentDisplay)
                 {
                     int position = ConstantTable.GetInt(21944);
                     int i = ConstantTable.GetInt(21948);
@@ -577,7 +577,7 @@ namespace App.Midi
             {
                 if (isActive)
                 {
-                    if (MidiController.HasPrimaryDisplay && primaryChanged)
+                    if (MidiController.LCDs && primaryChanged)
                     {
                         if (!string.IsNullOrEmpty(primaryText))
                         {
@@ -588,7 +588,7 @@ namespace App.Midi
                         }
                     }
 
-                    if (MidiController.HasSecondaryDisplay && secondaryChanged)
+                    if (MidiController.TimecodeDisplay && secondaryChanged)
                     {
                         if (!string.IsNullOrEmpty(secondaryText))
                         {
@@ -597,7 +597,7 @@ namespace App.Midi
                         }
                     }
 
-                    if (MidiController.HasTertiaryDisplay && tertiaryChanged)
+                    if (MidiController.AssignmentDisplay && tertiaryChanged)
                     {
                         if (!string.IsNullOrEmpty(tertiaryText))
                         {

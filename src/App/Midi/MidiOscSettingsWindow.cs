@@ -91,7 +91,7 @@ namespace App.Midi
         /// </summary>
         private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            channelPanel.Visibility = BoolToIntConverter.ToVisibility(AppRuntime.Settings.HasKeyboard);
+            channelPanel.Visibility = BoolToIntConverter.ToVisibility(AppRuntime.Settings.EnableLogging);
             controllerNumberUpDown.Maximum = ConstantTable.Get(24228);
             controllerNumberUpDown.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(OnControllerCountChanged);
             // A null configuration means a new setup. A blank one is created so that
@@ -202,7 +202,7 @@ namespace App.Midi
 
         private void LoadConfiguration()
         {
-            valueTextBox.Text = configuration.Name;
+            valueTextBox.Text = configuration.Nombre;
             System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
             controllerNumberUpDown.Value = new System.Nullable<int>(controllers.Count);
             MidiControlPanel[] panels = this.ControlesControladoresMIDI;
@@ -217,14 +217,14 @@ namespace App.Midi
             keyboard = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.Teclado>(configuration.GetControlsOfType<Core.Modelo.Teclado>());
             oscServer = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.ServidorOSC>(configuration.GetControlsOfType<Core.Modelo.ServidorOSC>());
             oscTargets.Clear();
-            oscCheckBox.IsChecked = new System.Nullable<bool>(configuration.OscEnabled);
-            midiCheckBox.IsChecked = new System.Nullable<bool>(configuration.MidiOverOsc);
+            oscCheckBox.IsChecked = new System.Nullable<bool>(configuration.HabServidorOSCSolvoTraApp);
+            midiCheckBox.IsChecked = new System.Nullable<bool>(configuration.HabServidorOSCOtrasApps);
             if ((oscServer != null))
             {
-                oscHostTextBox.Text = oscServer.Port.ToString();
+                oscHostTextBox.Text = oscServer.ListenPort.ToString();
                 // Targets are cloned, so edits in this dialog do not affect the server's list
                 // until it is saved.
-                foreach (Core.Modelo.OscSendTarget target in oscServer.SendTargets)
+                foreach (Core.Modelo.OscSendTarget target in oscServer.OscSendTargets)
                 {
                     oscTargets.Add((Core.Modelo.OscSendTarget)target.Clone());
                 }
@@ -309,7 +309,7 @@ namespace App.Midi
                     {
                         // Names are compared case-insensitively and the other setup's name is
                         // trimmed, so "Live" and " live" count as the same name.
-                        if ((other.Name.Trim().ToLower() == name.ToLower()))
+                        if ((other.Nombre.Trim().ToLower() == name.ToLower()))
                         {
                             error = AppRuntime.Translator.Labels[ConstantTable.Get(24440)];
                         }
@@ -341,7 +341,7 @@ namespace App.Midi
                 System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
                 foreach (Core.Modelo.ControladorMIDI controller in controllers)
                 {
-                    string controllerName = controller.Name;
+                    string controllerName = controller.Nombre;
                     // Duplicate checks are exact and case-sensitive, unlike the setup name check
                     // above.
                     if ((names.Contains(controllerName) == true))
@@ -356,7 +356,7 @@ namespace App.Midi
                     System.Collections.Generic.List<string> identifiers = new System.Collections.Generic.List<string>();
                     foreach (Core.Modelo.ControladorMIDI controller in controllers)
                     {
-                        string identifier = controller.Identifier;
+                        string identifier = controller.NombreDispositivo;
                         if ((identifiers.Contains(identifier) == true))
                         {
                             error = AppRuntime.Translator.Labels[ConstantTable.Get(24472)];
@@ -419,34 +419,34 @@ namespace App.Midi
         /// </summary>
         private void SaveConfiguration()
         {
-            configuration.Name = valueTextBox.Text.Trim();
-            configuration.Controls.Clear();
+            configuration.Nombre = valueTextBox.Text.Trim();
+            configuration.DispositivosEntrada.Clear();
             MidiControlPanel[] panels = this.ControlesControladoresMIDI;
             for (int i = 0; i < controllerNumberUpDown.Value.GetValueOrDefault(); i += 1)
             {
-                configuration.Controls.Add(panels[i].Controller);
+                configuration.DispositivosEntrada.Add(panels[i].Controller);
             }
             if (enabledCheckBox.IsChecked.GetValueOrDefault())
             {
-                configuration.Controls.Add(keyboard
+                configuration.DispositivosEntrada.Add(keyboard
                             ?? new Core.Modelo.Teclado());
             }
-            configuration.OscEnabled = oscCheckBox.IsChecked.GetValueOrDefault();
-            configuration.MidiOverOsc = midiCheckBox.IsChecked.GetValueOrDefault();
+            configuration.HabServidorOSCSolvoTraApp = oscCheckBox.IsChecked.GetValueOrDefault();
+            configuration.HabServidorOSCOtrasApps = midiCheckBox.IsChecked.GetValueOrDefault();
             if ((IsOSCChecked == true))
             {
                 Core.Modelo.ServidorOSC server = oscServer
                             ?? new Core.Modelo.ServidorOSC();
-                configuration.Controls.Add(server);
+                configuration.DispositivosEntrada.Add(server);
                 // This runs only after ValidateInput has accepted the port text whenever the
                 // server is enabled, which is why int.Parse is used here.
-                server.Port = int.Parse(oscHostTextBox.Text);
+                server.ListenPort = int.Parse(oscHostTextBox.Text);
                 // Send targets start empty, so they are saved only when MIDI-over-network is on.
                 // Otherwise a reused server loses its previous targets.
-                server.SendTargets = new System.Collections.Generic.List<Core.Modelo.OscSendTarget>();
+                server.OscSendTargets = new System.Collections.Generic.List<Core.Modelo.OscSendTarget>();
                 if (midiCheckBox.IsChecked.GetValueOrDefault())
                 {
-                    server.SendTargets = System.Linq.Enumerable.ToList<Core.Modelo.OscSendTarget>(this.oscTargets);
+                    server.OscSendTargets = System.Linq.Enumerable.ToList<Core.Modelo.OscSendTarget>(this.oscTargets);
                 }
             }
         }
@@ -478,9 +478,9 @@ namespace App.Midi
                         for (j = 0; (j < count); j += 1)
                         {
                             MidiControlPanel panel = panels[j];
-                            if ((controllers[i].DeviceName == panel.Controller.DeviceName))
+                            if ((controllers[i].Id == panel.Controller.Id))
                             {
-                                bool thirdOption = controllers[i].ThirdOption;
+                                bool thirdOption = controllers[i].IgnorarCanal;
                                 // A third-option change is recorded before the model check, so a
                                 // controller can appear in both changedOptions and changedModels.
                                 if ((thirdOption != panel.ThirdCheckBox.IsChecked.GetValueOrDefault()))
@@ -488,7 +488,7 @@ namespace App.Midi
                                     changedOptions.Add(i);
                                 }
                                 ControllerProfile profile = panel.SourceComboBox.SelectedItem as ControllerProfile;
-                                if ((controllers[i].ModelType != profile.ModelType))
+                                if ((controllers[i].Modelo != profile.ModelType))
                                 {
                                     changedModels.Add(i);
                                     // Once the model type differs, the mode comparison is skipped,
@@ -501,7 +501,7 @@ namespace App.Midi
                                 {
                                     break;
                                 }
-                                bool firstOption = controllers[i].FirstOption;
+                                bool firstOption = controllers[i].KorgModoNativo;
                                 if ((firstOption == panel.FirstRadioButton.IsChecked.GetValueOrDefault()))
                                 {
                                     break;
@@ -545,7 +545,7 @@ namespace App.Midi
                             // A new setup is replaced by one obtained from Settings before saving,
                             // so the values go into that object rather than into the temporary one
                             // created in OnLoaded.
-                            configuration = AppRuntime.Settings.CreateConfiguration();
+                            configuration = AppRuntime.Settings.GetConfiguration();
                         }
                         SaveConfiguration();
                         // The list is read again after saving, because SaveConfiguration rebuilt
@@ -557,7 +557,7 @@ namespace App.Midi
                         {
                             if ((index < controllers.Count))
                             {
-                                controllers[index].Device.Reset();
+                                controllers[index].Mapeados.Clear();
                             }
                         }
                         this.DialogResult = new System.Nullable<bool>(true);

@@ -140,17 +140,17 @@ namespace App.Midi
 
         private void HighlightMatchingChannels(string id)
         {
-            if (primaryChannel.Mapping.Control?.ContextoOSC() == id)
+            if (primaryChannel.Mapping.Control?.Describe() == id)
             {
                 primaryChannel.SetHighlight(true);
                 primaryChannel.Focus();
             }
-            if (secondaryChannel.Mapping.Control?.ContextoOSC() == id)
+            if (secondaryChannel.Mapping.Control?.Describe() == id)
             {
                 secondaryChannel.SetHighlight(true);
                 secondaryChannel.Focus();
             }
-            if (tertiaryChannel.Mapping.Control?.ContextoOSC() == id)
+            if (tertiaryChannel.Mapping.Control?.Describe() == id)
             {
                 tertiaryChannel.SetHighlight(true);
                 tertiaryChannel.Focus();
@@ -168,7 +168,7 @@ namespace App.Midi
                 // The selection event carries the press control's id around the reassignment and
                 // is then reset with null, so listeners see the selection only for the duration of
                 // the change.
-                string id = ventana.PressControl.ContextoOSC();
+                string id = ventana.PressControl.Describe();
                 OnSelectionChanged(id);
                 tertiaryChannel.Mapping.Control = ventana.PressControl;
                 primaryChannel.Mapping.Control = ventana.HorizontalControl;
@@ -201,17 +201,17 @@ namespace App.Midi
             // Configure must have run first, because the channel list is created only there.
             if (_DispositivosMIDIEntrada_Nota.Contains(seleccionado) && seleccionado.Mapping.Control != null)
             {
-                return seleccionado.Mapping.Control.ContextoOSC();
+                return seleccionado.Mapping.Control.Describe();
             }
-            if (primaryChannel.Mapping.Control?.ContextoOSC() != id
-                && secondaryChannel.Mapping.Control?.ContextoOSC() != id
-                && tertiaryChannel.Mapping.Control?.ContextoOSC() != id)
+            if (primaryChannel.Mapping.Control?.Describe() != id
+                && secondaryChannel.Mapping.Control?.Describe() != id
+                && tertiaryChannel.Mapping.Control?.Describe() != id)
             {
                 foreach (ControlBase control in _DispositivosMIDIEntrada_Nota)
                 {
                     if (control.Mapping.Control != null)
                     {
-                        return control.Mapping.Control.ContextoOSC();
+                        return control.Mapping.Control.Describe();
                     }
                 }
             }
@@ -280,9 +280,9 @@ namespace App.Midi
             // Maximo must differ from Minimo, or the division gives NaN or Infinity and the Int32
             // conversion fails. Example: with Minimo 0, Maximo 127 and value 64, Percentual is
             // about 0.504; with Largura 300 the position is 0.504 * 278, which rounds to 140.
-            float Percentual = (valor - Controle.Minimo.GetValueOrDefault())
+            float Percentual = (valor - Controle.ValorMin.GetValueOrDefault())
                 /
-                (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
+                (Controle.ValorMax.GetValueOrDefault() - Controle.ValorMin.GetValueOrDefault());
             slider.PosicionX = Convert.ToInt32(Percentual * (slider.Largura - 22));
         }
 
@@ -290,9 +290,9 @@ namespace App.Midi
         {
             ControlMIDI Controle = secondaryChannel.Mapping.Control as ControlMIDI;
             float valor = e.Valor;
-            float Percentual = (valor - Controle.Minimo.GetValueOrDefault())
+            float Percentual = (valor - Controle.ValorMin.GetValueOrDefault())
                 /
-                (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
+                (Controle.ValorMax.GetValueOrDefault() - Controle.ValorMin.GetValueOrDefault());
             // The sign is negated, so a rising value moves the indicator up. Example: with
             // Percentual 0.5 and Altura 200, PosicionY is -89.
             slider.PosicionY = Convert.ToInt32(-Percentual * (slider.Altura - 22));

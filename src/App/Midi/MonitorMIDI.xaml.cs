@@ -69,18 +69,18 @@ namespace App.Midi
             {
                 // Feedback mappings are pushed only to controllers of one kind that report
                 // feedback. Devices not present as MidiOutputDevice are skipped.
-                if ((int)controller.Kind == ConstantTable.GetInt32(7892) && controller.HasFeedback)
+                if ((int)controller.TipoControladorMIDI == ConstantTable.GetInt32(7892) && controller.FadersMotorizados)
                 {
-                    MidiOutputDevice device = inputManager.DevicesByKey[controller.DeviceName] as MidiOutputDevice;
+                    MidiOutputDevice device = inputManager.DevicesByKey[controller.Id] as MidiOutputDevice;
                     if (device != null)
                     {
                         // Only mappings whose action name contains the derived fragment take part
                         // in feedback.
-                        List<Core.Modelo.Mapeado> mappings = controller.Mappings.Where(mapping => mapping.Action.Name.Contains(Parser.Invoke(StringTable.Get(14848), ConstantTable.GetInt32(26440), StringTable.Get(14848).Length - ConstantTable.GetInt32(26444)))).ToList();
+                        List<Core.Modelo.Mapeado> mappings = controller.Mapeados.Where(mapping => mapping.Accion.NombreGUI_CBBox_Actual.Contains(Parser.Invoke(StringTable.Get(14848), ConstantTable.GetInt32(26440), StringTable.Get(14848).Length - ConstantTable.GetInt32(26444)))).ToList();
                         Dictionary<Stage, Core.Modelo.ControlMIDI> feedback = new Dictionary<Stage, Core.Modelo.ControlMIDI>();
                         foreach (Core.Modelo.Mapeado mapping in mappings)
                         {
-                            int? slot = mapping.Action.GetSlot();
+                            int? slot = mapping.Accion.ObtenerIndice();
                             if (slot.HasValue)
                             {
                                 // Dictionary.Add throws if two mappings resolve to the same stage.
@@ -105,9 +105,9 @@ namespace App.Midi
             for (int i = ConstantTable.GetInt32(7904); i < controllers.Count; i += ConstantTable.GetInt32(7920))
             {
                 Core.Modelo.ControladorMIDI controller = controllers[i];
-                for (int j = ConstantTable.GetInt32(7908); j < controller.ControlCount; j += ConstantTable.GetInt32(7916))
+                for (int j = ConstantTable.GetInt32(7908); j < controller.NumeroFaders; j += ConstantTable.GetInt32(7916))
                 {
-                    if (!controller.HasFeedback)
+                    if (!controller.FadersMotorizados)
                     {
                         // The key uses the same format string as ProcessControl, so a mapping's
                         // action name can find its latch. Latches exist only for controllers
@@ -570,7 +570,7 @@ namespace App.Midi
                             if (pickupEnabled)
                             {
                                 PickupLatch latch = null;
-                                if (pickupLatches.TryGetValue(mapping.Action.Name, out latch))
+                                if (pickupLatches.TryGetValue(mapping.Accion.NombreGUI_CBBox_Actual, out latch))
                                 {
                                     // Outside the takeover window the latch is re-armed, so a
                                     // non-motorized fader must pick up the new value before it
@@ -582,22 +582,22 @@ namespace App.Midi
                                 }
                             }
                             Core.Modelo.ControlMIDI midiControl = mapping.Control as Core.Modelo.ControlMIDI;
-                            if (midiControl != null && inputManager.DevicesByKey.TryGetValue(midiControl.DeviceName, out device))
+                            if (midiControl != null && inputManager.DevicesByKey.TryGetValue(midiControl.IdDispositivo, out device))
                             {
                                 MidiParameterControl parameterControl = device as MidiParameterControl;
                                 IMidiBindingSource bindingSource = device as IMidiBindingSource;
                                 if (parameterControl != null)
                                 {
-                                    int mode = (int)mapping.Action.Mode;
+                                    int mode = (int)mapping.Accion.Tipo;
                                     // Because of the equality test this branch runs for exactly
                                     // one action mode; the first two comparisons add nothing
                                     // beyond it.
                                     if (mode != ConstantTable.GetInt32(8152) && mode != 0 && mode == ConstantTable.GetInt32(8156) && bindingSource != null)
                                     {
-                                        if (parameterControl.Controller.HasFeedback)
+                                        if (parameterControl.Controller.FadersMotorizados)
                                         {
                                             int actionIndex;
-                                            if (Core.Modelo.Accion.TryParseIndex(mapping.Action.Name, StringTable.Get(14848), out actionIndex))
+                                            if (Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out actionIndex))
                                             {
                                                 int scaled = ComputeControlValue(midiControl, value);
                                                 // The result reports whether the device already has
@@ -613,22 +613,22 @@ namespace App.Midi
                         Core.Modelo.ControlOSC oscControl = mapping.Control as Core.Modelo.ControlOSC;
                         if (oscEnabled && oscControl != null)
                         {
-                            if (inputManager.DevicesByKey.TryGetValue(oscControl.DeviceName, out device))
+                            if (inputManager.DevicesByKey.TryGetValue(oscControl.IdDispositivo, out device))
                             {
                                 OscDispatcher dispatcher = device as OscDispatcher;
                                 if (dispatcher != null)
                                 {
-                                    int mode = (int)mapping.Action.Mode;
+                                    int mode = (int)mapping.Accion.Tipo;
                                     if (mode != ConstantTable.GetInt32(8160) && mode != 0 && mode == ConstantTable.GetInt32(8164))
                                     {
                                         int actionIndex;
-                                        if (Core.Modelo.Accion.TryParseIndex(mapping.Action.Name, StringTable.Get(14848), out actionIndex))
+                                        if (Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out actionIndex))
                                         {
                                             float scaled = ComputeScaledValue(oscControl, value);
                                             // This indexer throws if the action name has no
                                             // configured OSC address. The catch below then drops
                                             // the remaining mappings for this control.
-                                            string address = ((DefaultActions)AppRuntime.Settings).ActionValues[mapping.Action.Name];
+                                            string address = ((DefaultActions)AppRuntime.Settings).ActionValues[mapping.Accion.NombreGUI_CBBox_Actual];
                                             MessagePacket packet = dispatcher.CreateMessage(address, scaled);
                                             dispatcher.Send(packet, endpoint, ConstantTable.GetInt32(8168) != 0);
                                         }
@@ -667,19 +667,19 @@ namespace App.Midi
                 // internal range of 0 to 127, a value of 50 gives 0.5 × 127 = 63.5.
                 // Convert.ToInt32 rounds half to even, so the result is 64.
                 float ratio = (float)value / (float)GetResolution();
-                float? range = midiControl.maximoInterno - midiControl.minimoInterno;
+                float? range = midiControl.ValorMax - midiControl.ValorMin;
                 // ratio * range is a nullable float. Convert.ToInt32 on a null object returns 0.
                 int scaled = Convert.ToInt32(ratio * range);
                 // If minimoInterno is null the sum is null, and the fallback on the return line
                 // applies.
-                result = scaled + midiControl.minimoInterno;
+                result = scaled + midiControl.ValorMin;
             }
             else if (oscControl != null)
             {
                 float ratio = (float)value / (float)GetResolution();
-                float? range = oscControl.maximoInterno - oscControl.minimoInterno;
+                float? range = oscControl.ValorMaximo - oscControl.ValorMinimo;
                 int scaled = Convert.ToInt32(ratio * range);
-                result = scaled + oscControl.minimoInterno;
+                result = scaled + oscControl.ValorMinimo;
             }
             // The fallback is used when the control is neither MIDI nor OSC, or when its range
             // bounds are null.
@@ -705,7 +705,7 @@ namespace App.Midi
             InputDevice device;
             if (midiControl != null)
             {
-                if (inputManager.DevicesByKey.TryGetValue(midiControl.DeviceName, out device))
+                if (inputManager.DevicesByKey.TryGetValue(midiControl.IdDispositivo, out device))
                 {
                     result = device as MidiParameterControl;
                 }
@@ -1083,7 +1083,7 @@ namespace App.Midi
             {
                 Core.Modelo.Accion action = pendingActions[ConstantTable.GetInt32(8468)];
                 pendingActions.RemoveAt(ConstantTable.GetInt32(8472));
-                string key = Convert.ToString(action.Shortcut);
+                string key = Convert.ToString(action.NombreGUI_CBBox_Actual);
                 // The action's shortcut must have been registered during the scan, or the indexer
                 // throws.
                 FrameworkElement element = (FrameworkElement)namedElements[key];

@@ -56,9 +56,9 @@ namespace App.Midi
             layout = (Mode)ConstantTable.GetInt32(21548);
             _servidorOSCModelo = Connection;
             this.feedbackTargets = new List<TargetEntry>();
-            foreach(OscSendTarget sendTarget in _servidorOSCModelo.SendTargets)
+            foreach(OscSendTarget sendTarget in _servidorOSCModelo.OscSendTargets)
             {
-                IPEndPoint targetAddress = new IPEndPoint(System.Net.IPAddress.Parse(sendTarget.IPAddress),
+                IPEndPoint targetAddress = new IPEndPoint(System.Net.IPAddress.Parse(sendTarget.IpAddress),
                     (int)sendTarget.Port);
                 this.feedbackTargets.Add(new TargetEntry() { Endpoint = targetAddress });
             }
@@ -104,7 +104,7 @@ namespace App.Midi
             this.sendingThread.IsBackground = ConstantTable.GetInt32(21448) != 0;
             this.sendingThread.Start();
 
-            this.address = new OscTransport(TransportType.Udp, IPAddress.Any, _servidorOSCModelo.Port, ConstantTable.GetInt32(21456) != 0);
+            this.address = new OscTransport(TransportType.Udp, IPAddress.Any, _servidorOSCModelo.ListenPort, ConstantTable.GetInt32(21456) != 0);
             this.address.EnableBroadcast = ConstantTable.GetInt32(21460) != 0;
             this.address.PacketReceived += new EventHandler<SessionEventArgs>(address_PacketReceived);
             this.address.Start();
@@ -297,21 +297,21 @@ namespace App.Midi
                 int? controlValue = null;
                 ControlOSC control = new ControlOSC
                 {
-                    Name = Label,
-                    Address = messageAddress
+                    IdDispositivo = Label,
+                    Direccion = messageAddress
                 };
 
                 if (value is bool)
                 {
                     controlValue = (bool)value ? ConstantTable.GetInt32(21524) : ConstantTable.GetInt32(21520);
-                    control.MinValue = ConstantTable.GetInt32(21528);
-                    control.MaxValue = ConstantTable.GetInt32(21532);
+                    control.ValorMinimo = ConstantTable.GetInt32(21528);
+                    control.ValorMaximo = ConstantTable.GetInt32(21532);
                 }
                 else if (value is float)
                 {
                     controlValue = Convert.ToInt32((float)value * ConstantTable.GetSingle(21536));
-                    control.MinValue = ConstantTable.GetInt32(21540);
-                    control.MaxValue = ConstantTable.GetInt32(21544);
+                    control.ValorMinimo = ConstantTable.GetInt32(21540);
+                    control.ValorMaximo = ConstantTable.GetInt32(21544);
                 }
 
                 if (controlValue.HasValue)

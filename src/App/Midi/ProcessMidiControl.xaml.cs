@@ -129,26 +129,26 @@ namespace App.Midi
                 var result = _controladorMidi;
 
                 result.Nombre = NameTextBox.Text;
-                result.DispositivoSalida = ((MidiDeviceEntry)FirstListComboBox.SelectedItem).Name;
-                result.DispositivoEntrada = ((MidiDeviceEntry)SecondListComboBox.SelectedItem).Name;
+                result.NombreDispositivoSalida = ((MidiDeviceEntry)FirstListComboBox.SelectedItem).Name;
+                result.NombreDispositivo = ((MidiDeviceEntry)SecondListComboBox.SelectedItem).Name;
                 var profile = (ControllerProfile)SourceComboBox.SelectedItem;
                 result.Modelo = profile.ModelType;
-                result.TipoControlador = profile.ControllerType;
-                result.EsToggle = FirstRadioButton.IsChecked.GetValueOrDefault();
-                result.Numero = ValueUpDown.Value.GetValueOrDefault();
-                result.UsarEntrada = FirstCheckBox.IsChecked.GetValueOrDefault();
-                result.Relativo = SecondCheckBox.IsChecked.GetValueOrDefault();
-                result.ColorString = ((SolidColorBrush)ColorBorder.Background).Color.ToString();
+                result.TipoControladorMIDI = profile.ControllerType;
+                result.KorgModoNativo = FirstRadioButton.IsChecked.GetValueOrDefault();
+                result.NumeroFaders = ValueUpDown.Value.GetValueOrDefault();
+                result.Encoders = FirstCheckBox.IsChecked.GetValueOrDefault();
+                result.FadersMotorizados = SecondCheckBox.IsChecked.GetValueOrDefault();
+                result.Color = ((SolidColorBrush)ColorBorder.Background).Color.ToString();
 
                 // Button controllers take SoftTakeover from a fixed value rather than the third
                 // checkbox, which the profile may have hidden.
                 if (profile.ControllerType == TiposControladoresMIDIEnum.Boton)
                 {
-                    result.SoftTakeover = ConstantTable.GetInt(23804) != 0;
+                    result.IgnorarCanal = ConstantTable.GetInt(23804) != 0;
                 }
                 else
                 {
-                    result.SoftTakeover = ThirdCheckBox.IsChecked.GetValueOrDefault();
+                    result.IgnorarCanal = ThirdCheckBox.IsChecked.GetValueOrDefault();
                 }
 
                 return result;
@@ -164,24 +164,24 @@ namespace App.Midi
                 // after it so the saved values win.
                 this.SourceComboBox.SelectedItem = profile;
 
-                FirstRadioButton.IsChecked = value.EsToggle;
-                SecondRadioButton.IsChecked = (value.EsToggle ? 1 : 0) == ConstantTable.GetInt(23808);
+                FirstRadioButton.IsChecked = value.KorgModoNativo;
+                SecondRadioButton.IsChecked = (value.KorgModoNativo ? 1 : 0) == ConstantTable.GetInt(23808);
                 NameTextBox.Text = value.Nombre;
-                ValueUpDown.Value = value.Numero;
+                ValueUpDown.Value = value.NumeroFaders;
 
                 // A device that is no longer present matches nothing and leaves the list empty,
                 // which Validate then reports.
-                this.FirstListComboBox.SelectedItem = MidiDeviceEntry.OutputDevices.Where(d => d.Name == value.DispositivoSalida).FirstOrDefault();
+                this.FirstListComboBox.SelectedItem = MidiDeviceEntry.OutputDevices.Where(d => d.Name == value.NombreDispositivoSalida).FirstOrDefault();
                 // The output list handler may already have picked an input device with the same
                 // name; this line overrides it with the saved input device.
-                this.SecondListComboBox.SelectedItem = MidiDeviceEntry.InputDevices.Where(d => d.Name == value.DispositivoEntrada).FirstOrDefault();
+                this.SecondListComboBox.SelectedItem = MidiDeviceEntry.InputDevices.Where(d => d.Name == value.NombreDispositivo).FirstOrDefault();
 
-                FirstCheckBox.IsChecked = value.UsarEntrada;
-                SecondCheckBox.IsChecked = value.Relativo;
-                ThirdCheckBox.IsChecked = value.SoftTakeover;
+                FirstCheckBox.IsChecked = value.Encoders;
+                SecondCheckBox.IsChecked = value.FadersMotorizados;
+                ThirdCheckBox.IsChecked = value.IgnorarCanal;
                 // ConvertFromString throws on a null or unparsable ColorString; the getter reads
                 // the colour from ColorBorder, whose background is bound to Color.
-                System.Windows.Media.Color c = (System.Windows.Media.Color)ColorConverter.ConvertFromString(value.ColorString);
+                System.Windows.Media.Color c = (System.Windows.Media.Color)ColorConverter.ConvertFromString(value.Color);
                 Color = new SolidColorBrush(c);
             }
         }

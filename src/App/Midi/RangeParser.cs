@@ -8,7 +8,7 @@ namespace App.Midi
 		{
 			minimo = null;
 			maximo = null;
-			string servidor = AppRuntime.Settings.ServerName;
+			string servidor = ((DefaultActions)AppRuntime.Settings).ServerName;
 			char[] separadores = new char[1];
 			separadores[0] = '-';
 			// "10-20" gives minimum 10 and maximum 20. Without a dash both stay null and false is

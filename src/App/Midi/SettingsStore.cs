@@ -286,6 +286,45 @@ namespace App.Midi
             }
         }
 
+        public string AgreedTerms
+        {
+            get
+            {
+                return GetString(keys.AgreedTerms);
+            }
+            set
+            {
+                SetString(keys.AgreedTerms, value);
+            }
+        }
+
+        /// <summary>
+        /// An absent key reads as -1, which callers treat as no countdown left.
+        /// </summary>
+        public int RemainingTicks
+        {
+            get
+            {
+                return GetInt(keys.RemainingTicks);
+            }
+            set
+            {
+                SetInt(keys.RemainingTicks, value);
+            }
+        }
+
+        public bool IsActivated
+        {
+            get
+            {
+                return GetBool(keys.IsActivated, false);
+            }
+            set
+            {
+                SetBool(keys.IsActivated, value);
+            }
+        }
+
         public bool EnableLogging
         {
             get

@@ -506,7 +506,7 @@ namespace App.Midi
                 File.WriteAllText(localUpdateFolderPath, content);
 
                 AppRuntime.Settings.IsActivated = true;
-                AppRuntime.Settings.Save();
+                AppRuntime.Settings.SaveSettings();
             }
         }
 
@@ -602,13 +602,13 @@ namespace App.Midi
             {
                 // Record the time of the exchange
                 DateTime now = DateTime.Now;
-                DateTime lastExchange = AppRuntime.Settings.LastExchange;
+                DateTime lastExchange = AppRuntime.Settings.LastModified;
                 // The time only moves forward, so a clock set back does not lower the stored
                 // value.
                 if (now > lastExchange)
                 {
-                    AppRuntime.Settings.LastExchange = now;
-                    AppRuntime.Settings.Save();
+                    AppRuntime.Settings.LastModified = now;
+                    AppRuntime.Settings.SaveSettings();
                 }
             }
             catch (Exception)

@@ -63,7 +63,7 @@ namespace App.Midi
         {
             // The selection header and type border are shown only when keyboard support is on;
             // without it only MIDI input remains visible.
-            var visibilidadGrillaMidi = AppRuntime.Settings.HasKeyboard ? Visibility.Visible : Visibility.Collapsed;
+            var visibilidadGrillaMidi = AppRuntime.Settings.EnableLogging ? Visibility.Visible : Visibility.Collapsed;
 
             this.selectionHeaderBorder.Visibility = visibilidadGrillaMidi;
             this.controlTypeBorder.Visibility = visibilidadGrillaMidi;
@@ -139,31 +139,31 @@ namespace App.Midi
                 _cCMidi.IdDispositivo = ((ControladorMIDI)this.deviceComboBox.SelectedItem).Id;
                 // A disabled note box means the binding has no note number, stored as null rather
                 // than 0.
-                _cCMidi.Comando = (!this.noteComboBox.IsEnabled) ? null : new Nullable<int>(Convert.ToInt32(this.noteComboBox.SelectedValue));
+                _cCMidi.Direccion = (!this.noteComboBox.IsEnabled) ? null : new Nullable<int>(Convert.ToInt32(this.noteComboBox.SelectedValue));
                 if (this.noteOnRadioButton.IsChecked == true)
                 {
-                    _cCMidi.TipoMensaje = TiposMensajesMIDIEnum.Señal;
+                    _cCMidi.TipoMensajeMIDI = TiposMensajesMIDIEnum.NoteOnOff;
                 }
                 else if (this.noteOffRadioButton.IsChecked == true)
                 {
-                    _cCMidi.TipoMensaje = TiposMensajesMIDIEnum.Nota;
+                    _cCMidi.TipoMensajeMIDI = TiposMensajesMIDIEnum.NoteOff;
                 }
                 else if (this.controlChangeRadioButton.IsChecked == true)
                 {
-                    _cCMidi.TipoMensaje = TiposMensajesMIDIEnum.Cambio;
+                    _cCMidi.TipoMensajeMIDI = TiposMensajesMIDIEnum.ControlChange;
                 }
                 // A hidden value border leaves the matching property null; a visible one is parsed
                 // with int.Parse, so this relies on ValidaCampos having rejected empty fields
                 // first.
                 _cCMidi.Canal = (this.firstValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.firstValueTextBox.Text));
-                _cCMidi.ValorMinimo = (this.secondValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.secondValueTextBox.Text));
-                _cCMidi.ValorMaximo = (this.thirdValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.thirdValueTextBox.Text));
+                _cCMidi.ValorMin = (this.secondValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.secondValueTextBox.Text));
+                _cCMidi.ValorMax = (this.thirdValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.thirdValueTextBox.Text));
                 // For control change the typed minimum and maximum are discarded and replaced by
                 // fixed table values, whatever the user entered.
-                if (_cCMidi.TipoMensaje == TiposMensajesMIDIEnum.Cambio)
+                if (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.ControlChange)
                 {
-                    _cCMidi.ValorMinimo = new Nullable<int>(ConstantTable.Get(24796));
-                    _cCMidi.ValorMaximo = new Nullable<int>(ConstantTable.Get(24800));
+                    _cCMidi.ValorMin = new Nullable<int>(ConstantTable.Get(24796));
+                    _cCMidi.ValorMax = new Nullable<int>(ConstantTable.Get(24800));
                 }
                 this._cOParametro.Mapeo.Control = _cCMidi;
                 return;
@@ -173,7 +173,7 @@ namespace App.Midi
                 _cCTeclado.Tecla = (Key)Enum.Parse(typeof(Key), this.keyComboBox.SelectedValue.ToString());
                 _cCTeclado.Alt = this.altCheckBox.IsChecked == true;
                 _cCTeclado.Shift = this.shiftCheckBox.IsChecked == true;
-                _cCTeclado.Ctrl = this.ctrlCheckBox.IsChecked == true;
+                _cCTeclado.Control = this.ctrlCheckBox.IsChecked == true;
                 this._cOParametro.Mapeo.Control = _cCTeclado;
             }
         }
@@ -351,15 +351,15 @@ namespace App.Midi
                     deviceComboBox.SelectedItem = _cOConfiguracion.FindInputDevice(_cCMidi.IdDispositivo) as ControladorMIDI;
                     // SelectedItem is matched against the boxed int items 0..127; a null Comando
                     // leaves no note selected.
-                    noteComboBox.SelectedItem = _cCMidi.Comando;
-                    noteOnRadioButton.IsChecked = (_cCMidi.TipoMensaje == TiposMensajesMIDIEnum.Señal);
-                    noteOffRadioButton.IsChecked = (_cCMidi.TipoMensaje == TiposMensajesMIDIEnum.Nota);
-                    controlChangeRadioButton.IsChecked = (_cCMidi.TipoMensaje == TiposMensajesMIDIEnum.Cambio);
+                    noteComboBox.SelectedItem = _cCMidi.Direccion;
+                    noteOnRadioButton.IsChecked = (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOnOff);
+                    noteOffRadioButton.IsChecked = (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOff);
+                    controlChangeRadioButton.IsChecked = (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.ControlChange);
                     // Missing channel, minimum or maximum fall back to table defaults so the text
                     // boxes never show an empty value for a saved MIDI binding.
                     firstValueTextBox.Text = _cCMidi.Canal.GetValueOrDefault(ConstantTable.Get(24764)).ToString();
-                    secondValueTextBox.Text = _cCMidi.ValorMinimo.GetValueOrDefault(ConstantTable.Get(24768)).ToString();
-                    thirdValueTextBox.Text = _cCMidi.ValorMaximo.GetValueOrDefault(ConstantTable.Get(24772)).ToString();
+                    secondValueTextBox.Text = _cCMidi.ValorMin.GetValueOrDefault(ConstantTable.Get(24768)).ToString();
+                    thirdValueTextBox.Text = _cCMidi.ValorMax.GetValueOrDefault(ConstantTable.Get(24772)).ToString();
 
                     // A binding is either MIDI or keyboard, so the keyboard fields are skipped
                     // once the MIDI branch ran.
@@ -372,7 +372,7 @@ namespace App.Midi
                     keyComboBox.SelectedItem = _cCTeclado.Tecla.ToString();
                     altCheckBox.IsChecked = _cCTeclado.Alt;
                     shiftCheckBox.IsChecked = _cCTeclado.Shift;
-                    ctrlCheckBox.IsChecked = _cCTeclado.Ctrl;
+                    ctrlCheckBox.IsChecked = _cCTeclado.Control;
                 }
             }
             finally

@@ -252,13 +252,13 @@ namespace App.Midi
             {
                 // Press state is tracked per input key, so each physical control debounces on its
                 // own.
-                string clave = m.Entrada.ObtenerClave();
+                string clave = m.Control.Describe();
                 int? indiceAccion = m.Accion.ObtenerIndice();
                 int indice = indiceAccion.GetValueOrDefault();
 
                 // A press acts only on the first press after a release. Repeated press values from
                 // the same control are ignored until a release clears the flag.
-                if (m.Entrada.EsPulsado(valor))
+                if (m.Control.MatchesMaxValue(valor))
                 {
                     if (!estadoPulsado.ContainsKey(clave) || !estadoPulsado[clave])
                     {
@@ -279,7 +279,7 @@ namespace App.Midi
 
                 // On release, the shortcut window type sends nothing further, because
                 // IniciarClicConModifiers already sends its own key-up sequence during the press.
-                if (m.Entrada.EsSoltado(valor))
+                if (m.Control.MatchesMinValue(valor))
                 {
                     if ((int)tipoVentana != ConstantTable.GetInt32(8560))
                     {
@@ -381,24 +381,24 @@ namespace App.Midi
         void IniciarClicConModifiers(int tipo)
         {
             AccionShortcut release = new AccionShortcut();
-            release.AccionExtra = (Key)ConstantTable.GetInt32(8624);
+            release.Key = (Key)ConstantTable.GetInt32(8624);
             Publicar.EjecutarClicDesdeConsoleButton(release, null);
 
             AccionShortcut accion = new AccionShortcut();
-            accion.AccionExtra = (Key)ConstantTable.GetInt32(8628);
-            accion.CapturedAlt = ConstantTable.GetInt32(8632) != 0;
-            accion.CapturedShift = ConstantTable.GetInt32(8636) != 0;
+            accion.Key = (Key)ConstantTable.GetInt32(8628);
+            accion.Alt = ConstantTable.GetInt32(8632) != 0;
+            accion.Shift = ConstantTable.GetInt32(8636) != 0;
             Publicar.EjecutarClicDesdeConsoleButton(accion, null);
 
             foreach (Key modifier in Publicar.ObtenerModifiersSegunIndice(tipo))
             {
                 AccionShortcut accionModifier = new AccionShortcut();
-                accionModifier.AccionExtra = modifier;
+                accionModifier.Key = modifier;
                 Publicar.EjecutarClicDesdeConsoleButton(accionModifier, null);
             }
 
             AccionShortcut release0 = new AccionShortcut();
-            release0.AccionExtra = (Key)ConstantTable.GetInt32(8640);
+            release0.Key = (Key)ConstantTable.GetInt32(8640);
             Publicar.EjecutarClicDesdeConsoleButton(release0, null);
         }
 

@@ -108,7 +108,7 @@ namespace Core.Modelo
         {
             // Returns null when no device has this tag; if several match, the first in list order
             // wins.
-            return DispositivosEntrada.Where(dispositivo => dispositivo.ObtenerTag() == nombre).FirstOrDefault();
+            return DispositivosEntrada.Where(dispositivo => dispositivo.Id == nombre).FirstOrDefault();
         }
 
         /// <summary>
@@ -133,9 +133,9 @@ namespace Core.Modelo
         {
             // Transparent is returned whenever no device matches the tag.
             System.Windows.Media.Color color = System.Windows.Media.Colors.Transparent;
-            DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.ObtenerTag() == tag).FirstOrDefault();
+            DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.Id == tag).FirstOrDefault();
             if (disp != null)
-                color = ParseColor(disp.ObtenerTipo());
+                color = ParseColor(disp.Color);
 
             return color;
         }
@@ -179,10 +179,10 @@ namespace Core.Modelo
                 List<string> noEncontrados = new List<string>();
                 // Dictionary.Add throws ArgumentException if two devices return the same tag, so
                 // this relies on the class rule that device names are unique.
-                dispositivosNoExistentes.Add(dispEntrada.ObtenerTag(), noEncontrados);
-                foreach (Mapeado mapeo in dispEntrada.Mapeo)
+                dispositivosNoExistentes.Add(dispEntrada.Id, noEncontrados);
+                foreach (Mapeado mapeo in dispEntrada.Mapeados)
                 {
-                    Control control = mapeo.control;
+                    Control control = mapeo.Control;
                     if (control != null)
                     {
                         string nombre = control.Describe();
@@ -192,19 +192,19 @@ namespace Core.Modelo
                         else
                         {
                             //Hay un conflicto. Existe la referencia en el hash:
-                            ControlMIDI cMIDIAux = referencias[nombre].control as ControlMIDI;
-                            ControlMIDI cMIDI = mapeo.control as ControlMIDI;
-                            ControlTeclado cTecAux = referencias[nombre].control as ControlTeclado;
-                            ControlTeclado cTeclado = mapeo.control as ControlTeclado;
+                            ControlMIDI cMIDIAux = referencias[nombre].Control as ControlMIDI;
+                            ControlMIDI cMIDI = mapeo.Control as ControlMIDI;
+                            ControlTeclado cTecAux = referencias[nombre].Control as ControlTeclado;
+                            ControlTeclado cTeclado = mapeo.Control as ControlTeclado;
                             // A repeat is only let through when both the new and the reference
                             // actions are active and the controls differ. That means a different
                             // MIDI port, or keyboard controls that are not Equal. Every other
                             // repeat is recorded.
-                            if (mapeo.accion.EsActivo())
+                            if (mapeo.Accion.EsActivo())
                             {
-                                if (referencias[nombre].accion.EsActivo())
+                                if (referencias[nombre].Accion.EsActivo())
                                 {
-                                    if (!(cMIDI != null && cMIDI.ObtenerPuerto() == cMIDIAux.ObtenerPuerto()
+                                    if (!(cMIDI != null && cMIDI.Shift == cMIDIAux.Shift
                                         || (cTeclado != null && cTeclado.Equals(cTecAux))))
                                     { //Controles diferentes:
                                         continue;
@@ -249,16 +249,16 @@ namespace Core.Modelo
             {
                 // Only mappings whose action receives note commands are checked; other command
                 // types never produce these alerts.
-                List<Mapeado> mapeosAux = dispEntrada.Mapeo.Where(c => c.accion.ComandosRecibidos == TipoComandos.ComandoNota).ToList().ToList();
+                List<Mapeado> mapeosAux = dispEntrada.Mapeados.Where(c => c.Accion.ComandosRecibidos == TipoComandos.ComandoNota).ToList().ToList();
                 foreach (Mapeado mapeo in mapeosAux.ToList())
                 {
-                    ControlMIDI control = mapeo.control as ControlMIDI;
+                    ControlMIDI control = mapeo.Control as ControlMIDI;
 
                     if (control != null)
                     {
-                        if (!controlNotaINI && control.TipoMensaje == TipoComandos.Promiscuo.NoteOn)
+                        if (!controlNotaINI && control.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOnOff)
                         {
-                            if (!(control.ObtenerNota() == Teclado.NOTA_B0.Nota && control.ObtenerPuerto() == Teclado.NOTA_B0.Puerto))
+                            if (!(control.Direccion == Teclado.NOTA_B0.Direccion && control.Shift == Teclado.NOTA_B0.Shift))
                             {
                                 controlNotaINI = true;
                                 alertas.Add(DuplicateTag);
@@ -269,14 +269,14 @@ namespace Core.Modelo
                             }
                         }
 
-                        if (!controlNotaFIN && control.TipoMensaje == TipoComandos.Promiscuo.NoteOn)
+                        if (!controlNotaFIN && control.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOnOff)
                         {
                             // A mapping passes this check only if its note equals NOTA_C8's note
                             // and its port lies within the inclusive range from NOTA_B0's port to
                             // NOTA_C8's port.
-                            if (!(control.ObtenerNota() == Teclado.NOTA_C8.Nota
-                                && control.ObtenerPuerto() >= Teclado.NOTA_B0.Puerto
-                                && control.ObtenerPuerto() <= Teclado.NOTA_C8.Puerto))
+                            if (!(control.Direccion == Teclado.NOTA_C8.Direccion
+                                && control.Shift >= Teclado.NOTA_B0.Shift
+                                && control.Shift <= Teclado.NOTA_C8.Shift))
                             {
                                 controlNotaFIN = true;
                                 alertas.Add(ConflictTag);
@@ -298,8 +298,8 @@ namespace Core.Modelo
             {
                 // Clearing the control makes BuildMappings skip this mapping, since it ignores
                 // mappings with a null control.
-                foreach (Mapeado mapeado in dispEntrada.Mapeo.ToList())
-                    mapeado.control = null;
+                foreach (Mapeado mapeado in dispEntrada.Mapeados.ToList())
+                    mapeado.Control = null;
             }
         }
 
@@ -321,9 +321,9 @@ namespace Core.Modelo
             resultado = null;
             tipoResultado = Core.TipoResultadosProceso.procesado;
 
-            // The control must describe the name of an existing device. FindInputDevice returns
+            // The control's device id must name an existing device. FindInputDevice returns
             // null otherwise, and reading TipoDispositivo then throws NullReferenceException.
-            Mode comando = FindInputDevice(control.Describe()).TipoDispositivo;
+            Mode comando = FindInputDevice(control.IdDispositivo).TipoDispositivo;
             //si el nombre ya existia comprobamos el mapeado
             if (accion.DispositivoEntrada != null)
             {
@@ -351,7 +351,7 @@ namespace Core.Modelo
                 {
                     // A zero velocity is treated as an incoherent value and the action is
                     // rejected; any non-zero velocity is accepted.
-                    if (accion.ControlMIDIDesencadenante.Velocity == 0)
+                    if (accion.ControlMIDIDesencadenante.Valor == 0)
                     {
                         resultado = NoteLabel;
                         tipoResultado = TipoResultadosProceso.valorIncoherente;

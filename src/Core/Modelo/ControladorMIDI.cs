@@ -21,6 +21,7 @@ namespace Core.Modelo
         private ModelosControladoresMIDIEnum _Modelo;
         private bool _IgnorarCanal;
         private bool _KorgModoNativo;
+        private bool _esControladorIRig;
 
         #region Propiedades
 
@@ -111,6 +112,23 @@ namespace Core.Modelo
         {
             get { return this._KorgModoNativo; }
             set { this._KorgModoNativo = value; }
+        }
+
+        /// <summary>
+        /// Si el controlador es un iRig; entonces usa su propio driver.
+        /// </summary>
+        public bool esControladorIRig
+        {
+            get { return this._esControladorIRig; }
+            set { this._esControladorIRig = value; }
+        }
+
+        /// <summary>
+        /// El nanoPAD2 es el modelo con pad XY.
+        /// </summary>
+        public bool HasXYPad
+        {
+            get { return this.Modelo == ModelosControladoresMIDIEnum.Korg_NanoPAD2; }
         }
         #endregion
         #region Métodos

@@ -12,5 +12,6 @@ namespace Core.Modelo
         ControlChange,
         NoteOnOff,
         PitchBend,
+        NoteOff,
     }
 }

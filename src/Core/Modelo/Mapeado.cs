@@ -33,5 +33,31 @@ namespace Core.Modelo
             get { return control; }
             set { control = value; }
         }
+
+        /// <summary>
+        /// Un mapeado de una acción de conmutación se resuelve junto con su pareja (encender y
+        /// apagar) por dispositivo y canal.
+        /// </summary>
+        public bool CambiaClase()
+        {
+            return accion != null && App.Midi.DefaultActions.IsToggleAction(accion);
+        }
+
+        /// <summary>
+        /// Canal del control MIDI, o null si el control no es MIDI.
+        /// </summary>
+        public int? obtenCanalMidiEntrada()
+        {
+            ControlMIDI controlMIDI = control as ControlMIDI;
+            return controlMIDI != null ? controlMIDI.Canal : null;
+        }
+
+        /// <summary>
+        /// El tipo de mensaje del control MIDI dice si el mapeado enciende o apaga.
+        /// </summary>
+        public TiposMensajesMIDIEnum ObtenTecnicaControl()
+        {
+            return ((ControlMIDI)control).TipoMensajeMIDI;
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace SolvoTra.ModeloV1
     /// </summary>
     public enum TiposMensajesMIDI : int
     {
+        NoDefinido = -1,
         ControlChange = 0,
         NoteOnOff = 1,
         PitchBend = 2,

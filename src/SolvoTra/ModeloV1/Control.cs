@@ -1,0 +1,28 @@
+using System.Xml.Serialization;
+
+namespace SolvoTra.ModeloV1
+{
+    /// <summary>
+    /// Control de una controladora de la versión 1: el mensaje MIDI que envía y su nombre.
+    /// </summary>
+    [XmlInclude(typeof(ControlShortcut))]
+    public class Control
+    {
+        private string nombre;
+        private ParTipoMensajeDireccion messageAddress;
+        private bool isAlternate;
+        private int? nota;
+        private int? controlador;
+        private TiposMensajesMIDI? tipoMensaje;
+
+        public string Nombre { get => nombre; set => nombre = value; }
+        /// <summary>
+        /// Tipo de mensaje y dirección; dos controles de una controladora no comparten este par.
+        /// </summary>
+        public ParTipoMensajeDireccion MessageAddress { get => messageAddress; set => messageAddress = value; }
+        public bool IsAlternate { get => isAlternate; set => isAlternate = value; }
+        public int? Nota { get => nota; set => nota = value; }
+        public int? Controlador { get => controlador; set => controlador = value; }
+        public TiposMensajesMIDI? TipoMensaje { get => tipoMensaje; set => tipoMensaje = value; }
+    }
+}
