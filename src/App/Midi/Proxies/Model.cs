@@ -75,7 +75,7 @@ namespace App.Midi
     /// </summary>
     internal static class StaticHolder60
     {
-        internal static T Invoke<T>(Dictionary<int, T> table, int key)
+        internal static T Invoke<T>(IDictionary<int, T> table, int key)
         {
             return table[key];
         }
@@ -85,12 +85,12 @@ namespace App.Midi
             return string.Format(format, value);
         }
 
-        internal static T Call<T>(Dictionary<int, T> table, int key)
+        internal static T Call<T>(IDictionary<int, T> table, int key)
         {
             return table[key];
         }
 
-        internal static T Apply<T>(Dictionary<int, T> table, int key)
+        internal static T Apply<T>(IDictionary<int, T> table, int key)
         {
             return table[key];
         }
@@ -100,7 +100,7 @@ namespace App.Midi
             return string.Format(format, value);
         }
 
-        internal static T c6ba73b0d804f6cfc44e43605196f7b7c<T>(Dictionary<int, T> table, int key)
+        internal static T c6ba73b0d804f6cfc44e43605196f7b7c<T>(IDictionary<int, T> table, int key)
         {
             return table[key];
         }
