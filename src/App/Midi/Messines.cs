@@ -47,6 +47,27 @@ namespace App.Midi
         Opened = 101,
         Locked = 121,
         Unlocked = 123,
+        /// <summary>
+        /// Channel message status bytes (upper nibble, channel 0).
+        /// </summary>
+        NOTE_OFF = 0x80,
+        NOTE_ON = 0x90,
+        AFTER_TOUCH = 0xA0,
+        CONTROL_CHANGE = 0xB0,
+        PROGRAM_CHANGE = 0xC0,
+        CHANNEL_PRESSURE = 0xD0,
+        PITCH_BEND = 0xE0,
+        /// <summary>
+        /// User-defined codes, above every status byte (see MessageValues.USER_DEFINED).
+        /// </summary>
+        MIDI_OUT = 0x100,
+        ZENBEVIA_BEAT = 0x101,
+        ZENBEVIA_NOTE = 0x102,
+        ZENBEVIA_ARCHIVE = 0x103,
+        ZENBEVIA_PERIODIC = 0x104,
+        ZENBEVIA_DEBUG = 0x105,
+        ZENBEVIA_PAUSE = 0x106,
+        ZENBEVIA_EVENT = 0x107,
     }
 
     public enum Mode : int
@@ -58,11 +79,28 @@ namespace App.Midi
         First = 1,
         Second = 2,
         Third = 3,
+        /// <summary>
+        /// Kinds of input device (DispositivoEntrada.TipoDispositivo).
+        /// </summary>
+        ControladorMIDI = 4,
+        Teclado = 5,
+        ControladorOSC = 6,
+        Promiscuo = 7,
+        /// <summary>
+        /// Mode of a keyboard shortcut action (AccionShortcut.Modos).
+        /// </summary>
+        Shortcut = 8,
     }
 
     public enum Toggle : int
     {
         Off = 0,
         On = 1,
+        /// <summary>
+        /// Assignment states of a host tracked by DeviceMapper.
+        /// </summary>
+        Idle = 2,
+        Pending = 3,
+        Assigned = 4,
     }
 }
