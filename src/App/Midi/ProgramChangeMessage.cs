@@ -1,0 +1,13 @@
+namespace App.Midi
+{
+    /// <summary>
+    /// A program change; Number is the program.
+    /// </summary>
+    public class ProgramChangeMessage : MidiMessage
+    {
+        public ProgramChangeMessage(Stage channel, int program)
+            : base(channel, program)
+        {
+        }
+    }
+}
