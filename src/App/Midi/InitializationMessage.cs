@@ -7,6 +7,25 @@ namespace App.Midi
         private byte[] header;
 
         /// <summary>
+        /// The header opens the SysEx message with the Mackie C4's identification: manufacturer
+        /// 00 00 66, model 17.
+        /// </summary>
+        public InitializationMessage(Core.Modelo.ControladorMIDI controller)
+            : base(controller)
+        {
+            this.header = new byte[] { 0xf0, 0x00, 0x00, 0x66, 0x17 };
+        }
+
+        /// <summary>
+        /// Controller type (ControladorMIDI.tipo) this driver is built for; it follows the types
+        /// of TiposControladorasMIDIEnum.
+        /// </summary>
+        public enum TipoControlador
+        {
+            MACKIE_C4 = 2,
+        }
+
+        /// <summary>
         /// Sends the base initialization first, then this device's start-up bytes.
         /// </summary>
         protected override void BuildInitialization()

@@ -6,6 +6,14 @@ namespace App.Midi {
             : base(controller) { }
 
         /// <summary>
+        /// Controller type (ControladorMIDI.tipo) this driver is built for; it follows the types
+        /// of TiposControladorasMIDIEnum and InitializationMessage's.
+        /// </summary>
+        public enum TipoControlador {
+            Launchpad_MK2 = 3,
+        }
+
+        /// <summary>
         /// Nothing is sent while no transmitter exists or when Valor equals 0x4C1.
         /// </summary>
         protected override void ApplyRelativeValue(ControlMIDI control) {

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Core.Modelo;
+
+namespace App.Midi
+{
+    /// <summary>
+    /// A driver that sends feedback to the motor faders of its controller: each fader's stage is
+    /// given the control whose value it shows.
+    /// </summary>
+    public abstract class MidiOutputDevice : InputDevice
+    {
+        protected Dictionary<Stage, ControlMIDI> FeedbackMappings;
+
+        public void SetFeedbackMappings(Dictionary<Stage, ControlMIDI> mappings)
+        {
+            FeedbackMappings = mappings;
+        }
+    }
+}
