@@ -6,19 +6,77 @@ namespace App.Midi
 
     /// <summary>
     /// Polls the update client every 500 ms and raises StatusChanged once, on the UI dispatcher, as
-    /// soon as the reported status is no longer MIDI.
+    /// soon as the reported status is no longer MIDI. Between polls it keeps the licence last read,
+    /// which the windows and the warning banner show.
     /// </summary>
-    internal class DeviceWatcher
+    public partial class ConnectivityMonitor
     {
         // Fields
         private StatusChangedHandler statusChanged;
         private UpdateClient updateClient;
         private System.Timers.Timer pollTimer;
+        private LicenseInfo currentState;
 
         // Methods
-        internal DeviceWatcher(UpdateClient updateClient)
+        internal ConnectivityMonitor(UpdateClient updateClient)
         {
             this.updateClient = updateClient;
+            this.updateClient.TryLoadState(out this.currentState);
+        }
+
+        /// <summary>
+        /// The licence last read; null when there is none.
+        /// </summary>
+        public LicenseInfo CurrentState
+        {
+            get
+            {
+                return this.currentState;
+            }
+        }
+
+        /// <summary>
+        /// True while no licence key is held (a trial, or no licence at all): the routing window
+        /// then offers activation and runs the countdown.
+        /// </summary>
+        public bool IsConnected
+        {
+            get
+            {
+                return this.currentState == null || !this.currentState.HasLicenseKey;
+            }
+        }
+
+        /// <summary>
+        /// The licence runs until an expiry date.
+        /// </summary>
+        public bool IsMetered
+        {
+            get
+            {
+                return this.currentState != null && this.currentState.ExpiryDate.HasValue;
+            }
+        }
+
+        /// <summary>
+        /// The licence has expired.
+        /// </summary>
+        public bool IsLimited
+        {
+            get
+            {
+                return this.currentState != null && this.currentState.IsExpired;
+            }
+        }
+
+        /// <summary>
+        /// Reads the local licence again (after an activation, for example) and polls once more,
+        /// so the new status reaches StatusChanged.
+        /// </summary>
+        internal void Refresh()
+        {
+            this.updateClient.TryLoadState(out this.currentState);
+            this.StartPolling();
         }
 
         // Events
@@ -84,7 +142,7 @@ namespace App.Midi
 
                 // Exceptions here are swallowed, so a failing Synchronize leaves the timer running
                 // and the next tick tries again.
-                Option41 status = this.updateClient.Synchronize();
+                Option41 status = this.updateClient.Synchronize(out this.currentState);
                 if (status != Option41.MIDI)
                 {
                     // Stop das thread
@@ -134,7 +192,7 @@ namespace App.Midi
             }
 
             // Fields
-            public DeviceWatcher Watcher;
+            public ConnectivityMonitor Watcher;
             public StatusChangedEventArgs Args;
         }
         public delegate void StatusChangedHandler(object sender, StatusChangedEventArgs e);

@@ -724,7 +724,7 @@ namespace App.Midi
         {
             this.connectivityMonitor = new ConnectivityMonitor(AppRuntime.Paths);
             this.connectivityMonitor.StatusChanged += OnConnectivityChanged;
-            this.connectivityMonitor.Start();
+            this.connectivityMonitor.StartPolling();
             configurationTree.SelectionChanged += OnSelectionChanged;
             configurationTree.Modified += OnConfigurationModified;               
             LoadConfigurations();
@@ -790,7 +790,7 @@ namespace App.Midi
 
 		private void OnConnectivityChanged(object sender, ConnectivityMonitor.StatusChangedEventArgs e)
         {
-            if (e.IsConnected == false)
+            if (e.IsValid == false)
             {
                 // Set before Close so OnClosing skips the pending-changes prompt; losing
                 // connectivity closes the window without asking to save and without unhooking the
