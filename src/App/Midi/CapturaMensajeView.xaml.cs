@@ -120,7 +120,7 @@ namespace App.Midi {
 
                     // Each sample keeps the control together with the value it carried. Controls
                     // are later matched by their Describe() text, not by reference.
-                    muestras.Add(new MidiSample() { Device = e.Control, Position = e.Value });
+                    muestras.Add(new MidiSample() { Device = e.Control, Position = e.Valor });
                     // El paso termina cuando vuelve a llegar el control con el que empezó
                     if (muestras.Count > 1) {
                         if (e.Control.Describe() == muestras[0].Device.Describe()) {

@@ -304,7 +304,7 @@ namespace App.Midi
 		/// <param name="value"></param>
 		public void RaiseMouseWheel(int value)
 		{
-			MouseWheelEventArgs wheelChangedEvent = new MouseWheelEventArgs(InputManager.Current.PrimaryMouseDevice, ConstantTable.GetInt32(9076), value);
+			MouseWheelEventArgs wheelChangedEvent = new MouseWheelEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, ConstantTable.GetInt32(9076), value);
 			wheelChangedEvent.RoutedEvent = UIElement.MouseWheelEvent;
 
 			_Contenedor.RaiseEvent(wheelChangedEvent);

@@ -258,7 +258,7 @@ namespace App.Midi
             // deviceManager.IsConnected.
             deviceManager = new ConnectivityMonitor(AppRuntime.Paths);
             deviceManager.StatusChanged += new ConnectivityMonitor.StatusChangedHandler(OnStatusChanged);
-            deviceManager.Start();
+            deviceManager.StartPolling();
 
             inputMonitor = new CountdownNotifier();
             inputMonitor.StateChanged += new CountdownNotifier.StateChangedHandler(OnCountdownStateChanged);
@@ -411,7 +411,7 @@ namespace App.Midi
             if (deviceManager != null)
             {
                 deviceManager.StatusChanged -= new ConnectivityMonitor.StatusChangedHandler(OnStatusChanged);
-                deviceManager.Stop();
+                deviceManager.StopPolling();
             }
             if (inputMonitor != null)
             {
@@ -434,7 +434,7 @@ namespace App.Midi
             if (inputMonitor != null)
             {
                 int remaining = 0;
-                if (inputMonitor.CurrentState == CountdownState.Running)
+                if (inputMonitor.CurrentState == CountdownNotifier.CountdownState.Running)
                 {
                     remaining = inputMonitor.RemainingTicks;
                     if (remaining < 0)
@@ -477,7 +477,7 @@ namespace App.Midi
             // While the countdown runs, routing is forced off and the controls are locked. The
             // start button shows the remaining count, for example "…5…" formatted into the label
             // text.
-            if (e.State == CountdownState.Running)
+            if (e.State == CountdownNotifier.CountdownState.Running)
             {
                 if (isConnected)
                 {
@@ -494,7 +494,7 @@ namespace App.Midi
             }
             // When the countdown finishes, the controls are unlocked and the saved remainder is
             // reset to 0, because the state is no longer Running.
-            if (e.State == CountdownState.Finished)
+            if (e.State == CountdownNotifier.CountdownState.Completed)
             {
                 SetControlsState(true, ConstantTable.GetInt32(10748) != 0, ConstantTable.GetInt32(10752) != 0);
                 startButton.IsEnabled = true;
@@ -788,7 +788,7 @@ namespace App.Midi
                         {
                             if (!device.IsActive)
                             {
-                                if (device.Layout == DeviceLayout.Unknown)
+                                if (device.Layout == Mode.None)
                                 {
                                     MessageDisplayer.Show(this, AppRuntime.Translator.Labels[ConstantTable.GetInt32(10944)]);
                                 }
@@ -859,13 +859,13 @@ namespace App.Midi
         {
             InputDevice device = (InputDevice)sender;
             Core.Modelo.Control control = e.Control;
-            int value = e.Value;
+            int value = e.Valor;
             int mappedValue;
 
             Core.Modelo.Mapeado mapping = mapIndex.FindMapping(control, value, out mappedValue);
             if (mapping != null)
             {
-                OnMappingMatched(device, mapping, value, mappedValue, e.State);
+                OnMappingMatched(device, mapping, value, mappedValue, e.Data);
                 e.Handled = true;
                 return;
             }

@@ -454,7 +454,7 @@ namespace App.Midi
         /// </summary>
         void IniciarLongPressPlaybackPool(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum1 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
+            MouseButtonEventArgs dum1 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
             dum1.RoutedEvent = Mouse.PreviewMouseDownEvent;
             dum1.Source = targetFE;
             targetFE.RaiseEvent(dum1);
@@ -466,11 +466,11 @@ namespace App.Midi
         /// </summary>
         void IniciarClicEnBotonWorker(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum2 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
+            MouseButtonEventArgs dum2 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
             dum2.RoutedEvent = Mouse.PreviewMouseUpOutsideCapturedElementEvent;
             targetFE.RaiseEvent(dum2);
 
-            MouseButtonEventArgs dum3 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
+            MouseButtonEventArgs dum3 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
             dum3.RoutedEvent = Mouse.MouseUpEvent;
             targetFE.RaiseEvent(dum3);
         }
