@@ -247,9 +247,9 @@ namespace App.Midi
             {
                 // The new configuration is added and persisted before it becomes current, so a
                 // later discard of changes still keeps it in the store.
-                AppRuntime.Model.AddConfiguration(settingsWindow.CeObjeto);
+                AppRuntime.Model.AddConfiguration(settingsWindow.Configuracion);
                 AppRuntime.Model.Save();
-                SetConfiguration(settingsWindow.CeObjeto);
+                SetConfiguration(settingsWindow.Configuracion);
             }
         }
 
@@ -295,7 +295,7 @@ namespace App.Midi
             bool? result = settingsWindow.ShowDialog();
             if (result == true)
             {
-                SetConfiguration(settingsWindow.CeObjeto);
+                SetConfiguration(settingsWindow.Configuracion);
                 this.ConfiguracionModificada = true;
             }
         }

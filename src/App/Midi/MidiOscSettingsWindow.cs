@@ -211,7 +211,7 @@ namespace App.Midi
             // the five slots would overflow the panel array.
             for (i = 0; (i < controllers.Count); i += 1)
             {
-                panels[i].Controller = controllers[i];
+                panels[i].ControladorMIDI = controllers[i];
             }
             enabledCheckBox.IsChecked = new System.Nullable<bool>(configuration.HasKeyboard);
             keyboard = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.Teclado>(configuration.GetControlsOfType<Core.Modelo.Teclado>());
@@ -336,7 +336,7 @@ namespace App.Midi
                 System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = new System.Collections.Generic.List<Core.Modelo.ControladorMIDI>();
                 for (int i = 0; i < controllerNumberUpDown.Value.GetValueOrDefault(); i += 1)
                 {
-                    controllers.Add(panels[i].Controller);
+                    controllers.Add(panels[i].ControladorMIDI);
                 }
                 System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
                 foreach (Core.Modelo.ControladorMIDI controller in controllers)
@@ -424,7 +424,7 @@ namespace App.Midi
             MidiControlPanel[] panels = this.ControlesControladoresMIDI;
             for (int i = 0; i < controllerNumberUpDown.Value.GetValueOrDefault(); i += 1)
             {
-                configuration.Controls.Add(panels[i].Controller);
+                configuration.Controls.Add(panels[i].ControladorMIDI);
             }
             if (enabledCheckBox.IsChecked.GetValueOrDefault())
             {
@@ -478,7 +478,7 @@ namespace App.Midi
                         for (j = 0; (j < count); j += 1)
                         {
                             MidiControlPanel panel = panels[j];
-                            if ((controllers[i].DeviceName == panel.Controller.DeviceName))
+                            if ((controllers[i].DeviceName == panel.ControladorMIDI.DeviceName))
                             {
                                 bool thirdOption = controllers[i].ThirdOption;
                                 // A third-option change is recorded before the model check, so a
@@ -608,7 +608,7 @@ namespace App.Midi
             OscTargetEditorWindow editor = new OscTargetEditorWindow(this, null);
             if (editor.ShowDialog() == true)
             {
-                oscTargets.Add(editor.Target);
+                oscTargets.Add(editor.Value);
             }
         }
 
@@ -624,7 +624,7 @@ namespace App.Midi
                     // same.
                     int index = oscTargets.IndexOf(target);
                     oscTargets.RemoveAt(index);
-                    oscTargets.Insert(index, editor.Target);
+                    oscTargets.Insert(index, editor.Value);
                 }
             }
         }

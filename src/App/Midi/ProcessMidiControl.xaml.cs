@@ -142,7 +142,7 @@ namespace App.Midi
 
                 // Button controllers take SoftTakeover from a fixed value rather than the third
                 // checkbox, which the profile may have hidden.
-                if (profile.ControllerType == TiposControladoresMIDIEnum.Boton)
+                if (profile.ControllerType == TiposControladorasMIDIEnum.Boton)
                 {
                     result.SoftTakeover = ConstantTable.GetInt(23804) != 0;
                 }
