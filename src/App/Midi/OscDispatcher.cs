@@ -122,6 +122,7 @@ namespace App.Midi
         {
             this.isActive = ConstantTable.GetInt32(21472) != 0;
 
+            this.sendingThreadCancellationSource.Cancel();
             this.sendingThreadCancellationSource.Dispose();
             if (address != null)
             {
