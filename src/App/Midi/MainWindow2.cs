@@ -511,7 +511,7 @@ namespace App.Midi
         protected virtual void RefreshLocalizedText()
         {
             applicationMenu.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10764)];
-            RibbonHelper.RefreshMenu(applicationMenu);
+            RibbonMenuHelper.RefreshApplicationMenu(applicationMenu);
             exitMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10768)];
             mainTab.Header = AppRuntime.Settings.ProductName;
             configurationGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10772)];
@@ -534,7 +534,7 @@ namespace App.Midi
 
         private void OnRibbonLoaded(object sender, RoutedEventArgs e)
         {
-            RibbonHelper.Initialize(ribbon, applicationMenu);
+            RibbonMenuHelper.AttachApplicationMenu(ribbon, applicationMenu);
         }
 
         protected virtual void OnRestartRequested(object sender, RoutedEventArgs e)

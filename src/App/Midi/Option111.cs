@@ -1,0 +1,16 @@
+namespace App.Midi
+{
+    /// <summary>
+    /// View modes of the configuration editor. MainWindow3 switches between the four MODO_
+    /// values; ModeChecker counts only CC and BD as selectable modes.
+    /// </summary>
+    public enum Option111
+    {
+        MODO_NINGUNO,
+        MODO_REPRODUCCION,
+        MODO_MONITORIZACION,
+        MODO_DISENIO,
+        CC,
+        BD,
+    }
+}
