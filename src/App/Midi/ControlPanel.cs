@@ -62,7 +62,7 @@ namespace App.Midi {
             primaryControl.IsChecked = enabled;
             secondaryControl.IsChecked = enabled ? false : true;
             if (scroller == null) {
-                scroller = WindowsUtileria.FindVisualChild<ScrollViewer>(this);
+                scroller = VisualTreeExtensions.FindVisualChild<ScrollViewer>(this);
             }
             int cantidadADesplazar = 24;
             if (enabled) {

@@ -14,7 +14,7 @@ namespace App.Midi
     {
         public static void RefreshControl(ControlBase item, Core.Modelo.Control control, int value)
         {
-            var ctrlXbtnSelec = VisualTreeFinder.FindParent<ControllerSelector>(item);
+            var ctrlXbtnSelec = VisualTreeExtensions.FindAncestor<ControllerSelector>(item);
             if (ctrlXbtnSelec != null)
             {
                 // The selector is only written when its current name already matches the control's
@@ -30,7 +30,7 @@ namespace App.Midi
             // ControlPanel.
             if (SingletonHolder065.Invoke(TrackSelector.Invoke(item)).IsToggle())
             {
-                var ctrlXbtn1 = VisualTreeFinder.FindParent<ControlPanel>(item);
+                var ctrlXbtn1 = VisualTreeExtensions.FindAncestor<ControlPanel>(item);
                 var buttonSelect = new MappingResolver { Primary = TrackSelector.Invoke(ctrlXbtn1.primaryControl), Secondary = TrackSelector.Invoke(ctrlXbtn1.secondaryControl) };
                 // Resolve picks the primary or secondary mapping for this value; when it returns
                 // null, or the type is neither pitch bend nor CC, nothing changes.
