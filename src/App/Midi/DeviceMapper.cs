@@ -115,7 +115,7 @@ namespace App.Midi
                             // Compared by source name, and only the first match counts. A mapping
                             // with no control leaves the host Pending.
                             var mapped = inputDevice.Mappings
-                                .Where(m => m.Source.Name == item.Control.Mapping.Source.Name)
+                                .Where(m => m.Source.Name == item.Control.Mapping.Accion.Name)
                                 .FirstOrDefault();
                             item.State = mapped != null && mapped.Control != null 
                                 ? Toggle.Assigned 
@@ -169,7 +169,7 @@ namespace App.Midi
                                 foreach (var item in items)
                                 {
                                     var mapped = device.Mappings
-                                        .Where(m => m.Source.Name == item.Control.Mapping.Source.Name)
+                                        .Where(m => m.Source.Name == item.Control.Mapping.Accion.Name)
                                         .FirstOrDefault();
                                     if ((mapped == null ? null : mapped.Control) != null)
                                     {
