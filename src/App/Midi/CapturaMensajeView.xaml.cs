@@ -109,7 +109,7 @@ namespace App.Midi {
             }
 
             if (control != null) {
-                if (control.MessageType == MidiMessageType.ControlChange || control.MessageType == MidiMessageType.Note) {
+                if (control.MessageType == Core.Modelo.TiposMensajesMIDIEnum.ControlChange || control.MessageType == Core.Modelo.TiposMensajesMIDIEnum.NoteOnOff) {
                     PageState msgInfo = m_MAP_UI[m_Estado];
                     List<MidiSample> muestras = msgInfo.Samples;
                     // The timeout starts with the first sample of a step and is not restarted by

@@ -41,9 +41,9 @@ namespace App.Midi
         void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
             // Extended mode ignores Configuraciones and lists every configuration in the model, by
-            // its ToString text.
+            // its name.
             if (this.mode == ConfigurationMode.Extended)
-                ConfigurationList.ItemsSource = AppRuntime.Model.Configurations.Select(configuracion => configuracion.ToString()).ToList();
+                ConfigurationList.ItemsSource = AppRuntime.Model.Configurations.Select(configuracion => configuracion.Nombre).ToList();
 
             else
             {
@@ -70,13 +70,13 @@ namespace App.Midi
         {
             // Standard is 0, so this picks the assign title; Extended picks the unassign title.
             if (this.mode == 0)
-                this.Title = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Titulo.Asignar");
+                this.Title = AppRuntime.Translator.Current.Translate("EjecucionConfiguracionesDialogo.Titulo.Asignar");
             
             else if (this.mode == ConfigurationMode.Extended)
-                this.Title = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Titulo.Desasignar");
+                this.Title = AppRuntime.Translator.Current.Translate("EjecucionConfiguracionesDialogo.Titulo.Desasignar");
             
-            AcceptButton.Content = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo");
-            CancelButton.Content = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Btn.CancelarSeleccion");
+            AcceptButton.Content = AppRuntime.Translator.Current.Translate("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo");
+            CancelButton.Content = AppRuntime.Translator.Current.Translate("EjecucionConfiguracionesDialogo.Btn.CancelarSeleccion");
 
         }
 

@@ -183,7 +183,7 @@ namespace App.Midi
 
             internal bool IsInSelection(Core.Modelo.Configuracion configuration)
             {
-                return this.OwnerWindow.SelectedNames.Contains(configuration.Nombre);
+                return this.OwnerWindow.Configuraciones.Contains(configuration.Nombre);
             }
         }
 
@@ -194,7 +194,7 @@ namespace App.Midi
 
             internal bool IsInSelection(Core.Modelo.Configuracion configuration)
             {
-                return this.OwnerWindow.SelectedNames.Contains(configuration.Nombre);
+                return this.OwnerWindow.Configuraciones.Contains(configuration.Nombre);
             }
         }
 
@@ -506,13 +506,13 @@ namespace App.Midi
                 if (proceed)
                 {
                     // The dialog starts with every imported name preselected; after it closes,
-                    // SelectedNames holds the user's choice.
+                    // Configuraciones holds the user's choice.
                     var selection = new ExportSelectionContext();
                     selection.OwnerWindow = new ConfigurationWindow(this);
-                    selection.OwnerWindow.Mode = ConfigurationWindow.ConfigurationMode.Import;
+                    selection.OwnerWindow.Modo = ConfigurationWindow.ConfigurationMode.Standard;
                     foreach (Core.Modelo.Configuracion configuration in importedStore.Configurations)
                     {
-                        selection.OwnerWindow.SelectedNames.Add(configuration.Nombre);
+                        selection.OwnerWindow.Configuraciones.Add(configuration.Nombre);
                     }
 
                     if (selection.OwnerWindow.ShowDialog() == true)
@@ -523,7 +523,7 @@ namespace App.Midi
                             // Any selected name that already exists in the model stops the import
                             // after one message, and nothing is added. This makes an import all or
                             // nothing with respect to name clashes.
-                            foreach (string name in selection.OwnerWindow.SelectedNames)
+                            foreach (string name in selection.OwnerWindow.Configuraciones)
                             {
                                 foreach (Core.Modelo.Configuracion existing in AppRuntime.Model.Configurations)
                                 {
@@ -572,7 +572,7 @@ namespace App.Midi
         {
             var selection = new ImportSelectionContext();
             selection.OwnerWindow = new ConfigurationWindow(this);
-            selection.OwnerWindow.Mode = ConfigurationWindow.ConfigurationMode.Export;
+            selection.OwnerWindow.Modo = ConfigurationWindow.ConfigurationMode.Extended;
 
             if (selection.OwnerWindow.ShowDialog() == true)
             {
@@ -774,12 +774,9 @@ namespace App.Midi
             hintLabel.Content = AppRuntime.Translator.Labels[ConstantTable.GetValue(25220)];
         }
 
-        /// <summary>
-        /// The tree's Modified event clears the flag here rather than setting it.
-        /// </summary>
         private void OnConfigurationModified(object sender, System.EventArgs e)
         {
-            this.ConfiguracionModificada = false;
+            this.ConfiguracionModificada = true;
         }
 
         private void OnSelectionChanged(object sender, System.EventArgs e)

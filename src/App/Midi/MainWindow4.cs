@@ -119,13 +119,13 @@ namespace App.Midi
                 else
                 {
                     ConfigurationWindow ventanaConfiguracion = new ConfigurationWindow(this);
-                    ventanaConfiguracion.Mode = ConfigurationWindow.ConfigurationMode.Create;
+                    ventanaConfiguracion.Modo = ConfigurationWindow.ConfigurationMode.Standard;
 
                     foreach (Controladora controladora in ControllerConfig.Current.Items)
                     {
                         // Every known controller starts selected; the dialog lets the user narrow
                         // the list.
-                        ventanaConfiguracion.SelectedControllers.Add(controladora.Nombre);
+                        ventanaConfiguracion.Configuraciones.Add(controladora.Nombre);
                     }
 
                     if (ventanaConfiguracion.ShowDialog() == true)
@@ -134,7 +134,7 @@ namespace App.Midi
 
                         // Stops at the first selected name that already has a configuration, so
                         // only one message is shown and nothing is added.
-                        foreach (string nombre in ventanaConfiguracion.SelectedControllers)
+                        foreach (string nombre in ventanaConfiguracion.Configuraciones)
                         {
                             foreach (Configuracion configuracion in AppRuntime.Model.Configurations)
                             {
@@ -163,7 +163,7 @@ namespace App.Midi
                         {
                             DefaultActions acciones = AppRuntime.Settings as DefaultActions;
 
-                            foreach (string nombre in ventanaConfiguracion.SelectedControllers)
+                            foreach (string nombre in ventanaConfiguracion.Configuraciones)
                             {
                                 Configuracion configuracion = acciones.BuildConfiguration(nombre);
 

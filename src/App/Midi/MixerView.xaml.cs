@@ -112,7 +112,7 @@ namespace App.Midi
             // is required.
             if (_ArbolConfiguracion == null)
             {
-                _ArbolConfiguracion = VisualTreeHelpers.FindParent<ConfigurationTreeView>(this);
+                _ArbolConfiguracion = VisualTreeExtensions.FindAncestor<ConfigurationTreeView>(this);
                 _ArbolConfiguracion.ModeChanged += ArbolConfiguracion_ModeChanged;
                 Window.GetWindow(this).Closed += Window_Closed;
             }
@@ -134,8 +134,8 @@ namespace App.Midi
         {
             // The status panel is shown only in Run mode, while the learn button works only in
             // Edit mode. Other modes hide the panel and disable the button.
-            statusPanel.Visibility = _ArbolConfiguracion.Mode == ConfigurationMode.Run ? Visibility.Visible : Visibility.Collapsed;
-            applyButton.IsEnabled = _ArbolConfiguracion.Mode == ConfigurationMode.Edit;
+            statusPanel.Visibility = _ArbolConfiguracion.Modo == Option111.MODO_REPRODUCCION ? Visibility.Visible : Visibility.Collapsed;
+            applyButton.IsEnabled = _ArbolConfiguracion.Modo == Option111.MODO_DISENIO;
         }
 
         private void HighlightMatchingChannels(string id)
@@ -168,11 +168,11 @@ namespace App.Midi
                 // The selection event carries the press control's id around the reassignment and
                 // is then reset with null, so listeners see the selection only for the duration of
                 // the change.
-                string id = ventana.PressControl.ContextoOSC();
+                string id = ventana.CtrlTouch.ContextoOSC();
                 OnSelectionChanged(id);
-                tertiaryChannel.Mapping.Control = ventana.PressControl;
-                primaryChannel.Mapping.Control = ventana.HorizontalControl;
-                secondaryChannel.Mapping.Control = ventana.VerticalControl;
+                tertiaryChannel.Mapping.Control = ventana.CtrlTouch;
+                primaryChannel.Mapping.Control = ventana.CtrlX;
+                secondaryChannel.Mapping.Control = ventana.CtrlY;
                 OnSelectionChanged(null);
             }
         }
@@ -232,7 +232,7 @@ namespace App.Midi
         {
             // Incoming values are ignored in every mode except Run, including while mappings are
             // being learned.
-            if (_ArbolConfiguracion.Mode == ConfigurationMode.Run)
+            if (_ArbolConfiguracion.Modo == Option111.MODO_REPRODUCCION)
             {
                 string id = e.Control.Describe();
                 // The press channel is checked first. If the same hardware control is also mapped

@@ -297,7 +297,7 @@ namespace App.Midi
 
         private void ActualizaListado()
         {
-            ControllerSelector _cSelector = VisualTreeHelpers.FindAncestor<ControllerSelector>(_cOParametro);
+            ControllerSelector _cSelector = VisualTreeExtensions.FindAncestor<ControllerSelector>(_cOParametro);
 
             if (_cSelector != null)
             {
@@ -398,6 +398,45 @@ namespace App.Midi
             {
                 noteOffRadioButton.IsEnabled = false;
             }
+        }
+
+        /// <summary>
+        /// Shows either the MIDI or the keyboard fields, after the binding type, and only the
+        /// value fields the chosen message type uses. Hidden fields are neither validated nor
+        /// stored.
+        /// </summary>
+        private void RefreshControlState()
+        {
+            bool esMidi = this.midiRadioButton.IsChecked == true;
+            Visibility visibilidadMidi = esMidi ? Visibility.Visible : Visibility.Collapsed;
+            Visibility visibilidadTeclado = this.keyboardRadioButton.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
+
+            this.deviceBorder.Visibility = visibilidadMidi;
+            this.deviceHeaderBorder.Visibility = visibilidadMidi;
+            this.noteBorder.Visibility = visibilidadMidi;
+            this.noteHeaderBorder.Visibility = visibilidadMidi;
+            this.messageTypeBorder.Visibility = visibilidadMidi;
+            this.messageTypeHeaderBorder.Visibility = visibilidadMidi;
+
+            this.keyboardLockBorder.Visibility = visibilidadTeclado;
+            this.keyBorder.Visibility = visibilidadTeclado;
+            this.keyHeaderBorder.Visibility = visibilidadTeclado;
+            this.altCheckBox.Visibility = visibilidadTeclado;
+            this.shiftCheckBox.Visibility = visibilidadTeclado;
+            this.ctrlCheckBox.Visibility = visibilidadTeclado;
+
+            // A signal carries no note number and a note needs no channel; control change takes
+            // its range from the table, so only its channel is asked for.
+            this.noteComboBox.IsEnabled = this.noteOnRadioButton.IsChecked != true;
+            Visibility visibilidadCanal = esMidi && this.noteOffRadioButton.IsChecked != true ? Visibility.Visible : Visibility.Collapsed;
+            Visibility visibilidadRango = esMidi && this.controlChangeRadioButton.IsChecked != true ? Visibility.Visible : Visibility.Collapsed;
+            this.firstValueBorder.Visibility = visibilidadCanal;
+            this.firstValueTextBorder.Visibility = visibilidadCanal;
+            this.secondValueBorder.Visibility = visibilidadRango;
+            this.secondValueTextBorder.Visibility = visibilidadRango;
+            this.thirdValueBorder.Visibility = visibilidadRango;
+            this.thirdValueTextBorder.Visibility = visibilidadRango;
+            this.valueRangeBorder.Visibility = visibilidadRango;
         }
 
         private void AlCambiarLiterales(object sender, NotifyArgs e)
