@@ -115,7 +115,7 @@ namespace App.Midi
                             // Compared by source name, and only the first match counts. A mapping
                             // with no control leaves the host Pending.
                             var mapped = inputDevice.Mapeados
-                                .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Source.Name)
+                                .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Accion.NombreGUI_CBBox_Actual)
                                 .FirstOrDefault();
                             item.State = mapped != null && mapped.Control != null 
                                 ? Toggle.Assigned 
@@ -169,7 +169,7 @@ namespace App.Midi
                                 foreach (var item in items)
                                 {
                                     var mapped = device.Mapeados
-                                        .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Source.Name)
+                                        .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Accion.NombreGUI_CBBox_Actual)
                                         .FirstOrDefault();
                                     if ((mapped == null ? null : mapped.Control) != null)
                                     {
