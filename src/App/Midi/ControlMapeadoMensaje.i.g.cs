@@ -117,7 +117,7 @@ namespace App.Midi {
                 return;
             }
             this.isInitialized = true;
-            System.Uri resourceLocater = new System.Uri("/SolvoTra;component/controles/controlmapeadomensaje.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App.Midi;component/app/midi/controlmapeadomensaje.xaml", System.UriKind.Relative);
             
             #line 1 "..\..\..\..\..\..\Controles\ControlMapeadoMensaje.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);

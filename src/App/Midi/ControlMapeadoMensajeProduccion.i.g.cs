@@ -59,7 +59,7 @@ namespace App.Midi {
                 return;
             }
             this.isInitialized = true;
-            System.Uri resourceLocater = new System.Uri("/SolvoTra;component/controles/controlmapeadomensajeproduccion.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App.Midi;component/app/midi/controlmapeadomensajeproduccion.xaml", System.UriKind.Relative);
             
             #line 1 "..\..\..\..\..\..\Controles\ControlMapeadoMensajeProduccion.xaml"
             System.Windows.Application.LoadComponent(this, resourceLocater);

@@ -44,14 +44,14 @@ namespace App.Midi {
         }
         
         void RefreshChecks() {
-            primaryControl.IsChecked = AppRuntime.Translator.Labels[CONSTANTE.CONTROLES.CAMBIO_PUNTO_DE_REFERENCIA];
-            secondaryControl.IsChecked = AppRuntime.Translator.Labels[CONSTANTE.CONTROLES.TALKBACK_PUNTO_DE_REFERENCIA];
+            primaryControl.IsChecked = AppRuntime.Settings.GetBool(CONSTANTE.CONTROLES.CAMBIO_PUNTO_DE_REFERENCIA);
+            secondaryControl.IsChecked = AppRuntime.Settings.GetBool(CONSTANTE.CONTROLES.TALKBACK_PUNTO_DE_REFERENCIA);
         }
         
         void OnTimerTick(object sender, System.EventArgs e) {
             timer.Stop();
-            AppRuntime.Translator.Labels[CONSTANTE.CONTROLES.CAMBIO_PUNTO_DE_REFERENCIA] = primaryControl.IsChecked == true;
-            AppRuntime.Translator.Labels[CONSTANTE.CONTROLES.TALKBACK_PUNTO_DE_REFERENCIA] = secondaryControl.IsChecked == true;
+            AppRuntime.Settings.SetBool(CONSTANTE.CONTROLES.CAMBIO_PUNTO_DE_REFERENCIA, primaryControl.IsChecked == true);
+            AppRuntime.Settings.SetBool(CONSTANTE.CONTROLES.TALKBACK_PUNTO_DE_REFERENCIA, secondaryControl.IsChecked == true);
         }
         
         /// <summary>
@@ -91,8 +91,8 @@ namespace App.Midi {
                 valor = CONSTANTE.CONTROLES.VALOR_TALKBACK;
             }
             if (valor.HasValue) {
-                control.Mapeo.Configuracion = (Core.Modelo.ControlMIDI)selected.Mapeo.Configuracion.Clone();
-                Core.Modelo.ControlMIDI configuracion = control.Mapeo.Configuracion as Core.Modelo.ControlMIDI;
+                control.Mapping.Control = (Core.Modelo.ControlMIDI)selected.Mapping.Control.Clone();
+                Core.Modelo.ControlMIDI configuracion = control.Mapping.Control as Core.Modelo.ControlMIDI;
                 configuracion.Valor = valor;
                 configuracion.ValorPorDefecto = valor;
             }
@@ -117,8 +117,7 @@ namespace App.Midi {
                 return;
             }
             isInitialized = true;
-            System.Uri resourceLocater = new System.Uri("/OsiMIDIT R1;component/win/controles/chechboxinfactibilidad/controlpropi" +
-                    "edades.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App.Midi;component/app/midi/controlpanel.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
         
@@ -170,14 +169,14 @@ namespace App.Midi {
         
         public override void ApplyColor(System.Windows.Media.Color color) {
             base.ApplyColor(color);
-            deviceSelector.Configuracion = this.Mapeo;
+            deviceSelector.Mapeado = this.Mapping;
             Core.Modelo.ControlMIDI controlMidi;
             Core.Modelo.ControlOSC controlOsc;
-            if ((controlMidi = this.Mapeo.Configuracion as Core.Modelo.ControlMIDI) != null) {
+            if ((controlMidi = this.Mapping.Control as Core.Modelo.ControlMIDI) != null) {
                 valueSlider.Minimum = controlMidi.ValorMinimo.GetValueOrDefault();
                 valueSlider.Maximum = controlMidi.ValorMaximo.GetValueOrDefault();
             }
-            else if ((controlOsc = this.Mapeo.Configuracion as Core.Modelo.ControlOSC) != null) {
+            else if ((controlOsc = this.Mapping.Control as Core.Modelo.ControlOSC) != null) {
                 valueSlider.Minimum = controlOsc.ValorMinimo.GetValueOrDefault();
                 valueSlider.Maximum = controlOsc.ValorMaximo.GetValueOrDefault();
             }
@@ -198,7 +197,7 @@ namespace App.Midi {
                 return;
             }
             isInitialized = true;
-            System.Uri resourceLocater = new System.Uri("/OsiMIDIT R1;component/win/controles/controlmapeable.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App.Midi;component/app/midi/slidercontrol.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
         

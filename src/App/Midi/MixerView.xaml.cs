@@ -283,7 +283,7 @@ namespace App.Midi
             float Percentual = (valor - Controle.Minimo.GetValueOrDefault())
                 /
                 (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
-            slider.PosicionX = Convert.ToInt32(Percentual * (slider.Largura - 22));
+            slider.PositionX = Convert.ToInt32(Percentual * (slider.ActualWidth - 22));
         }
 
         private void SetPanFromPosition(InputDevice.ControlChangedEventArgs e)
@@ -295,7 +295,7 @@ namespace App.Midi
                 (Controle.Maximo.GetValueOrDefault() - Controle.Minimo.GetValueOrDefault());
             // The sign is negated, so a rising value moves the indicator up. Example: with
             // Percentual 0.5 and Altura 200, PosicionY is -89.
-            slider.PosicionY = Convert.ToInt32(-Percentual * (slider.Altura - 22));
+            slider.PositionY = Convert.ToInt32(-Percentual * (slider.ActualHeight - 22));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace App.Midi
 {
@@ -55,6 +56,16 @@ namespace App.Midi
                 positionY = value;
                 UpdateIndicator();
             }
+        }
+
+        /// <summary>
+        /// Shows the light at the held position, counted from the bottom left corner (y grows
+        /// upwards as negative values), and hides it after a reset.
+        /// </summary>
+        private void UpdateIndicator()
+        {
+            Indicator.RenderTransform = new TranslateTransform(positionX.GetValueOrDefault(), positionY.GetValueOrDefault());
+            Indicator.Visibility = isReset ? Visibility.Hidden : Visibility.Visible;
         }
     }
 }

@@ -165,7 +165,7 @@ namespace App.Midi
                     _cCMidi.ValorMinimo = new Nullable<int>(ConstantTable.Get(24796));
                     _cCMidi.ValorMaximo = new Nullable<int>(ConstantTable.Get(24800));
                 }
-                this._cOParametro.Mapeo.Control = _cCMidi;
+                this._cOParametro.Mapping.Control = _cCMidi;
                 return;
             }
             if (_cCTeclado != null)
@@ -174,7 +174,7 @@ namespace App.Midi
                 _cCTeclado.Alt = this.altCheckBox.IsChecked == true;
                 _cCTeclado.Shift = this.shiftCheckBox.IsChecked == true;
                 _cCTeclado.Ctrl = this.ctrlCheckBox.IsChecked == true;
-                this._cOParametro.Mapeo.Control = _cCTeclado;
+                this._cOParametro.Mapping.Control = _cCTeclado;
             }
         }
 
@@ -270,9 +270,9 @@ namespace App.Midi
                 Core.TipoResultadosProceso _cTipoAtajo;
 
                 // The binding is written into the parameter before ValidateAction runs, so a
-                // rejected binding still stays on _cOParametro.Mapeo.Control after the dialog
+                // rejected binding still stays on _cOParametro.Mapping.Control after the dialog
                 // remains open.
-                if (!_cOConfiguracion.ValidateAction(this._cOParametro.Mapeo.Accion, this._cOParametro.Mapeo.Control, out _cIdControlador, out _cNomControlador, out _cTipoAtajo))
+                if (!_cOConfiguracion.ValidateAction(this._cOParametro.Mapping.Accion, this._cOParametro.Mapping.Control, out _cIdControlador, out _cNomControlador, out _cTipoAtajo))
                 {
                     // On rejection the message shown is the name returned through the out
                     // parameter, not a translated label.
@@ -303,12 +303,12 @@ namespace App.Midi
             {
                 // && binds tighter than ||, so Controllers mode always locks the selection, while
                 // Actions mode locks it only when a control is already mapped.
-                if (this.ModoVisualizacionMapeados == ConfigurationTreeView.MappedViewMode.Controllers || this.ModoVisualizacionMapeados == ConfigurationTreeView.MappedViewMode.Actions && _cOParametro.Mapeo.Control != null)
+                if (this.ModoVisualizacionMapeados == ConfigurationTreeView.MappedViewMode.Controllers || this.ModoVisualizacionMapeados == ConfigurationTreeView.MappedViewMode.Actions && _cOParametro.Mapping.Control != null)
                 {
                     DispositivoEntrada _cDispEntradaControl = null;
-                    if (_cOParametro.Mapeo.Control != null)
+                    if (_cOParametro.Mapping.Control != null)
                     {
-                        _cDispEntradaControl = _cOConfiguracion.FindInputDevice(_cOParametro.Mapeo.Control.IdDispositivo);
+                        _cDispEntradaControl = _cOConfiguracion.FindInputDevice(_cOParametro.Mapping.Control.IdDispositivo);
                     }
                     else
                     {
@@ -340,8 +340,8 @@ namespace App.Midi
                 // The flag marks that controls are being filled from the saved binding; finally
                 // clears it even if an early return or an exception leaves the try.
                 this._cPActualiza = true;
-                ControlMIDI _cCMidi = this._cOParametro.Mapeo.Control as ControlMIDI;
-                ControlTeclado _cCTeclado = this._cOParametro.Mapeo.Control as ControlTeclado;
+                ControlMIDI _cCMidi = this._cOParametro.Mapping.Control as ControlMIDI;
+                ControlTeclado _cCTeclado = this._cOParametro.Mapping.Control as ControlTeclado;
 
                 midiRadioButton.IsChecked = (_cCMidi != null);
                 keyboardRadioButton.IsChecked = (_cCTeclado != null);
@@ -390,11 +390,11 @@ namespace App.Midi
         {
             // Options are only ever disabled here, never re-enabled, so once an action rules out a
             // message type it stays off for the dialog's lifetime.
-            if (!this._cOParametro.Mapeo.Accion.SoportaCambioControl())
+            if (!this._cOParametro.Mapping.Accion.SoportaCambioControl())
             {
                 controlChangeRadioButton.IsEnabled = false;
             }
-            if (!this._cOParametro.Mapeo.Accion.SoportaNotaOff())
+            if (!this._cOParametro.Mapping.Accion.SoportaNotaOff())
             {
                 noteOffRadioButton.IsEnabled = false;
             }

@@ -1,0 +1,12 @@
+namespace App.Midi
+{
+    /// <summary>
+    /// Kind of the control a ContentHost holds.
+    /// </summary>
+    public enum TipoBoton
+    {
+        Continuo,
+        Joystick,
+        DirectionalJoystick
+    }
+}

@@ -1,0 +1,11 @@
+namespace App.Midi
+{
+    /// <summary>
+    /// How a mapped input drives the wheel: as buttons or as a continuous control.
+    /// </summary>
+    public enum Toggle2
+    {
+        Botones,
+        Continuo
+    }
+}
