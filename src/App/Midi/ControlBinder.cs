@@ -47,7 +47,7 @@ namespace App.Midi
                         // a fixed table value, chosen separately for pitch bend and CC.
                         if (device is MidiDeviceSession)
                         {
-                            if (PropertyReader.Invoke(ctrlMIDI) == TipoControlMIDI.Pulsador)
+                            if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
                                 if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.PitchBend)
                                 {
@@ -64,7 +64,7 @@ namespace App.Midi
                         StaticHolder51.Invoke(ctrlMIDI, new int?(value));
                         MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
                     }
-                    else if (device is MidiDeviceSession && PropertyReader.Invoke(ctrlMIDI) == TipoControlMIDI.Pulsador)
+                    else if (device is MidiDeviceSession && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                     {
                         StaticHolder51.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25732)));
                         MaxValueWriter.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25736)));

@@ -127,6 +127,46 @@ namespace App.Midi
 		}
 
 
+		/// <summary>
+		/// Marca cada control como botones o continuo y sigue el ratón sobre el contenedor: sólo
+		/// el contenedor bajo el puntero atiende a sus controles.
+		/// </summary>
+		/// <param name="ConfiguracionControles"></param>
+		void AsignarContenedor(Configuracion ConfiguracionControles)
+		{
+			foreach (String Nombre in _ControlesMIDI.Keys)
+			{
+				if (_ControlesOSC.ContainsKey(Nombre)) _Diccionario[Nombre] = Toggle2.Botones;
+			}
+			foreach (String Nombre in _ControlesGestosMIDI.Keys)
+			{
+				_Diccionario[Nombre] = Toggle2.Continuo;
+			}
+			_Contenedor.MouseEnter += new MouseEventHandler(_Contenedor_MouseEnter);
+			_Contenedor.MouseLeave += new MouseEventHandler(_Contenedor_MouseLeave);
+		}
+
+		void _Contenedor_MouseEnter(object sender, MouseEventArgs e)
+		{
+			foreach (String Nombre in _Diccionario.Keys)
+			{
+				_Hover[Nombre] = true;
+			}
+		}
+
+		void _Contenedor_MouseLeave(object sender, MouseEventArgs e)
+		{
+			_Hover.Clear();
+		}
+
+		/// <summary>
+		/// Asigna el mapeado al control.
+		/// </summary>
+		public static void Map(MappedControl Item, Mapeado Mapeado)
+		{
+			Item.Setup(Mapeado);
+		}
+
 		public Dictionary<String, Boolean> EnabledFlags
 		{
 			get { return _Hover; }
@@ -197,6 +237,8 @@ namespace App.Midi
 			// instance alive.
 			_DispatcherTimer.Tick -= new EventHandler(_DispatcherTimer_Tick);
 			_DispatcherTimer = null;
+			_Contenedor.MouseEnter -= new MouseEventHandler(_Contenedor_MouseEnter);
+			_Contenedor.MouseLeave -= new MouseEventHandler(_Contenedor_MouseLeave);
 		}
 
 		#region Métodos de Control
@@ -304,7 +346,7 @@ namespace App.Midi
 		/// <param name="value"></param>
 		public void RaiseMouseWheel(int value)
 		{
-			MouseWheelEventArgs wheelChangedEvent = new MouseWheelEventArgs(InputManager.Current.PrimaryMouseDevice, ConstantTable.GetInt32(9076), value);
+			MouseWheelEventArgs wheelChangedEvent = new MouseWheelEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, ConstantTable.GetInt32(9076), value);
 			wheelChangedEvent.RoutedEvent = UIElement.MouseWheelEvent;
 
 			_Contenedor.RaiseEvent(wheelChangedEvent);

@@ -14,7 +14,7 @@ public class KeyboardHook:InputDevice
 {
 private static System.Windows.Window window;
 private static bool fallbackEnabled;
-private static List<System.Windows.Input.Key> ignoredKeys;
+private static List<System.Windows.Input.Key> ignoredKeys=new List<System.Windows.Input.Key>{Key.LeftCtrl,Key.RightCtrl,Key.LeftShift,Key.RightShift,Key.LeftAlt,Key.RightAlt};
 private Dictionary<Key, Core.Modelo.ControlTeclado> pressedKeys=
 new Dictionary<Key, Core.Modelo.ControlTeclado>();
 public KeyboardHook()

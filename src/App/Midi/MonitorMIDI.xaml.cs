@@ -58,6 +58,35 @@ namespace App.Midi
 
         public event EventHandler<RoutedEventArgs> Refreshed;
 
+        /// <summary>
+        /// Made by the routing window when it starts, from the configuration it routes and the
+        /// input manager that runs its devices. The monitoring mode and the two switches describe
+        /// the host's windows and are handed in by the caller. Load must run next.
+        /// </summary>
+        public MidiWorkspace(Core.Modelo.Configuracion configuration, InputManager inputManager, ModoMonitoreoObjetos monitorMode, bool pickupEnabled, bool useWindowResources)
+        {
+            this.configuration = configuration;
+            this.inputManager = inputManager;
+            this.monitorMode = monitorMode;
+            this.pickupEnabled = pickupEnabled;
+            this.useWindowResources = useWindowResources;
+            // Snapshots, labels and thumbnails go to the OSC clients of the companion app.
+            oscEnabled = configuration.HabServidorOSCSolvoTraApp;
+            keyboardHook = inputManager.Devices.OfType<DeferredKeyboardHook>().FirstOrDefault();
+            // Mappings are grouped by action name, which is the key ProcessControl builds for a
+            // control index.
+            mappingsByKey = configuration.DispositivosEntrada.SelectMany(device => device.Mapeados).GroupBy(mapping => mapping.Action.Name).ToDictionary(group => group.Key, group => group.ToList());
+            stageLock = new object();
+            activeStages = new Dictionary<string, List<Stage>>();
+            pendingActions = new List<Core.Modelo.Accion>();
+            actionTimer = new DispatcherTimer();
+            actionTimer.Interval = TimeSpan.FromMilliseconds(100);
+            actionTimer.Tick += new EventHandler(OnActionTimerTick);
+            oscTimer = new DispatcherTimer();
+            oscTimer.Interval = TimeSpan.FromSeconds(1);
+            oscTimer.Tick += new EventHandler(OnOscTimerTick);
+        }
+
         public Window HostWindow
         {
             get { return hostWindow; }
@@ -223,6 +252,29 @@ namespace App.Midi
             {
                 oscTimer.Start();
             }
+        }
+
+        /// <summary>
+        /// Hands one mapped action on to the scroll managers, the wheel-delta tracker and the
+        /// workspace windows shown. Input arrives on the devices' threads, so the work is posted to
+        /// the UI thread. Stages touched on the devices are collected first, so the monitor thread
+        /// refreshes them once they are released.
+        /// </summary>
+        public void ProcessMessage(Core.Modelo.Mapeado mapping, int value, object origin)
+        {
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                CollectActiveStages();
+                foreach (ControlMapper mapper in controlMappers)
+                {
+                    mapper.ProcessMapping(mapping, value);
+                }
+                inputMapper.RecordSample(mapping, value);
+                if (pointerTracker != null)
+                {
+                    pointerTracker.ProcessMessage(mapping, value, origin);
+                }
+            }));
         }
 
         private void RefreshAllControls()

@@ -454,10 +454,21 @@ namespace App.Midi
         /// </summary>
         void IniciarLongPressPlaybackPool(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum1 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
+            MouseButtonEventArgs dum1 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
             dum1.RoutedEvent = Mouse.PreviewMouseDownEvent;
             dum1.Source = targetFE;
             targetFE.RaiseEvent(dum1);
+        }
+
+        /// <summary>
+        /// Raises the mouse-down that starts a press on the item, so that the up events raised
+        /// next complete a click that selects it.
+        /// </summary>
+        void PrepararSeleccion(FrameworkElement targetFE)
+        {
+            MouseButtonEventArgs dum0 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, MouseButton.Left);
+            dum0.RoutedEvent = Mouse.MouseDownEvent;
+            targetFE.RaiseEvent(dum0);
         }
 
         /// <summary>
@@ -466,11 +477,11 @@ namespace App.Midi
         /// </summary>
         void IniciarClicEnBotonWorker(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum2 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
+            MouseButtonEventArgs dum2 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
             dum2.RoutedEvent = Mouse.PreviewMouseUpOutsideCapturedElementEvent;
             targetFE.RaiseEvent(dum2);
 
-            MouseButtonEventArgs dum3 = new MouseButtonEventArgs(InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
+            MouseButtonEventArgs dum3 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
             dum3.RoutedEvent = Mouse.MouseUpEvent;
             targetFE.RaiseEvent(dum3);
         }
