@@ -461,6 +461,17 @@ namespace App.Midi
         }
 
         /// <summary>
+        /// Raises the mouse-down that starts a press on the item, so that the up events raised
+        /// next complete a click that selects it.
+        /// </summary>
+        void PrepararSeleccion(FrameworkElement targetFE)
+        {
+            MouseButtonEventArgs dum0 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, MouseButton.Left);
+            dum0.RoutedEvent = Mouse.MouseDownEvent;
+            targetFE.RaiseEvent(dum0);
+        }
+
+        /// <summary>
         /// Raises the up events the button listens for, directly on the target. This works without
         /// a real pointer and without a prior mouse capture.
         /// </summary>
