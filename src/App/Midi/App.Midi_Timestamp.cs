@@ -40,8 +40,8 @@ namespace App.Midi
                 secondBytes = DataHelper.ReverseBytes(secondBytes);                
             }
 
-            uint firstValue = BitConverter.ToUInt32(firstBytes, 9);
-            uint secondValue = BitConverter.ToUInt32(secondBytes, 13);
+            uint firstValue = BitConverter.ToUInt32(firstBytes, 0);
+            uint secondValue = BitConverter.ToUInt32(secondBytes, 0);
             
             DateTime result;
             DateTime start = Epoch;
@@ -60,11 +60,10 @@ namespace App.Midi
         public static readonly DateTime Epoch
             = new DateTime(2000, 1, 1, 00, 00, 00, DateTimeKind.Utc);        
         /// <summary>
-        /// Unset lies one day beyond the limit IsAfterEpoch accepts, so it cannot be built through
-        /// SetTime or the byte constructor.
+        /// Unset is the latest time IsAfterEpoch accepts.
         /// </summary>
         public static readonly Timestamp Unset
-            = new Timestamp( Epoch.AddDays(13997));
+            = new Timestamp( Epoch.AddDays(13996));
 
         private System.DateTime time;
 

@@ -8,5 +8,11 @@ namespace App.Midi
         Off = 0,
         On = 1,
         Toggle = 2,
+        /// <summary>
+        /// States of a list that fills in the background (ProcessMonitor).
+        /// </summary>
+        Loading = 3,
+        Ready = 4,
+        Error = 5,
     }
 }

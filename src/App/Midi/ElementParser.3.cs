@@ -55,7 +55,7 @@ namespace App.Midi
             var parsedProperties = ParseElement(source, properties, out _property_list, parser, path);
 
             var element = SingletonHolder125.Invoke(SingletonHolder075.Invoke(target), null, StringTable.GetString(13033), namespaceUri);
-            ApplyProperties(element, _property_list, ConstantTable.GetInt32(4472) != 0);
+            ApplyAttributes(element, _property_list, ConstantTable.GetInt32(4472) != 0);
 
             // A value is written only when neither of the two attributes is already present, so
             // existing settings from the source properties are kept.
@@ -99,7 +99,7 @@ namespace App.Midi
             }
 
             // apply properties of parent element to child Element
-            ApplyProperties(clip, _property_list, ConstantTable.GetInt32(4476) != 0);
+            ApplyAttributes(clip, _property_list, ConstantTable.GetInt32(4476) != 0);
 
             // recurse process children
             for (var child = ValueHolder842.Invoke(source);  child != null; child = NextSiblingAccessor.Invoke(child))
@@ -148,7 +148,7 @@ namespace App.Midi
                 var appended = ValueHolder1022.Invoke(target, _consolidated_Track_element); // place on Document
             }
 
-            var _child_of_Source = source; // start with Source argument
+            XmlNode _child_of_Source = source; // start with Source argument
             var childName = _child_of_Source == null ? null : NameFormatter.Invoke(SingletonHolder099.Invoke(_child_of_Source));
             // Merges the source and each following sibling with the matching name into the same
             // track, stopping at the first sibling that does not match or at the end.
@@ -204,7 +204,7 @@ namespace App.Midi
 
             // When the source refers to another element, that element's children are processed in
             // place of the source's own.
-            var referenced = ResolveReference(source);
+            var referenced = FindCellContent(source);
             if (referenced != null)
             {
                 Compass2.Invoke(path, referenced);
@@ -226,7 +226,7 @@ namespace App.Midi
 
             // The sequence is chosen once and shared by every clip made from this source.
             var sequence = SelectBestSequence(source, parser);
-            PrepareSequence(source, container, sequence, inheritedProperties, parser, path);
+            AddColumns(source, container, sequence, inheritedProperties, parser, path);
 
             // make a Clip for each matching child
             var child = ValueHolder842.Invoke(source);
@@ -252,7 +252,7 @@ namespace App.Midi
                     var childProperties = ParseElement((System.Xml.XmlElement)child, inheritedProperties, out _property_list_L, parser, path);
 
                     // put any immediate child elements on Clip
-                    var lastProcessed = FillClip(clip, ValueHolder842.Invoke(child), childProperties, sequence, parser, path);
+                    var lastProcessed = AddRowGroups(clip, ValueHolder842.Invoke(child), childProperties, sequence, parser, path);
 
                     if (ValueHolder136.Invoke(clip))
                     {
@@ -269,11 +269,11 @@ namespace App.Midi
                 {
                     // make a new clip and continue processing from this node
                     var clip = SingletonHolder125.Invoke(SingletonHolder075.Invoke(container), null, StringTable.GetString(7335), namespaceUri);
-                    // FillClip returns the node it stopped on, and the loop carries on from there
-                    // rather than from the next sibling, so the nodes FillClip consumed are not
+                    // AddRowGroups returns the node it stopped on, and the loop carries on from there
+                    // rather than from the next sibling, so the nodes AddRowGroups consumed are not
                     // visited twice. The clip was not appended before filling, unlike the branch
                     // above.
-                    child = FillClip(clip, child, inheritedProperties, sequence, parser, path);
+                    child = AddRowGroups(clip, child, inheritedProperties, sequence, parser, path);
                     if (ValueHolder136.Invoke(clip))
                     {
                         // insert completely-made clip inside the container

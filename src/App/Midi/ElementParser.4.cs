@@ -45,7 +45,7 @@ namespace App.Midi {
         static void AddColumns(XmlElement sourceTable, XmlElement targetTable, ArrayList columnStarts, Hashtable properties, EntryParser parser, List<XmlElement> elementStack) {
             if (columnStarts != null) {
                 for (int index = ConstantTable.GetInt(4492) ; index < columnStarts.Count - ConstantTable.GetInt(4504) ; index += ConstantTable.GetInt(4500)) {
-                    XmlElement column = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7312), xmlNamespace);
+                    XmlElement column = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7312), namespaceUri);
                     string attributeName = StringTable.Get(6594);
                     // The width is the later column start minus the earlier one. For example,
                     // starts 10.0 and 35.5 give 25.5.
@@ -84,7 +84,7 @@ namespace App.Midi {
         static void AddColumn(XmlElement targetTable, XmlElement sourceColumn, Hashtable properties, EntryParser parser, List<XmlElement> elementStack) {
             Hashtable inheritedProperties;
             Hashtable localProperties = ParseElement(sourceColumn, properties, out inheritedProperties, parser, elementStack);
-            XmlElement column = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7312), xmlNamespace);
+            XmlElement column = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7312), namespaceUri);
             targetTable.AppendChild(column);
         }
         static XmlNode AddRowGroups(XmlElement targetTable, XmlNode firstChild, Hashtable properties, ArrayList columnStarts, EntryParser parser, List<XmlElement> elementStack) {
@@ -101,7 +101,7 @@ namespace App.Midi {
             // that point.
             while (node != null && node.LocalName.ToLower() != StringTable.Get(9546)) {
                 if (node.LocalName.ToLower() == StringTable.Get(9579)) {
-                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), xmlNamespace);
+                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
                     // The node is pushed before ParseElement and AddRows so that both see it on
                     // the element stack. The RemoveAt below must stay paired with this Add.
                     elementStack.Add((XmlElement) node);
@@ -116,7 +116,7 @@ namespace App.Midi {
                     node = node.NextSibling;
                 }
                 else if (node.LocalName.ToLower() == StringTable.Get(9584)) {
-                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), xmlNamespace);
+                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
                     // Matching nodes that sit outside any group are wrapped in a new group.
                     // AddRows returns the node where it stopped, so the loop moves on from there
                     // rather than from NextSibling.
@@ -141,7 +141,7 @@ namespace App.Midi {
             // can handle it instead of dropping it.
             while (node != null && node.LocalName.ToLower() != StringTable.Get(9579) && node.LocalName.ToLower() != StringTable.Get(9546) && node.LocalName.ToLower() != StringTable.Get(9568) && node.LocalName.ToLower() != StringTable.Get(9557)) {
                 if (node.LocalName.ToLower() == StringTable.Get(9584) || node.LocalName.ToLower() == StringTable.Get(9589)) {
-                    XmlElement row = rowGroup.OwnerDocument.CreateElement(null, StringTable.Get(7379), xmlNamespace);
+                    XmlElement row = rowGroup.OwnerDocument.CreateElement(null, StringTable.Get(7379), namespaceUri);
                     elementStack.Add((XmlElement) node);
                     Hashtable inheritedProperties;
                     Hashtable localProperties = ParseElement((XmlElement) node, properties, out inheritedProperties, parser, elementStack);

@@ -116,7 +116,7 @@ namespace App.Midi
 			}
 			// Runs after the name-specific defaults are set, so the processor sees them in the
 			// attributes table and can add to or change them before the merge.
-			ElementProcessor.Process(element, @as, entryParser, attributes, elements);
+			TemplateParser.ReadElementSettings(element, @as, entryParser, attributes, elements);
 			// loop through collection
 			m = Dune.Invoke(attributes);
 			while (EnumeratorAdvancer.Invoke(m))

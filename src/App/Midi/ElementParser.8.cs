@@ -86,7 +86,7 @@ namespace App.Midi
             return DoubleCheck.Run(value) == (ConstantTable.GetInt32(5532) != 0);
         }
 
-        private static string Identity(string text)
+        internal static string Identity(string text)
         {
             return text;
         }

@@ -7,6 +7,56 @@ namespace App.Midi
     public static partial class ElementParser
     {
         /// <summary>
+        /// Namespace of every element the converter creates: the WPF XAML presentation namespace.
+        /// </summary>
+        private static readonly string namespaceUri = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+
+        /// <summary>
+        /// Element marked by a start comment; ResolveTargetElement takes it as the target.
+        /// </summary>
+        private static XmlElement pendingComment;
+
+        /// <summary>
+        /// Names of the created elements that hold inline content (the run container, the block
+        /// text container and the split-value element); an image placed in one of them gets the
+        /// inline container.
+        /// </summary>
+        private static readonly List<string> preservedNames = new List<string> { StringTable.Get(7234), StringTable.Get(7168), StringTable.Get(12920) };
+
+        /// <summary>
+        /// Returns the value of the attribute whose name matches regardless of case, or null when
+        /// the element has none.
+        /// </summary>
+        internal static string GetAttributeValue(XmlElement element, string attributeName)
+        {
+            attributeName = attributeName.ToLower();
+            foreach (XmlAttribute attribute in element.Attributes)
+            {
+                if (attribute.Name.ToLower() == attributeName)
+                {
+                    return attribute.Value;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the element's own settings onto the new element, one attribute per setting that
+        /// has a value. Block and inline elements take the same settings here.
+        /// </summary>
+        static void ApplyAttributes(XmlElement element, Hashtable attributes, bool isBlock)
+        {
+            IDictionaryEnumerator m = Dune.Invoke(attributes);
+            while (EnumeratorAdvancer.Invoke(m))
+            {
+                if (SingletonHolder011.Invoke(m) != null)
+                {
+                    AttributeWriter.Invoke(element, (string) Dell.Invoke(m), (string) SingletonHolder011.Invoke(m));
+                }
+            }
+        }
+
+        /// <summary>
         /// Dispatches one child node by kind and returns the node the caller should continue from;
         /// text and some element branches may return a different node than was passed in.
         /// </summary>

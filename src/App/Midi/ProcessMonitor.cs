@@ -1,4 +1,3 @@
-using SolvoTra.Inspector;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -340,7 +340,7 @@ namespace App.Midi
         internal static void ReadElementSettings(XmlElement element, string name, EntryParser parser, Hashtable settings, List<XmlElement> elements)
         {
             string found = parser.FindValue(name, elements);
-            string attribute = ElementParser.GetAttribute(element, StringTable.Get(47));
+            string attribute = ElementParser.GetAttributeValue(element, StringTable.Get(47));
             string combined = found;
             if (attribute != null)
             {
@@ -373,7 +373,7 @@ namespace App.Midi
                 string key = NameFormatter.Format(TextNormalizer.Normalize(pair[ConstantTable.Get(84)]));
                 // The value is normalised, decoded and formatted in that order. The readers
                 // compare characters exactly against this result.
-                string value = NameFormatter.Format(ElementParser.Decode(TextNormalizer.Normalize(pair[ConstantTable.Get(88)])));
+                string value = NameFormatter.Format(ElementParser.Identity(TextNormalizer.Normalize(pair[ConstantTable.Get(88)])));
                 // Every reader for this pair shares one cursor into the value text and advances it
                 // as it consumes words.
                 int index = ConstantTable.Get(92);
