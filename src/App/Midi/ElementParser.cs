@@ -17,9 +17,9 @@ namespace App.Midi
         private static XmlElement pendingComment;
 
         /// <summary>
-        /// Names of the created elements that hold inline content (the run container, the block
-        /// text container and the split-value element); an image placed in one of them gets the
-        /// inline container.
+        /// Names of the created elements that hold text: the container CopyChildrenInto and
+        /// CopyNodeSequence fill, the one CopyElementContent makes for mixed content and the one
+        /// MergeSplitValues makes. An image placed in one of them gets the inline container.
         /// </summary>
         private static readonly List<string> preservedNames = new List<string> { StringTable.Get(7234), StringTable.Get(7168), StringTable.Get(12920) };
 
