@@ -111,7 +111,7 @@ namespace App.Midi
                 {
                     return null;
                 }
-                return this.selectedItem.Mapping.Control.ContextoOSC();
+                return this.selectedItem.Mapping.Control.Describe();
             }
         }
 
@@ -164,7 +164,7 @@ namespace App.Midi
             ControlBase item = null;
             if (id != null)
             {
-                item = this.Items.FirstOrDefault(control => control.Mapping.Control != null && control.Mapping.Control.ContextoOSC() == id);
+                item = this.Items.FirstOrDefault(control => control.Mapping.Control != null && control.Mapping.Control.Describe() == id);
             }
             this.SetSelectedItem(item, notify);
         }

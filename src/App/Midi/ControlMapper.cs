@@ -274,7 +274,7 @@ namespace App.Midi
 					ControlOSC COSCc = _ControlesMIDI[Nombre] as ControlOSC;
 					if (ControlMIDI != null)
 					{
-						if (ControlMIDI.TipoMensajeMIDI == TiposDeControl.General)
+						if (ControlMIDI.TipoDeControl == TiposDeControl.General)
 						{
 							if (ControlMIDI.Describe() == ControlMIDIGesto.Describe())
 							{
@@ -300,7 +300,7 @@ namespace App.Midi
 						}
 						// For circular controls, only a step that reports this exact value counts;
 						// any other value is ignored.
-						if (ControlMIDI.TipoMensajeMIDI != TiposDeControl.Circular || MIDIValue != ConstantTable.GetInt32(9048)) return;
+						if (ControlMIDI.TipoDeControl != TiposDeControl.Circular || MIDIValue != ConstantTable.GetInt32(9048)) return;
 						if (ControlMIDI.Describe() == Descripcion)
 						{
 							WheelDelta += ConstantTable.GetInt32(9052);

@@ -433,7 +433,7 @@ namespace App.Midi
                         {
                             controllerPicker.SelectDevice(editedControl.IdDispositivo);
                         }
-                        selectedItem.Mapping.UpdateControl(editedControl);
+                        selectedItem.Mapping.Control = editedControl;
                     }
                     configurationTree.RefreshItem(selectedItem);
                 }

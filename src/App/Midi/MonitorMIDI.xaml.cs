@@ -75,7 +75,7 @@ namespace App.Midi
             keyboardHook = inputManager.Devices.OfType<DeferredKeyboardHook>().FirstOrDefault();
             // Mappings are grouped by action name, which is the key ProcessControl builds for a
             // control index.
-            mappingsByKey = configuration.DispositivosEntrada.SelectMany(device => device.Mapeados).GroupBy(mapping => mapping.Action.Name).ToDictionary(group => group.Key, group => group.ToList());
+            mappingsByKey = configuration.DispositivosEntrada.SelectMany(device => device.Mapeados).GroupBy(mapping => mapping.Accion.NombreGUI_CBBox_Actual).ToDictionary(group => group.Key, group => group.ToList());
             stageLock = new object();
             activeStages = new Dictionary<string, List<Stage>>();
             pendingActions = new List<Core.Modelo.Accion>();

@@ -18,28 +18,36 @@ namespace App.Midi
         private static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
 
         /// <summary>
-        /// Presses and releases the shortcut's key, holding Alt and Shift down around it when the
-        /// shortcut asks for them.
+        /// Presses and releases the shortcut's key, holding Ctrl, Alt and Shift down around it when
+        /// the shortcut asks for them.
         /// </summary>
         public static void EjecutarClicDesdeConsoleButton(AccionShortcut accion, object origen)
         {
-            if (accion.CapturedAlt)
+            if (accion.Ctrl)
+            {
+                Pulsar(Key.LeftCtrl);
+            }
+            if (accion.Alt)
             {
                 Pulsar(Key.LeftAlt);
             }
-            if (accion.CapturedShift)
+            if (accion.Shift)
             {
                 Pulsar(Key.LeftShift);
             }
-            Pulsar(accion.AccionExtra);
-            Soltar(accion.AccionExtra);
-            if (accion.CapturedShift)
+            Pulsar(accion.Key);
+            Soltar(accion.Key);
+            if (accion.Shift)
             {
                 Soltar(Key.LeftShift);
             }
-            if (accion.CapturedAlt)
+            if (accion.Alt)
             {
                 Soltar(Key.LeftAlt);
+            }
+            if (accion.Ctrl)
+            {
+                Soltar(Key.LeftCtrl);
             }
         }
 

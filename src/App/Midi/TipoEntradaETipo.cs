@@ -1,13 +1,15 @@
+using Core.Modelo;
+
 namespace App.Midi
 {
     /// <summary>
-    /// Kind of MIDI input an action takes: a pitch-bend value, a control-change value, or the
-    /// velocity of a note.
+    /// Kind of MIDI input an action takes, under the names the mapping helpers use: the action's
+    /// TipoComandos (a pitch-bend value, a control-change value, or the velocity of a note).
     /// </summary>
-    internal enum TipoEntradaETipo
+    internal static class TipoEntradaETipo
     {
-        PitchBend,
-        CC,
-        Velocity,
+        internal const TipoComandos PitchBend = TipoComandos.ComandoAbsolutoPitchWheel;
+        internal const TipoComandos CC = TipoComandos.ComandoAbsolutoControlChange;
+        internal const TipoComandos Velocity = TipoComandos.ComandoNota;
     }
 }

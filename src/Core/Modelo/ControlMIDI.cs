@@ -68,6 +68,8 @@ namespace Core.Modelo
             get { return this._Shift; }
             set { this._Shift = value; }
         }
+
+        public TiposDeControl TipoDeControl { get; set; }
         #endregion Propiedades
 
         #region Métodos

@@ -8,5 +8,6 @@ namespace Core.Modelo
     {
         MackieControl,
         MidiGenerico,
+        Boton,
     }
 }

@@ -28,6 +28,7 @@ namespace Core.Modelo
         public string Nombre { get => _Nombre; set => _Nombre = value; }
         public string Color { get => _Color; set => _Color = value; }
         public List<Mapeado> Mapeados { get => _Mapeados; set => _Mapeados = value; }
+        public bool IsActive { get; set; } = true;
         /// <summary>
         /// This is computed from the runtime type, so it is left out of XML.
         /// </summary>

@@ -55,9 +55,9 @@ namespace Core.Modelo
         /// <summary>
         /// El tipo de mensaje del control MIDI dice si el mapeado enciende o apaga.
         /// </summary>
-        public TiposMensajesMIDIEnum ObtenTecnicaControl()
+        public App.Midi.TecnicaControl ObtenTecnicaControl()
         {
-            return ((ControlMIDI)control).TipoMensajeMIDI;
+            return ((ControlMIDI)control).TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOff ? App.Midi.TecnicaControl.ApagarControl : App.Midi.TecnicaControl.EncenderControl;
         }
     }
 }

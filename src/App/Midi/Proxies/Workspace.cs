@@ -72,7 +72,7 @@ namespace App.Midi
     {
         internal static Mapeado Invoke(ControlBase control)
         {
-            return control.Mapeo;
+            return control.Mapping;
         }
     }
 
@@ -104,9 +104,9 @@ namespace App.Midi
 
     internal static class StateMachine
     {
-        internal static TipoEntradaETipo Invoke(Accion action)
+        internal static TipoComandos Invoke(Accion action)
         {
-            return action.TipoEntrada;
+            return action.ComandosRecibidos;
         }
     }
 

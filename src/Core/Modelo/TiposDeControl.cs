@@ -1,10 +1,10 @@
-namespace App.Midi
+namespace Core.Modelo
 {
     /// <summary>
     /// How a MIDI control moves: a general control (button or fader) or a circular one (endless
     /// encoder).
     /// </summary>
-    internal enum TiposDeControl
+    public enum TiposDeControl
     {
         General,
         Circular,
