@@ -10,7 +10,7 @@ namespace App.Midi {
         }
         
         protected override void OnStartup(System.Windows.StartupEventArgs e) {
-            ValueHolder03.Call(this, e);
+            base.OnStartup(e);
             DefaultActions.Bootstrap(ConstantTable.Get(6664) != 0);
         }
         

@@ -50,10 +50,10 @@ namespace App.Midi {
             WindowLinkHelpers.LinkOwnedWindow(this, owner);
             m_MAP_UI = new Dictionary<WizardStep, PageState>()
             {
-                {WizardStep.Idle,   new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderOne,   Caption = AppRuntime.Translator.Current.Translate("Captura Mensaje.Inicio")}},
-                {WizardStep.Touch,  new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderTwo,   Caption = AppRuntime.Translator.Current.Translate("Captura Mensaje.Touch")}},
-                {WizardStep.X,      new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderThree, Caption = AppRuntime.Translator.Current.Translate("Captura Mensaje.EsperandoX")}},
-                {WizardStep.Y,      new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderFour,  Caption = AppRuntime.Translator.Current.Translate("Captura Mensaje.EsperandoY")}},
+                {WizardStep.Idle,   new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderOne,   Caption = AppRuntime.Translator.GetString("Captura Mensaje.Inicio")}},
+                {WizardStep.Touch,  new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderTwo,   Caption = AppRuntime.Translator.GetString("Captura Mensaje.Touch")}},
+                {WizardStep.X,      new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderThree, Caption = AppRuntime.Translator.GetString("Captura Mensaje.EsperandoX")}},
+                {WizardStep.Y,      new PageState(){Samples = new List<MidiSample>(), Panel = StepBorderFour,  Caption = AppRuntime.Translator.GetString("Captura Mensaje.EsperandoY")}},
             };
             InicializarUI();
             m_TMR_CapturaMensajeTimeout = new DispatcherTimer();
@@ -65,8 +65,8 @@ namespace App.Midi {
         }
 
         private void InicializarUI() {
-            Title = AppRuntime.Translator.Current.Translate("Captura Mensaje.Titulo");
-            ActionButton.Content = AppRuntime.Translator.Current.Translate("UI_Caption.Button.Botón Cancelar");
+            Title = AppRuntime.Translator.GetString("Captura Mensaje.Titulo");
+            ActionButton.Content = AppRuntime.Translator.GetString("UI_Caption.Button.Botón Cancelar");
         }
 
         private void m_MIDIDecoder_InformaMensajeAnalizado(object sender, InputDevice.ControlChangedEventArgs e) {
@@ -172,7 +172,7 @@ namespace App.Midi {
 
         private void m_TMR_CapturaMensajeTimeout_Tick(object sender, EventArgs e) {
             m_TMR_CapturaMensajeTimeout.Stop();
-            string sMsj = AppRuntime.Translator.Current.Translate("Captura Mensaje.Timeout");
+            string sMsj = AppRuntime.Translator.GetString("Captura Mensaje.Timeout");
             MessageDisplayer.ShowWarning(this, sMsj);
             // A timeout discards only the current step's samples. The wizard stays on the same
             // step, and the next message starts it again.
@@ -197,7 +197,7 @@ namespace App.Midi {
                     Close();
                     return;
                 }
-                string sMsj = AppRuntime.Translator.Current.Translate("Captura Mensaje.Reintentar");
+                string sMsj = AppRuntime.Translator.GetString("Captura Mensaje.Reintentar");
                 // Answering yes restarts from Idle with all samples cleared. Any other answer
                 // closes the window with a false result.
                 if (MessageDisplayer.AskQuestion(this, sMsj) == MessageBoxResult.Yes) {

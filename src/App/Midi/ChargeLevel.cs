@@ -8,5 +8,7 @@ namespace App.Midi
         Low = 1,
         Medium = 2,
         High = 3,
+        Startup = 4,
+        Shutdown = 5,
     }
 }

@@ -389,7 +389,7 @@ namespace App.Midi
                 {
                     var shortcut = (AccionShortcut) action;
                     message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9260)),
+                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9260)),
                         ActionNameProvider.caffc9a2e95538a67d93f711baeaee309(
                             ShortcutModifierProvider.c6ba73b0d804f6cfc44e43605196f7b7c(shortcut)));
                 }
@@ -411,7 +411,7 @@ namespace App.Midi
                         {
                             valid = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9264) != 0;
                             message = StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(
-                                SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586,
+                                SettingsStore.Current.Labels,
                                 ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9268));
                             title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37058);
                         }
@@ -429,7 +429,7 @@ namespace App.Midi
                             // The message includes the stored description of the reserved
                             // combination so the user learns what it is already used for.
                             message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.c1fc86f2960c1d39310d3dba773f12586, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9276)),
+                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9276)),
                                 Loam.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl));
                             title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37081);
                         }

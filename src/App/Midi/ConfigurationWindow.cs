@@ -70,13 +70,13 @@ namespace App.Midi
         {
             // Standard is 0, so this picks the assign title; Extended picks the unassign title.
             if (this.mode == 0)
-                this.Title = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Titulo.Asignar");
+                this.Title = AppRuntime.Translator.GetString("EjecucionConfiguracionesDialogo.Titulo.Asignar");
             
             else if (this.mode == ConfigurationMode.Extended)
-                this.Title = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Titulo.Desasignar");
+                this.Title = AppRuntime.Translator.GetString("EjecucionConfiguracionesDialogo.Titulo.Desasignar");
             
-            AcceptButton.Content = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo");
-            CancelButton.Content = AppRuntime.Translator.Labels.GetString("EjecucionConfiguracionesDialogo.Btn.CancelarSeleccion");
+            AcceptButton.Content = AppRuntime.Translator.GetString("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo");
+            CancelButton.Content = AppRuntime.Translator.GetString("EjecucionConfiguracionesDialogo.Btn.CancelarSeleccion");
 
         }
 

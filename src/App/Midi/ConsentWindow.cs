@@ -45,9 +45,17 @@ namespace App.Midi {
         
         public ConsentWindow(System.Windows.Window ownerWindow, string terms, string details) : 
                 this() {
+            this.Owner = ownerWindow;
             this.terms = terms;
             this.details = details;
             StaticHolder68.Invoke(this, new System.Windows.RoutedEventHandler(this.OnWindowLoaded));
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.OnClosing);
+            this.PrivacyLink.Click += new System.Windows.RoutedEventHandler(this.OnLinkClicked);
+            this.TermsLink.Click += new System.Windows.RoutedEventHandler(this.OnLinkClicked);
+        }
+        
+        private void OnWindowLoaded(object sender, System.Windows.RoutedEventArgs args) {
+            this.ApplyTexts();
         }
         
         private void OnClosing(object sender, System.ComponentModel.CancelEventArgs args) {
@@ -65,14 +73,14 @@ namespace App.Midi {
         }
         
         private void ApplyTexts() {
-            PathResolver.Invoke(this, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21016)));
-            Ballast.Call(this.TitleText, StringFormatter.Invoke(StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21020)), this.terms));
-            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrefixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21024)));
+            PathResolver.Invoke(this, StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21016)));
+            Ballast.Call(this.TitleText, StringFormatter.Invoke(StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21020)), this.terms));
+            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrefixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21024)));
             InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.PrivacyLink)))), AppRuntime.Settings.Url);
-            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.SuffixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21028)));
+            InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.SuffixSpan)))), StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21028)));
             InlineHelper.Call(((System.Windows.Documents.Run)(InlineCaster.Call(SingletonHolder129.Call(this.TermsLink)))), AppRuntime.Settings.Url);
-            ValueHolder132.Call(this.AgreeCheckBox, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21032)));
-            ValueHolder132.Call(this.ContinueButton, StaticHolder60.Call(AppRuntime.Translator.Language, ConstantTable.Get(21036)));
+            ValueHolder132.Call(this.AgreeCheckBox, StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21032)));
+            ValueHolder132.Call(this.ContinueButton, StaticHolder60.Call(AppRuntime.Translator.Labels, ConstantTable.Get(21036)));
         }
         
         private void OnContinueClicked(object sender, System.Windows.RoutedEventArgs args) {

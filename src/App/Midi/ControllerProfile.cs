@@ -70,7 +70,7 @@ namespace App.Midi
         {
             if (!NullableHasValue.Call(ref Number))
                 return Label;
-            return StaticHolder60.Invoke(AppRuntime.Translator.ControllerFormat, ValueHolder762.Call(ref Number));
+            return StaticHolder60.Invoke(AppRuntime.Translator.Labels, ValueHolder762.Call(ref Number));
         }
 
         private sealed class ProfileModelFilter

@@ -9,6 +9,16 @@ namespace App.Midi
 {
   internal partial class DefaultActions : SettingsStore
   {
+    // The classifiers below test these board message names as prefixes, and the on, off and
+    // automatic suffixes of the message names.
+    private static readonly string nameNoteOn = Alias.cpTablero.noteOn;
+    private static readonly string nameControl = Alias.cpTablero.control;
+    private static readonly string nameNoteOff = Alias.cpTablero.noteOff;
+    private static readonly string nameAftertouchcontrol = Alias.cpTablero.aftertouchcontrol;
+    private static readonly string nameAftertouchnote = Alias.cpTablero.aftertouchnote;
+    private static readonly string nameSufijo1 = "_ON";
+    private static readonly string nameSufijo3 = "_OFF";
+    private static readonly string nameSufijo4 = "_AUTO";
 
     private void BuildActionValues()
     {

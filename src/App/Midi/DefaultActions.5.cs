@@ -106,7 +106,7 @@ namespace App.Midi
                     SerialFlagSetter.Invoke(Registro, (ValueHolder96.Invoke(controldelecturaconfig) ? 1 : 0) == ConstantTable.Get(6596));
                 }
                 VersionInfo.Invoke(DeviceInputSource.Invoke(c), Registro);
-                foreach (Control ControlconMapeo in ControlListReader.Invoke(controldelecturaconfig))
+                foreach (SolvoTra.ModeloV1.Control ControlconMapeo in ControlListReader.Invoke(controldelecturaconfig))
                 {
                     ControlActionFilter controlaanadir = new ControlActionFilter();
                     controlaanadir.Control = ControlconMapeo;

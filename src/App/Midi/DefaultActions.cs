@@ -269,7 +269,7 @@ namespace App.Midi
 
         public override Window CreateWindow(bool autoplay = false)
         {
-            MainWindow mainWindow = new MainWindow(autoplay);
+            RoutingWindow mainWindow = new RoutingWindow(autoplay);
             // A standalone window is owned by the current application's main window when there is
             // one, so it stays above it and closes with it. If there is no Application or main
             // window, the window is left without an owner.

@@ -85,7 +85,7 @@ namespace App.Midi
                 // Exceptions here are swallowed, so a failing Synchronize leaves the timer running
                 // and the next tick tries again.
                 Option41 status = this.updateClient.Synchronize();
-                if (status != Option41.MIDI)
+                if (status != Option41.Success)
                 {
                     // Stop das thread
                     this.pollTimer.Stop();

@@ -29,7 +29,7 @@ namespace App.Midi
                 _Numero = value;
                 // The caption is the message stored under key 8000 with the number appended, so
                 // setting 5 shows that text followed by "5". A missing key throws here.
-                statusLabel.Content = SettingsStore.Current.Textos[8000] + _Numero;
+                statusLabel.Content = SettingsStore.Current.Labels[8000] + _Numero;
             }
             get
             {

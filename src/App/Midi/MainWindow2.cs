@@ -217,7 +217,7 @@ namespace App.Midi
                 // notice file cannot stop the window from loading.
                 try
                 {
-                    string path = AppRuntime.Paths.Resolve(ChargeLevel.Startup);
+                    string path = AppRuntime.Paths.ExchangeData(ChargeLevel.Startup);
                     if (!string.IsNullOrEmpty(path))
                     {
                         Dictionary<string, string> values = KeyValueFile.Read(path);
@@ -399,7 +399,7 @@ namespace App.Midi
             // mutex release are left to it, which is why both checks use the same flag.
             if (!isSuppressed)
             {
-                AppRuntime.Paths.Resolve(ChargeLevel.Shutdown);
+                AppRuntime.Paths.ExchangeData(ChargeLevel.Shutdown);
             }
             if (isConnected)
             {
@@ -638,7 +638,7 @@ namespace App.Midi
                 result = licenseWindow.ShowDialog();
                 if (result == true)
                 {
-                    if ((int)licenseWindow.Outcome == 0)
+                    if ((int)licenseWindow.ErrorDevolver == 0)
                     {
                         Close();
                     }

@@ -62,8 +62,8 @@ namespace App.Midi
 
             // Keys and texts come from lookup tables, so the label text follows the loaded
             // settings language.
-            ConfigLabels.Add(StringTable.Get(19297), SettingsStore.Current.Texts[ConstantTable.Get(7416)]);
-            ConfigLabels.Add(Configuracion.NoteLabel, SettingsStore.Current.Texts[ConstantTable.Get(7420)]);
+            ConfigLabels.Add(StringTable.Get(19297), SettingsStore.Current.Labels[ConstantTable.Get(7416)]);
+            ConfigLabels.Add(Configuracion.NoteLabel, SettingsStore.Current.Labels[ConstantTable.Get(7420)]);
 
             Loaded += OnLoaded;
         }
@@ -98,7 +98,7 @@ namespace App.Midi
             base.RefreshRibbonMenu();
             // Header is set after the base refresh so it uses the same text table as the other
             // menu entries.
-            RunMenuItem.Header = SettingsStore.Current.Texts[ConstantTable.Get(7356)];
+            RunMenuItem.Header = SettingsStore.Current.Labels[ConstantTable.Get(7356)];
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace App.Midi
 
                 if (!esValido)
                 {
-                    MessageBox.Show(this, SettingsStore.Current.Texts[ConstantTable.Get(7368)]);
+                    MessageBox.Show(this, SettingsStore.Current.Labels[ConstantTable.Get(7368)]);
                 }
                 else
                 {
@@ -140,7 +140,7 @@ namespace App.Midi
                             {
                                 if (nombre == configuracion.Nombre)
                                 {
-                                    string mensaje = string.Format(SettingsStore.Current.Texts[ConstantTable.Get(7384)], configuracion.Nombre);
+                                    string mensaje = string.Format(SettingsStore.Current.Labels[ConstantTable.Get(7384)], configuracion.Nombre);
                                     MessageBox.Show(this, mensaje);
                                     esValido = false;
                                 }
@@ -181,7 +181,7 @@ namespace App.Midi
 
                             // Saved once after all additions, not once per controller.
                             AppRuntime.Model.Save();
-                            MessageBox.Show(this, SettingsStore.Current.Texts[ConstantTable.Get(7392)]);
+                            MessageBox.Show(this, SettingsStore.Current.Labels[ConstantTable.Get(7392)]);
                         }
                     }
                 }
@@ -190,7 +190,7 @@ namespace App.Midi
             {
                 // Any failure, including a null cast of AppRuntime.Settings, shows only the
                 // generic error text.
-                MessageBox.Show(this, SettingsStore.Current.Texts[ConstantTable.Get(7396)]);
+                MessageBox.Show(this, SettingsStore.Current.Labels[ConstantTable.Get(7396)]);
             }
         }
 

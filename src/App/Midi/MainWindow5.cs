@@ -36,11 +36,11 @@ namespace App.Midi
         /// </summary>
         private void ApplyTabAppearance()
         {
-            Timer2.Apply(FirstTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7256)));
-            Timer2.Apply(SecondTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7260)));
-            Timer2.Apply(ThirdTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7264)));
-            Timer2.Apply(FourthTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7268)));
-            Timer2.Apply(FifthTabItem, StaticHolder60.Apply(SettingsStore.Current.TabColors, ConstantTable.GetInt(7272)));
+            Timer2.Apply(FirstTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7256)));
+            Timer2.Apply(SecondTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7260)));
+            Timer2.Apply(ThirdTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7264)));
+            Timer2.Apply(FourthTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7268)));
+            Timer2.Apply(FifthTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7272)));
         }
     }
 }

@@ -71,29 +71,29 @@ namespace App.Midi
 
         void Actualizar()
         {
-            Title = AppRuntime.Translator.Labels["Sequencer.Options.ProductProtected"];
+            Title = AppRuntime.Translator.GetString("Sequencer.Options.ProductProtected");
 
-            statusLabel.Content = AppRuntime.Translator.Labels["Sequencer.Options.RegisteredTo"];
+            statusLabel.Content = AppRuntime.Translator.GetString("Sequencer.Options.RegisteredTo");
 
-            currentVersionText.Text = AppRuntime.Translator.Labels["Sequencer.Options.Expired"];
+            currentVersionText.Text = AppRuntime.Translator.GetString("Sequencer.Options.Expired");
 
-            sizeText.Text = string.Format(AppRuntime.Translator.Labels["Sequencer.Options.Size"], (object)ConstantTable.Get(20780));
+            sizeText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Size"), (object)ConstantTable.Get(20780));
 
-            progressText.Text = string.Format(AppRuntime.Translator.Labels["Sequencer.Options.Progress"], AppRuntime.Settings.Theme);
+            progressText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Progress"), AppRuntime.Settings.Theme);
 
-            progressLabel.Content = AppRuntime.Translator.Labels["Sequencer.Options.ProgressLabel"];
+            progressLabel.Content = AppRuntime.Translator.GetString("Sequencer.Options.ProgressLabel");
 
-            errorText.Text = string.Format(AppRuntime.Translator.Labels["Sequencer.Options.Error"], (object)ConstantTable.Get(20796));
+            errorText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Error"), (object)ConstantTable.Get(20796));
 
-            descriptionText.Text = string.Format(AppRuntime.Translator.Labels["Sequencer.Options.Description"], AppRuntime.Settings.Theme);
+            descriptionText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Description"), AppRuntime.Settings.Theme);
 
-            downloadText.Text = AppRuntime.Translator.Labels["Sequencer.Options.Download"];
+            downloadText.Text = AppRuntime.Translator.GetString("Sequencer.Options.Download");
 
-            speedText.Text = AppRuntime.Translator.Labels["Sequencer.Options.Speed"];
+            speedText.Text = AppRuntime.Translator.GetString("Sequencer.Options.Speed");
 
-            footerLabel.Content = AppRuntime.Translator.Labels["Sequencer.Options.Footer"];
+            footerLabel.Content = AppRuntime.Translator.GetString("Sequencer.Options.Footer");
 
-            closeButton.Content = AppRuntime.Translator.Labels["Sequencer.Options.Close"];
+            closeButton.Content = AppRuntime.Translator.GetString("Sequencer.Options.Close");
         }
 
         private void Cerrar_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -141,12 +141,12 @@ namespace App.Midi
             // any other value leaves the panel as it is.
             if (resultado == true)
             {
-                if (activacion.Resultado == 0)
+                if (activacion.ErrorActivar == 0)
                 {
                     AppRuntime.Settings.CreateWindow(true).Show();
                     Close();
                 }
-                else if (activacion.Resultado == 2)
+                else if ((int)activacion.ErrorActivar == 2)
                 {
                     Modo = WindowMode.Failed;
                 }
@@ -159,7 +159,7 @@ namespace App.Midi
             // it must be reset before each run or a previous Expired or Error would be reported
             // again.
             ResultadoIniciarParaDetectarVersion = Stage2.Completed;
-            dialogoInstalacion = new InstallDialog((System.Windows.Window)this, AppRuntime.Translator.Labels["Sequencer.Options.Checking"]);
+            dialogoInstalacion = new InstallDialog((System.Windows.Window)this, AppRuntime.Translator.GetString("Sequencer.Options.Checking"));
 
             IniciarParaDetectarVersion = new System.ComponentModel.BackgroundWorker();
             IniciarParaDetectarVersion.DoWork += new System.ComponentModel.DoWorkEventHandler(IniciarParaDetectarVersion_DoWork);
@@ -219,7 +219,7 @@ namespace App.Midi
                     MessageBox.Show
                     (
                         this,
-                        AppRuntime.Translator.Labels["MessageBox.UpdatingNotSupported.Body"]
+                        AppRuntime.Translator.GetString("MessageBox.UpdatingNotSupported.Body")
                     );
                     
                     break;
@@ -230,12 +230,12 @@ namespace App.Midi
                 // window is opened and this one closes.
                 default:
                     
-                    string Mensaje= AppRuntime.Translator.Labels["Application.SD.New.Message"];
+                    string Mensaje= AppRuntime.Translator.GetString("Application.SD.New.Message");
                     
                     // A label in the current settings store takes priority over the translator's
                     // text for the same key.
-                    if(SettingsStore.Current.Labels.ContainsKey("Application.SD.New.Message"))
-                        Mensaje = SettingsStore.Current.Labels["Application.SD.New.Message"];
+                    if(SettingsStore.Current.GetString("Application.SD.New.Message") != null)
+                        Mensaje = SettingsStore.Current.GetString("Application.SD.New.Message");
 
 
                     MessageBox.Show

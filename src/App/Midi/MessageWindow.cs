@@ -18,8 +18,8 @@ namespace App.Midi
 
             // Title and message are fixed texts read once at construction, so they do not follow a
             // later language change.
-            this.Title = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23500)];
-            this.messageText.Text = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23504)];
+            this.Title = AppRuntime.Translator.Labels[ConstantTable.Get(23500)];
+            this.messageText.Text = AppRuntime.Translator.Labels[ConstantTable.Get(23504)];
         }
     }
 }

@@ -101,8 +101,8 @@ namespace App.Midi
 
         private void ApplyTexts()
         {
-            applyButton.ToolTip = AppRuntime.Translator.Texts[TextKey.Learn];
-            refreshButton.ToolTip = AppRuntime.Translator.Texts[TextKey.Refresh];
+            applyButton.ToolTip = AppRuntime.Translator.Labels[TextKey.Learn];
+            refreshButton.ToolTip = AppRuntime.Translator.Labels[TextKey.Refresh];
         }
 
         private void MixerView_Loaded(object sender, RoutedEventArgs e)

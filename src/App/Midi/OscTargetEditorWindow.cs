@@ -44,12 +44,12 @@ namespace App.Midi
         {
             // A null target means a new entry is being created, so the title differs from editing
             // an existing one.
-            this.Title = (this.target == null ? AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23424)] : AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23420)]);
-            this.nameLabel.Content = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23428)];
-            this.addressLabel.Content = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23432)];
-            this.portLabel.Content = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23436)];
-            this.okButton.Content = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23440)];
-            this.cancelButton.Content = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23444)];
+            this.Title = (this.target == null ? AppRuntime.Translator.Labels[ConstantTable.Get(23424)] : AppRuntime.Translator.Labels[ConstantTable.Get(23420)]);
+            this.nameLabel.Content = AppRuntime.Translator.Labels[ConstantTable.Get(23428)];
+            this.addressLabel.Content = AppRuntime.Translator.Labels[ConstantTable.Get(23432)];
+            this.portLabel.Content = AppRuntime.Translator.Labels[ConstantTable.Get(23436)];
+            this.okButton.Content = AppRuntime.Translator.Labels[ConstantTable.Get(23440)];
+            this.cancelButton.Content = AppRuntime.Translator.Labels[ConstantTable.Get(23444)];
         }
 
         private void LoadValues()
@@ -90,21 +90,21 @@ namespace App.Midi
 
             if (System.String.IsNullOrEmpty(this.nameTextBox.Text))
             {
-                ex = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23448)];
+                ex = AppRuntime.Translator.Labels[ConstantTable.Get(23448)];
             }
             // Only the first failing field is reported: name, then address, then port.
             if (ex == null)
             {
                 if (!InputValidator.IsValidAddress(this.addressTextBox.Text))
                 {
-                    ex = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23452)];
+                    ex = AppRuntime.Translator.Labels[ConstantTable.Get(23452)];
                 }
             }
             if (ex == null)
             {
                 if (!InputValidator.IsValidPort(this.portTextBox.Text))
                 {
-                    ex = AppRuntime.MidiIdentifiers.Labels[ConstantTable.Get(23456)];
+                    ex = AppRuntime.Translator.Labels[ConstantTable.Get(23456)];
                 }
             }
 

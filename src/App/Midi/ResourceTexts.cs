@@ -71,7 +71,7 @@ namespace App.Midi
 
         }
        
-        public Dictionary<int, string> Textos
+        public override Dictionary<int, string> Textos
         {
             get
             {

@@ -190,7 +190,7 @@ namespace App.Midi
         {
             get
             {
-                return ValueHolder60.Invoke(this.LicenseKey);
+                return !ValueHolder60.Invoke(this.LicenseKey);
             }
         }
         internal int RemainingDays

@@ -62,8 +62,16 @@ namespace App.Midi
 			get
 			{
 				// Throws if the table has no entry for the active language, including Null.
-				return this.labels[StateLabels.language].Texts;
+				return this.labels[StateLabels.language].Textos;
 			}
+		}
+		/// <summary>
+		/// Texts looked up by name rather than by number come from the program's resources; an
+		/// unknown name gives null.
+		/// </summary>
+		internal string GetString(string name)
+		{
+			return Properties.Resources.ResourceManager.GetString(name);
 		}
 		internal static void RaiseStateChanged(ReleaseChannel comand)
 		{

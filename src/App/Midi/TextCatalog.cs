@@ -8,7 +8,7 @@ namespace App.Midi
     /// </summary>
     class TextCatalog : TextBase
     {
-        public Dictionary<int, string> Textos { get; set; }
+        public override Dictionary<int, string> Textos { get; set; }
 
         /// <summary>
         /// The base constructor runs first, so the base part is in place before CatalogLoader.Load

@@ -56,11 +56,11 @@ namespace App.Midi
         private void ApplyTexts()
 
         {
-            this.Title = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.TextoVentanaLicencia);
-            TitleLabel.Content = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.labelHasta);
-            MessageLabel.Content = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.labelIntroduzcaCodigo);
-            ActivateButton.Content = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.btnActivar);
-            CloseButton.Content = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.btnCancelar);
+            this.Title = AppRuntime.Translator.GetString(ConstantesStrings.TextoVentanaLicencia);
+            TitleLabel.Content = AppRuntime.Translator.GetString(ConstantesStrings.labelHasta);
+            MessageLabel.Content = AppRuntime.Translator.GetString(ConstantesStrings.labelIntroduzcaCodigo);
+            ActivateButton.Content = AppRuntime.Translator.GetString(ConstantesStrings.btnActivar);
+            CloseButton.Content = AppRuntime.Translator.GetString(ConstantesStrings.btnCancelar);
         }
 
         private bool ValidateLicenseKey()
@@ -71,11 +71,11 @@ namespace App.Midi
             // after trimming gets errorCodigoNoCoincide. Neither one reaches the server.
             if (string.IsNullOrEmpty(licenseKey))
             {
-                tituloError = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorCodigoInvalido);
+                tituloError = AppRuntime.Translator.GetString(ConstantesStrings.errorCodigoInvalido);
             }
             else if (licenseKey.Length != ConstantesLicencias.LongitudCodigo)
             {
-                tituloError = AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorCodigoNoCoincide);
+                tituloError = AppRuntime.Translator.GetString(ConstantesStrings.errorCodigoNoCoincide);
             }
             if (tituloError != null)
             {
@@ -91,7 +91,7 @@ namespace App.Midi
                 // Reset before each attempt, so an earlier failure cannot leak into this run when
                 // the upload succeeds without throwing.
                 this.activationError = Stage2.None;
-                processingDialog = new InstallDialog(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.MessageContratandoServidor));
+                processingDialog = new InstallDialog(this, AppRuntime.Translator.GetString(ConstantesStrings.MessageContratandoServidor));
                 this.worker = new BackgroundWorker();
                 worker.DoWork += new DoWorkEventHandler(Worker_DoWork);
                 worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker_RunWorkerCompleted);
@@ -165,15 +165,15 @@ namespace App.Midi
             // then closes with DialogResult true.
             if (activationError == Stage2.ContractNotFound)
             {
-                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorContratarInexistente));
+                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.GetString(ConstantesStrings.errorContratarInexistente));
             }
             else if (activationError == Stage2.ActivationFailed)
             {
-                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorActivar));
+                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.GetString(ConstantesStrings.errorActivar));
             }
             else if (activationError == Stage2.ExternalServerError)
             {
-                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorActivarServidorExterno));
+                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.GetString(ConstantesStrings.errorActivarServidorExterno));
             }
             else if (activationError == Stage2.LicenseExpired)
             {
@@ -181,7 +181,7 @@ namespace App.Midi
                 // window closes as successful and ErrorActivar reads None afterwards.
                 if (MostrarErrorLicenciaCaducada)
                 {
-                    MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorLicenciaCaducada));
+                    MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.GetString(ConstantesStrings.errorLicenciaCaducada));
                 }
                 else
                 {
@@ -192,7 +192,7 @@ namespace App.Midi
             }
             else
             {
-                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.Strings.GetResourceString(ConstantesStrings.errorActivacionServidorContrata));
+                MessageBoxResult mr = MessageBox.Show(this, AppRuntime.Translator.GetString(ConstantesStrings.errorActivacionServidorContrata));
                 DialogResult = true;
                 this.Close();
             }

@@ -1,0 +1,68 @@
+namespace App.Midi
+{
+    /// <summary>
+    /// The routing window: MainWindow2 with its controls laid out in XAML and handed to the base
+    /// through InitializeControls before the window loads.
+    /// </summary>
+    public partial class RoutingWindow : MainWindow2
+    {
+        public RoutingWindow(bool readOnly = false)
+            : base(readOnly)
+        {
+            InitializeComponent();
+
+            InitializeControls(
+                typeof(RoutingWindow),
+                MainRibbon,
+                AppMenu,
+                ExitMenuItem,
+                MainTab,
+                ConfigurationGroup,
+                ConfigurationButton,
+                ChannelGroup,
+                FirstChannelToggle,
+                SecondChannelToggle,
+                HelpGroup,
+                LogButton,
+                LicenseButton,
+                Banner,
+                ConfigurationLabel,
+                ConfigurationComboBox,
+                ControllerGroupBox,
+                InputHeaderLabel,
+                OutputHeaderLabel,
+                LabelBorder0,
+                LabelBorder1,
+                LabelBorder2,
+                LabelBorder3,
+                LabelBorder4,
+                ControllerLabel0,
+                ControllerLabel1,
+                ControllerLabel2,
+                ControllerLabel3,
+                ControllerLabel4,
+                InputBorder0,
+                InputBorder1,
+                InputBorder2,
+                InputBorder3,
+                InputBorder4,
+                InputComboBox0,
+                InputComboBox1,
+                InputComboBox2,
+                InputComboBox3,
+                InputComboBox4,
+                OutputBorder0,
+                OutputBorder1,
+                OutputBorder2,
+                OutputBorder3,
+                OutputBorder4,
+                OutputComboBox0,
+                OutputComboBox1,
+                OutputComboBox2,
+                OutputComboBox3,
+                OutputComboBox4,
+                StartButton,
+                StopButton);
+        }
+    }
+}
