@@ -26,7 +26,7 @@ namespace App.Midi
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5620);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5624);
-            // The first two profiles get a formatted label and a primary Number, while the later
+            // The first two profiles get a label from the text table and a primary Number, while the later
             // six use a fixed string as label and set SecondaryNumber instead, leaving Number
             // unset.
             profile.Label = StaticHolder60.Format(AppRuntime.Translator.Labels, ConstantTable.GetInt(5628));

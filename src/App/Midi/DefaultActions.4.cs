@@ -1,5 +1,3 @@
-using Core.Comun.Extensiones;
-using Core.Control;
 using Core.Modelo;
 using System.Collections.Generic;
 using System.Linq;

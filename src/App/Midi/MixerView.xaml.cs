@@ -101,8 +101,8 @@ namespace App.Midi
 
         private void ApplyTexts()
         {
-            applyButton.ToolTip = AppRuntime.Translator.Labels[TextKey.Learn];
-            refreshButton.ToolTip = AppRuntime.Translator.Labels[TextKey.Refresh];
+            applyButton.ToolTip = AppRuntime.Translator.GetString("MixerView.Learn");
+            refreshButton.ToolTip = AppRuntime.Translator.GetString("MixerView.Refresh");
         }
 
         private void MixerView_Loaded(object sender, RoutedEventArgs e)

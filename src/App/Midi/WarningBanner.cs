@@ -70,7 +70,7 @@ namespace App.Midi
             {
                 if (this.monitor.CurrentState != null)
                 {
-                    if (this.monitor.CurrentState.IsRegistered)
+                    if (this.monitor.CurrentState.HasLicenseKey)
                     {
                         string format = AppRuntime.Translator.Labels[ConstantTable.Get(20340)];
                         // When the stored label set matches this entry, its own format replaces
@@ -79,12 +79,12 @@ namespace App.Midi
                         {
                             format = SettingsStore.Current.Labels[ConstantTable.Get(20348)];
                         }
-                        primaryText.Text = string.Format(format, (object)this.monitor.CurrentState.AccountId);
+                        primaryText.Text = string.Format(format, (object)this.monitor.CurrentState.LicenseKey);
                     }
                 }
                 if (this.monitor.CurrentState != null)
                 {
-                    DateTime? expiration = this.monitor.CurrentState.ExpirationDate;
+                    DateTime? expiration = this.monitor.CurrentState.ExpiryDate;
                     if (expiration.HasValue)
                     {
                         secondaryText.Text = AppRuntime.Translator.Labels[ConstantTable.Get(20352)];
@@ -123,7 +123,7 @@ namespace App.Midi
             string message;
             // Expects ApplyStatus to have run with a state that has an expiration date; .Value
             // throws when it is empty.
-            DateTime? expiration = this.monitor.CurrentState.ExpirationDate;
+            DateTime? expiration = this.monitor.CurrentState.ExpiryDate;
             message = string.Format(format, (object)expiration.Value);
             MessageBox.Show(Window.GetWindow(this), message);
         }

@@ -12,7 +12,7 @@ namespace Core.Modelo
     public class Accion
     {
         private string _NombreGUI_CBBox_Actual;
-        private int _Tipo;
+        private App.Midi.Option61 _Tipo;
         private TipoComandos _ComandosRecibidos;
 
         #region Propiedades
@@ -25,7 +25,7 @@ namespace Core.Modelo
             set { this._NombreGUI_CBBox_Actual = value; }
         }
 
-        public int Tipo
+        public App.Midi.Option61 Tipo
         {
             get { return this._Tipo; }
             set { this._Tipo = value; }

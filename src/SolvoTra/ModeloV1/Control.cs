@@ -14,6 +14,9 @@ namespace SolvoTra.ModeloV1
         private int? nota;
         private int? controlador;
         private TiposMensajesMIDI? tipoMensaje;
+        private int valorMinimo;
+        private int valorMaximo;
+        private int? indice;
 
         public string Nombre { get => nombre; set => nombre = value; }
         /// <summary>
@@ -24,5 +27,11 @@ namespace SolvoTra.ModeloV1
         public int? Nota { get => nota; set => nota = value; }
         public int? Controlador { get => controlador; set => controlador = value; }
         public TiposMensajesMIDI? TipoMensaje { get => tipoMensaje; set => tipoMensaje = value; }
+        public int ValorMinimo { get => valorMinimo; set => valorMinimo = value; }
+        public int ValorMaximo { get => valorMaximo; set => valorMaximo = value; }
+        /// <summary>
+        /// Número que completa el nombre de la acción asignada (por ejemplo el de "Play {0}").
+        /// </summary>
+        public int? Indice { get => indice; set => indice = value; }
     }
 }

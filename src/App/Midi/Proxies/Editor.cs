@@ -27,9 +27,9 @@ namespace App.Midi
 
     internal static class Timer2
     {
-        internal static void Apply(TabItem tab, Brush background)
+        internal static void Apply(TabItem tab, string header)
         {
-            tab.Background = background;
+            tab.Header = header;
         }
     }
 }

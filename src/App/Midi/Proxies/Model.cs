@@ -80,11 +80,6 @@ namespace App.Midi
             return table[key];
         }
 
-        internal static string Invoke(string format, int value)
-        {
-            return string.Format(format, value);
-        }
-
         internal static T Call<T>(IDictionary<int, T> table, int key)
         {
             return table[key];
@@ -95,9 +90,9 @@ namespace App.Midi
             return table[key];
         }
 
-        internal static string Format(string format, int value)
+        internal static T Format<T>(IDictionary<int, T> table, int key)
         {
-            return string.Format(format, value);
+            return table[key];
         }
 
         internal static T c6ba73b0d804f6cfc44e43605196f7b7c<T>(IDictionary<int, T> table, int key)

@@ -505,7 +505,7 @@ namespace App.Midi
     {
         internal static string Invoke(SolvoTra.ModeloV1.Control control)
         {
-            return control.Clave;
+            return control.Nombre;
         }
     }
 
@@ -513,7 +513,7 @@ namespace App.Midi
     {
         internal static int Invoke(SolvoTra.ModeloV1.Control control)
         {
-            return control.Direccion;
+            return control.MessageAddress.Direccion.GetValueOrDefault();
         }
     }
 
