@@ -6,6 +6,11 @@ namespace App.Midi
     /// </summary>
     public partial class RoutingWindow : MainWindow2
     {
+        /// <summary>
+        /// The workspace windows that the mapped actions drive; created when routing starts.
+        /// </summary>
+        private MidiWorkspace workspace;
+
         public RoutingWindow(bool readOnly = false)
             : base(readOnly)
         {
@@ -63,6 +68,27 @@ namespace App.Midi
                 OutputComboBox4,
                 StartButton,
                 StopButton);
+        }
+
+        protected override void OnAfterStart()
+        {
+            workspace = new MidiWorkspace(settings, deviceWatcher, (ModoMonitoreoObjetos)0, false, false);
+            workspace.Load();
+        }
+
+        protected override void OnMappingMatched(InputDevice device, Core.Modelo.Mapeado mapping, int value, int mappedValue, object state)
+        {
+            workspace.ProcessMessage(mapping, mappedValue, state);
+        }
+
+        protected override void Stop()
+        {
+            if (workspace != null)
+            {
+                workspace.Stop();
+                workspace = null;
+            }
+            base.Stop();
         }
     }
 }
