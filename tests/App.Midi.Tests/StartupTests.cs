@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using App.Midi;
+using Xunit;
+
+namespace App.Midi.Tests
+{
+    public class StartupTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "startup-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string licenceFile;
+        private readonly UpdateClient client;
+
+        public StartupTests()
+        {
+            Directory.CreateDirectory(folder);
+            licenceFile = Path.Combine(folder, "updates.xml");
+            // As AppRuntime.Initialize builds it (product, version, channel, data folder), over a temp folder.
+            client = new UpdateClient("product", "1.0", "channel", folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void WithoutALicenceFileTheClientIsNotActivatedAndSynchronizeSkipsTheServer()
+        {
+            LicenseInfo licence;
+            Assert.Equal(ToggleState.NotActivated, client.TryLoadState(out licence));
+            Assert.Null(licence);
+
+            // The start-up decision (AppRuntime.VerifyAccess) calls Synchronize first.
+            Assert.Equal(Option41.Skipped, client.Synchronize(out licence));
+            Assert.Null(licence);
+        }
+
+        [Theory]
+        [InlineData("this is not Base64 !")]
+        [InlineData("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAA=")]
+        public void ADamagedLicenceFileIsCorruptAndDeleted(string content)
+        {
+            File.WriteAllText(licenceFile, content);
+
+            LicenseInfo licence;
+            Assert.Equal(ToggleState.Corrupt, client.TryLoadState(out licence));
+            Assert.Null(licence);
+            Assert.False(File.Exists(licenceFile));
+        }
+
+        [Fact]
+        public void ResetStateDeletesTheLicenceFile()
+        {
+            File.WriteAllText(licenceFile, "x");
+            client.ResetState();
+            Assert.False(File.Exists(licenceFile));
+
+            // A data folder that does not exist makes the delete fail; the reset stays silent.
+            new UpdateClient("product", "1.0", "channel", Path.Combine(folder, "missing")).ResetState();
+        }
+
+        [Theory]
+        [InlineData(null, false)]
+        [InlineData("", false)]
+        [InlineData("abc", true)]
+        public void HasLicenseKeyTellsAKeyedLicenceFromATrial(string key, bool expected)
+        {
+            Assert.Equal(expected, new LicenseInfo { LicenseKey = key }.HasLicenseKey);
+        }
+
+        [Fact]
+        public void StateLabelsReadNumberedTextsFromTheTableAndNamedTextsFromTheResources()
+        {
+            // As DefaultActions joins it: ResourceTexts as the table of a language.
+            var labels = new StateLabels(new Dictionary<ReleaseChannel, TextBase> { { StateLabels.State, new ResourceTexts() } });
+
+            Assert.Equal("u closeApp", labels.Labels[1003]);
+            Assert.Equal("u hardtips4", labels.Labels[2004]);
+            // Names the licence options window and the configuration picker read.
+            Assert.False(string.IsNullOrEmpty(labels.GetString("Sequencer.Options.ProductProtected")));
+            Assert.False(string.IsNullOrEmpty(labels.GetString("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo")));
+            Assert.Null(labels.GetString("No.Such.Text"));
+        }
+    }
+}
