@@ -834,7 +834,7 @@ namespace App.Midi
                     deviceUsage[device.Nombre] = false;
                     // FindInputDevice is expected to find every device of the current
                     // configuration; a missing one would throw here.
-                    if (!configurationTree.Configuracion.FindInputDevice(device.Nombre).IsActive)
+                    if (!configurationTree.Configuracion.FindInputDevice(device.Id).IsActive)
                     {
                         inactiveDevices[device.Nombre] = true;
                         inactiveNames.Add(device.Nombre);
@@ -842,7 +842,7 @@ namespace App.Midi
                 }
                 foreach (Core.Modelo.DispositivoEntrada device in CurrentConfiguration.DispositivosEntrada)
                 {
-                    if (configurationTree.Mappings.GetControls(device.Nombre).Count > 0)
+                    if (configurationTree.Mappings.GetControls(device.Id).Count > 0)
                     {
                         deviceUsage[device.Nombre] = true;
                         usedNames.Add(device.Nombre);
