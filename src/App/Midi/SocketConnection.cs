@@ -138,14 +138,14 @@ namespace App.Midi
                 if(received > 0){
                  _unprocessedCount=received;
                  _receivedData.AddRange(new ArraySlice<byte>(_receiveBuffer,0,received));
-                 while(_unprocessedCount > 4){ //5 is the minimum event size
+                 while(_receivedData.Count >= (_receiveState==ReceiveState.Header ? 5 : _bodyLength)){ //a whole header or body is waiting
                   switch(_receiveState){
                   case ReceiveState.Header:
                       if(_receivedData.Count < 5)
                        continue;
                       _receivedData.CopyTo(0,_header,0,5);
                       if(System.BitConverter.IsLittleEndian != _littleEndian)
-                       _header=DataHelper.ReverseBytes(_header);
+                       System.Array.Reverse(_header,1,4); //the length only, after the type byte
                       _bodyLength=System.BitConverter.ToInt32(_header,1);
                       Guard.ThrowIfFalse(_bodyLength > 0);
                       _receiveState=ReceiveState.Body;
