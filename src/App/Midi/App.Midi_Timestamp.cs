@@ -25,13 +25,12 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Reads two 4-byte fields starting at offsets 1 and 5, so data needs at least 9 bytes;
-        /// byte 0 is not read.
+        /// Reads the two 4-byte fields ToBytes writes, at offsets 0 and 4.
         /// </summary>
         public Timestamp(byte[] data)
         {
-            byte[] firstBytes = DataHelper.Slice(data, 1, 4);
-            byte[] secondBytes = DataHelper.Slice(data, 5, 4);
+            byte[] firstBytes = DataHelper.Slice(data, 0, 4);
+            byte[] secondBytes = DataHelper.Slice(data, 4, 4);
             // The wire order follows ByteOrder, so fields are swapped only when it differs from
             // the machine order.
             if (BitConverter.IsLittleEndian != ByteOrder.IsLittleEndian)
@@ -45,9 +44,9 @@ namespace App.Midi
             
             DateTime result;
             DateTime start = Epoch;
-            // The first field counts whole days and the second milliseconds, e.g. 2 and 3600000
-            // give 2000-01-03 01:00.
-            start = start.AddDays(firstValue);
+            // The first field counts whole seconds and the second milliseconds, e.g. 2 and 500
+            // give 2000-01-01 00:00:02.5.
+            start = start.AddSeconds(firstValue);
             result = start.AddMilliseconds(secondValue);
             
             // Values past the upper limit checked by IsAfterEpoch throw instead of being stored.
@@ -154,7 +153,6 @@ namespace App.Midi
         /// </summary>
         public void SetTime(DateTime date)
         {            
-            date = date.AddMilliseconds(-date.Millisecond % 1000);
             // Ticks % 10000 drops sub-millisecond ticks, e.g. 12345 ticks become 10000.
             date = date.AddTicks(-date.Ticks % 10000);
             Guard.ThrowIfFalse(IsAfterEpoch(date));
