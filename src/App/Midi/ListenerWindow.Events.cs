@@ -358,9 +358,9 @@ namespace App.Midi
             {
                 string message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25292)];
                 var result = MessageDisplayer.ShowMessage(this, message);
-                // An exception leaves failed false, so ConfirmPendingChanges lets the pending
-                // action continue even though saving threw.
-                failed = false;
+                // A save that threw has failed, so ConfirmPendingChanges keeps the pending action
+                // from going ahead.
+                failed = true;
             }
 
         }
