@@ -106,6 +106,7 @@ namespace App.Midi
           foreach (var accion in actions.Values)
           {
             control = new ControlOSC();
+            control.IdDispositivo = servidorOSC.Id;
             control.ControlPropietario = Alias.cpOsJob.pad;
             // The indexer throws KeyNotFoundException if BuildActionValues has not run since this
             // action was added to actions.

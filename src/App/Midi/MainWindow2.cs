@@ -327,6 +327,7 @@ namespace App.Midi
             List<MidiDeviceEntry> outputDevices = MidiDeviceEntry.OutputDevices;
 
             settings = (Core.Modelo.Configuracion)configurationComboBox.SelectedItem;
+            AppRuntime.Settings.OnConfigurationChanged(settings);
             List<Core.Modelo.ControladorMIDI> controllers = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>();
 
             for (int i = 0; i < controllers.Count; i++)
