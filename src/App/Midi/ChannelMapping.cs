@@ -11,13 +11,5 @@ namespace App.Midi
             : base(accion, control)
         {
         }
-
-        /// <summary>
-        /// Binds the mapping to the given control, for example after it moved to another device.
-        /// </summary>
-        public void UpdateControl(Control control)
-        {
-            this.Control = control;
-        }
     }
 }
