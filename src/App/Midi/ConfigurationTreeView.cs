@@ -216,15 +216,12 @@ namespace App.Midi
             this.configuracion.BuildMappings(this.details, this.errors, this.checkedTags);
             if (accept)
             {
-                foreach (string tag in this.checkedTags)
-                {
-                    if (!this.acceptedTags.Contains(tag))
-                    {
-                        this.acceptedTags.Add(tag);
-                    }
-                }
+                this.DismissMessages();
             }
-            this.OnValidationChanged();
+            else
+            {
+                this.OnValidationChanged();
+            }
         }
 
         /// <summary>
