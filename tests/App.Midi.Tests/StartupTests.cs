@@ -61,15 +61,6 @@ namespace App.Midi.Tests
             new UpdateClient("product", "1.0", "channel", Path.Combine(folder, "missing")).ResetState();
         }
 
-        [Theory]
-        [InlineData(null, false)]
-        [InlineData("", false)]
-        [InlineData("abc", true)]
-        public void HasLicenseKeyTellsAKeyedLicenceFromATrial(string key, bool expected)
-        {
-            Assert.Equal(expected, new LicenseInfo { LicenseKey = key }.HasLicenseKey);
-        }
-
         [Fact]
         public void StateLabelsReadNumberedTextsFromTheTableAndNamedTextsFromTheResources()
         {

@@ -43,7 +43,7 @@ namespace App.Midi
         {
             get
             {
-                return this.currentState == null || !this.currentState.HasLicenseKey;
+                return this.currentState == null || this.currentState.HasLicenseKey;
             }
         }
 

@@ -190,14 +190,14 @@ namespace App.Midi
         {
             get
             {
-                return !ValueHolder60.Invoke(this.LicenseKey);
+                return ValueHolder60.Invoke(this.LicenseKey);
             }
         }
         internal int RemainingDays
         {
             get
             {
-                // When there is no key or no expiry date, the default value is returned. A
+                // When there is a key or no expiry date, the default value is returned. A
                 // computed negative result is clamped so callers never see an expired count below
                 // the floor.
                 int result = ConstantTable.GetInt(21228);
@@ -230,7 +230,7 @@ namespace App.Midi
                 if (!SingletonHolder019.Invoke(this.ExpiryText))
                 {
                     DateTime parsed = SingletonHolder059.Invoke(this.ExpiryText, StringTable.Get(97937), SingletonHolder83.Invoke());
-                    // A keyed license and a trial get different offsets from the same parsed date,
+                    // A trial and a keyed license get different offsets from the same parsed date,
                     // so the meaning of ExpiryText depends on HasLicenseKey.
                     if (this.HasLicenseKey)
                     {
@@ -248,7 +248,7 @@ namespace App.Midi
         {
             get
             {
-                // For keyed licenses, the saved LastModified date is checked against the current
+                // For a trial (no key), the saved LastModified date is checked against the current
                 // time first. A clock set back behind the saved date is treated as expired before
                 // the real expiry date is even consulted.
                 bool flag = ConstantTable.GetInt(21252) != 0;
@@ -269,7 +269,7 @@ namespace App.Midi
                         flag = SingletonHolder044.Invoke(DatePart.Invoke(ref now), SingletonHolder138.Invoke(ref expiryDate));
                     }
                 }
-                // Once a keyed license is found expired, LastModified is moved to the expiry date
+                // Once a trial is found expired, LastModified is moved to the expiry date
                 // and saved. Winding the clock back later therefore still trips the rollback check
                 // above.
                 if (this.HasLicenseKey & flag)

@@ -70,7 +70,7 @@ namespace App.Midi
             {
                 if (this.monitor.CurrentState != null)
                 {
-                    if (this.monitor.CurrentState.HasLicenseKey)
+                    if (!this.monitor.CurrentState.HasLicenseKey)
                     {
                         string format = AppRuntime.Translator.Labels[ConstantTable.Get(20340)];
                         // When the stored label set matches this entry, its own format replaces
