@@ -106,15 +106,15 @@ namespace App.Midi
 					int Numero;
 					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16196), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
 					}
 					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16241), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
 					}
 					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16159), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].FeedbackControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].FeedbackControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
 					}
 				}
 
@@ -250,7 +250,7 @@ namespace App.Midi
 		{
 			Control ControlBuscado;
 			Toggle2 TipoControl;
-			String Nombre = Mapeado.Control.Describe();
+			String Nombre = Mapeado.Control.IdDispositivo;
 			String Descripcion = Mapeado.Control.Describe();
 			if (_ControlesGestosOSC.TryGetValue(Descripcion, out ControlBuscado))
 			{

@@ -22,9 +22,10 @@ namespace App.Midi
             {
                 foreach (Mapeado cadaMapeado in cadaDispositivo.Mapeados)
                 {
-                    // Keys are the control's description across all devices, so two mappings
-                    // describing the same control make Add throw and abort the whole build.
-                    _mapeosControles.Add(cadaMapeado.Control.Describe(), cadaMapeado);
+                    // Keys are the control's description across all devices. Two mappings of the
+                    // same control (the two slots of a toggle, or the up and down of a scroll) share
+                    // the key; the later one is kept, and the consumers tell the two apart.
+                    _mapeosControles[cadaMapeado.Control.Describe()] = cadaMapeado;
                     if (cadaMapeado.CambiaClase())
                     {
                         int? numeroCanal = cadaMapeado.obtenCanalMidiEntrada();

@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace App.Midi
 {
-    public class MidiDeviceSession : MidiParameterControl, IMidiBindingSource
+    public class MidiDeviceSession : MidiParameterControl, IMidiBindingSource, MidiOutputDevice
     {
         public static int MaxPages;
         public static int PageSize;
@@ -364,6 +364,18 @@ namespace App.Midi
         public void RegisterControl(Core.Modelo.ControlMIDI control)
         {
             HasBinding(control, ConstantTable.GetInt(21788));
+        }
+
+        /// <summary>
+        /// Each fader's control is registered, which sends the fader its starting position unless
+        /// it is being touched.
+        /// </summary>
+        public void SetFeedbackMappings(Dictionary<Stage, Core.Modelo.ControlMIDI> mappings)
+        {
+            foreach (Core.Modelo.ControlMIDI control in mappings.Values)
+            {
+                RegisterControl(control);
+            }
         }
 
         private void Fill(Stage stage, int value, bool force = false)

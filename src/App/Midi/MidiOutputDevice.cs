@@ -7,13 +7,8 @@ namespace App.Midi
     /// A driver that sends feedback to the motor faders of its controller: each fader's stage is
     /// given the control whose value it shows.
     /// </summary>
-    public abstract class MidiOutputDevice : InputDevice
+    public interface MidiOutputDevice
     {
-        protected Dictionary<Stage, ControlMIDI> FeedbackMappings;
-
-        public void SetFeedbackMappings(Dictionary<Stage, ControlMIDI> mappings)
-        {
-            FeedbackMappings = mappings;
-        }
+        void SetFeedbackMappings(Dictionary<Stage, ControlMIDI> mappings);
     }
 }

@@ -244,6 +244,9 @@ namespace App.Midi
                 monitorThread = new Thread(start);
                 monitorThread.IsBackground = ConstantTable.GetInt32(7960) != 0;
                 monitorThread.Start();
+                // The motor faders get their controls before the first refresh sends them the
+                // host's values.
+                ApplyFeedbackMappings();
                 // Controls are refreshed once after the thread starts, so initial values reach
                 // devices without waiting for a change.
                 RefreshAllControls();
@@ -255,16 +258,17 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Hands one mapped action on to the scroll managers, the wheel-delta tracker and the
-        /// workspace windows shown. Input arrives on the devices' threads, so the work is posted to
-        /// the UI thread. Stages touched on the devices are collected first, so the monitor thread
-        /// refreshes them once they are released.
+        /// Hands one mapped action on to the host's value control it names, the scroll managers,
+        /// the wheel-delta tracker and the workspace windows shown. Input arrives on the devices'
+        /// threads, so the work is posted to the UI thread. Stages touched on the devices are
+        /// collected first, so the monitor thread refreshes them once they are released.
         /// </summary>
         public void ProcessMessage(Core.Modelo.Mapeado mapping, int value, object origin)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 CollectActiveStages();
+                SetFaderValue(mapping, value);
                 foreach (ControlMapper mapper in controlMappers)
                 {
                     mapper.ProcessMapping(mapping, value);
@@ -275,6 +279,43 @@ namespace App.Midi
                     pointerTracker.ProcessMessage(mapping, value, origin);
                 }
             }));
+        }
+
+        /// <summary>
+        /// A fader's action names the host's value control by the same format and offset that
+        /// ProcessControl uses; the fader's value is scaled from its control's range to the host's
+        /// resolution. On a controller without motor faders the pickup latch holds the fader until
+        /// it reaches the host's value, and a value set here opens the takeover window, so the
+        /// host's echo does not arm the latch again.
+        /// </summary>
+        private void SetFaderValue(Core.Modelo.Mapeado mapping, int value)
+        {
+            int number;
+            Core.Modelo.ControlMIDI midiControl = mapping.Control as Core.Modelo.ControlMIDI;
+            if (midiControl == null || !Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out number))
+            {
+                return;
+            }
+            int index = number - ConstantTable.GetInt32(8144);
+            float? range = midiControl.ValorMax - midiControl.ValorMin;
+            if (index < 0 || index >= valueControls.Count || !(range > 0))
+            {
+                return;
+            }
+            MidiParameterControl device = FindParameterControl(midiControl);
+            PickupLatch latch;
+            if (pickupEnabled && device != null && !device.Controller.FadersMotorizados && pickupLatches.TryGetValue(mapping.Accion.NombreGUI_CBBox_Actual, out latch))
+            {
+                ResetExpiredLatches();
+                latch.lastValue = ComputeControlValue(midiControl, GetControlValue(index));
+                latch.Update(value);
+                if (latch.isLatched)
+                {
+                    return;
+                }
+                latch.CaptureTimestamp();
+            }
+            SetControlValue(valueControls[index], Convert.ToInt32((value - midiControl.ValorMin.Value) / range.Value * GetResolution()));
         }
 
         private void RefreshAllControls()

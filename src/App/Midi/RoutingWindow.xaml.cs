@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace App.Midi
 {
     /// <summary>
@@ -70,15 +72,27 @@ namespace App.Midi
                 StopButton);
         }
 
+        /// <summary>
+        /// The workspace watches the host's value controls in the mode in which its Load starts
+        /// the monitor. Pickup (soft takeover) is on when a controller of the configuration has a
+        /// profile with soft takeover and no motor faders, the controllers InitializePickupLatches
+        /// makes latches for. The host's resources are read for the thumbnails that go to the
+        /// companion app.
+        /// </summary>
         protected override void OnAfterStart()
         {
-            workspace = new MidiWorkspace(settings, deviceWatcher, (ModoMonitoreoObjetos)0, false, false);
+            bool pickupEnabled = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>().Any(controller =>
+            {
+                ControllerProfile profile = ControllerProfile.FindProfile(controller.Modelo);
+                return profile != null && profile.IsSoftTakeover && !controller.FadersMotorizados;
+            });
+            workspace = new MidiWorkspace(settings, deviceWatcher, (ModoMonitoreoObjetos)ConstantTable.GetInt32(7956), pickupEnabled, settings.HabServidorOSCSolvoTraApp);
             workspace.Load();
         }
 
         protected override void OnMappingMatched(InputDevice device, Core.Modelo.Mapeado mapping, int value, int mappedValue, object state)
         {
-            workspace.ProcessMessage(mapping, mappedValue, state);
+            workspace.ProcessMessage(mapping, value, state);
         }
 
         protected override void Stop()

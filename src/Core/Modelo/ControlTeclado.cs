@@ -11,8 +11,8 @@ namespace Core.Modelo
     public class ControlTeclado : Control
     {
         /// <summary>
-        /// These key-code limits are static and shared by all keyboard controls. Their default is
-        /// zero.
+        /// These key-code limits are static and shared by all keyboard controls: the values the
+        /// keyboard hook sends on a release and on a press, set when the hook is made.
         /// </summary>
         public static int MinKeyCode;
         public static int MaxKeyCode;

@@ -36,7 +36,7 @@ namespace Core.Modelo
 
         /// <summary>
         /// Un mapeado de una acción de conmutación se resuelve junto con su pareja (encender y
-        /// apagar) por dispositivo y canal.
+        /// apagar) por dispositivo y canal, como el editor empareja los dos huecos de su panel.
         /// </summary>
         public bool CambiaClase()
         {
@@ -53,11 +53,15 @@ namespace Core.Modelo
         }
 
         /// <summary>
-        /// El tipo de mensaje del control MIDI dice si el mapeado enciende o apaga.
+        /// El hueco del panel de conmutación (ControlPanel) dice si el mapeado enciende o apaga: el
+        /// valor mínimo del control guarda el valor de su hueco (VALOR_CAMBIO el principal,
+        /// VALOR_TALKBACK el secundario), y el aprendizaje MIDI lo fija al valor recibido. Cuenta
+        /// el más cercano de los dos.
         /// </summary>
         public App.Midi.TecnicaControl ObtenTecnicaControl()
         {
-            return ((ControlMIDI)control).TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOff ? App.Midi.TecnicaControl.ApagarControl : App.Midi.TecnicaControl.EncenderControl;
+            int valor = ((ControlMIDI)control).ValorMin.GetValueOrDefault();
+            return System.Math.Abs(valor - App.Midi.CONSTANTE.CONTROLES.VALOR_CAMBIO) <= System.Math.Abs(valor - App.Midi.CONSTANTE.CONTROLES.VALOR_TALKBACK) ? App.Midi.TecnicaControl.EncenderControl : App.Midi.TecnicaControl.ApagarControl;
         }
     }
 }
