@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Windows.Documents;
 using System.Xml;
 
 namespace App.Midi
@@ -41,18 +42,38 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Writes the element's own settings onto the new element, one attribute per setting that
-        /// has a value. Block and inline elements take the same settings here.
+        /// Writes the element's own settings through the converter's writers: the colour (key 329)
+        /// as the foreground of any element, and on block elements only the margin, padding and
+        /// border width (keys 480, 589, 746) as one thickness each. Other settings are not written.
         /// </summary>
         static void ApplyAttributes(XmlElement element, Hashtable attributes, bool isBlock)
         {
-            IDictionaryEnumerator m = Dune.Invoke(attributes);
-            while (EnumeratorAdvancer.Invoke(m))
+            if (attributes[StringTable.Get(329)] != null)
             {
-                if (SingletonHolder011.Invoke(m) != null)
-                {
-                    AttributeWriter.Invoke(element, (string) Dell.Invoke(m), (string) SingletonHolder011.Invoke(m));
-                }
+                WritePropertyAttribute(element, TextElement.ForegroundProperty, (string) attributes[StringTable.Get(329)]);
+            }
+            if (isBlock)
+            {
+                ApplyThickness(element, attributes, StringTable.Get(480), Block.MarginProperty.Name);
+                ApplyThickness(element, attributes, StringTable.Get(589), Block.PaddingProperty.Name);
+                ApplyThickness(element, attributes, StringTable.Get(746), Block.BorderThicknessProperty.Name);
+            }
+        }
+
+        /// <summary>
+        /// Writes one thickness from the four sides ReadValueSeries stores under the key (1585 top,
+        /// 1609 right, 1594 bottom, 1622 left) when any side is set; an unset side reads as
+        /// TryParseLength's default.
+        /// </summary>
+        static void ApplyThickness(XmlElement element, Hashtable attributes, string key, string name)
+        {
+            string top = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1585))];
+            string right = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1609))];
+            string bottom = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1594))];
+            string left = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1622))];
+            if (top != null || right != null || bottom != null || left != null)
+            {
+                WriteThicknessAttribute(element, name, left, right, top, bottom);
             }
         }
 
