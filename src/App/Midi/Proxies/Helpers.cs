@@ -406,7 +406,7 @@ namespace App.Midi
     {
         internal static char Convert(char character)
         {
-            return char.ToLower(character);
+            return char.ToUpper(character);
         }
     }
 
