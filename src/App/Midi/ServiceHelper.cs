@@ -39,9 +39,7 @@ namespace App.Midi
                 if (serviceController.Status == ServiceControllerStatus.Stopped)
                 {
                     serviceController.Start();
-                    // TimeSpan(long) counts ticks of 100 ns, so the timeout value is read as
-                    // ticks.
-                    serviceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan((long)timeout));
+                    serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(timeout));
                     return true;
                 }
                 return false;
@@ -67,7 +65,7 @@ namespace App.Midi
             if (serviceController.Status != ServiceControllerStatus.Running)
                 return false;
             serviceController.Stop();
-            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan((long)timeout));
+            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(timeout));
             return true;
         }
 
@@ -86,14 +84,14 @@ namespace App.Midi
             if (serviceController.Status == ServiceControllerStatus.Running)
             {
                 serviceController.Stop();
-                serviceController.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan((long)timeout));
+                serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(timeout));
             }
             // Status is re-checked after the wait. A service that did not reach Stopped is not
             // started.
             if (serviceController.Status == ServiceControllerStatus.Stopped)
             {
                 serviceController.Start();
-                serviceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan((long)timeout));
+                serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(timeout));
                 return true;
             }
             return false;
