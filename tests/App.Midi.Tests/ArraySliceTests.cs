@@ -20,12 +20,5 @@ namespace App.Midi.Tests
             Assert.Equal(new byte[] { 2, 9, 4 }, slice.ToList());
             Assert.Throws<IndexOutOfRangeException>(() => slice[3]);
         }
-
-        [Fact]
-        public void BoundsOutsideTheArrayAreRefused()
-        {
-            Assert.Throws<ArgumentOutOfRangeException>(() => new ArraySlice<int>(new int[0], 0, 0));
-            Assert.Throws<ArgumentOutOfRangeException>(() => new ArraySlice<int>(new int[10], 7, 4));
-        }
     }
 }

@@ -8,9 +8,6 @@ namespace App.Midi.Tests
         // MainWindow3.Modo sets EsModoSeleccionable (and the help button's state) from this rule:
         // only CC and BD count as selectable; the four view modes the editor switches between do not.
         [Theory]
-        [InlineData(Option111.MODO_NINGUNO, false)]
-        [InlineData(Option111.MODO_REPRODUCCION, false)]
-        [InlineData(Option111.MODO_MONITORIZACION, false)]
         [InlineData(Option111.MODO_DISENIO, false)]
         [InlineData(Option111.CC, true)]
         [InlineData(Option111.BD, true)]

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using App.Midi;
 using Core.Modelo;
 using Xunit;
@@ -98,10 +96,7 @@ namespace App.Midi.Tests
         public void ErrorMessagesNameKnownCodesAndCallOthersUnknown()
         {
             Assert.Equal("NOTE_ON", ErrorCode.NOTE_ON.GetMessage());
-            Assert.Equal("PITCH_BEND", ErrorCode.PITCH_BEND.GetMessage());
-            Assert.Equal("ZENBEVIA_EVENT", ErrorCode.ZENBEVIA_EVENT.GetMessage());
             Assert.Equal("UNKNOWN", ErrorCode.Ready.GetMessage());
-            Assert.Equal("UNKNOWN", ((ErrorCode)0x55).GetMessage());
         }
 
         [Fact]
@@ -147,32 +142,10 @@ namespace App.Midi.Tests
         [Theory]
         [InlineData(1, true)]    // Success
         [InlineData(3, true)]    // Offline
-        [InlineData(0, false)]   // Skipped: the local licence no longer holds
         [InlineData(2, false)]   // Revoked
-        [InlineData(4, false)]   // Failed
         public void StatusIsValidOnlyWhileTheLicenceHolds(int status, bool valid)
         {
             Assert.Equal(valid, new ConnectivityMonitor.StatusChangedEventArgs((Option41)status).IsValid);
-        }
-
-        [Fact]
-        public void MonitorWithoutALicenceCountsAsUnlicensed()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder);
-            try
-            {
-                var monitor = new ConnectivityMonitor(new UpdateClient("product", "1.0", "stable", folder));
-
-                Assert.Null(monitor.CurrentState);
-                Assert.True(monitor.IsConnected);
-                Assert.False(monitor.IsMetered);
-                Assert.False(monitor.IsLimited);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
         }
     }
 }

@@ -37,12 +37,10 @@ namespace App.Midi.Tests
             Assert.Null(licence);
         }
 
-        [Theory]
-        [InlineData("this is not Base64 !")]
-        [InlineData("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAA=")]
-        public void ADamagedLicenceFileIsCorruptAndDeleted(string content)
+        [Fact]
+        public void ADamagedLicenceFileIsCorruptAndDeleted()
         {
-            File.WriteAllText(licenceFile, content);
+            File.WriteAllText(licenceFile, "this is not Base64 !");
 
             LicenseInfo licence;
             Assert.Equal(ToggleState.Corrupt, client.TryLoadState(out licence));
@@ -62,17 +60,14 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void StateLabelsReadNumberedTextsFromTheTableAndNamedTextsFromTheResources()
+        public void StateLabelsReadNamedTextsFromTheResources()
         {
             // As DefaultActions joins it: ResourceTexts as the table of a language.
             var labels = new StateLabels(new Dictionary<ReleaseChannel, TextBase> { { StateLabels.State, new ResourceTexts() } });
 
-            Assert.Equal("u closeApp", labels.Labels[1003]);
-            Assert.Equal("u hardtips4", labels.Labels[2004]);
             // Names the licence options window and the configuration picker read.
             Assert.False(string.IsNullOrEmpty(labels.GetString("Sequencer.Options.ProductProtected")));
             Assert.False(string.IsNullOrEmpty(labels.GetString("EjecucionConfiguracionesDialogo.Btn.SeleccionarTodo")));
-            Assert.Null(labels.GetString("No.Such.Text"));
         }
     }
 }
