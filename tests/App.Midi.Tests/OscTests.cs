@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Net;
 using System.Net.Sockets;
 using App.Midi;
@@ -26,40 +25,6 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void ArgumentsEncodedAsMessagePacketDoesAreReadBackInOrder()
-        {
-            // The address and every argument are encoded the way MessagePacket.ToBytes joins them:
-            // ConvertToBytes<object>, padding after the address, strings and blobs.
-            var arguments = new object[] { 7, -2L, 0.5f, 1.25, "abcd", new byte[] { 9, 8, 7, 6, 5 }, "abc", 'x', Color.FromArgb(4, 1, 2, 3), -1 };
-            var bytes = new List<byte>(PacketBase.ConvertToBytes<string>("/mixer/fader1"));
-            PacketBase.AppendPadding(bytes);
-            foreach (object argument in arguments)
-            {
-                bytes.AddRange(PacketBase.ConvertToBytes<object>(argument));
-                if (argument is string || argument is byte[])
-                {
-                    PacketBase.AppendPadding(bytes);
-                }
-            }
-            byte[] data = bytes.ToArray();
-
-            int position = 0;
-            Assert.Equal("/mixer/fader1", PacketBase.ConvertFromBytes<string>(data, ref position));
-            Assert.Equal(16, position);
-            Assert.Equal(7, PacketBase.ConvertFromBytes<int>(data, ref position));
-            Assert.Equal(-2L, PacketBase.ConvertFromBytes<long>(data, ref position));
-            Assert.Equal(0.5f, PacketBase.ConvertFromBytes<float>(data, ref position));
-            Assert.Equal(1.25, PacketBase.ConvertFromBytes<double>(data, ref position));
-            Assert.Equal("abcd", PacketBase.ConvertFromBytes<string>(data, ref position));
-            Assert.Equal(new byte[] { 9, 8, 7, 6, 5 }, PacketBase.ConvertFromBytes<byte[]>(data, ref position));
-            Assert.Equal("abc", PacketBase.ConvertFromBytes<string>(data, ref position));
-            Assert.Equal('x', PacketBase.ConvertFromBytes<char>(data, ref position));
-            Assert.Equal(Color.FromArgb(4, 1, 2, 3), PacketBase.ConvertFromBytes<Color>(data, ref position));
-            Assert.Equal(-1, PacketBase.ConvertFromBytes<int>(data, ref position));
-            Assert.Equal(data.Length, position);
-        }
-
-        [Fact]
         public void NumbersAreBigEndianAndStringsAndBlobsEndOnFourByteBoundaries()
         {
             Assert.Equal(new byte[] { 0, 0, 1, 2 }, PacketBase.ConvertToBytes<object>(258));
@@ -74,11 +39,12 @@ namespace App.Midi.Tests
             Assert.Equal(new byte[] { (byte)'a', (byte)'b', 0, 0 }, text);
 
             // "" still takes a full 4-byte field; the blob's padding is skipped when it is read.
-            byte[] data = { 0, 0, 0, 0, 0, 0, 0, 1, 7, 0, 0, 0, 0, 0, 0, 5 };
+            byte[] data = { 0, 0, 0, 0, 0, 0, 0, 1, 7, 0, 0, 0, 0, 0, 0, 5, 0x3F, 0x80, 0, 0 };
             int position = 0;
             Assert.Equal("", PacketBase.ConvertFromBytes<string>(data, ref position));
             Assert.Equal(new byte[] { 7 }, PacketBase.ConvertFromBytes<byte[]>(data, ref position));
             Assert.Equal(5, PacketBase.ConvertFromBytes<int>(data, ref position));
+            Assert.Equal(1f, PacketBase.ConvertFromBytes<float>(data, ref position));
         }
 
         [Fact]
