@@ -61,6 +61,20 @@ namespace App.Midi.Tests
         }
 
         [Fact]
+        public void TheTargetEditorTakesOnlyAnOscAddressAndAPortFrom1To65535()
+        {
+            // OscTargetEditorWindow refuses to save a target whose address or port fails these.
+            Assert.True(InputValidator.IsValidAddress("/mixer/fader1"));
+            Assert.False(InputValidator.IsValidAddress(""));
+            Assert.False(InputValidator.IsValidAddress("mixer/fader1"));
+            Assert.False(InputValidator.IsValidAddress("/mixer/fader*"));
+
+            Assert.True(InputValidator.IsValidPort("65535"));
+            Assert.False(InputValidator.IsValidPort("65536"));
+            Assert.False(InputValidator.IsValidPort("0"));
+        }
+
+        [Fact]
         public void TransportSendsFromItsOwnPortAndStopClosesIt()
         {
             int port;
