@@ -61,9 +61,10 @@ namespace App.Midi
                 StatusText);
 
             // Keys and texts come from lookup tables, so the label text follows the loaded
-            // settings language.
+            // settings language. The base constructor already added the note label, so its text
+            // is replaced here rather than added again.
             ConfigLabels.Add(StringTable.Get(19297), SettingsStore.Current.Labels[ConstantTable.Get(7416)]);
-            ConfigLabels.Add(Configuracion.NoteLabel, SettingsStore.Current.Labels[ConstantTable.Get(7420)]);
+            ConfigLabels[Configuracion.NoteLabel] = SettingsStore.Current.Labels[ConstantTable.Get(7420)];
 
             Loaded += OnLoaded;
         }
