@@ -131,10 +131,11 @@ namespace Core.Modelo
         /// <returns>Color del dispositivo</returns>
         public System.Windows.Media.Color GetDeviceColor(string tag)
         {
-            // Transparent is returned whenever no device matches the tag.
+            // Transparent is returned whenever no device matches the tag, or the device has no
+            // colour (the keyboard and converted legacy controllers have none).
             System.Windows.Media.Color color = System.Windows.Media.Colors.Transparent;
             DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.Id == tag).FirstOrDefault();
-            if (disp != null)
+            if (disp != null && disp.Color != null)
                 color = ParseColor(disp.Color);
 
             return color;
