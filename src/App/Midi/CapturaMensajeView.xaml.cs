@@ -198,9 +198,9 @@ namespace App.Midi {
                     return;
                 }
                 string sMsj = AppRuntime.Translator.GetString("Captura Mensaje.Reintentar");
-                // Answering yes restarts from Idle with all samples cleared. Any other answer
+                // Answering OK restarts from Idle with all samples cleared. Any other answer
                 // closes the window with a false result.
-                if (MessageDisplayer.AskQuestion(this, sMsj) == MessageBoxResult.Yes) {
+                if (MessageDisplayer.AskQuestion(this, sMsj) == MessageBoxResult.OK) {
                     MostrarEstadoEspera();
                     return;
                 }

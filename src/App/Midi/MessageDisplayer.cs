@@ -4,7 +4,8 @@ namespace App.Midi
 {
     /// <summary>
     /// Message boxes of the program, owned by the window that shows them and captioned with the
-    /// product name. Questions are asked with Yes and No.
+    /// product name. Questions are asked with Yes and No; AskQuestion asks for a confirmation
+    /// with OK and Cancel.
     /// </summary>
     internal static class MessageDisplayer
     {
@@ -45,7 +46,7 @@ namespace App.Midi
 
         internal static MessageBoxResult AskQuestion(Window owner, string question)
         {
-            return ShowQuestion(owner, question);
+            return MessageBox.Show(owner, question, Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
         }
 
         internal static MessageBoxResult ShowQuestionWithCancel(Window owner, string question)
