@@ -220,6 +220,13 @@ namespace App.Midi
 
             this.CurrentConfiguration = configuration;
 
+            // The OSC server's mappings (one per action) are built for the chosen configuration
+            // before the picker hands it to the tree, so the tree lists the server's actions.
+            if (configuration != null)
+            {
+                AppRuntime.Settings.OnConfigurationChanged(configuration);
+            }
+
             controllerPicker.Configuracion = configuration;
 
             // Goes through the Modo setter so EsModoSeleccionable and the tree's mode stay in step

@@ -299,7 +299,9 @@ namespace App.Midi
         {
             ControllerSelector _cSelector = VisualTreeExtensions.FindAncestor<ControllerSelector>(_cOParametro);
 
-            if (_cSelector != null)
+            // An action listed by the OSC server gets its MIDI or keyboard control on another
+            // device, so the device and the type stay free for it.
+            if (_cSelector != null && !(_cOParametro.Mapping.Control is ControlOSC))
             {
                 // && binds tighter than ||, so Controllers mode always locks the selection, while
                 // Actions mode locks it only when a control is already mapped.
@@ -343,7 +345,9 @@ namespace App.Midi
                 ControlMIDI _cCMidi = this._cOParametro.Mapping.Control as ControlMIDI;
                 ControlTeclado _cCTeclado = this._cOParametro.Mapping.Control as ControlTeclado;
 
-                midiRadioButton.IsChecked = (_cCMidi != null);
+                // MIDI stays the default type unless the binding is a keyboard one, as the type
+                // choice is hidden without keyboard support.
+                midiRadioButton.IsChecked = (_cCTeclado == null);
                 keyboardRadioButton.IsChecked = (_cCTeclado != null);
 
                 if (_cCMidi != null)
