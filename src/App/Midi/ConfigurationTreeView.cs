@@ -287,14 +287,15 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Refreshes the control in the tree that holds it, if any.
+        /// Shows the control again in the tree that holds it, if any, as an incoming value does in
+        /// run mode; the configuration is neither checked nor marked as changed.
         /// </summary>
         public static void Refresh(ControlBase item)
         {
             ConfigurationTreeView tree = VisualTreeExtensions.FindAncestor<ConfigurationTreeView>(item);
             if (tree != null)
             {
-                tree.RefreshItem(item);
+                tree.ShowItem(item);
             }
         }
 

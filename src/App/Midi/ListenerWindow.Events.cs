@@ -54,6 +54,7 @@ namespace App.Midi
         protected Core.Modelo.Configuracion CurrentConfiguration;
         private Option111 mode;
         private ConnectivityMonitor connectivityMonitor;
+        private InputManager inputDevices;
         private bool configurationModified;
         private bool activated;
         private bool startHidden;
@@ -115,6 +116,7 @@ namespace App.Midi
                 this.mode = value;
                 this.EsModoSeleccionable = ModeChecker.IsSelectedMode(value);
                 this.configurationTree.Modo = value;
+                this.UpdateInputDevices();
             }
         }
 
@@ -430,19 +432,89 @@ namespace App.Midi
                 mappingWindow.Owner = Window.GetWindow(this.configurationTree);
                 if (mappingWindow.ShowDialog() == true)
                 {
-                    Core.Modelo.Control editedControl = selectedItem.Mapping.Control;
-                    // The mapping dialog may move the control to another device; then the picker
-                    // is moved to that device and the mapping updated. The tree item is refreshed
-                    // in either case.
-                    if (this.configurationTree.SelectedDevice != editedControl.IdDispositivo)
-                    {
-                        if (controllerPicker != null)
-                        {
-                            controllerPicker.SelectDevice(editedControl.IdDispositivo);
-                        }
-                        selectedItem.Mapping.Control = editedControl;
-                    }
-                    configurationTree.RefreshItem(selectedItem);
+                    this.ShowEditedItem(selectedItem);
+                }
+            }
+        }
+
+        private void ShowEditedItem(ControlBase selectedItem)
+        {
+            Core.Modelo.Control editedControl = selectedItem.Mapping.Control;
+            // The mapping dialog (or a control learned in design mode) may move the
+            // control to another device; then the picker is moved to that device and the
+            // mapping updated. The tree item is refreshed in either case.
+            if (this.configurationTree.SelectedDevice != editedControl.IdDispositivo)
+            {
+                if (controllerPicker != null)
+                {
+                    controllerPicker.SelectDevice(editedControl.IdDispositivo);
+                }
+                selectedItem.Mapping.Control = editedControl;
+            }
+            configurationTree.RefreshItem(selectedItem);
+        }
+
+        /// <summary>
+        /// Run mode shows the incoming values and design mode learns them, so the input devices
+        /// of the configuration run, as the routing window runs them, only while one of these
+        /// two modes is on.
+        /// </summary>
+        private void UpdateInputDevices()
+        {
+            bool needed = this.CurrentConfiguration != null && (this.mode == Option111.MODO_REPRODUCCION || this.mode == Option111.MODO_DISENIO);
+            if (needed && this.inputDevices == null)
+            {
+                this.inputDevices = new InputManager(this.CurrentConfiguration);
+                this.inputDevices.ControlChanged += new EventHandler<InputDevice.ControlChangedEventArgs>(OnInputControlChanged);
+                this.inputDevices.Initialize();
+            }
+            else if (!needed)
+            {
+                this.StopInputDevices();
+            }
+        }
+
+        private void StopInputDevices()
+        {
+            if (this.inputDevices != null)
+            {
+                this.inputDevices.ControlChanged -= new EventHandler<InputDevice.ControlChangedEventArgs>(OnInputControlChanged);
+                this.inputDevices.Stop();
+                this.inputDevices = null;
+            }
+        }
+
+        /// <summary>
+        /// Devices raise their events on their own threads; the tree is updated on the window's.
+        /// </summary>
+        private void OnInputControlChanged(object sender, InputDevice.ControlChangedEventArgs e)
+        {
+            InputDevice device = (InputDevice)sender;
+            Core.Modelo.Control control = e.Control;
+            int value = e.Valor;
+            this.Dispatcher.BeginInvoke(new Action(() => this.ApplyInput(device, control, value)));
+        }
+
+        /// <summary>
+        /// In design mode the incoming control is learned into the selected item; in run mode the
+        /// item that holds the control is selected and shows the value.
+        /// </summary>
+        private void ApplyInput(InputDevice device, Core.Modelo.Control control, int value)
+        {
+            if (this.mode == Option111.MODO_DISENIO)
+            {
+                ControlBase selectedItem = this.configurationTree.SelectedItem;
+                if (selectedItem != null && ControlBinder.ApplyMidiValue(device, selectedItem, control, value))
+                {
+                    this.ShowEditedItem(selectedItem);
+                }
+            }
+            else if (this.mode == Option111.MODO_REPRODUCCION)
+            {
+                this.configurationTree.Select(control.Describe(), true);
+                if (this.configurationTree.SelectedItem != null)
+                {
+                    ControlRefresher.RefreshControl(this.configurationTree.SelectedItem, control, value);
                 }
             }
         }
@@ -724,6 +796,11 @@ namespace App.Midi
                     configurationTree.ValidationChanged -= OnValidationChanged;
                     controllerPicker.DeviceSelected -= OnDeviceSelected;
                 }
+            }
+            // The input devices end with the window, also when it is closed without asking.
+            if (e.Cancel == false)
+            {
+                this.StopInputDevices();
             }
         }
 
