@@ -186,22 +186,25 @@ namespace App.Midi
                 {
                     continue;
                 }
-                Core.Modelo.Control control = action.Select(item => item.Mapping.Control).FirstOrDefault(bound => bound != null && (string.IsNullOrEmpty(bound.IdDispositivo) || bound.IdDispositivo == device.Id));
-                Mapeado mapeado = device.Mapeados.FirstOrDefault(existing => existing.Accion == action.Key);
-                if (control == null)
+                // The two slots of a toggle's panel each keep a mapping of their own, so the pair
+                // reaches the routing (InputMapIndex pairs them by slot); any other action keeps
+                // one mapping.
+                List<Core.Modelo.Control> controls = action.Select(item => item.Mapping.Control).Where(bound => bound != null && (string.IsNullOrEmpty(bound.IdDispositivo) || bound.IdDispositivo == device.Id)).Take(DefaultActions.IsToggleAction(action.Key) ? 2 : 1).ToList();
+                List<Mapeado> mapeados = device.Mapeados.Where(existing => existing.Accion == action.Key).ToList();
+                for (int i = 0; i < Math.Max(controls.Count, mapeados.Count); i++)
                 {
-                    if (mapeado != null)
+                    if (i >= controls.Count)
                     {
-                        device.Mapeados.Remove(mapeado);
+                        device.Mapeados.Remove(mapeados[i]);
                     }
-                }
-                else if (mapeado == null)
-                {
-                    device.Mapeados.Add(new Mapeado(action.Key, control));
-                }
-                else
-                {
-                    mapeado.Control = control;
+                    else if (i >= mapeados.Count)
+                    {
+                        device.Mapeados.Add(new Mapeado(action.Key, controls[i]));
+                    }
+                    else
+                    {
+                        mapeados[i].Control = controls[i];
+                    }
                 }
             }
         }
@@ -322,7 +325,9 @@ namespace App.Midi
                 Mapeado mapeado = null;
                 if (device != null && item.Mapping.Accion != null)
                 {
-                    mapeado = device.Mapeados.FirstOrDefault(existing => existing.Accion == item.Mapping.Accion);
+                    // The second slot of a toggle's panel shows the action's second mapping.
+                    int slot = DefaultActions.IsToggleAction(item.Mapping.Accion) ? this.Items.Where(other => other.Mapping.Accion == item.Mapping.Accion).ToList().IndexOf(item) : 0;
+                    mapeado = device.Mapeados.Where(existing => existing.Accion == item.Mapping.Accion).ElementAtOrDefault(slot);
                 }
                 item.Mapping.Control = mapeado == null ? null : mapeado.Control;
                 this.ShowItem(item);
