@@ -469,9 +469,9 @@ namespace App.Midi
                     System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
                     MidiControlPanel[] panels = this.ControlesControladoresMIDI;
                     int i;
-                    // Old and new controllers are paired by DeviceName, not by slot, so a
-                    // reordered controller is still compared with its own panel. An index i refers
-                    // to the saved list, not to a panel slot.
+                    // Old and new controllers are paired by Id, not by slot, so a reordered
+                    // controller is still compared with its own panel. The lists below hold the
+                    // panel slot j, which is the controller's index once the setup is saved.
                     for (i = 0; (i < controllers.Count); i += 1)
                     {
                         int j;
@@ -485,12 +485,12 @@ namespace App.Midi
                                 // controller can appear in both changedOptions and changedModels.
                                 if ((thirdOption != panel.ThirdCheckBox.IsChecked.GetValueOrDefault()))
                                 {
-                                    changedOptions.Add(i);
+                                    changedOptions.Add(j);
                                 }
                                 ControllerProfile profile = panel.SourceComboBox.SelectedItem as ControllerProfile;
                                 if ((controllers[i].Modelo != profile.ModelType))
                                 {
-                                    changedModels.Add(i);
+                                    changedModels.Add(j);
                                     // Once the model type differs, the mode comparison is skipped,
                                     // because the old mode means nothing for a different model.
                                     break;
@@ -506,7 +506,7 @@ namespace App.Midi
                                 {
                                     break;
                                 }
-                                changedModes.Add(i);
+                                changedModes.Add(j);
                                 break;
                             }
                         }
@@ -549,9 +549,8 @@ namespace App.Midi
                         }
                         SaveConfiguration();
                         // The list is read again after saving, because SaveConfiguration rebuilt
-                        // Controls. The indices in changedOptions come from the list taken before
-                        // saving, so each is checked against the new count before its device is
-                        // reset.
+                        // Controls in panel order, so each slot in changedOptions addresses the
+                        // controller of that panel.
                         controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
                         foreach (int index in changedOptions)
                         {
