@@ -238,7 +238,14 @@ namespace App.Midi
                 while (!sendingThreadCancellationSource.IsCancellationRequested)
                 {
                     QueuedEvent bufferedMessage = this.sendingQueue.Take(this.sendingThreadCancellationSource.Token);
-                    this.ProcessMessage(bufferedMessage.Sender, bufferedMessage.Args);
+                    // Uma mensagem com erro é descartada; as seguintes continuam a ser processadas.
+                    try
+                    {
+                        this.ProcessMessage(bufferedMessage.Sender, bufferedMessage.Args);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
