@@ -146,8 +146,12 @@ namespace App.Midi
                 }
                 else
                 {
-                    this.RefreshFeedbackTargets();
-                    IEnumerator<TargetEntry> feedbackEnumerator = this.feedbackTargets.ToList().GetEnumerator();
+                    IEnumerator<TargetEntry> feedbackEnumerator;
+                    lock (this.feedbackTargets)
+                    {
+                        this.RefreshFeedbackTargets();
+                        feedbackEnumerator = this.feedbackTargets.ToList().GetEnumerator();
+                    }
                     while (feedbackEnumerator.MoveNext())
                     { 
                         TargetEntry feedbackTarget = feedbackEnumerator.Current;
@@ -184,10 +188,16 @@ namespace App.Midi
         {
             get
             {
-                return this.feedbackTargets.Where(x => x.Enabled).Count() > 0;
+                lock (this.feedbackTargets)
+                {
+                    return this.feedbackTargets.Where(x => x.Enabled).Count() > 0;
+                }
             }
         }
 
+        /// <summary>
+        /// Deve ser chamado com o lock de feedbackTargets, partilhado pela thread de processamento e pelas threads que enviam.
+        /// </summary>
         private void RefreshFeedbackTargets()
         {
             this.feedbackTargets.RemoveAll(
@@ -261,14 +271,18 @@ namespace App.Midi
             string messageAddress = e.Session.Address;
             if (messageAddress == Address.HandShakeRDP)
             {
-                this.RefreshFeedbackTargets();
-                TargetEntry finalTarget = this.feedbackTargets.Where(x => x.Endpoint.Equals(e.Session.Target)).FirstOrDefault();
-                if (finalTarget == null)
+                TargetEntry finalTarget;
+                lock (this.feedbackTargets)
                 {
-                    finalTarget = new TargetEntry() { Endpoint = e.Session.Target };
-                    if (!this.feedbackTargets.Contains(finalTarget))
+                    this.RefreshFeedbackTargets();
+                    finalTarget = this.feedbackTargets.Where(x => x.Endpoint.Equals(e.Session.Target)).FirstOrDefault();
+                    if (finalTarget == null)
                     {
-                        this.feedbackTargets.Add(finalTarget);
+                        finalTarget = new TargetEntry() { Endpoint = e.Session.Target };
+                        if (!this.feedbackTargets.Contains(finalTarget))
+                        {
+                            this.feedbackTargets.Add(finalTarget);
+                        }
                     }
                 }
 
