@@ -177,7 +177,7 @@ namespace App.Midi {
                 tag = (char) ConstantTable.GetInt(13572);
             } else {
                 // The switch matches the full runtime type name, so subclasses and types not
-                // listed, including Timestamp, reach the default case and throw.
+                // listed reach the default case and throw.
                 string typeName = value.GetType().ToString();
                 switch (typeName) {
                 case "System.Char":
@@ -203,6 +203,9 @@ namespace App.Midi {
                 case "System.Byte[]":
                     tag = (char) ConstantTable.GetInt(13656);
                     break;
+                // PacketBase writes a Timestamp as the same 8 bytes as a DateTime, so both take
+                // this tag.
+                case "App.Midi.Timestamp":
                 case "System.DateTime":
                     tag = (char) ConstantTable.GetInt(13660);
                     break;
