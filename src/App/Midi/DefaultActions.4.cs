@@ -79,11 +79,11 @@ namespace App.Midi
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.boton");
         else
         {
-          // Fallback address: the prefix plus the URL-encoded message. Replace removes every
-          // "_AUTO", not only the trailing one. For example, "a_AUTOb_AUTO" loses both.
+          // Fallback address: the prefix plus the URL-encoded message, less a trailing "_AUTO".
+          // For example, "a_AUTOb_AUTO" becomes "a_AUTOb".
           string apuntador = string.Concat(Alias.ct_prefijo_osc, HttpUtility.UrlEncode(accion.NombreGUI_CBBox_Actual));
           if (apuntador.EndsWith("_AUTO"))
-            apuntador = apuntador.Replace("_AUTO", string.Empty);
+            apuntador = apuntador.Substring(0, apuntador.Length - "_AUTO".Length);
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, apuntador);
         }
       }
