@@ -108,6 +108,7 @@ namespace App.Midi
             }
             controllerListBox.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(OnControllerSelectionChanged);
             StateLabels.StateChanged += new NotifyHandler(OnLanguageChanged);
+            Closed += delegate { StateLabels.StateChanged -= new NotifyHandler(OnLanguageChanged); };
             ApplyTexts();
             controllerListBox.Focus();
             // Selecting index 0 before ShowSelectedController is needed, because that method

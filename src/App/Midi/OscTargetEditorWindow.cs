@@ -30,8 +30,10 @@ namespace App.Midi
         {
             this.LoadValues();
 
-            // The texts are set again whenever the language changes while the dialog is open.
+            // The texts are set again whenever the language changes while the dialog is open; the
+            // handler is removed when it closes.
             StateLabels.StateChanged += this.OnStateChanged;
+            this.Closed += delegate { StateLabels.StateChanged -= this.OnStateChanged; };
             this.UpdateTexts();
         }
 
