@@ -105,10 +105,9 @@ namespace App.Midi
                         _reader.Close();
                         _writer.Close();
                         _stream.Close();
-                        if(_socket.Connected){
+                        if(_socket.Connected)
                             _socket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
-                            _socket.Close();
-                        }
+                        _socket.Close();
                     }finally{
                         _receiveCallback=null;
                         _closed=true;
