@@ -27,6 +27,8 @@ namespace App.Midi {
         private Core.Modelo.ControlMIDI _ref_CtrlTouch;
         private Core.Modelo.ControlMIDI _ref_CtrlX;
         private Core.Modelo.ControlMIDI _ref_CtrlY;
+        // An advance or close is queued on the dispatcher; messages until it runs belong to no step.
+        private bool m_AvanceEncolado;
 
         public Core.Modelo.ControlMIDI CtrlTouch {
             get { return _ref_CtrlTouch; }
@@ -70,11 +72,14 @@ namespace App.Midi {
         }
 
         private void m_MIDIDecoder_InformaMensajeAnalizado(object sender, InputDevice.ControlChangedEventArgs e) {
+            if (m_AvanceEncolado) {
+                return;
+            }
             Core.Modelo.ControlMIDI control = e.Control as Core.Modelo.ControlMIDI;
-            MidiParameterControl parametro = m_MIDIDecoder.DevicesByKey[control.IdDispositivo] as MidiParameterControl;
+            MidiParameterControl parametro = control != null ? m_MIDIDecoder.DevicesByKey[control.IdDispositivo] as MidiParameterControl : null;
 
             // Dispositivo con mapeo fijo del pad: no hace falta capturar
-            if (parametro.Port.Label == DeviceLabel.XYPad) {
+            if (parametro != null && parametro.Port.Label == DeviceLabel.XYPad) {
                 if (parametro.Controller.HasXYPad) {
                     this._ref_CtrlTouch = new Core.Modelo.ControlMIDI() {
                         IdDispositivo = control.IdDispositivo,
@@ -101,8 +106,9 @@ namespace App.Midi {
                         ValorMax = MidiParameterControl.ValueStep
                     };
                     // The fixed mapping skips the whole wizard. Closing is queued on the
-                    // dispatcher, and the early return keeps this message out of any step's
+                    // dispatcher once, and the early return keeps this message out of any step's
                     // samples.
+                    m_AvanceEncolado = true;
                     Application.Current.Dispatcher.BeginInvoke(new Action(CerrarVentana));
                     return;
                 }
@@ -127,7 +133,8 @@ namespace App.Midi {
                             if (AvanceAutomaticoHabilitado()) {
                                 // Advancing goes through the dispatcher, so the step change and
                                 // the UI updates run on the window's thread rather than inside the
-                                // decoder's event.
+                                // decoder's event. It is queued once per step.
+                                m_AvanceEncolado = true;
                                 Application.Current.Dispatcher.BeginInvoke(new Action(AvanzarEstado));
                             }
                         }
@@ -163,6 +170,7 @@ namespace App.Midi {
             // Entering a step drops anything recorded for it before, so only messages received
             // after the caption is shown are counted.
             msgInfo.Samples.Clear();
+            m_AvanceEncolado = false;
         }
 
         private void OcultarEstado(WizardStep estado) {
