@@ -145,8 +145,9 @@ namespace App.Midi {
 
         protected override void OnClosing(CancelEventArgs e) {
             // A new delegate for the same target and method removes the existing subscription, so
-            // the decoder stops calling into a closed window.
+            // the decoder stops calling into a closed window; its timeout stops with it.
             this.m_MIDIDecoder.ControlChanged -= new EventHandler<InputDevice.ControlChangedEventArgs>(m_MIDIDecoder_InformaMensajeAnalizado);
+            this.m_TMR_CapturaMensajeTimeout.Stop();
         }
 
         private void MostrarEstadoEspera() {
