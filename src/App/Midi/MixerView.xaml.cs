@@ -277,9 +277,14 @@ namespace App.Midi
         {
             ControlMIDI Controle = primaryChannel.Mapping.Control as ControlMIDI;
             float valor = e.Valor;
-            // Maximo must differ from Minimo, or the division gives NaN or Infinity and the Int32
-            // conversion fails. Example: with Minimo 0, Maximo 127 and value 64, Percentual is
-            // about 0.504; with Largura 300 the position is 0.504 * 278, which rounds to 140.
+            // A control whose Maximo equals its Minimo (both unset too) has no range to place the
+            // value in, so the indicator stays. Example: with Minimo 0, Maximo 127 and value 64,
+            // Percentual is about 0.504; with Largura 300 the position is 0.504 * 278, which
+            // rounds to 140.
+            if (Controle.ValorMax.GetValueOrDefault() == Controle.ValorMin.GetValueOrDefault())
+            {
+                return;
+            }
             float Percentual = (valor - Controle.ValorMin.GetValueOrDefault())
                 /
                 (Controle.ValorMax.GetValueOrDefault() - Controle.ValorMin.GetValueOrDefault());
@@ -290,6 +295,10 @@ namespace App.Midi
         {
             ControlMIDI Controle = secondaryChannel.Mapping.Control as ControlMIDI;
             float valor = e.Valor;
+            if (Controle.ValorMax.GetValueOrDefault() == Controle.ValorMin.GetValueOrDefault())
+            {
+                return;
+            }
             float Percentual = (valor - Controle.ValorMin.GetValueOrDefault())
                 /
                 (Controle.ValorMax.GetValueOrDefault() - Controle.ValorMin.GetValueOrDefault());
