@@ -17,9 +17,9 @@ namespace App.Midi
             var ctrlXbtnSelec = VisualTreeExtensions.FindAncestor<ControllerSelector>(item);
             if (ctrlXbtnSelec != null)
             {
-                // The selector is only written when its current name already matches the control's
-                // device name by NameEqualityComparer.
-                if (NameEqualityComparer.Call(SelectedNameReader.Invoke(ctrlXbtnSelec), DeviceNameProvider.Invoke(control)))
+                // The selector is written only when its current name differs from the control's
+                // device name, so it switches to the device the value came from.
+                if (!NameEqualityComparer.Call(SelectedNameReader.Invoke(ctrlXbtnSelec), DeviceNameProvider.Invoke(control)))
                 {
                     SingletonHolder65.Invoke(ctrlXbtnSelec, DeviceNameProvider.Invoke(control));
                 }
