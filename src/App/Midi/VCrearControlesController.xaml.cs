@@ -263,6 +263,7 @@ namespace App.Midi
             // selected device without further checks.
             if (ValidaCampos())
             {
+                Core.Modelo.Control _cControlAnterior = this._cOParametro.Mapping.Control;
                 SetValoresEnControl();
 
                 string _cIdControlador;
@@ -270,10 +271,10 @@ namespace App.Midi
                 Core.TipoResultadosProceso _cTipoAtajo;
 
                 // The binding is written into the parameter before ValidateAction runs, so a
-                // rejected binding still stays on _cOParametro.Mapping.Control after the dialog
-                // remains open.
+                // rejected binding is taken back and the parameter keeps its earlier control.
                 if (!_cOConfiguracion.ValidateAction(this._cOParametro.Mapping.Accion, this._cOParametro.Mapping.Control, out _cIdControlador, out _cNomControlador, out _cTipoAtajo))
                 {
+                    this._cOParametro.Mapping.Control = _cControlAnterior;
                     // On rejection the message shown is the name returned through the out
                     // parameter, not a translated label.
                     MessageDisplayer.Show(this, _cNomControlador);
