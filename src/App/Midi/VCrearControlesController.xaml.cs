@@ -153,8 +153,8 @@ namespace App.Midi
                     _cCMidi.TipoMensajeMIDI = TiposMensajesMIDIEnum.ControlChange;
                 }
                 // A hidden value border leaves the matching property null; a visible one is parsed
-                // with int.Parse, so this relies on ValidaCampos having rejected empty fields
-                // first.
+                // with int.Parse, so this relies on ValidaCampos having rejected empty and
+                // non-numeric fields first.
                 _cCMidi.Canal = (this.firstValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.firstValueTextBox.Text));
                 _cCMidi.ValorMin = (this.secondValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.secondValueTextBox.Text));
                 _cCMidi.ValorMax = (this.thirdValueBorder.Visibility != Visibility.Visible) ? null : new Nullable<int>(int.Parse(this.thirdValueTextBox.Text));
@@ -221,8 +221,8 @@ namespace App.Midi
                     if (this.noteOnRadioButton.IsChecked == true)
                     {
                         // Note-on needs the first and third values, and the second only when its
-                        // border is visible.
-                        if (string.IsNullOrEmpty(_cPrimerValor) || (_cSegundoVisible && string.IsNullOrEmpty(_cSegundoValor)) || string.IsNullOrEmpty(_cTercerValor))
+                        // border is visible, each a whole number.
+                        if (!int.TryParse(_cPrimerValor, out _) || (_cSegundoVisible && !int.TryParse(_cSegundoValor, out _)) || !int.TryParse(_cTercerValor, out _))
                         {
                             _cError = _cSegundoVisible ? AppRuntime.Translator.Labels[ConstantTable.Get(25040)] : AppRuntime.Translator.Labels[ConstantTable.Get(25044)];
                         }
@@ -234,7 +234,7 @@ namespace App.Midi
                     else if (this.noteOffRadioButton.IsChecked == true)
                     {
                         // Note-off does not require the first value, unlike note-on.
-                        if ((_cSegundoVisible && string.IsNullOrEmpty(_cSegundoValor)) || string.IsNullOrEmpty(_cTercerValor))
+                        if ((_cSegundoVisible && !int.TryParse(_cSegundoValor, out _)) || !int.TryParse(_cTercerValor, out _))
                         {
                             _cError = _cSegundoVisible ? AppRuntime.Translator.Labels[ConstantTable.Get(25052)] : AppRuntime.Translator.Labels[ConstantTable.Get(25056)];
                         }
@@ -243,7 +243,7 @@ namespace App.Midi
                             _cError = AppRuntime.Translator.Labels[ConstantTable.Get(25060)];
                         }
                     }
-                    else if (this.controlChangeRadioButton.IsChecked == true && string.IsNullOrEmpty(_cPrimerValor))
+                    else if (this.controlChangeRadioButton.IsChecked == true && !int.TryParse(_cPrimerValor, out _))
                     {
                         _cError = AppRuntime.Translator.Labels[ConstantTable.Get(25064)];
                     }
