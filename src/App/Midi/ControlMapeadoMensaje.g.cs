@@ -92,7 +92,7 @@ namespace App.Midi {
                     strAux = (strAux + "+Ctrl");
                 }
                 if (!string.IsNullOrEmpty(strAux)) {
-                    strAux = (strAux + "+");
+                    strAux = (strAux.TrimStart('+') + "+");
                 }
                 string strLetra = tecladoMapeado.Tecla.ToString();
                 this.ValueLabel.Content = strAux;
