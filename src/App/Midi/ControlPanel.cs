@@ -32,11 +32,16 @@ namespace App.Midi {
             timer.Interval = TimeSpan.FromMilliseconds(250);
             timer.Tick += new System.EventHandler(OnTimerTick);
             this.Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
+            this.Unloaded += new System.Windows.RoutedEventHandler(this.OnUnloaded);
         }
         
         void OnLoaded(object sender, System.Windows.RoutedEventArgs e) {
             StateLabels.StateChanged += new NotifyHandler(OnStateChanged);
             RefreshChecks();
+        }
+        
+        void OnUnloaded(object sender, System.Windows.RoutedEventArgs e) {
+            StateLabels.StateChanged -= new NotifyHandler(OnStateChanged);
         }
         
         void OnStateChanged(object sender, NotifyArgs e) {
