@@ -68,8 +68,8 @@ namespace App.Midi
             if ((bool)e.NewValue)
             {
                 // The handler is never removed, so it runs on every Loaded event, and setting the
-                // flag to true again adds one more handler each time. Setting it to false does not
-                // detach earlier handlers.
+                // flag to true again adds one more handler each time; it moves the focus only
+                // while the flag is still true.
                 context.Target.Loaded += new RoutedEventHandler(context.MoveFocusOnLoaded);
             }
         }
@@ -82,7 +82,8 @@ namespace App.Midi
             {
                 // First asks for the first focusable element inside the control's tab order, not
                 // the control itself.
-                Target.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
+                if (FocusFirstBehavior.GetFocusFirst(Target))
+                    Target.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
             }
         }
     }
