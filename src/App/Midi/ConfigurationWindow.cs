@@ -47,11 +47,11 @@ namespace App.Midi
 
             else
             {
-                // Copy the caller's list before clearing it, because the copy is what gets shown.
-                // Clearing the field means a cancelled dialog leaves Configuraciones empty, not
-                // holding the original entries.
+                // Copy the caller's list before replacing it, because the copy is what gets shown.
+                // A fresh field means a cancelled dialog leaves Configuraciones empty, while the
+                // caller's own list keeps its entries.
                 var items = new List<string>(configurations);
-                configurations.Clear();
+                configurations = new List<string>();
                 ConfigurationList.ItemsSource = items;
             }
 
