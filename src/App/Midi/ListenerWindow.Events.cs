@@ -797,10 +797,12 @@ namespace App.Midi
                     controllerPicker.DeviceSelected -= OnDeviceSelected;
                 }
             }
-            // The input devices end with the window, also when it is closed without asking.
+            // The input devices and the language subscription end with the window, also when it
+            // is closed without asking.
             if (e.Cancel == false)
             {
                 this.StopInputDevices();
+                StateLabels.StateChanged -= OnStateChanged;
             }
         }
 
