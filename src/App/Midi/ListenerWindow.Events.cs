@@ -275,8 +275,9 @@ namespace App.Midi
             {
                 return;
             }
-            // When configurations already exist the user is offered to create a new one; the
-            // selection dialog is shown only when the model reports none.
+            // HasConfigurations is computed as an emptiness test (the count equal to a table
+            // value), so with nothing stored the user is offered to create a configuration;
+            // otherwise the selection dialog lists the stored ones.
             if (AppRuntime.Model.HasConfigurations)
             {
                 string question = AppRuntime.Translator.Labels[ConstantTable.GetValue(25248)];
