@@ -147,7 +147,10 @@ namespace App.Midi
 				{
 					ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4648));
 					index += ConstantTable.GetInt(4652);
-					position = (double)ChatRelay.Invoke(bestMatch, index);
+					if (index < LabelFormat.Invoke(bestMatch))
+					{
+						position = (double)ChatRelay.Invoke(bestMatch, index);
+					}
 				}
 			}
 			while (child != null && flag)
@@ -200,7 +203,10 @@ namespace App.Midi
 								{
 									ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4688));
 									index += ConstantTable.GetInt(4692);
-									position = (double)ChatRelay.Invoke(bestMatch, index);
+									if (index < LabelFormat.Invoke(bestMatch))
+									{
+										position = (double)ChatRelay.Invoke(bestMatch, index);
+									}
 								}
 							}
 						}
@@ -259,7 +265,7 @@ namespace App.Midi
 			int index = pos + ConstantTable.GetInt(4724);
 			// Spans are read at the same index as positions, so both lists must be the same
 			// length.
-			while (index < LabelFormat.Invoke(positions) && (double)ChatRelay.Invoke(positions, index) < start + width && index != ConstantTable.GetInt(4740))
+			while (index != ConstantTable.GetInt(4740) && index < LabelFormat.Invoke(positions) && (double)ChatRelay.Invoke(positions, index) < start + width)
 			{
 				if ((int)ChatRelay.Invoke(spans, index) > ConstantTable.GetInt(4728))
 				{
