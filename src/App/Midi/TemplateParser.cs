@@ -635,7 +635,7 @@ namespace App.Midi
                         result = Parser.Substring(text, start, index - start);
                     }
                 }
-                else if (StringCompare.AreEqual(NameFormatter.Format(Parser.Substring(text, index, ConstantTable.Get(492))), StringTable.Get(1390)))
+                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(NameFormatter.Format(Parser.Substring(text, index, ConstantTable.Get(492))), StringTable.Get(1390)))
                 {
                     // Skips to the closing character and past it. When there is no closing
                     // character, the cursor ends at the end of the text. Either way the result is
