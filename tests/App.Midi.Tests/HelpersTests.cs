@@ -170,7 +170,7 @@ namespace App.Midi.Tests
                 "<connect>" +
                 "<rules>dial + Red = -- comment + ignored = \n" +
                 "slider|s1 + blue = knob&amp;k2 + green =\n" +
-                "pad*skipped*fader + grey = button + white =</rules>" +
+                "pad*skipped*fader + grey = button + white = \"note + x\" wheel + pink =</rules>" +
                 "<configuration>label + black =</configuration>" +
                 "</connect>");
             var parser = new EntryParser(document.DocumentElement);
@@ -182,9 +182,13 @@ namespace App.Midi.Tests
                 return parser.FindValue("x", new List<XmlElement> { document.DocumentElement, (XmlElement)element.FirstChild });
             };
             Assert.Equal("red", find("<dial/>"));
+            Assert.Equal("red", find("<Dial/>"));
             Assert.Equal("white", find("<button/>"));
+            Assert.Equal("pink", find("<wheel/>"));
             Assert.Equal("blue", find("<other id='s1'/>"));
+            Assert.Equal("blue", find("<other id='S1'/>"));
             Assert.Equal("green", find("<other omni='k2'/>"));
+            Assert.Equal("green", find("<other omni='K2'/>"));
             Assert.Equal("grey", find("<pad/>"));
             Assert.Equal("grey", find("<fader/>"));
             Assert.Null(find("<skipped/>"));

@@ -76,6 +76,7 @@ namespace App.Midi
                 {
                     if (sb[pos] == '"')
                     {
+                        pos++;
                         while (pos < sb.Length && sb[pos] != '"')
                         {
                             pos++;
@@ -213,21 +214,21 @@ namespace App.Midi
             }
             if (trialList != null)
             {
-                if (trialList == element.Name)
+                if (trialList == element.Name.ToLower())
                 {
                     return true;
                 }
             }
             if (starOpList != null)
             {
-                if (element.GetAttribute(DBConstants.Tag_Omni) == starOpList)
+                if (element.GetAttribute(DBConstants.Tag_Omni).ToLower() == starOpList)
                 {
                     return true;
                 }
             }
             if (unionList != null)
             {
-                if (element.GetAttribute(DBConstants.Tag_Id) == unionList)
+                if (element.GetAttribute(DBConstants.Tag_Id).ToLower() == unionList)
                 {
                     return true;
                 }
