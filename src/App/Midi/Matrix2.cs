@@ -148,7 +148,7 @@ namespace App.Midi {
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 ScalarMultiply(double scalar, Matrix2 matrix) {
-            return new Matrix2(ScaleArray(scalar, InvertArray(matrix.Data)));
+            return new Matrix2(ScaleArray(scalar, matrix.Data));
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
