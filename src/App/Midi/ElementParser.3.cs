@@ -240,7 +240,6 @@ namespace App.Midi
                 )
                 {
                     var clip = SingletonHolder125.Invoke(SingletonHolder075.Invoke(container), null, StringTable.GetString(7335), namespaceUri);
-                    ValueHolder1022.Invoke(container, clip);
                     Compass2.Invoke(path, (System.Xml.XmlElement)child);
 
                     // drill down and add properties over the parent element
@@ -271,8 +270,7 @@ namespace App.Midi
                     var clip = SingletonHolder125.Invoke(SingletonHolder075.Invoke(container), null, StringTable.GetString(7335), namespaceUri);
                     // AddRowGroups returns the node it stopped on, and the loop carries on from there
                     // rather than from the next sibling, so the nodes AddRowGroups consumed are not
-                    // visited twice. The clip was not appended before filling, unlike the branch
-                    // above.
+                    // visited twice. As in the branch above, the clip is appended only once filled.
                     child = AddRowGroups(clip, child, inheritedProperties, sequence, parser, path);
                     if (ValueHolder136.Invoke(clip))
                     {
