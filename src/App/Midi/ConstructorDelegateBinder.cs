@@ -69,7 +69,7 @@ namespace App.Midi
                         }
                         if (argCount > 4) {
                                 for (int argIndex = 4; argIndex < argCount; argIndex++) {
-                                        il.Emit(OpCodes.Ldarg_S, argIndex);
+                                        il.Emit(OpCodes.Ldarg_S, (byte)argIndex);
                                 }
                         }
                         // Newobj allocates the instance and runs the constructor with the loaded

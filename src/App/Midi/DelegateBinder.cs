@@ -80,7 +80,7 @@ namespace App.Midi
                             }
                             if (argCount > 4) {
                                     for (int argIndex = 4; argIndex < argCount; argIndex++) {
-                                            il.Emit(OpCodes.Ldarg_S, argIndex);
+                                            il.Emit(OpCodes.Ldarg_S, (byte)argIndex);
                                     }
                             }
                             // Only fields with family-or-assembly access dispatch virtually; all
