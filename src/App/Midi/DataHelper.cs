@@ -118,7 +118,7 @@ namespace App.Midi
         /// </summary>
         public static Single ScaleBackward(Single receiver)
         {
-            return receiver * Equipment.Constants.Magnitude.MagnitudeInt;
+            return receiver / Equipment.Constants.Magnitude.MagnitudeInt;
         }
 
         /// <summary>
