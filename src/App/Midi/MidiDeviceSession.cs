@@ -52,11 +52,18 @@ namespace App.Midi
             segmentMap = map;
         }
 
+        /// <summary>
+        /// A copy taken under noteLock, because the note timer and the note input change the
+        /// states on their own threads.
+        /// </summary>
         public Dictionary<Stage, bool> ControlStates
         {
             get
             {
-                return controlStates;
+                lock (noteLock)
+                {
+                    return new Dictionary<Stage, bool>(controlStates);
+                }
             }
         }
 
@@ -348,14 +355,19 @@ namespace App.Midi
             Stage stage = (Stage)(control.Canal - ConstantTable.GetInt(21772)).Value;
             bool active;
 
-            // TryGetValue leaves active false for a stage with no entry, so an unknown stage
-            // counts as inactive and its value is sent.
-            controlStates.TryGetValue(stage, out active);
-
-            if (!active)
+            // The states and last values are read and written under noteLock, as the note timer
+            // and the note input do on their own threads.
+            lock (noteLock)
             {
-                Fill(stage, value, ConstantTable.GetInt(21776) != 0);
-                return ConstantTable.GetInt(21780) != 0;
+                // TryGetValue leaves active false for a stage with no entry, so an unknown stage
+                // counts as inactive and its value is sent.
+                controlStates.TryGetValue(stage, out active);
+
+                if (!active)
+                {
+                    Fill(stage, value, ConstantTable.GetInt(21776) != 0);
+                    return ConstantTable.GetInt(21780) != 0;
+                }
             }
 
             return ConstantTable.GetInt(21784) != 0;
