@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Core.Modelo;
 using System.Threading;
@@ -19,7 +20,8 @@ namespace App.Midi
         //Hot plug
         private bool _hotplug_enabled;
         private List<string> _hotplug_lista;
-        private Dictionary<string, PendingControlValue> _hotplug_dic_actual;
+        // Written on the drivers' threads and read on the timer's, so it is a concurrent dictionary.
+        private ConcurrentDictionary<string, PendingControlValue> _hotplug_dic_actual;
         private Dictionary<string, PendingControlValue> _hotplug_dic_anterior;
         private Timer _hotplug_timer;
 
@@ -110,7 +112,7 @@ namespace App.Midi
             {
                 // Both dictionaries are created only here, so the timer callback relies on
                 // Initialize having run first.
-                _hotplug_dic_actual = new Dictionary<string, PendingControlValue>();
+                _hotplug_dic_actual = new ConcurrentDictionary<string, PendingControlValue>();
                 _hotplug_dic_anterior = new Dictionary<string, PendingControlValue>();
                 // The timer first fires after 5 s and then every 20 s, so a batched control
                 // reaches the app at most once per 20 s.
