@@ -15,6 +15,7 @@ namespace App.Midi
         internal enum ProcessAccessFlags : uint
         {
             QueryInformation = 0x00000400,
+            VirtualMemoryRead = 0x00000010,
         }
 
         internal enum ModuleFilter : uint

@@ -125,10 +125,10 @@ namespace App.Midi
             {
                 int processId;
                 NativeMethods.GetWindowThreadProcessId(windowHandle, out processId);
-                // processIds is never filled here, so every window yields its own entry, including
-                // several for one process.
+                // Only the first window of each process yields an entry.
                 if (!processIds.Contains(processId))
                 {
+                    processIds.Add(processId);
                     ManagedApplicationInfo applicationInfo = new ManagedApplicationInfo(string.Empty, windowHandle, processId, string.Empty, is64BitPlatform ? ConstantTable.GetInt32(9740) : ConstantTable.GetInt32(9736));
                     applicationInfos.Add(applicationInfo);
                 }
@@ -225,7 +225,9 @@ namespace App.Midi
                 {
                     IntPtr[] modules = new IntPtr[1024];
                     uint bufferSize = (uint)(modules.Length * IntPtr.Size);
-                    IntPtr processHandle = NativeMethods.OpenProcess(NativeMethods.ProcessAccessFlags.QueryInformation, false, processId);
+                    // Listing the modules and reading their names takes the right to read the
+                    // process's memory as well as to query it.
+                    IntPtr processHandle = NativeMethods.OpenProcess(NativeMethods.ProcessAccessFlags.QueryInformation | NativeMethods.ProcessAccessFlags.VirtualMemoryRead, false, processId);
 
                     if (processHandle != IntPtr.Zero)
                     {
