@@ -5,7 +5,11 @@ namespace App.Midi
 {
     public static class ServiceHelper
     {
-        public static readonly int DefaultTimeout;
+        /// <summary>
+        /// Milliseconds the overloads without a timeout wait for the new status: the 30 s the
+        /// service control manager itself gives a service to start or stop.
+        /// </summary>
+        public static readonly int DefaultTimeout = 30000;
 
         /// <summary>
         /// Any failure, such as an unknown service name, is reported as not running.
