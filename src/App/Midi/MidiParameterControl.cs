@@ -225,9 +225,9 @@ namespace App.Midi
                 if ((int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22688) ||
                         (int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22692))
                 {
-                    // The length test comes after the indexed read, so a message shorter than that
-                    // index throws before the length is checked.
-                    if (p_MensajeRecibido.Data[ConstantTable.Get(22696)] == ConstantTable.Get(22700) && p_MensajeRecibido.Data.Length == ConstantTable.Get(22704))
+                    // The length is tested before the indexed read, so a shorter message is ignored
+                    // instead of throwing.
+                    if (p_MensajeRecibido.Data.Length == ConstantTable.Get(22704) && p_MensajeRecibido.Data[ConstantTable.Get(22696)] == ConstantTable.Get(22700))
                     {
                         waitingForSysEx = ConstantTable.Get(22708) != 0;
                         firstSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22712)];
@@ -416,8 +416,8 @@ namespace App.Midi
 		/// <summary>
 		/// Sends feedback only when the control's number equals CurrentNumber; otherwise it only
 		/// stores the binding. A control with a null number is stored under the fallback key.
-		/// Adding the same description twice throws, and the empty catch swallows that, so the
-		/// first entry is kept.
+		/// Registering the same description again replaces its entry, so the latest enabled state
+		/// is the one re-sent.
 		/// </summary>
 		public virtual void RegisterBinding(ControlMIDI p_ControlMIDIRecibido, bool p_Activado, bool p_GuardarEnElDiccionario = true)
 		{
@@ -438,8 +438,8 @@ namespace App.Midi
                     {
                         int? number = ControlNumberReader.Invoke(p_ControlMIDIRecibido);
                         Bindings[number.HasValue ?
-                            number.Value : ConstantTable.Get(22808)].Add(p_ControlMIDIRecibido.Describe(),
-                            new BindingEntry(p_ControlMIDIRecibido, p_Activado));
+                            number.Value : ConstantTable.Get(22808)][p_ControlMIDIRecibido.Describe()] =
+                            new BindingEntry(p_ControlMIDIRecibido, p_Activado);
                     }
                 }
             }
