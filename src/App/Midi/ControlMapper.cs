@@ -276,7 +276,8 @@ namespace App.Midi
 					{
 						if (ControlMIDI.TipoDeControl == TiposDeControl.General)
 						{
-							if (ControlMIDI.Describe() == ControlMIDIGesto.Describe())
+							// The secondary control may be an OSC control, which is no ControlMIDI.
+							if (ControlMIDIGesto != null && ControlMIDI.Describe() == ControlMIDIGesto.Describe())
 							{
 								Int32 NuevoValor = MIDIValue;
 								// The value is given to whichever of the two mapped controls has
@@ -294,7 +295,7 @@ namespace App.Midi
 								WheelDelta += ConstantTable.GetInt32(9036);
 								return;
 							}
-							if (ControlMIDIGesto.Describe() != Descripcion) return;
+							if (_ControlesOSC[Nombre].Describe() != Descripcion) return;
 							WheelDelta -= ConstantTable.GetInt32(9040);
 							return;
 						}
