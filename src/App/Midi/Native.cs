@@ -16,6 +16,7 @@ namespace App.Midi
         public enum ResultCode : uint
         {
             NoError = 0,
+            StillPlaying = 65,
         }
 
         /// <summary>

@@ -161,6 +161,7 @@ namespace App.Midi
         {
             lock (this)
             {
+                EnsureOpen();
                 nint buffer = default(nint);
                 uint headerSize = (uint)TypeSize.Invoke(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle));
                 Native.ByteBuffer header;
@@ -202,13 +203,27 @@ namespace App.Midi
                 // The header must be prepared before the long message is sent and unprepared
                 // afterwards; both native calls take the unmanaged copy in buffer, so the managed
                 // header struct alone is not enough.
-                CheckResult(Native.PrepareHeader(handle, buffer, headerSize));
-                CheckResult(Native.SendLongMessage(handle, buffer, headerSize));
-                CheckResult(Native.UnprepareHeader(handle, buffer, headerSize));
-                // Both unmanaged blocks are released only after UnprepareHeader returns; if any of
-                // the three native calls throws, these lines are not reached.
+                Native.ResultCode result = Native.PrepareHeader(handle, buffer, headerSize);
+                if (result == Native.ResultCode.NoError)
+                {
+                    result = Native.SendLongMessage(handle, buffer, headerSize);
+                    // A prepared header is unprepared after a failed send too. While the port is
+                    // still playing the message it holds both blocks, so the unprepare waits.
+                    Native.ResultCode unprepared;
+                    while ((unprepared = Native.UnprepareHeader(handle, buffer, headerSize)) == Native.ResultCode.StillPlaying)
+                    {
+                        System.Threading.Thread.Sleep(1);
+                    }
+                    if (result == Native.ResultCode.NoError)
+                    {
+                        result = unprepared;
+                    }
+                }
+                // Both unmanaged blocks are released before a failure of any of the three native
+                // calls is thrown.
                 Insignia.Invoke(header.Data);
                 Insignia.Invoke(buffer);
+                CheckResult(result);
             }
         }
 
