@@ -548,13 +548,13 @@ namespace App.Midi
                 try
                 {
                     UpdateActiveStages();
-                    // The sleep paces polling of device states. Exceptions are swallowed so one
-                    // bad pass does not end the loop.
-                    Thread.Sleep(ConstantTable.GetInt32(8112));
                 }
                 catch (Exception)
                 {
                 }
+                // The sleep paces polling of device states, after a failed pass too. Exceptions
+                // are swallowed so one bad pass does not end the loop.
+                Thread.Sleep(ConstantTable.GetInt32(8112));
             }
         }
 
@@ -1137,7 +1137,8 @@ namespace App.Midi
                 }
                 else
                 {
-                    args.RoutedEvent = UIElement.MouseLeftButtonDownEvent;
+                    // The release of the right button that the down step pressed.
+                    args.RoutedEvent = UIElement.MouseRightButtonUpEvent;
                 }
                 element.RaiseEvent(args);
             }
