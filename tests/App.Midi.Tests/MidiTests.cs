@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using App.Midi;
 using Core.Modelo;
@@ -93,10 +94,11 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void ErrorMessagesNameKnownCodesAndCallOthersUnknown()
+        public void ErrorMessagesNameKnownCodesCallOtherValidOnesUnknownAndRejectInvalidOnes()
         {
             Assert.Equal("NOTE_ON", ErrorCode.NOTE_ON.GetMessage());
-            Assert.Equal("UNKNOWN", ErrorCode.Ready.GetMessage());
+            Assert.Equal("UNKNOWN", ((ErrorCode)0x108).GetMessage());    // a user-defined code without a name
+            Assert.Throws<ArgumentException>(() => ErrorCode.Ready.GetMessage());    // below every status byte
         }
 
         [Fact]

@@ -14,8 +14,8 @@ namespace App.Midi
 
 
         /// <summary>
-        /// Keyed by the numeric value of each code. A code missing from this table still passes
-        /// validation but gets "UNKNOWN" from GetMessage.
+        /// Keyed by the numeric value of each code. A valid code missing from this table gets
+        /// "UNKNOWN" from GetMessage.
         /// </summary>
         private static Dictionary<Int32, String> _lookup = new Dictionary<Int32, string>()
         {
@@ -39,7 +39,7 @@ namespace App.Midi
 
         public static Boolean IsValidCode(this ErrorCode value)
         {
-            return (value >= MessageValues.MIN_MESSAGE_VALUES) && (value <= MessageValues.MAX_MESSAGE_VALUES) || MessageValues.USER_DEFINED != 0;
+            return (value >= MessageValues.MIN_MESSAGE_VALUES) && (value <= MessageValues.MAX_MESSAGE_VALUES) || (int)value >= MessageValues.USER_DEFINED;
 
         }
 
