@@ -258,8 +258,9 @@ namespace App.Midi
 
                             // Timestamps come from Environment.TickCount, which is an int in
                             // milliseconds, so a delay is measured by subtracting two TickCount
-                            // readings.
-                            if (now - note.Timestamp > ConstantTable.GetInt(21660))
+                            // readings; the difference is taken as an int, so it stays right when
+                            // the counter wraps.
+                            if (unchecked((int)(now - note.Timestamp)) > ConstantTable.GetInt(21660))
                             {
                                 // The stored value is sent again with the force flag from the
                                 // table, then the note is dropped and the stage's control state is

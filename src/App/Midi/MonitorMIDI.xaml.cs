@@ -1221,10 +1221,10 @@ namespace App.Midi
                 if (timestampTicks.HasValue)
                 {
                     long now = Environment.TickCount;
-                    // The nullable subtraction gives a long?. The comparison with limit is true
-                    // only when a timestamp exists and the elapsed milliseconds are under the
-                    // limit.
-                    long? elapsed = now - timestampTicks;
+                    // The difference is taken as an int, so it stays right when the counter wraps.
+                    // The comparison with limit is true only when the elapsed milliseconds are
+                    // under the limit.
+                    long? elapsed = unchecked((int)(now - timestampTicks.Value));
                     long limit = ConstantTable.GetInt32(26388);
                     return elapsed < limit;
                 }
