@@ -163,7 +163,7 @@ namespace App.Midi
             foreach (string key in pickupLatches.Keys.ToList())
             {
                 PickupLatch latch;
-                if (pickupLatches.TryGetValue(key, out latch) && latch.IsTakeoverWindowOpen())
+                if (pickupLatches.TryGetValue(key, out latch) && !latch.IsTakeoverWindowOpen())
                 {
                     latch.isLatched = ConstantTable.GetInt32(7924) != 0;
                     latch.lastValue = null;
