@@ -718,12 +718,14 @@ namespace App.Midi
                                         if (Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out actionIndex))
                                         {
                                             float scaled = ComputeScaledValue(oscControl, value);
-                                            // This indexer throws if the action name has no
-                                            // configured OSC address. The catch below then drops
-                                            // the remaining mappings for this control.
-                                            string address = ((DefaultActions)AppRuntime.Settings).ActionValues[mapping.Accion.NombreGUI_CBBox_Actual];
-                                            MessagePacket packet = dispatcher.CreateMessage(address, scaled);
-                                            dispatcher.Send(packet, endpoint, ConstantTable.GetInt32(8168) != 0);
+                                            // An action with no configured OSC address sends
+                                            // nothing, and the remaining mappings still run.
+                                            string address;
+                                            if (((DefaultActions)AppRuntime.Settings).ActionValues.TryGetValue(mapping.Accion.NombreGUI_CBBox_Actual, out address))
+                                            {
+                                                MessagePacket packet = dispatcher.CreateMessage(address, scaled);
+                                                dispatcher.Send(packet, endpoint, ConstantTable.GetInt32(8168) != 0);
+                                            }
                                         }
                                     }
                                 }
