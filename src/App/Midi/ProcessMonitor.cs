@@ -253,8 +253,9 @@ namespace App.Midi
                             ulong moduleBytes = bytesNeeded;
                             int pointerSize = IntPtr.Size;
                             // bytesNeeded can exceed the buffer; with 8-byte pointers, 9000 bytes
-                            // gives 1125 modules while only 1024 slots were filled.
-                            uint moduleCount = (uint)((long)moduleBytes / pointerSize);
+                            // gives 1125 modules while only 1024 slots were filled, so the count
+                            // stops at the buffer's length.
+                            uint moduleCount = (uint)Math.Min((long)moduleBytes / pointerSize, modules.Length);
                             for (uint moduleIndex = 0U; moduleIndex < moduleCount; moduleIndex += 1)
                             {
                                 StringBuilder moduleFileName = new StringBuilder(260);
