@@ -382,8 +382,12 @@ namespace App.Midi
 		/// </summary>
 		private long GetDelay(float time)
 		{
-			float num = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
-			return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - num) * _msPerTick));
+			// The offset and ms per tick are read under the time lock, as a rate change sets both.
+			lock (_timeLock)
+			{
+				float num = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
+				return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - num) * _msPerTick));
+			}
 		}
 
 		private void WorkerLoop()
