@@ -163,7 +163,7 @@ namespace App.Midi
             foreach (string key in pickupLatches.Keys.ToList())
             {
                 PickupLatch latch;
-                if (pickupLatches.TryGetValue(key, out latch) && latch.IsTakeoverWindowOpen())
+                if (pickupLatches.TryGetValue(key, out latch) && !latch.IsTakeoverWindowOpen())
                 {
                     latch.isLatched = ConstantTable.GetInt32(7924) != 0;
                     latch.lastValue = null;
@@ -548,13 +548,13 @@ namespace App.Midi
                 try
                 {
                     UpdateActiveStages();
-                    // The sleep paces polling of device states. Exceptions are swallowed so one
-                    // bad pass does not end the loop.
-                    Thread.Sleep(ConstantTable.GetInt32(8112));
                 }
                 catch (Exception)
                 {
                 }
+                // The sleep paces polling of device states, after a failed pass too. Exceptions
+                // are swallowed so one bad pass does not end the loop.
+                Thread.Sleep(ConstantTable.GetInt32(8112));
             }
         }
 
@@ -718,12 +718,14 @@ namespace App.Midi
                                         if (Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out actionIndex))
                                         {
                                             float scaled = ComputeScaledValue(oscControl, value);
-                                            // This indexer throws if the action name has no
-                                            // configured OSC address. The catch below then drops
-                                            // the remaining mappings for this control.
-                                            string address = ((DefaultActions)AppRuntime.Settings).ActionValues[mapping.Accion.NombreGUI_CBBox_Actual];
-                                            MessagePacket packet = dispatcher.CreateMessage(address, scaled);
-                                            dispatcher.Send(packet, endpoint, ConstantTable.GetInt32(8168) != 0);
+                                            // An action with no configured OSC address sends
+                                            // nothing, and the remaining mappings still run.
+                                            string address;
+                                            if (((DefaultActions)AppRuntime.Settings).ActionValues.TryGetValue(mapping.Accion.NombreGUI_CBBox_Actual, out address))
+                                            {
+                                                MessagePacket packet = dispatcher.CreateMessage(address, scaled);
+                                                dispatcher.Send(packet, endpoint, ConstantTable.GetInt32(8168) != 0);
+                                            }
                                         }
                                     }
                                 }
@@ -1137,7 +1139,8 @@ namespace App.Midi
                 }
                 else
                 {
-                    args.RoutedEvent = UIElement.MouseLeftButtonDownEvent;
+                    // The release of the right button that the down step pressed.
+                    args.RoutedEvent = UIElement.MouseRightButtonUpEvent;
                 }
                 element.RaiseEvent(args);
             }
@@ -1220,10 +1223,10 @@ namespace App.Midi
                 if (timestampTicks.HasValue)
                 {
                     long now = Environment.TickCount;
-                    // The nullable subtraction gives a long?. The comparison with limit is true
-                    // only when a timestamp exists and the elapsed milliseconds are under the
-                    // limit.
-                    long? elapsed = now - timestampTicks;
+                    // The difference is taken as an int, so it stays right when the counter wraps.
+                    // The comparison with limit is true only when the elapsed milliseconds are
+                    // under the limit.
+                    long? elapsed = unchecked((int)(now - timestampTicks.Value));
                     long limit = ConstantTable.GetInt32(26388);
                     return elapsed < limit;
                 }

@@ -125,10 +125,10 @@ namespace App.Midi
             {
                 int processId;
                 NativeMethods.GetWindowThreadProcessId(windowHandle, out processId);
-                // processIds is never filled here, so every window yields its own entry, including
-                // several for one process.
+                // Only the first window of each process yields an entry.
                 if (!processIds.Contains(processId))
                 {
+                    processIds.Add(processId);
                     ManagedApplicationInfo applicationInfo = new ManagedApplicationInfo(string.Empty, windowHandle, processId, string.Empty, is64BitPlatform ? ConstantTable.GetInt32(9740) : ConstantTable.GetInt32(9736));
                     applicationInfos.Add(applicationInfo);
                 }
@@ -225,7 +225,9 @@ namespace App.Midi
                 {
                     IntPtr[] modules = new IntPtr[1024];
                     uint bufferSize = (uint)(modules.Length * IntPtr.Size);
-                    IntPtr processHandle = NativeMethods.OpenProcess(NativeMethods.ProcessAccessFlags.QueryInformation, false, processId);
+                    // Listing the modules and reading their names takes the right to read the
+                    // process's memory as well as to query it.
+                    IntPtr processHandle = NativeMethods.OpenProcess(NativeMethods.ProcessAccessFlags.QueryInformation | NativeMethods.ProcessAccessFlags.VirtualMemoryRead, false, processId);
 
                     if (processHandle != IntPtr.Zero)
                     {
@@ -251,8 +253,9 @@ namespace App.Midi
                             ulong moduleBytes = bytesNeeded;
                             int pointerSize = IntPtr.Size;
                             // bytesNeeded can exceed the buffer; with 8-byte pointers, 9000 bytes
-                            // gives 1125 modules while only 1024 slots were filled.
-                            uint moduleCount = (uint)((long)moduleBytes / pointerSize);
+                            // gives 1125 modules while only 1024 slots were filled, so the count
+                            // stops at the buffer's length.
+                            uint moduleCount = (uint)Math.Min((long)moduleBytes / pointerSize, modules.Length);
                             for (uint moduleIndex = 0U; moduleIndex < moduleCount; moduleIndex += 1)
                             {
                                 StringBuilder moduleFileName = new StringBuilder(260);
