@@ -1226,7 +1226,7 @@ namespace App.Midi
                     // The difference is taken as an int, so it stays right when the counter wraps.
                     // The comparison with limit is true only when the elapsed milliseconds are
                     // under the limit.
-                    long? elapsed = unchecked((int)(now - timestampTicks.Value));
+                    long elapsed = unchecked((int)(now - timestampTicks.Value));
                     long limit = ConstantTable.GetInt32(26388);
                     return elapsed < limit;
                 }
