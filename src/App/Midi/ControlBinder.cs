@@ -20,13 +20,13 @@ namespace App.Midi
         /// </summary>
         public static bool ApplyMidiValue(InputDevice device, ControlBase target, Core.Modelo.Control control, int value)
         {
-            var result = TrackSelector.Invoke(target);
+            var result = target.Mapping;
             if (SingletonHolder065.Invoke(result).Accepts(control))
             {
                 var force = ConstantTable.GetInt32(25700) != 0;
                 // A mapping with no control yet, or one whose description matches by name, takes
                 // this control; only then is the second flag read.
-                if (SingletonHolder76.Invoke(result) == null || NameEqualityComparer.Call(SingletonHolder76.Invoke(result).Describe(), control.Describe()))
+                if (SingletonHolder76.Invoke(result) == null || string.Equals(SingletonHolder76.Invoke(result).Describe(), control.Describe()))
                 {
                     MappingControlSetter.Invoke(result, control);
                     force = ConstantTable.GetInt32(25704) != 0;
@@ -37,11 +37,11 @@ namespace App.Midi
                 if (force && ctrlMIDI != null)
                 {
                     StaticHolder51.Invoke(ctrlMIDI, new int?(value));
-                    MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                    ctrlMIDI.ValorMax = new int?(value);
                 }
                 if (ctrlMIDI != null)
                 {
-                    if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.PitchBend || StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.CC)
+                    if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.PitchBend || SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.CC)
                     {
                         // For a Pulsador on a MidiDeviceSession, the incoming value is replaced by
                         // a fixed table value, chosen separately for pitch bend and CC.
@@ -49,7 +49,7 @@ namespace App.Midi
                         {
                             if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
-                                if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.PitchBend)
+                                if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.PitchBend)
                                 {
                                     value = ConstantTable.GetInt32(25720);
                                 }
@@ -62,29 +62,29 @@ namespace App.Midi
                         // Pitch bend and CC always pin both minimum and maximum to the value, so
                         // the range never widens for these types.
                         StaticHolder51.Invoke(ctrlMIDI, new int?(value));
-                        MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                        ctrlMIDI.ValorMax = new int?(value);
                     }
                     else if (device is MidiDeviceSession && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                     {
                         StaticHolder51.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25732)));
-                        MaxValueWriter.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25736)));
+                        ctrlMIDI.ValorMax = new int?(ConstantTable.GetInt32(25736));
                     }
-                    else if (device is MidiParameterControl && ControllerFlagReader.Invoke(((MidiParameterControl)device).Controller))
+                    else if (device is MidiParameterControl && ((MidiParameterControl)device).Controller.KorgModoNativo)
                     {
                         StaticHolder51.Invoke(ctrlMIDI, new int?(MidiParameterControl.ChannelMask));
-                        MaxValueWriter.Invoke(ctrlMIDI, new int?(MidiParameterControl.ValueStep));
+                        ctrlMIDI.ValorMax = new int?(MidiParameterControl.ValueStep);
                     }
                     else
                     {
                         // Any other input only widens the range: a value below the minimum lowers
                         // it, and a value above the maximum raises it.
-                        if (value < MinValueReader.Invoke(ctrlMIDI))
+                        if (value < ctrlMIDI.ValorMin)
                         {
                             StaticHolder51.Invoke(ctrlMIDI, new int?(value));
                         }
-                        if (value > MaxValueReader.Invoke(ctrlMIDI))
+                        if (value > ctrlMIDI.ValorMax)
                         {
-                            MaxValueWriter.Invoke(ctrlMIDI, new int?(value));
+                            ctrlMIDI.ValorMax = new int?(value);
                         }
                     }
                 }
@@ -95,9 +95,9 @@ namespace App.Midi
             }
             // Velocity input also sets the target's value, queued through the application
             // dispatcher rather than run on the calling thread.
-            if (StateMachine.Invoke(SingletonHolder065.Invoke(result)) == TipoEntradaETipo.Velocity)
+            if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.Velocity)
             {
-                SingletonHolder012.Invoke(Bog.Invoke(ApplicationDispatcher.Call()), new Action(() => StaticHolder27.Invoke(target, new int?(value))));
+                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => StaticHolder27.Invoke(target, new int?(value))));
             }
             return ConstantTable.GetInt32(25744) != 0;
         }

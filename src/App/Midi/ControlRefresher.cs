@@ -19,30 +19,30 @@ namespace App.Midi
             {
                 // The selector is written only when its current name differs from the control's
                 // device name, so it switches to the device the value came from.
-                if (!NameEqualityComparer.Call(SelectedNameReader.Invoke(ctrlXbtnSelec), DeviceNameProvider.Invoke(control)))
+                if (!string.Equals(ctrlXbtnSelec.IdDispositivo, control.IdDispositivo))
                 {
-                    SingletonHolder65.Invoke(ctrlXbtnSelec, DeviceNameProvider.Invoke(control));
+                    ctrlXbtnSelec.IdDispositivo = control.IdDispositivo;
                 }
             }
             ConfigurationTreeView.Refresh(item);
             // Toggle mappings switch the parent panel on or off instead of taking the value;
             // ctrlXbtn1 is used without a null check, so a toggle item must sit inside a
             // ControlPanel.
-            if (DefaultActions.IsToggleAction(SingletonHolder065.Invoke(TrackSelector.Invoke(item))))
+            if (DefaultActions.IsToggleAction(SingletonHolder065.Invoke(item.Mapping)))
             {
                 var ctrlXbtn1 = VisualTreeExtensions.FindAncestor<ControlPanel>(item);
-                var buttonSelect = new MappingResolver { Primary = TrackSelector.Invoke(ctrlXbtn1.primaryControl), Secondary = TrackSelector.Invoke(ctrlXbtn1.secondaryControl) };
+                var buttonSelect = new MappingResolver { Primary = ctrlXbtn1.primaryControl.Mapping, Secondary = ctrlXbtn1.secondaryControl.Mapping };
                 // Resolve picks the primary or secondary mapping for this value; when it returns
                 // null, or the type is neither pitch bend nor CC, nothing changes.
-                var ctrlMIDI = buttonSelect.Resolve(SingletonHolder76.Invoke(TrackSelector.Invoke(item)), value, out int valor);
+                var ctrlMIDI = buttonSelect.Resolve(SingletonHolder76.Invoke(item.Mapping), value, out int valor);
                 if (ctrlMIDI != null)
                 {
-                    if (StateMachine.Invoke(SingletonHolder065.Invoke(ctrlMIDI)) == TipoEntradaETipo.PitchBend)
+                    if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoEntradaETipo.PitchBend)
                     {
                         ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25752) != 0);
                         return;
                     }
-                    else if (StateMachine.Invoke(SingletonHolder065.Invoke(ctrlMIDI)) == TipoEntradaETipo.CC)
+                    else if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoEntradaETipo.CC)
                     {
                         ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25760) != 0);
                         return;

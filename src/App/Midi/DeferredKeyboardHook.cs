@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using App.Midi;
@@ -41,51 +42,48 @@ new EventHandler<KeyMonitorEventArgs>(this.OnKeyReleased);
 private void OnKeyPressed(object sender,
 KeyMonitorEventArgs e)
 {
-Key pressedKey=HookKeyReader.Invoke(e);
+Key pressedKey=e.Key;
 // Each modifier has two key codes that update the same flag; modifier keys themselves never raise
 // control events.
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(22988)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(22992))
+if((int)e.Key==ConstantTable.GetInt(22988)||
+(int)e.Key==ConstantTable.GetInt(22992))
 {
 this.firstModifierPressed=ConstantTable.GetInt(22996)!=0;
 }else
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23000)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23004))
+if((int)e.Key==ConstantTable.GetInt(23000)||
+(int)e.Key==ConstantTable.GetInt(23004))
 {
 this.secondModifierPressed=ConstantTable.GetInt(23008)!=0;
 }else
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23012)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23016))
+if((int)e.Key==ConstantTable.GetInt(23012)||
+(int)e.Key==ConstantTable.GetInt(23016))
 {
 this.thirdModifierPressed=ConstantTable.GetInt(23020)!=0;
 }else
-if(!KeyMapContains.Invoke(pressedKeys,pressedKey))
+if(!pressedKeys.ContainsKey(pressedKey))
 {
 Core.Modelo.ControlTeclado control=TimerHandle.Call();
 KeySetter2.Invoke(control,pressedKey);
-SingletonHolder70.Invoke(control,((int)ModifierReader.Call()&
+SingletonHolder70.Invoke(control,((int)Keyboard.Modifiers&
 ConstantTable.GetInt(23024))==ConstantTable.GetInt(23028));
 SingletonHolder034.Invoke(control,((int)
-ModifierReader.Call()&
+Keyboard.Modifiers&
 ConstantTable.GetInt(23032))==ConstantTable.GetInt(23036));
 AltModifierSetter.Invoke(control,((int)
-ModifierReader.Call()&
+Keyboard.Modifiers&
 ConstantTable.GetInt(23040))==ConstantTable.GetInt(23044));
-StaticHolder75.Invoke(pressedKeys,pressedKey,control);
+pressedKeys.Add(pressedKey, control);
 InputDevice.ControlChangedEventArgs args=new
 InputDevice.ControlChangedEventArgs(control,
 ConstantTable.GetInt(23048),null);
 RaiseControlChanged(this,args);
 // The handled value set by listeners on the event arguments goes back to the monitor and is saved
 // per key for repeats.
-HandledSetter.Invoke(e,
-ValueHolder62.Invoke(args));
-Umbra.Invoke(handledKeys,pressedKey,
-ValueHolder62.Invoke(args));
+e.Handled = args.Handled;
+handledKeys[pressedKey] = args.Handled;
 }else
 {
-HandledSetter.Invoke(e,
-ValueHolder71.Invoke(handledKeys,pressedKey));
+e.Handled = handledKeys[pressedKey];
 }
 }
 /// <summary>
@@ -96,34 +94,33 @@ ValueHolder71.Invoke(handledKeys,pressedKey));
 private void OnKeyReleased(object sender,
 KeyMonitorEventArgs e)
 {
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23052)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23056))
+if((int)e.Key==ConstantTable.GetInt(23052)||
+(int)e.Key==ConstantTable.GetInt(23056))
 {
 this.firstModifierPressed=ConstantTable.GetInt(23060)!=0;
 }else
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23064)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23068))
+if((int)e.Key==ConstantTable.GetInt(23064)||
+(int)e.Key==ConstantTable.GetInt(23068))
 {
 this.secondModifierPressed=ConstantTable.GetInt(23072)!=0;
 }else
-if((int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23076)||
-(int)HookKeyReader.Invoke(e)==ConstantTable.GetInt(23080))
+if((int)e.Key==ConstantTable.GetInt(23076)||
+(int)e.Key==ConstantTable.GetInt(23080))
 {
 this.thirdModifierPressed=ConstantTable.GetInt(23084)!=0;
 }else
 {
-Key pressedKey=HookKeyReader.Invoke(e);
+Key pressedKey=e.Key;
 // Removing the key from both maps lets the next press be treated as new.
-if(KeyMapContains.Invoke(pressedKeys,pressedKey))
+if(pressedKeys.ContainsKey(pressedKey))
 {
-Core.Modelo.ControlTeclado control=KeyMapLookup.Invoke(pressedKeys,pressedKey);
-ValueHolder672.Invoke(pressedKeys,pressedKey);
-Indigo.Invoke(handledKeys,pressedKey);
+Core.Modelo.ControlTeclado control=pressedKeys[pressedKey];
+pressedKeys.Remove(pressedKey);
+handledKeys.Remove(pressedKey);
 InputDevice.ControlChangedEventArgs args=new InputDevice.ControlChangedEventArgs(control,
 ConstantTable.GetInt(23088),null);
 RaiseControlChanged(this,args);
-HandledSetter.Invoke(e,
-ValueHolder62.Invoke(args));
+e.Handled = args.Handled;
 }
 }
 }
@@ -139,8 +136,8 @@ object lockObject=syncRoot;
 bool lockTaken=ConstantTable.GetInt(23092)!=0;
 try
 {
-LockEnter.Call(lockObject,ref lockTaken);
-BufferPool.Invoke(pressedKeys);
+Monitor.Enter(lockObject, ref lockTaken);
+pressedKeys.Clear();
 bool result=ConstantTable.GetInt(23096)!=0;
 try
 {
@@ -157,7 +154,7 @@ return result;
 {
 if(lockTaken)
 {
-LockExit.Call(lockObject);
+Monitor.Exit(lockObject);
 }
 }
 }
@@ -170,14 +167,14 @@ object lockObject=syncRoot;
 bool lockTaken=ConstantTable.GetInt(23112)!=0;
 try
 {
-LockEnter.Call(lockObject,ref lockTaken);
+Monitor.Enter(lockObject, ref lockTaken);
 this.monitor.Stop();
 isActive=ConstantTable.GetInt(23116)!=0;
 }finally
 {
 if(lockTaken)
 {
-LockExit.Call(lockObject);
+Monitor.Exit(lockObject);
 }
 }
 }
@@ -190,7 +187,7 @@ object lockObject=syncRoot;
 bool lockTaken=ConstantTable.GetInt(23120)!=0;
 try
 {
-LockEnter.Call(lockObject,ref lockTaken);
+Monitor.Enter(lockObject, ref lockTaken);
 // Restart does nothing unless the device is active, so it cannot start a hook that Stop has shut
 // down.
 if(isActive)
@@ -202,7 +199,7 @@ this.monitor.Start(ConstantTable.GetInt(23124)!=0);
 {
 if(lockTaken)
 {
-LockExit.Call(lockObject);
+Monitor.Exit(lockObject);
 }
 }
 }

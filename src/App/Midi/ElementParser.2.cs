@@ -141,7 +141,7 @@ public static partial class ElementParser
             XmlElement element = (XmlElement)node;
 
             // Elements matching this name are dropped together with all their content.
-            if (NameEqualityComparer.Matches(ValueHolder08.Invoke(element), StringTable.Get(8234)))
+            if (Equals(ValueHolder08.Invoke(element), StringTable.Get(8234)))
                 return;
 
             string name = NameFormatter.Invoke(SingletonHolder099.Invoke(element));

@@ -97,7 +97,7 @@ namespace App.Midi
                 string tagName = SingletonHolder099.Invoke(e);
                 // An element whose value matches this table entry is returned at once, before it
                 // is pushed onto the context list or counted.
-                if (NameEqualityComparer.AreEqual(ValueHolder08.Invoke(e), StringTable.Get(8234)))
+                if (Equals(ValueHolder08.Invoke(e), StringTable.Get(8234)))
                 {
                     return e;
                 }

@@ -17,12 +17,12 @@ namespace App.Midi
         static ShortcutTable()
         {
             //defines key input to shortcut command dictionary for shortkey functionality
-            _shortcuts = SingletonHolder067.CreateShortcutMap();
+            _shortcuts = new Dictionary<Key, ShortcutCommand>();
             // Reads 59 key/command pairs, 8 indexes apart: the key at index, its command at index
             // + 4. For example, 19264 pairs with 19268.
             for (int index = 19264; index <= 19728; index += 8)
             {
-                DictionaryHelper.Add(_shortcuts, (Key)ConstantTable.GetValue(index), (ShortcutCommand)ConstantTable.GetValue(index + 4));
+                _shortcuts.Add((Key)ConstantTable.GetValue(index), (ShortcutCommand)ConstantTable.GetValue(index + 4));
             }
         }
 
@@ -36,8 +36,8 @@ namespace App.Midi
         /// </summary>
         public static ShortcutCommand? FindShortcut(Key keyCode)
         {
-            if (KeyMapChecker.ContainsKey(_shortcuts, keyCode))
-                return KeyMapReader.GetValue(_shortcuts, keyCode);
+            if (_shortcuts.ContainsKey(keyCode))
+                return _shortcuts[keyCode];
             else 
                 return null;
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using Core.Modelo;
@@ -14,11 +15,11 @@ this.layout=(Mode)ConstantTable.GetInt(22920);
 }
 public override bool Initialize()
 {
-throw StaticHolder04.Call();
+throw new NotImplementedException();
 }
 public override void Stop()
 {
-throw StaticHolder04.Call();
+throw new NotImplementedException();
 }
 }
 }

@@ -67,27 +67,27 @@ System.Windows.Input.KeyEventArgs e)
 {
 // When the reported key is the one placeholder value, the real key is read from the system-key
 // field instead, so both sides of a combination map to the same key.
-Key pressedKey=(int)ValueHolder32.Invoke(e)==ConstantTable.GetInt(22924)
-?SystemKeyReader.Invoke(e)
-:ValueHolder32.Invoke(e);
+Key pressedKey=(int)e.Key==ConstantTable.GetInt(22924)
+?e.SystemKey
+:e.Key;
 // A key already in pressedKeys is skipped, so auto-repeat while held raises only one press event
 // until the release removes it.
-if(!KeyListContains.Invoke(ignoredKeys,pressedKey)&&
-!KeyMapContains.Invoke(pressedKeys,pressedKey))
+if(!ignoredKeys.Contains(pressedKey)&&
+!pressedKeys.ContainsKey(pressedKey))
 {
 Core.Modelo.ControlTeclado control=TimerHandle.Call();
 KeySetter2.Invoke(control,pressedKey);
 // Each modifier flag is set only when the masked modifier state equals the expected value exactly.
-SingletonHolder70.Invoke(control,((int)ModifierReader.Call()&
+SingletonHolder70.Invoke(control,((int)Keyboard.Modifiers&
 ConstantTable.GetInt(22928))==ConstantTable.GetInt(22932));
 SingletonHolder034.Invoke(control,((int)
-ModifierReader.Call()&
+Keyboard.Modifiers&
 ConstantTable.GetInt(22936))==ConstantTable.GetInt(22940));
 AltModifierSetter.Invoke(control,((int)
-ModifierReader.Call()&
+Keyboard.Modifiers&
 ConstantTable.GetInt(22944))==ConstantTable.GetInt(22948));
 // Storing the control lets the release handler send the same instance that the press sent.
-StaticHolder75.Invoke(pressedKeys,pressedKey,control);
+pressedKeys.Add(pressedKey, control);
 RaiseControlChanged(this,
 new InputDevice.ControlChangedEventArgs(control,
 ConstantTable.GetInt(22952),null));
@@ -103,16 +103,16 @@ System.Windows.Input.KeyEventArgs e)
 {
 // Release must resolve the key the same way press does, or the pressedKeys lookup would miss and
 // the key would stay held.
-Key pressedKey=(int)ValueHolder32.Invoke(e)==ConstantTable.GetInt(22956)
-?SystemKeyReader.Invoke(e)
-:ValueHolder32.Invoke(e);
-if(!KeyListContains.Invoke(ignoredKeys,pressedKey))
+Key pressedKey=(int)e.Key==ConstantTable.GetInt(22956)
+?e.SystemKey
+:e.Key;
+if(!ignoredKeys.Contains(pressedKey))
 {
 // A release with no recorded press, such as a key held before Initialize, raises nothing.
-if(KeyMapContains.Invoke(pressedKeys,pressedKey))
+if(pressedKeys.ContainsKey(pressedKey))
 {
-Core.Modelo.ControlTeclado control=KeyMapLookup.Invoke(pressedKeys,pressedKey);
-ValueHolder672.Invoke(pressedKeys,pressedKey);
+Core.Modelo.ControlTeclado control=pressedKeys[pressedKey];
+pressedKeys.Remove(pressedKey);
 RaiseControlChanged(this,
 new InputDevice.ControlChangedEventArgs(control,
 ConstantTable.GetInt(22960),null));
@@ -126,13 +126,11 @@ ConstantTable.GetInt(22960),null));
 public override bool Initialize()
 {
 // Clears keys left over from an earlier run so that stale entries do not block new presses.
-BufferPool.Invoke(pressedKeys);
+pressedKeys.Clear();
 // Handlers are attached to the static window, which must have been set by the static Initialize
 // before this call.
-Notifier.Invoke(window,
-new System.Windows.Input.KeyEventHandler(this.OnKeyDown));
-KeyUpSubscriber.Invoke(window,
-new System.Windows.Input.KeyEventHandler(this.OnKeyUp));
+window.KeyDown += new System.Windows.Input.KeyEventHandler(this.OnKeyDown);
+window.KeyUp += new System.Windows.Input.KeyEventHandler(this.OnKeyUp);
 isActive=ConstantTable.GetInt(22964)!=0;
 return ConstantTable.GetInt(22968)!=0;
 }
@@ -141,10 +139,8 @@ return ConstantTable.GetInt(22968)!=0;
 /// </summary>
 public override void Stop()
 {
-KeyDownUnsubscriber.Invoke(window,
-new System.Windows.Input.KeyEventHandler(this.OnKeyDown));
-Chisel.Invoke(window,
-new System.Windows.Input.KeyEventHandler(this.OnKeyUp));
+window.KeyDown -= new System.Windows.Input.KeyEventHandler(this.OnKeyDown);
+window.KeyUp -= new System.Windows.Input.KeyEventHandler(this.OnKeyUp);
 isActive=ConstantTable.GetInt(22972)!=0;
 }
 /// <summary>

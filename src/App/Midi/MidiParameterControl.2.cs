@@ -37,7 +37,7 @@ namespace App.Midi
         /// </summary>
         protected virtual void BuildInitialization()
         {
-            if (ControllerFlagReader.Invoke(MidiController))
+            if (MidiController.KorgModoNativo)
             {
                 waitingForSysEx = true;
                 Transmitter.WriteBytes(new byte[] { 0xf0, 0x42, 0x50, 0x00, 0x00, 0xf7 });

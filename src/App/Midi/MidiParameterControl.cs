@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 using Core.Modelo;
 
@@ -14,7 +15,7 @@ namespace App.Midi
         {
             this.MidiController = p_ControladorMIDIRecibido;
 
-            this.OutputPort = ControllerProfile.FindProfile(ControllerModelReader.Invoke(p_ControladorMIDIRecibido));
+            this.OutputPort = ControllerProfile.FindProfile(p_ControladorMIDIRecibido.Modelo);
 
             this.layout = (Mode)ConstantTable.Get(22832);
         }
@@ -139,7 +140,7 @@ namespace App.Midi
 			if (MidiController == null)
 				return "";
 
-			return ControllerTextReader.Invoke(MidiController);
+			return MidiController.Nombre;
 		}
 		#endregion
 
@@ -193,7 +194,7 @@ namespace App.Midi
 
                     // This pause after the device starts receiving is the same minimum delay used
                     // in Stop after the output is released.
-                    ValueHolder1210.Invoke(MinimumDelay);
+                    Thread.Sleep(MinimumDelay);
 
                     StartUpdates();
 
@@ -222,8 +223,8 @@ namespace App.Midi
 		{
 			if(waitingForSysEx)
             {
-                if ((int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22688) ||
-                        (int)ControllerModelReader.Invoke(MidiController) == ConstantTable.Get(22692))
+                if ((int)MidiController.Modelo == ConstantTable.Get(22688) ||
+                        (int)MidiController.Modelo == ConstantTable.Get(22692))
                 {
                     // The length is tested before the indexed read, so a shorter message is ignored
                     // instead of throwing.
@@ -233,7 +234,7 @@ namespace App.Midi
                         firstSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22712)];
                         secondSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22716)];
                         thirdSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22720)];
-                        SetOutputState(ControllerFlagReader.Invoke(MidiController));
+                        SetOutputState(MidiController.KorgModoNativo);
                     }
                 }
             }
@@ -253,7 +254,7 @@ namespace App.Midi
             waitingForSysEx = ConstantTable.Get(22756) != 0;
             if (Transmitter != null)
             {
-                if (ControllerFlagReader.Invoke(MidiController))
+                if (MidiController.KorgModoNativo)
                     SetOutputState(ConstantTable.Get(22760) != 0);
                 Transmitter.Close();
                 Transmitter = null;
@@ -278,7 +279,7 @@ namespace App.Midi
                         // Output is released and given the minimum delay before the input device
                         // is cleared and closed.
                         ReleaseOutput();
-                        ValueHolder1210.Invoke(MinimumDelay);
+                        Thread.Sleep(MinimumDelay);
                     }
 
                     if (InputDevice2 != null)
@@ -312,7 +313,7 @@ namespace App.Midi
 
             ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
             StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22768));
-            NumberSetter.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Control);
+            p_ControlMIDIMensajeRegistrado.Direccion = (int)p_MensajeRecibido.Control;
             // A channel is set on the control only when this flag is false; otherwise the control
             // matches on any channel.
             if (StaticHolder12.Invoke(MidiController) == false)
@@ -344,7 +345,7 @@ namespace App.Midi
 
 			ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
 			StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22784));
-			NumberSetter.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Number);
+			p_ControlMIDIMensajeRegistrado.Direccion = (int)p_MensajeRecibido.Number;
 			if (StaticHolder12.Invoke(MidiController) == false)
 				StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22788));
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_Velocity, null));
@@ -384,7 +385,7 @@ namespace App.Midi
 		public virtual void UpdateFromMessage(ControlMIDI p_ControlMIDIRecibido)
 		{
 			string key = p_ControlMIDIRecibido.Describe();
-			if(ControlNumberReader.Invoke(p_ControlMIDIRecibido) == CurrentNumber)
+			if(p_ControlMIDIRecibido.Shift == CurrentNumber)
             {
 				if(Bindings[EffectiveValue].ContainsKey(key))
 				{
@@ -399,7 +400,7 @@ namespace App.Midi
 		
 		protected virtual void ApplyRelativeValue(ControlMIDI p_ControlMIDIRecibido)
 		{
-			DispatchValue(p_ControlMIDIRecibido, (int)MinValueReader.Invoke(p_ControlMIDIRecibido));
+			DispatchValue(p_ControlMIDIRecibido, (int)p_ControlMIDIRecibido.ValorMin);
 		}
 		#endregion
 
@@ -407,7 +408,7 @@ namespace App.Midi
 		
 		protected virtual void ApplyAbsoluteValue(ControlMIDI p_ControlMIDIRecibido)
 		{
-			DispatchValue(p_ControlMIDIRecibido, (int)MaxValueReader.Invoke(p_ControlMIDIRecibido));
+			DispatchValue(p_ControlMIDIRecibido, (int)p_ControlMIDIRecibido.ValorMax);
 		}
 		#endregion
 
@@ -426,7 +427,7 @@ namespace App.Midi
                 // When the port is disabled, nothing is sent and nothing is stored.
                 if (OutputPort.IsEnabled)
                 {
-                    if (ControlNumberReader.Invoke(p_ControlMIDIRecibido) == CurrentNumber)
+                    if (p_ControlMIDIRecibido.Shift == CurrentNumber)
                     {
                         if (p_Activado)
                             ApplyAbsoluteValue(p_ControlMIDIRecibido);
@@ -436,7 +437,7 @@ namespace App.Midi
 
                     if (p_GuardarEnElDiccionario)
                     {
-                        int? number = ControlNumberReader.Invoke(p_ControlMIDIRecibido);
+                        int? number = p_ControlMIDIRecibido.Shift;
                         Bindings[number.HasValue ?
                             number.Value : ConstantTable.Get(22808)][p_ControlMIDIRecibido.Describe()] =
                             new BindingEntry(p_ControlMIDIRecibido, p_Activado);
@@ -464,7 +465,7 @@ namespace App.Midi
                 {
                     Stage stage;
 
-                    stage = (Stage)(ChannelReader.Invoke(p_ControlMIDIRecibido).Value - ConstantTable.Get(22812));
+                    stage = (Stage)(p_ControlMIDIRecibido.Canal.Value - ConstantTable.Get(22812));
 
 
                     if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22816))
@@ -473,15 +474,15 @@ namespace App.Midi
                         // offset, instead of a single message carrying zero.
                         if (p_Velocity == 0)
                         {
-                            Transmitter.Connect(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, ConstantTable.Get(22820));
-                            Transmitter.ConnectWithOffset(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, ConstantTable.Get(22824));
+                            Transmitter.Connect(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22820));
+                            Transmitter.ConnectWithOffset(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22824));
                         }
                         else
-                            Transmitter.Connect(stage, (ControlValue)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, p_Velocity);
+                            Transmitter.Connect(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
                     }
 
                     else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == 0)
-                        Transmitter.Submit(stage, (ErrorCode)ValueHolder107.Invoke(p_ControlMIDIRecibido).Value, p_Velocity);
+                        Transmitter.Submit(stage, (ErrorCode)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
 
                     else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22828))
                         Transmitter.Fill(stage, p_Velocity);
@@ -510,7 +511,7 @@ namespace App.Midi
 		/// </summary>
 		bool IsMatchingDevice(MidiDeviceEntry p_Entrada)
 		{
-			return string.Equals(ValueHolder742.Invoke(p_Entrada), ControllerIdReader.Invoke(MidiController));
+			return string.Equals(p_Entrada.Name, MidiController.NombreDispositivo);
 		}
 		#endregion
 

@@ -46,8 +46,8 @@ namespace App.Midi
             if ((ctrlMIDI = SingletonHolder76.Invoke(Mapping) as ControlMIDI) != null)
             {
                 // The minimum is applied before the maximum.
-                SliderMinimumSetter.Invoke(this.ValueSlider, MinValueReader.Invoke(ctrlMIDI) ?? ConstantTable.GetInt32(25836));
-                Delve.Invoke(this.ValueSlider, MaxValueReader.Invoke(ctrlMIDI) ?? ConstantTable.GetInt32(25840));
+                SliderMinimumSetter.Invoke(this.ValueSlider, ctrlMIDI.ValorMin ?? ConstantTable.GetInt32(25836));
+                Delve.Invoke(this.ValueSlider, ctrlMIDI.ValorMax ?? ConstantTable.GetInt32(25840));
             }
         }
 

@@ -105,7 +105,7 @@ namespace App.Midi
                     {
                         // Only mappings whose action name contains the derived fragment take part
                         // in feedback.
-                        List<Core.Modelo.Mapeado> mappings = controller.Mapeados.Where(mapping => mapping.Accion.NombreGUI_CBBox_Actual.Contains(Parser.Invoke(StringTable.Get(14848), ConstantTable.GetInt32(26440), StringTable.Get(14848).Length - ConstantTable.GetInt32(26444)))).ToList();
+                        List<Core.Modelo.Mapeado> mappings = controller.Mapeados.Where(mapping => mapping.Accion.NombreGUI_CBBox_Actual.Contains(StringTable.Get(14848).Substring(ConstantTable.GetInt32(26440), StringTable.Get(14848).Length - ConstantTable.GetInt32(26444)))).ToList();
                         Dictionary<Stage, Core.Modelo.ControlMIDI> feedback = new Dictionary<Stage, Core.Modelo.ControlMIDI>();
                         foreach (Core.Modelo.Mapeado mapping in mappings)
                         {
@@ -229,7 +229,7 @@ namespace App.Midi
                     hostWindow = window;
                 }
             }
-            WindowBinder.Initialize(hostWindow);
+            hostWindow.Activate();
             ControlMapper.ApplyMappings(configuration, controlMappers);
             foreach (ControlMapper mapper in controlMappers)
             {
@@ -444,7 +444,7 @@ namespace App.Midi
                     {
                         for (int i = ConstantTable.GetInt32(8044); i < ConstantTable.GetInt32(8052); i += ConstantTable.GetInt32(8048))
                         {
-                            string text = ValueHolder302.Invoke(labelPairs[i].nameBlock.Text);
+                            string text = labelPairs[i].nameBlock.Text.Trim();
                             packet.Write<string>(text);
                         }
                         for (int i = ConstantTable.GetInt32(8056); i < ConstantTable.GetInt32(8064); i += ConstantTable.GetInt32(8060))
@@ -511,7 +511,7 @@ namespace App.Midi
                 {
                     foreach (FrameworkElement element in pointerTracker.TrackedElements)
                     {
-                        PanControl.Invoke(element, new RoutedEventHandler(OnTrackedElementEvent));
+                        element.Loaded -= new RoutedEventHandler(OnTrackedElementEvent);
                     }
                 }
             }
@@ -911,7 +911,7 @@ namespace App.Midi
                 MessagePacket packet = dispatcher.CreateMessage(address);
                 if (pair != null)
                 {
-                    string text = ValueHolder302.Invoke(pair.nameBlock.Text);
+                    string text = pair.nameBlock.Text.Trim();
                     packet.Write<string>(text);
                     text = pair.valueBlock.Text;
                     packet.Write<string>(text);
@@ -1063,7 +1063,7 @@ namespace App.Midi
                             pointerTracker = new PointerTracker(trackerContext, dispatcher);
                         }
                         pointerTracker.TrackedElements.Add((FrameworkElement)element);
-                        ElementHandlerAttacher.Invoke((FrameworkElement)element, new RoutedEventHandler(OnTrackedElementEvent));
+                        ((FrameworkElement)element).Loaded += new RoutedEventHandler(OnTrackedElementEvent);
                     }
                 }
             }

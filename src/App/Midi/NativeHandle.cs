@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Resources;
+using System.Runtime.InteropServices;
 using System.Collections.ObjectModel;
 namespace App.Midi
 {
@@ -17,7 +18,7 @@ namespace App.Midi
             isOpen = ConstantTable.Get(18176) != 0;
         }
 
-        private static object syncRoot = ValueHolder1102.Invoke();
+        private static object syncRoot = new object();
         private static NativeHandle[] instances = null;
         /// <summary>
         /// Dropping the cached list makes the next read of Instances query the system again, so
@@ -45,7 +46,7 @@ namespace App.Midi
                     {
                         instances = LoadInstances();
                     }
-                    return Nook2.Invoke(instances);
+                    return new ReadOnlyCollection<NativeHandle>(instances);
                 }
             }
 
@@ -72,7 +73,7 @@ namespace App.Midi
             lock (this)
             {
                 EnsureClosed();
-                CheckResult(Native.OpenOutput(out handle, index, null, ToNativeSize.Invoke((ulong)ConstantTable.Get(18092))));
+                CheckResult(Native.OpenOutput(out handle, index, null, (nuint)ConstantTable.Get(18092)));
                 isOpen = ConstantTable.Get(18096) != 0;
             }
         }
@@ -163,13 +164,13 @@ namespace App.Midi
             {
                 EnsureOpen();
                 nint buffer = default(nint);
-                uint headerSize = (uint)TypeSize.Invoke(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle));
+                uint headerSize = (uint)Marshal.SizeOf(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle));
                 Native.ByteBuffer header;
                 header = default(Native.ByteBuffer);
-                header.Data = AllocMemory.Invoke(data.Length);
+                header.Data = Marshal.AllocHGlobal(data.Length);
                 for (int i = ConstantTable.Get(18144); i < data.Length; i += ConstantTable.Get(18148))
                 {
-                    WriteByteAt.Invoke(header.Data, i, data[i]);
+                    Marshal.WriteByte(header.Data, i, data[i]);
                 }
                 // BufferLength and BytesRecorded both carry the full array length, so the whole
                 // block is sent as one message.
@@ -180,11 +181,11 @@ namespace App.Midi
                 {
                     // If allocating the header block fails, the data block allocated above is
                     // released first so it does not leak.
-                    buffer = AllocMemory.Invoke(TypeSize.Invoke(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle)));
+                    buffer = Marshal.AllocHGlobal(Marshal.SizeOf(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle)));
                 }
                 catch (Exception)
                 {
-                    Insignia.Invoke(header.Data);
+                    Marshal.FreeHGlobal(header.Data);
                     throw;
                 }
                 try
@@ -192,12 +193,12 @@ namespace App.Midi
                     // The header is copied into unmanaged memory because the native calls read it
                     // through a pointer; if the copy fails, both allocations are released before
                     // rethrowing.
-                    CopyToPointer.Invoke(header, buffer, ConstantTable.Get(18156) != 0);
+                    Marshal.StructureToPtr(header, buffer, ConstantTable.Get(18156) != 0);
                 }
                 catch (Exception)
                 {
-                    Insignia.Invoke(header.Data);
-                    Insignia.Invoke(buffer);
+                    Marshal.FreeHGlobal(header.Data);
+                    Marshal.FreeHGlobal(buffer);
                     throw;
                 }
                 // The header must be prepared before the long message is sent and unprepared
@@ -221,8 +222,8 @@ namespace App.Midi
                 }
                 // Both unmanaged blocks are released before a failure of any of the three native
                 // calls is thrown.
-                Insignia.Invoke(header.Data);
-                Insignia.Invoke(buffer);
+                Marshal.FreeHGlobal(header.Data);
+                Marshal.FreeHGlobal(buffer);
                 CheckResult(result);
             }
         }
@@ -244,7 +245,7 @@ namespace App.Midi
         {
             if (result != Native.ResultCode.NoError)
             {
-                StringBuilder text = ValueHolder552.Invoke(ConstantTable.Get(18164));
+                StringBuilder text = new StringBuilder(ConstantTable.Get(18164));
                 result = Native.GetErrorText(result, text);
                 if (result != Native.ResultCode.NoError)
                 {
@@ -262,7 +263,7 @@ namespace App.Midi
         {
             if (!isOpen)
             {
-                throw Exceptions.Invoke(StringTable.Get(94778));
+                throw new InvalidOperationException(StringTable.Get(94778));
             }
         }
 
@@ -270,7 +271,7 @@ namespace App.Midi
         {
             if (isOpen)
             {
-                throw Exceptions.Invoke(StringTable.Get(94809));
+                throw new InvalidOperationException(StringTable.Get(94809));
             }
         }
 
@@ -286,8 +287,8 @@ namespace App.Midi
             {
                 Native.HandleOwner caps;
                 caps = default(Native.HandleOwner);
-                Native.GetDeviceCaps(StaticHolder09.Invoke(i), out caps);
-                result[(int)i] = new NativeHandle(StaticHolder09.Invoke(i), caps);
+                Native.GetDeviceCaps(i, out caps);
+                result[(int)i] = new NativeHandle(i, caps);
             }
             return result;
         }

@@ -68,7 +68,7 @@ namespace App.Midi
 				bool flag = ConstantTable.GetInt32(16800) != 0;
 				try
 				{
-					LockEnter.Invoke(timeLock, ref flag);
+					Monitor.Enter(timeLock, ref flag);
 					// The clock in ticks is the stopwatch reading plus the offset, divided by ms
 					// per tick. The offset carries the position across rate changes.
 					return (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
@@ -77,7 +77,7 @@ namespace App.Midi
 				{
 					if (flag)
 					{
-						LockExit.Invoke(timeLock);
+						Monitor.Exit(timeLock);
 					}
 				}
 			}
@@ -91,14 +91,14 @@ namespace App.Midi
 				bool flag = ConstantTable.GetInt32(16804) != 0;
 				try
 				{
-					LockEnter.Invoke(timeLock, ref flag);
+					Monitor.Enter(timeLock, ref flag);
 					return _rate;
 				}
 				finally
 				{
 					if (flag)
 					{
-						LockExit.Invoke(timeLock);
+						Monitor.Exit(timeLock);
 					}
 				}
 			}
@@ -108,7 +108,7 @@ namespace App.Midi
 				bool flag = ConstantTable.GetInt32(16808) != 0;
 				try
 				{
-					LockEnter.Invoke(timeLock, ref flag);
+					Monitor.Enter(timeLock, ref flag);
 					float num = value;
 					float num2 = ConstantTable.GetSingle(16812) / num;
 					long num3 = Lantern.Run(_stopwatch);
@@ -125,14 +125,14 @@ namespace App.Midi
 				{
 					if (flag)
 					{
-						LockExit.Invoke(timeLock);
+						Monitor.Exit(timeLock);
 					}
 				}
 				timeLock = _queueLock;
 				flag = ConstantTable.GetInt32(16816) != 0;
 				try
 				{
-					LockEnter.Invoke(timeLock, ref flag);
+					Monitor.Enter(timeLock, ref flag);
 					// Called after the rate change so the worker thread, which may be sleeping on
 					// a delay computed with the old ms per tick, works out its wait again.
 					SingletonHolder105.Invoke(_queueLock);
@@ -141,7 +141,7 @@ namespace App.Midi
 				{
 					if (flag)
 					{
-						LockExit.Invoke(timeLock);
+						Monitor.Exit(timeLock);
 					}
 				}
 			}
@@ -161,14 +161,14 @@ namespace App.Midi
 				bool flag = ConstantTable.GetInt32(16824) != 0;
 				try
 				{
-					LockEnter.Invoke(obj, ref flag);
+					Monitor.Enter(obj, ref flag);
 					return _running;
 				}
 				finally
 				{
 					if (flag)
 					{
-						LockExit.Invoke(obj);
+						Monitor.Exit(obj);
 					}
 				}
 			}
@@ -178,17 +178,17 @@ namespace App.Midi
 		{
 			if (_isWorkerThread)
 			{
-				throw Exceptions.Invoke(StringTable.Get(89610));
+				throw new InvalidOperationException(StringTable.Get(89610));
 			}
 			object obj = _stateLock;
 			bool flag = ConstantTable.GetInt32(16828) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 
 				if (_running)
 				{
-					throw Exceptions.Invoke(StringTable.Get(89610));
+					throw new InvalidOperationException(StringTable.Get(89610));
 				}
 				Espy.Run(_stopwatch);
 				_stopRequested = ConstantTable.GetInt32(16832) != 0;
@@ -202,7 +202,7 @@ namespace App.Midi
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}
@@ -211,13 +211,13 @@ namespace App.Midi
 		{
 			if (_isWorkerThread)
 			{
-				throw Exceptions.Invoke(StringTable.Get(89655));
+				throw new InvalidOperationException(StringTable.Get(89655));
 			}
 			object obj = _stateLock;
 			bool flag = ConstantTable.GetInt32(16840) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 
 				if (_running)
 				{
@@ -227,7 +227,7 @@ namespace App.Midi
 					{
 						// The stop flag is set and the worker signalled under the queue lock. The
 						// worker reads the flag under the same lock, so it cannot miss the signal.
-						LockEnter.Invoke(obj2, ref flag2);
+						Monitor.Enter(obj2, ref flag2);
 						_stopRequested = ConstantTable.GetInt32(16848) != 0;
 						SingletonHolder105.Invoke(_queueLock);
 					}
@@ -235,7 +235,7 @@ namespace App.Midi
 					{
 						if (flag2)
 						{
-							LockExit.Invoke(obj2);
+							Monitor.Exit(obj2);
 						}
 					}
 					// Join happens while the state lock is still held, so Start cannot create a
@@ -246,13 +246,13 @@ namespace App.Midi
 					_running = ConstantTable.GetInt32(16852) != 0;
 					return;
 				}
-				throw Exceptions.Invoke(StringTable.Get(89744));
+				throw new InvalidOperationException(StringTable.Get(89744));
 			}
 			finally
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}
@@ -261,18 +261,18 @@ namespace App.Midi
 		{
 			if (_isWorkerThread)
 			{
-				throw Exceptions.Invoke(StringTable.Get(89787));
+				throw new InvalidOperationException(StringTable.Get(89787));
 			}
 			object obj = _stateLock;
 			bool flag = ConstantTable.GetInt32(16856) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 				// Reset is refused while running because it rewrites the offset and clears the
 				// queue that the worker reads.
 				if (_running)
 				{
-					throw Exceptions.Invoke(StringTable.Get(89787));
+					throw new InvalidOperationException(StringTable.Get(89787));
 				}
 				SingletonHolder97.Run(_stopwatch);
 				_offset = ConstantTable.GetInt32(16860);
@@ -280,7 +280,7 @@ namespace App.Midi
 				bool flag2 = ConstantTable.GetInt32(16864) != 0;
 				try
 				{
-					LockEnter.Invoke(obj2, ref flag2);
+					Monitor.Enter(obj2, ref flag2);
 					_queue.Clear();
 					SingletonHolder105.Invoke(_queueLock);
 					return;
@@ -289,7 +289,7 @@ namespace App.Midi
 				{
 					if (flag2)
 					{
-						LockExit.Invoke(obj2);
+						Monitor.Exit(obj2);
 					}
 				}
 			}
@@ -297,7 +297,7 @@ namespace App.Midi
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}
@@ -308,7 +308,7 @@ namespace App.Midi
 			bool flag = ConstantTable.GetInt32(16868) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 				_queue.Add(item);
 				SingletonHolder105.Invoke(_queueLock);
 			}
@@ -316,7 +316,7 @@ namespace App.Midi
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}
@@ -327,7 +327,7 @@ namespace App.Midi
 			bool flag = ConstantTable.GetInt32(16872) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 				List<WorkItem>.Enumerator enumerator;
 				// When the offset equals the constant, items are added as they are; otherwise each
 				// item is shifted by timeOffset first.
@@ -371,7 +371,7 @@ namespace App.Midi
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}
@@ -399,7 +399,7 @@ namespace App.Midi
 			bool flag = ConstantTable.GetInt32(16888) != 0;
 			try
 			{
-				LockEnter.Invoke(obj, ref flag);
+				Monitor.Enter(obj, ref flag);
 				while (true)
 				{
 					if (_stopRequested)
@@ -448,7 +448,7 @@ namespace App.Midi
 			{
 				if (flag)
 				{
-					LockExit.Invoke(obj);
+					Monitor.Exit(obj);
 				}
 			}
 		}

@@ -566,7 +566,7 @@ namespace App.Midi
                     // The number text starts at start, so it includes the leading marker
                     // character. For example, with three blanks and a four-character run, start is
                     // 3 and the length is index - start = 4.
-                    string number = Parser.Substring(text, start, index - start);
+                    string number = text.Substring(start, index - start);
                     string suffix = MatchAny(NumberSuffixes, text, ref index);
                     if (suffix == null)
                     {
@@ -632,10 +632,10 @@ namespace App.Midi
                     // it.
                     if (index > start + ConstantTable.Get(488))
                     {
-                        result = Parser.Substring(text, start, index - start);
+                        result = text.Substring(start, index - start);
                     }
                 }
-                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(NameFormatter.Format(Parser.Substring(text, index, ConstantTable.Get(492))), StringTable.Get(1390)))
+                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(NameFormatter.Format(text.Substring(index, ConstantTable.Get(492))), StringTable.Get(1390)))
                 {
                     // Skips to the closing character and past it. When there is no closing
                     // character, the cursor ends at the end of the text. Either way the result is

@@ -111,12 +111,12 @@ namespace App.Midi
                 // The title must be read first, because the lookup below depends on
                 // nombreElemento.
                 LeerNombreElemento();
-                panel = (FrameworkElement)ControlsHelper.FindChild(elementoRaiz, StringTable.Get(36675));
+                panel = VisualTreeExtensions.FindChild(elementoRaiz, StringTable.Get(36675));
                 if (panel == null)
                 {
                     // Falls back to a second child name when the first is not present in this
                     // window's template.
-                    panel = (FrameworkElement)ControlsHelper.FindChild(elementoRaiz, StringTable.Get(36708));
+                    panel = VisualTreeExtensions.FindChild(elementoRaiz, StringTable.Get(36708));
                 }
                 if (panel != null)
                 {
@@ -173,7 +173,7 @@ namespace App.Midi
         /// </summary>
         void LeerNombreElemento()
         {
-            TextBlock titulo = ControlsHelper.FindChild(elementoRaiz, StringTable.Get(35274)) as TextBlock;
+            TextBlock titulo = VisualTreeExtensions.FindChild(elementoRaiz, StringTable.Get(35274)) as TextBlock;
             nombreElemento = titulo == null ? null : titulo.Text;
         }
 
@@ -420,7 +420,7 @@ namespace App.Midi
             {
                 // The visible containers are read again on each pass, because every scroll
                 // realizes a different range. An empty list throws here.
-                List<DependencyObject> visibles = ControlsHelper.FindChildren(panel, StringTable.Get(36035));
+                List<DependencyObject> visibles = VisualTreeExtensions.FindVisualChildren(panel, StringTable.Get(36035));
                 DependencyObject primero = visibles[ConstantTable.GetInt32(8652)];
                 DependencyObject ultimo = visibles[visibles.Count - ConstantTable.GetInt32(8656)];
                 int indicePrimero = generador.IndexFromContainer(primero);
