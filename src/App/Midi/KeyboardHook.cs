@@ -13,13 +13,13 @@ namespace App.Midi
 public class KeyboardHook:InputDevice
 {
 private static System.Windows.Window window;
-private static bool fallbackEnabled;
+private static bool useGlobalHook;
 private static List<System.Windows.Input.Key> ignoredKeys=new List<System.Windows.Input.Key>{Key.LeftCtrl,Key.RightCtrl,Key.LeftShift,Key.RightShift,Key.LeftAlt,Key.RightAlt};
 private Dictionary<Key, Core.Modelo.ControlTeclado> pressedKeys=
 new Dictionary<Key, Core.Modelo.ControlTeclado>();
 public KeyboardHook()
 {
-this.layout=(Mode)ConstantTable.GetInt(22976);
+this.deviceType=(Mode)ConstantTable.GetInt(22976);
 this.key=StringTable.GetString(42147);
 // Keyboard controls tell a press from a release by the values this hook sends.
 Core.Modelo.ControlTeclado.MaxKeyCode=ConstantTable.GetInt(22952);
@@ -28,11 +28,11 @@ Core.Modelo.ControlTeclado.MinKeyCode=ConstantTable.GetInt(22960);
 /// <summary>
 /// Indica si el teclado se pulsa con todas las ventanas del programa o sólo con una concreta.
 /// </summary>
-public static bool FallbackEnabled
+public static bool UseGlobalHook
 {
 get
 {
-return fallbackEnabled;
+return useGlobalHook;
 }
 }
 /// <summary>
@@ -51,9 +51,9 @@ return ignoredKeys;
 /// </summary>
 public static InputDevice Create()
 {
-if(FallbackEnabled)
+if(UseGlobalHook)
 {
-return new DeferredKeyboardHook();
+return new GlobalKeyboardHook();
 }
 return new KeyboardHook();
 }
@@ -147,11 +147,11 @@ isActive=ConstantTable.GetInt(22972)!=0;
 /// Inicializa la clase.
 /// </summary>
 public static void Initialize(System.Windows.Window targetWindow,
-bool fallback)
+bool globalHook)
 {
 window=targetWindow;
-fallbackEnabled=fallback;
-if(!fallback)
+useGlobalHook=globalHook;
+if(!globalHook)
 {
 if(targetWindow==null)
 {

@@ -37,7 +37,7 @@ namespace App.Midi
         private Window hostWindow;
         private PointerTracker pointerTracker;
         private Core.Modelo.Configuracion configuration;
-        private DeferredKeyboardHook keyboardHook;
+        private GlobalKeyboardHook keyboardHook;
         private List<Core.Modelo.Accion> availableActions;
         private List<Core.Modelo.Accion> pendingActions;
         private DispatcherTimer actionTimer;
@@ -72,7 +72,7 @@ namespace App.Midi
             this.useWindowResources = useWindowResources;
             // Snapshots, labels and thumbnails go to the OSC clients of the companion app.
             oscEnabled = configuration.HabServidorOSCSolvoTraApp;
-            keyboardHook = inputManager.Devices.OfType<DeferredKeyboardHook>().FirstOrDefault();
+            keyboardHook = inputManager.Devices.OfType<GlobalKeyboardHook>().FirstOrDefault();
             // Mappings are grouped by action name, which is the key ProcessControl builds for a
             // control index.
             mappingsByKey = configuration.DispositivosEntrada.SelectMany(device => device.Mapeados).GroupBy(mapping => mapping.Accion.NombreGUI_CBBox_Actual).ToDictionary(group => group.Key, group => group.ToList());

@@ -11,7 +11,7 @@ namespace App.Midi
 /// <summary>
 /// Clase que gestiona el teclado físico a través de un hook global del sistema.
 /// </summary>
-internal class DeferredKeyboardHook:InputDevice
+internal class GlobalKeyboardHook:InputDevice
 {
 private KeyboardMonitor monitor;
 private bool secondModifierPressed=false;
@@ -21,9 +21,9 @@ private Dictionary<Key, Core.Modelo.ControlTeclado> pressedKeys=
 new Dictionary<Key, Core.Modelo.ControlTeclado>();
 private Dictionary<Key, bool> handledKeys=new Dictionary<Key, bool>();
 private object syncRoot=new Object();
-public DeferredKeyboardHook()
+public GlobalKeyboardHook()
 {
-this.layout=(Mode)ConstantTable.GetInt(23128);
+this.deviceType=(Mode)ConstantTable.GetInt(23128);
 this.key=StringTable.GetString(42147);
 // Keyboard controls tell a press from a release by the values this hook sends.
 Core.Modelo.ControlTeclado.MaxKeyCode=ConstantTable.GetInt(23048);
