@@ -14,8 +14,8 @@ namespace App.Midi
         public virtual string Label { get { return key; } }
 
 
-        protected Mode layout;
-        public Mode Layout { get { return layout; } }
+        protected Mode deviceType;
+        public Mode DeviceType { get { return deviceType; } }
 
         /// <summary>
         /// Nullable, so a device can be left neither enabled nor disabled.

@@ -11,7 +11,7 @@ class KeyHookStub:InputDevice
 {
 public KeyHookStub()
 {
-this.layout=(Mode)ConstantTable.GetInt(22920);
+this.deviceType=(Mode)ConstantTable.GetInt(22920);
 }
 public override bool Initialize()
 {

@@ -789,7 +789,7 @@ namespace App.Midi
                         {
                             if (!device.IsActive)
                             {
-                                if (device.Layout == Mode.None)
+                                if (device.DeviceType == Mode.None)
                                 {
                                     MessageDisplayer.Show(this, AppRuntime.Translator.Labels[ConstantTable.GetInt32(10944)]);
                                 }

@@ -17,7 +17,7 @@ namespace App.Midi
 
             this.OutputPort = ControllerProfile.FindProfile(p_ControladorMIDIRecibido.Modelo);
 
-            this.layout = (Mode)ConstantTable.Get(22832);
+            this.deviceType = (Mode)ConstantTable.Get(22832);
         }
 
 

@@ -53,7 +53,7 @@ namespace App.Midi
         public OscDispatcher(ServidorOSC Connection)
         {
             key = StringTable.GetString(18460);
-            layout = (Mode)ConstantTable.GetInt32(21548);
+            deviceType = (Mode)ConstantTable.GetInt32(21548);
             _servidorOSCModelo = Connection;
             this.feedbackTargets = new List<TargetEntry>();
             foreach(OscSendTarget sendTarget in _servidorOSCModelo.OscSendTargets)
