@@ -16,7 +16,7 @@ namespace App.Midi
 
         public Exception Exception
         {
-            get { return (exception); }
+            get { return exception; }
         }
 
     }

@@ -3,7 +3,7 @@ using System;
 namespace App.Midi
 {
 	/// <summary>
-	/// An action a RateLimiter runs at a time given in its ticks.
+	/// An action a TickScheduler runs at a time given in its ticks.
 	/// </summary>
 	public class WorkItem
 	{

@@ -4,8 +4,8 @@ using System.Linq;
 namespace App.Midi
 {
 	/// <summary>
-	/// The items of a RateLimiter ordered by time; items with the same time keep the order they
-	/// were added in. Not thread-safe: RateLimiter guards it with its queue lock.
+	/// The items of a TickScheduler ordered by time; items with the same time keep the order they
+	/// were added in. Not thread-safe: TickScheduler guards it with its queue lock.
 	/// </summary>
 	public class WorkQueue
 	{

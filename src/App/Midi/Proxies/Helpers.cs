@@ -7,7 +7,7 @@ using System.Threading;
 using System.Xml;
 
 // Proxies of the helper and library files: the XML converter (ElementParser, TemplateParser),
-// PatternMatch, RateLimiter, Matrix2, Timestamp and Guard.
+// PatternMatch, TickScheduler, Matrix2, Timestamp and Guard.
 namespace App.Midi
 {
     // --- ElementParser ---
@@ -534,7 +534,7 @@ namespace App.Midi
         }
     }
 
-    // --- RateLimiter ---
+    // --- TickScheduler ---
 
     internal static class SingletonHolder105
     {

@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace App.Midi
 {
-	public class RateLimiter
+	public class TickScheduler
 	{
 		private object _timeLock;
 
@@ -34,7 +34,7 @@ namespace App.Midi
 		[ThreadStatic]
 		private static bool _isWorkerThread;
 
-		public RateLimiter(float rate)
+		public TickScheduler(float rate)
 		{
 			if (rate <= ConstantTable.GetSingle(16896))
 			{
@@ -64,20 +64,20 @@ namespace App.Midi
 				{
 					return _currentTime;
 				}
-				object timeLock = _timeLock;
-				bool flag = ConstantTable.GetInt32(16800) != 0;
+				object lockObject = _timeLock;
+				bool lockTaken = ConstantTable.GetInt32(16800) != 0;
 				try
 				{
-					Monitor.Enter(timeLock, ref flag);
+					Monitor.Enter(lockObject, ref lockTaken);
 					// The clock in ticks is the stopwatch reading plus the offset, divided by ms
 					// per tick. The offset carries the position across rate changes.
 					return (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
 				}
 				finally
 				{
-					if (flag)
+					if (lockTaken)
 					{
-						Monitor.Exit(timeLock);
+						Monitor.Exit(lockObject);
 					}
 				}
 			}
@@ -87,61 +87,60 @@ namespace App.Midi
 		{
 			get
 			{
-				object timeLock = _timeLock;
-				bool flag = ConstantTable.GetInt32(16804) != 0;
+				object lockObject = _timeLock;
+				bool lockTaken = ConstantTable.GetInt32(16804) != 0;
 				try
 				{
-					Monitor.Enter(timeLock, ref flag);
+					Monitor.Enter(lockObject, ref lockTaken);
 					return _rate;
 				}
 				finally
 				{
-					if (flag)
+					if (lockTaken)
 					{
-						Monitor.Exit(timeLock);
+						Monitor.Exit(lockObject);
 					}
 				}
 			}
 			set
 			{
-				object timeLock = _timeLock;
-				bool flag = ConstantTable.GetInt32(16808) != 0;
+				object lockObject = _timeLock;
+				bool lockTaken = ConstantTable.GetInt32(16808) != 0;
 				try
 				{
-					Monitor.Enter(timeLock, ref flag);
-					float num = value;
-					float num2 = ConstantTable.GetSingle(16812) / num;
-					long num3 = Lantern.Run(_stopwatch);
+					Monitor.Enter(lockObject, ref lockTaken);
+					float msPerTick = ConstantTable.GetSingle(16812) / value;
+					long elapsedMs = Lantern.Run(_stopwatch);
 					// Rebases the offset so the elapsed time in ticks stays the same across the
 					// rate change: the old tick position times the new ms per tick, minus the raw
 					// stopwatch reading. Without this the playback position would jump whenever
 					// the rate changes.
-					long num4 = (long)((num3 + _offset) / _msPerTick * num2) - num3;
-					_rate = num;
-					_msPerTick = num2;
-					_offset = num4;
+					long offset = (long)((elapsedMs + _offset) / _msPerTick * msPerTick) - elapsedMs;
+					_rate = value;
+					_msPerTick = msPerTick;
+					_offset = offset;
 				}
 				finally
 				{
-					if (flag)
+					if (lockTaken)
 					{
-						Monitor.Exit(timeLock);
+						Monitor.Exit(lockObject);
 					}
 				}
-				timeLock = _queueLock;
-				flag = ConstantTable.GetInt32(16816) != 0;
+				lockObject = _queueLock;
+				lockTaken = ConstantTable.GetInt32(16816) != 0;
 				try
 				{
-					Monitor.Enter(timeLock, ref flag);
+					Monitor.Enter(lockObject, ref lockTaken);
 					// Called after the rate change so the worker thread, which may be sleeping on
 					// a delay computed with the old ms per tick, works out its wait again.
 					SingletonHolder105.Invoke(_queueLock);
 				}
 				finally
 				{
-					if (flag)
+					if (lockTaken)
 					{
-						Monitor.Exit(timeLock);
+						Monitor.Exit(lockObject);
 					}
 				}
 			}
@@ -157,18 +156,18 @@ namespace App.Midi
 				{
 					return ConstantTable.GetInt32(16820) != 0;
 				}
-				object obj = _stateLock;
-				bool flag = ConstantTable.GetInt32(16824) != 0;
+				object lockObject = _stateLock;
+				bool lockTaken = ConstantTable.GetInt32(16824) != 0;
 				try
 				{
-					Monitor.Enter(obj, ref flag);
+					Monitor.Enter(lockObject, ref lockTaken);
 					return _running;
 				}
 				finally
 				{
-					if (flag)
+					if (lockTaken)
 					{
-						Monitor.Exit(obj);
+						Monitor.Exit(lockObject);
 					}
 				}
 			}
@@ -180,11 +179,11 @@ namespace App.Midi
 			{
 				throw new InvalidOperationException(StringTable.Get(89610));
 			}
-			object obj = _stateLock;
-			bool flag = ConstantTable.GetInt32(16828) != 0;
+			object lockObject = _stateLock;
+			bool lockTaken = ConstantTable.GetInt32(16828) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 
 				if (_running)
 				{
@@ -200,9 +199,9 @@ namespace App.Midi
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
@@ -213,29 +212,29 @@ namespace App.Midi
 			{
 				throw new InvalidOperationException(StringTable.Get(89655));
 			}
-			object obj = _stateLock;
-			bool flag = ConstantTable.GetInt32(16840) != 0;
+			object lockObject = _stateLock;
+			bool lockTaken = ConstantTable.GetInt32(16840) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 
 				if (_running)
 				{
-					object obj2 = _queueLock;
-					bool flag2 = ConstantTable.GetInt32(16844) != 0;
+					object queueLockObject = _queueLock;
+					bool queueLockTaken = ConstantTable.GetInt32(16844) != 0;
 					try
 					{
-						// The stop flag is set and the worker signalled under the queue lock. The
-						// worker reads the flag under the same lock, so it cannot miss the signal.
-						Monitor.Enter(obj2, ref flag2);
+						// The stop lockTaken is set and the worker signalled under the queue lock. The
+						// worker reads the lockTaken under the same lock, so it cannot miss the signal.
+						Monitor.Enter(queueLockObject, ref queueLockTaken);
 						_stopRequested = ConstantTable.GetInt32(16848) != 0;
 						SingletonHolder105.Invoke(_queueLock);
 					}
 					finally
 					{
-						if (flag2)
+						if (queueLockTaken)
 						{
-							Monitor.Exit(obj2);
+							Monitor.Exit(queueLockObject);
 						}
 					}
 					// Join happens while the state lock is still held, so Start cannot create a
@@ -250,9 +249,9 @@ namespace App.Midi
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
@@ -263,11 +262,11 @@ namespace App.Midi
 			{
 				throw new InvalidOperationException(StringTable.Get(89787));
 			}
-			object obj = _stateLock;
-			bool flag = ConstantTable.GetInt32(16856) != 0;
+			object lockObject = _stateLock;
+			bool lockTaken = ConstantTable.GetInt32(16856) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 				// Reset is refused while running because it rewrites the offset and clears the
 				// queue that the worker reads.
 				if (_running)
@@ -276,58 +275,58 @@ namespace App.Midi
 				}
 				SingletonHolder97.Run(_stopwatch);
 				_offset = ConstantTable.GetInt32(16860);
-				object obj2 = _queueLock;
-				bool flag2 = ConstantTable.GetInt32(16864) != 0;
+				object queueLockObject = _queueLock;
+				bool queueLockTaken = ConstantTable.GetInt32(16864) != 0;
 				try
 				{
-					Monitor.Enter(obj2, ref flag2);
+					Monitor.Enter(queueLockObject, ref queueLockTaken);
 					_queue.Clear();
 					SingletonHolder105.Invoke(_queueLock);
 					return;
 				}
 				finally
 				{
-					if (flag2)
+					if (queueLockTaken)
 					{
-						Monitor.Exit(obj2);
+						Monitor.Exit(queueLockObject);
 					}
 				}
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
 
 		public void Enqueue(WorkItem item)
 		{
-			object obj = _queueLock;
-			bool flag = ConstantTable.GetInt32(16868) != 0;
+			object lockObject = _queueLock;
+			bool lockTaken = ConstantTable.GetInt32(16868) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 				_queue.Add(item);
 				SingletonHolder105.Invoke(_queueLock);
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
 
 		public void EnqueueAll(List<WorkItem> items, float timeOffset)
 		{
-			object obj = _queueLock;
-			bool flag = ConstantTable.GetInt32(16872) != 0;
+			object lockObject = _queueLock;
+			bool lockTaken = ConstantTable.GetInt32(16872) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 				List<WorkItem>.Enumerator enumerator;
 				// When the offset equals the constant, items are added as they are; otherwise each
 				// item is shifted by timeOffset first.
@@ -369,9 +368,9 @@ namespace App.Midi
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
@@ -385,8 +384,8 @@ namespace App.Midi
 			// The offset and ms per tick are read under the time lock, as a rate change sets both.
 			lock (_timeLock)
 			{
-				float num = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
-				return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - num) * _msPerTick));
+				float currentTicks = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
+				return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - currentTicks) * _msPerTick));
 			}
 		}
 
@@ -395,11 +394,11 @@ namespace App.Midi
 			// Marks this thread so the public members can tell calls made from inside a work item
 			// apart.
 			_isWorkerThread = ConstantTable.GetInt32(16884) != 0;
-			object obj = _queueLock;
-			bool flag = ConstantTable.GetInt32(16888) != 0;
+			object lockObject = _queueLock;
+			bool lockTaken = ConstantTable.GetInt32(16888) != 0;
 			try
 			{
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(lockObject, ref lockTaken);
 				while (true)
 				{
 					if (_stopRequested)
@@ -414,12 +413,12 @@ namespace App.Midi
 					}
 					else
 					{
-						long num = GetDelay(_queue.NextTime);
-						if (num > ConstantTable.GetInt32(16892))
+						long delay = GetDelay(_queue.NextTime);
+						if (delay > ConstantTable.GetInt32(16892))
 						{
 							// A timed wait for the delay; a signal that arrives first wakes it
 							// early, so the delay is recomputed.
-							SingletonHolder40.Invoke(_queueLock, (int)num);
+							SingletonHolder40.Invoke(_queueLock, (int)delay);
 						}
 						else
 						{
@@ -446,9 +445,9 @@ namespace App.Midi
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(lockObject);
 				}
 			}
 		}
