@@ -140,7 +140,7 @@ namespace App.Midi
         {
             // The extra capacity leaves room for the terminating null that GetWindowText writes;
             // it copies at most capacity - 1 characters.
-            StringBuilder title = new StringBuilder((int)NativeMethods.GetWindowTextLength(windowHandle) + ConstantTable.GetInt32(9744));
+            StringBuilder title = new StringBuilder(NativeMethods.GetWindowTextLength(windowHandle) + ConstantTable.GetInt32(9744));
             NativeMethods.GetWindowText(windowHandle, title, title.Capacity);
             return title.ToString();
         }
@@ -231,15 +231,11 @@ namespace App.Midi
 
                     if (processHandle != IntPtr.Zero)
                     {
-                        OperatingSystem operatingSystem = Environment.OSVersion;
-                        Version osVersion = operatingSystem.Version;
-                        int majorVersion = osVersion.Major;
-
                         bool modulesRead;
                         uint bytesNeeded;
                         // Major version 6 and later take the Ex call with the All filter, so both
                         // 32-bit and 64-bit modules are listed.
-                        if (majorVersion >= 6)
+                        if (Environment.OSVersion.Version.Major >= 6)
                         {
                             modulesRead = NativeMethods.EnumProcessModulesEx(processHandle, modules, bufferSize, out bytesNeeded, NativeMethods.ModuleFilter.All);
                         }
@@ -250,16 +246,14 @@ namespace App.Midi
 
                         if (modulesRead)
                         {
-                            ulong moduleBytes = bytesNeeded;
-                            int pointerSize = IntPtr.Size;
                             // bytesNeeded can exceed the buffer; with 8-byte pointers, 9000 bytes
                             // gives 1125 modules while only 1024 slots were filled, so the count
                             // stops at the buffer's length.
-                            uint moduleCount = (uint)Math.Min((long)moduleBytes / pointerSize, modules.Length);
+                            uint moduleCount = (uint)Math.Min((long)bytesNeeded / IntPtr.Size, modules.Length);
                             for (uint moduleIndex = 0U; moduleIndex < moduleCount; moduleIndex += 1)
                             {
                                 StringBuilder moduleFileName = new StringBuilder(260);
-                                NativeMethods.GetModuleFileNameEx(processHandle, modules[(int)moduleIndex], moduleFileName, moduleFileName.Capacity);
+                                NativeMethods.GetModuleFileNameEx(processHandle, modules[moduleIndex], moduleFileName, moduleFileName.Capacity);
                                 string modulePath = NameFormatter.Format(moduleFileName.ToString());
                                 if (is64BitPlatform)
                                 {

@@ -13,7 +13,7 @@ using SolvoTra.TitanOne;
 
 namespace App.Midi
 {
-    internal partial class WorkspaceThumbnail
+    internal partial class WorkspaceWindowAdapter
     {
         /// <summary>
         /// Maps the window title read from the element to its workspace window type. Some keys are
@@ -36,7 +36,7 @@ namespace App.Midi
         /// Built once per process, before any instance is created, so every instance shares one
         /// lookup.
         /// </summary>
-        static WorkspaceThumbnail()
+        static WorkspaceWindowAdapter()
         {
             ventanasPorNombre = new Dictionary<string, TiposVentanasWorkspaceEnum>();
             ventanasPorNombre[StringTable.Get(36093)] = (TiposVentanasWorkspaceEnum)ConstantTable.GetInt32(8724);
@@ -101,7 +101,7 @@ namespace App.Midi
         /// Otherwise generador stays null, and the methods that use it either fail inside their own
         /// try blocks or throw.
         /// </summary>
-        public WorkspaceThumbnail(FrameworkElement elemento, OscDispatcher oscDispatcher)
+        public WorkspaceWindowAdapter(FrameworkElement elemento, OscDispatcher oscDispatcher)
         {
             estadoPulsado = new Dictionary<string, bool>();
             elementoRaiz = elemento;
@@ -230,7 +230,7 @@ namespace App.Midi
                                 direccion = string.Concat(direccion, StringTable.Get(35887));
                                 break;
                         }
-                        direccion = string.Concat(direccion, string.Format(StringTable.Get(35908), (object)miniatura.Index));
+                        direccion = string.Concat(direccion, string.Format(StringTable.Get(35908), miniatura.Index));
 
                         // Payload order is PNG bytes, then width, then height. The receiver must
                         // read the fields in this same order.
@@ -312,7 +312,7 @@ namespace App.Midi
                         nombre += "Auto";
                     }
 
-                    System.Reflection.PropertyInfo propiedad = item.GetType().GetProperty(nombre);
+                    PropertyInfo propiedad = item.GetType().GetProperty(nombre);
                     if (propiedad != null)
                     {
                         if ((bool)propiedad.GetValue(item, null) == true)
@@ -341,26 +341,26 @@ namespace App.Midi
         /// is scrolled first and the lookup is retried. Nothing happens when the container still
         /// cannot be found.
         /// </summary>
-        void IniciarClicEnCanvasSegunWorker(int tipo, ClickAction wbType)
+        void IniciarClicEnCanvasSegunWorker(int indice, ClickAction accionClic)
         {
-            DependencyObject btnDestino = generador.ContainerFromIndex(tipo - ConstantTable.GetInt32(8608));
+            DependencyObject btnDestino = generador.ContainerFromIndex(indice - ConstantTable.GetInt32(8608));
 
             if (btnDestino == null)
             {
-                LlenarWorkers(tipo - ConstantTable.GetInt32(8612));
-                btnDestino = generador.ContainerFromIndex(tipo - ConstantTable.GetInt32(8616));
+                LlenarWorkers(indice - ConstantTable.GetInt32(8612));
+                btnDestino = generador.ContainerFromIndex(indice - ConstantTable.GetInt32(8616));
             }
 
             if (btnDestino != null)
             {
                 // Select raises only a mouse-down, which the button treats as the start of a long
                 // press. The Toggle path completes a click instead.
-                if (wbType == ClickAction.Select)
+                if (accionClic == ClickAction.Select)
                 {
                     IniciarLongPressPlaybackPool((FrameworkElement)btnDestino);
                     return;
                 }
-                if ((int)wbType == ConstantTable.GetInt32(8620))
+                if ((int)accionClic == ConstantTable.GetInt32(8620))
                 {
                     FrameworkElement elementoDestino = (FrameworkElement)btnDestino;
                     if (tipoVentana == TiposVentanasWorkspaceEnum.Colors)
@@ -378,7 +378,7 @@ namespace App.Midi
         /// Sends a key sequence: a release first, so no earlier key stays held, then the main key
         /// with Alt and Shift, then the modifiers mapped to the index, then a final release.
         /// </summary>
-        void IniciarClicConModifiers(int tipo)
+        void IniciarClicConModifiers(int indice)
         {
             AccionShortcut release = new AccionShortcut();
             release.Key = (Key)ConstantTable.GetInt32(8624);
@@ -390,16 +390,16 @@ namespace App.Midi
             accion.Shift = ConstantTable.GetInt32(8636) != 0;
             Publicar.EjecutarClicDesdeConsoleButton(accion, null);
 
-            foreach (Key modifier in Publicar.ObtenerModifiersSegunIndice(tipo))
+            foreach (Key modifier in Publicar.ObtenerModifiersSegunIndice(indice))
             {
                 AccionShortcut accionModifier = new AccionShortcut();
                 accionModifier.Key = modifier;
                 Publicar.EjecutarClicDesdeConsoleButton(accionModifier, null);
             }
 
-            AccionShortcut release0 = new AccionShortcut();
-            release0.Key = (Key)ConstantTable.GetInt32(8640);
-            Publicar.EjecutarClicDesdeConsoleButton(release0, null);
+            AccionShortcut finalRelease = new AccionShortcut();
+            finalRelease.Key = (Key)ConstantTable.GetInt32(8640);
+            Publicar.EjecutarClicDesdeConsoleButton(finalRelease, null);
         }
 
         /// <summary>
@@ -454,10 +454,10 @@ namespace App.Midi
         /// </summary>
         void IniciarLongPressPlaybackPool(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum1 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
-            dum1.RoutedEvent = Mouse.PreviewMouseDownEvent;
-            dum1.Source = targetFE;
-            targetFE.RaiseEvent(dum1);
+            MouseButtonEventArgs mouseDown = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8680));
+            mouseDown.RoutedEvent = Mouse.PreviewMouseDownEvent;
+            mouseDown.Source = targetFE;
+            targetFE.RaiseEvent(mouseDown);
         }
 
         /// <summary>
@@ -466,9 +466,9 @@ namespace App.Midi
         /// </summary>
         void PrepararSeleccion(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum0 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, MouseButton.Left);
-            dum0.RoutedEvent = Mouse.MouseDownEvent;
-            targetFE.RaiseEvent(dum0);
+            MouseButtonEventArgs mouseDown = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, MouseButton.Left);
+            mouseDown.RoutedEvent = Mouse.MouseDownEvent;
+            targetFE.RaiseEvent(mouseDown);
         }
 
         /// <summary>
@@ -477,13 +477,13 @@ namespace App.Midi
         /// </summary>
         void IniciarClicEnBotonWorker(FrameworkElement targetFE)
         {
-            MouseButtonEventArgs dum2 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
-            dum2.RoutedEvent = Mouse.PreviewMouseUpOutsideCapturedElementEvent;
-            targetFE.RaiseEvent(dum2);
+            MouseButtonEventArgs upOutsideCapture = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8684));
+            upOutsideCapture.RoutedEvent = Mouse.PreviewMouseUpOutsideCapturedElementEvent;
+            targetFE.RaiseEvent(upOutsideCapture);
 
-            MouseButtonEventArgs dum3 = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
-            dum3.RoutedEvent = Mouse.MouseUpEvent;
-            targetFE.RaiseEvent(dum3);
+            MouseButtonEventArgs mouseUp = new MouseButtonEventArgs(System.Windows.Input.InputManager.Current.PrimaryMouseDevice, Environment.TickCount, (MouseButton)ConstantTable.GetInt32(8688));
+            mouseUp.RoutedEvent = Mouse.MouseUpEvent;
+            targetFE.RaiseEvent(mouseUp);
         }
 
         /// <summary>
@@ -492,11 +492,10 @@ namespace App.Midi
         /// </summary>
         ThumbnailFrame ObtenerMiniatura(int indice)
         {
-            ThumbnailFrame vacia = new ThumbnailFrame();
-            vacia.Index = indice + ConstantTable.GetInt32(8692);
-            vacia.ImageBytes = new byte[ConstantTable.GetInt32(8696)];
-            vacia.Size = Size.Empty;
-            ThumbnailFrame resultado = vacia;
+            ThumbnailFrame resultado = new ThumbnailFrame();
+            resultado.Index = indice + ConstantTable.GetInt32(8692);
+            resultado.ImageBytes = new byte[ConstantTable.GetInt32(8696)];
+            resultado.Size = Size.Empty;
 
             try
             {
@@ -520,7 +519,7 @@ namespace App.Midi
                         if (propiedad != null)
                         {
                             valorOriginal = Convert.ToInt32(propiedad.GetValue(item));
-                            propiedad.SetValue(item, (object)ConstantTable.GetInt32(8700));
+                            propiedad.SetValue(item, ConstantTable.GetInt32(8700));
                         }
                         resultado = GenerarMiniatura(contenedor, indice);
                     }
@@ -528,7 +527,7 @@ namespace App.Midi
                     {
                         if (propiedad != null && valorOriginal.HasValue)
                         {
-                            propiedad.SetValue(item, (object)valorOriginal);
+                            propiedad.SetValue(item, valorOriginal);
                         }
                     }
                 }
@@ -553,7 +552,6 @@ namespace App.Midi
 
             Matrix transformacion = fuente.CompositionTarget.TransformToDevice;
             double dpiX = ConstantTable.GetDouble(8704) * transformacion.M11;
-            transformacion = fuente.CompositionTarget.TransformToDevice;
             double dpiY = ConstantTable.GetDouble(8712) * transformacion.M22;
 
             RenderTargetBitmap bitmap = new RenderTargetBitmap((int)tamano.Width, (int)tamano.Height, dpiX, dpiY, PixelFormats.Pbgra32);

@@ -7,24 +7,24 @@ namespace App.Midi
 {
     /// <summary>
     /// Keeps the workspace windows that MidiWorkspace found in the host's visual tree and reaches
-    /// each through its own WorkspaceThumbnail: the slot states sent in the OSC snapshot and the
+    /// each through its own WorkspaceWindowAdapter: the slot states sent in the OSC snapshot and the
     /// mapped actions meant for the workspace.
     /// </summary>
-    internal class PointerTracker
+    internal class WorkspaceWindowTracker
     {
         private OscDispatcher dispatcher;
         private List<FrameworkElement> trackedElements;
-        private Dictionary<FrameworkElement, WorkspaceThumbnail> thumbnails;
+        private Dictionary<FrameworkElement, WorkspaceWindowAdapter> adapters;
 
         /// <summary>
-        /// The context read from the host's resources is accepted as handed over; the thumbnails
+        /// The context read from the host's resources is accepted as handed over; the adapters
         /// find everything they need in the tracked elements themselves.
         /// </summary>
-        public PointerTracker(object context, OscDispatcher oscDispatcher)
+        public WorkspaceWindowTracker(object context, OscDispatcher oscDispatcher)
         {
             dispatcher = oscDispatcher;
             trackedElements = new List<FrameworkElement>();
-            thumbnails = new Dictionary<FrameworkElement, WorkspaceThumbnail>();
+            adapters = new Dictionary<FrameworkElement, WorkspaceWindowAdapter>();
         }
 
         public List<FrameworkElement> TrackedElements
@@ -40,10 +40,10 @@ namespace App.Midi
             Dictionary<TiposVentanasWorkspaceEnum, List<byte>> states = new Dictionary<TiposVentanasWorkspaceEnum, List<byte>>();
             foreach (FrameworkElement element in trackedElements)
             {
-                WorkspaceThumbnail thumbnail = GetThumbnail(element);
-                if (thumbnail.IsAttached && thumbnail.IsActive)
+                WorkspaceWindowAdapter adapter = GetAdapter(element);
+                if (adapter.IsAttached && adapter.IsActive)
                 {
-                    states[thumbnail.WindowType] = thumbnail.CollectActiveSlots();
+                    states[adapter.WindowType] = adapter.CollectActiveSlots();
                 }
             }
             return states;
@@ -56,27 +56,27 @@ namespace App.Midi
         {
             foreach (FrameworkElement element in trackedElements)
             {
-                WorkspaceThumbnail thumbnail = GetThumbnail(element);
-                if (thumbnail.IsAttached && thumbnail.IsActive)
+                WorkspaceWindowAdapter adapter = GetAdapter(element);
+                if (adapter.IsAttached && adapter.IsActive)
                 {
-                    thumbnail.ProcessMessage(mapping, value, origin);
+                    adapter.ProcessMessage(mapping, value, origin);
                 }
             }
         }
 
         /// <summary>
-        /// A thumbnail keeps the press state of its window, so it is reused; one that could not
+        /// An adapter keeps the press state of its window, so it is reused; one that could not
         /// bind to its window yet (not shown when it was made) is made again.
         /// </summary>
-        private WorkspaceThumbnail GetThumbnail(FrameworkElement element)
+        private WorkspaceWindowAdapter GetAdapter(FrameworkElement element)
         {
-            WorkspaceThumbnail thumbnail;
-            if (!thumbnails.TryGetValue(element, out thumbnail) || !thumbnail.IsActive)
+            WorkspaceWindowAdapter adapter;
+            if (!adapters.TryGetValue(element, out adapter) || !adapter.IsActive)
             {
-                thumbnail = new WorkspaceThumbnail(element, dispatcher);
-                thumbnails[element] = thumbnail;
+                adapter = new WorkspaceWindowAdapter(element, dispatcher);
+                adapters[element] = adapter;
             }
-            return thumbnail;
+            return adapter;
         }
     }
 }

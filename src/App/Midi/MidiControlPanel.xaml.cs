@@ -11,7 +11,7 @@ using System.Windows.Media;
 namespace App.Midi
 {
     /// <summary>
-    /// Interaction logic for ProcessMidiControl.xaml
+    /// Interaction logic for MidiControlPanel.xaml
     /// </summary>
     public partial class MidiControlPanel : UserControl
     {
@@ -63,10 +63,8 @@ namespace App.Midi
             this.ValueBorder.Visibility = BoolToIntConverter.ToVisibility(_numeroFadersVisible);
 
             this.DataContext = this;
-            List<MidiDeviceEntry> outputDevices = MidiDeviceEntry.OutputDevices;
-            this.FirstListComboBox.ItemsSource = outputDevices;
-            List<MidiDeviceEntry> inputDevices = MidiDeviceEntry.InputDevices;
-            this.SecondListComboBox.ItemsSource = inputDevices;
+            this.FirstListComboBox.ItemsSource = MidiDeviceEntry.OutputDevices;
+            this.SecondListComboBox.ItemsSource = MidiDeviceEntry.InputDevices;
             this.SourceComboBox.ItemsSource = ControllerProfile.Profiles;
             // Attached before ResetControls so the selection reset to null passes through
             // ApplySelectedProfile, which ignores a null profile.
@@ -140,7 +138,7 @@ namespace App.Midi
                 result.FadersMotorizados = SecondCheckBox.IsChecked.GetValueOrDefault();
                 result.Color = ((SolidColorBrush)ColorBorder.Background).Color.ToString();
 
-                // Button controllers take SoftTakeover from a fixed value rather than the third
+                // Button controllers take IgnorarCanal from a fixed value rather than the third
                 // checkbox, which the profile may have hidden.
                 if (profile.ControllerType == TiposControladorasMIDIEnum.Boton)
                 {
@@ -179,7 +177,7 @@ namespace App.Midi
                 FirstCheckBox.IsChecked = value.Encoders;
                 SecondCheckBox.IsChecked = value.FadersMotorizados;
                 ThirdCheckBox.IsChecked = value.IgnorarCanal;
-                // ConvertFromString throws on a null or unparsable ColorString; the getter reads
+                // ConvertFromString throws on a null or unparsable Color; the getter reads
                 // the colour from ColorBorder, whose background is bound to Color.
                 System.Windows.Media.Color c = (System.Windows.Media.Color)ColorConverter.ConvertFromString(value.Color);
                 Color = new SolidColorBrush(c);

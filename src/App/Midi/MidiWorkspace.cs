@@ -35,7 +35,7 @@ namespace App.Midi
         private List<LabelPair> labelPairs;
         private FrameworkElement contentHost;
         private Window hostWindow;
-        private PointerTracker pointerTracker;
+        private WorkspaceWindowTracker workspaceTracker;
         private Core.Modelo.Configuracion configuration;
         private GlobalKeyboardHook keyboardHook;
         private List<Core.Modelo.Accion> availableActions;
@@ -56,7 +56,7 @@ namespace App.Midi
         private Dictionary<string, List<Core.Modelo.Mapeado>> mappingsByKey;
         private DispatcherTimer oscTimer;
 
-        public event EventHandler<RoutedEventArgs> Refreshed;
+        public event EventHandler<RoutedEventArgs> TrackedElementLoaded;
 
         /// <summary>
         /// Made by the routing window when it starts, from the configuration it routes and the
@@ -182,7 +182,7 @@ namespace App.Midi
             secondaryLabels = new List<object>();
             controlMappers = new List<ControlMapper>();
             namedElements = new Dictionary<string, object>();
-            pointerTracker = null;
+            workspaceTracker = null;
             hostWindow = null;
             // Latches are created before any scanning, because ProcessControl may run during Load
             // once the monitor thread starts.
@@ -240,8 +240,7 @@ namespace App.Midi
             inputMapper = new InputMapper(configuration, controlMappers[ConstantTable.GetInt32(7948)], controlMappers[ConstantTable.GetInt32(7952)]);
             if ((int)monitorMode == ConstantTable.GetInt32(7956))
             {
-                ThreadStart start = new ThreadStart(MonitorLoop);
-                monitorThread = new Thread(start);
+                monitorThread = new Thread(MonitorLoop);
                 monitorThread.IsBackground = ConstantTable.GetInt32(7960) != 0;
                 monitorThread.Start();
                 // The motor faders get their controls before the first refresh sends them the
@@ -274,9 +273,9 @@ namespace App.Midi
                     mapper.ProcessMapping(mapping, value);
                 }
                 inputMapper.RecordSample(mapping, value);
-                if (pointerTracker != null)
+                if (workspaceTracker != null)
                 {
-                    pointerTracker.ProcessMessage(mapping, value, origin);
+                    workspaceTracker.ProcessMessage(mapping, value, origin);
                 }
             }));
         }
@@ -460,7 +459,7 @@ namespace App.Midi
                             packet.Write<string>("");
                         }
                     }
-                    Dictionary<TiposVentanasWorkspaceEnum, List<byte>> states = pointerTracker.GetWorkspaceStates();
+                    Dictionary<TiposVentanasWorkspaceEnum, List<byte>> states = workspaceTracker.GetWorkspaceStates();
                     TiposVentanasWorkspaceEnum[] windowTypes = (TiposVentanasWorkspaceEnum[])Enum.GetValues(typeof(TiposVentanasWorkspaceEnum));
                     for (int i = ConstantTable.GetInt32(8080); i < windowTypes.Length; i += ConstantTable.GetInt32(8088))
                     {
@@ -505,13 +504,13 @@ namespace App.Midi
                 mapper.StopTimer();
             }
             RemoveLabelHandlers();
-            if (pointerTracker != null)
+            if (workspaceTracker != null)
             {
-                if (pointerTracker.TrackedElements.Count > ConstantTable.GetInt32(8100))
+                if (workspaceTracker.TrackedElements.Count > ConstantTable.GetInt32(8100))
                 {
-                    foreach (FrameworkElement element in pointerTracker.TrackedElements)
+                    foreach (FrameworkElement element in workspaceTracker.TrackedElements)
                     {
-                        element.Loaded -= new RoutedEventHandler(OnTrackedElementEvent);
+                        element.Loaded -= new RoutedEventHandler(OnTrackedElementLoaded);
                     }
                 }
             }
@@ -765,7 +764,7 @@ namespace App.Midi
                 float? range = midiControl.ValorMax - midiControl.ValorMin;
                 // ratio * range is a nullable float. Convert.ToInt32 on a null object returns 0.
                 int scaled = Convert.ToInt32(ratio * range);
-                // If minimoInterno is null the sum is null, and the fallback on the return line
+                // If ValorMin is null the sum is null, and the fallback on the return line
                 // applies.
                 result = scaled + midiControl.ValorMin;
             }
@@ -1053,26 +1052,26 @@ namespace App.Midi
                     {
                         // One tracker is shared by all matching elements and is created on the
                         // first match.
-                        if (pointerTracker == null)
+                        if (workspaceTracker == null)
                         {
                             OscDispatcher dispatcher = null;
                             if (oscEnabled)
                             {
                                 dispatcher = inputManager.Devices.OfType<OscDispatcher>().FirstOrDefault();
                             }
-                            pointerTracker = new PointerTracker(trackerContext, dispatcher);
+                            workspaceTracker = new WorkspaceWindowTracker(trackerContext, dispatcher);
                         }
-                        pointerTracker.TrackedElements.Add((FrameworkElement)element);
-                        ((FrameworkElement)element).Loaded += new RoutedEventHandler(OnTrackedElementEvent);
+                        workspaceTracker.TrackedElements.Add((FrameworkElement)element);
+                        ((FrameworkElement)element).Loaded += new RoutedEventHandler(OnTrackedElementLoaded);
                     }
                 }
             }
             return ConstantTable.GetInt32(8404) != 0;
         }
 
-        private void OnTrackedElementEvent(object sender, RoutedEventArgs e)
+        private void OnTrackedElementLoaded(object sender, RoutedEventArgs e)
         {
-            EventHandler<RoutedEventArgs> handler = Refreshed;
+            EventHandler<RoutedEventArgs> handler = TrackedElementLoaded;
             if (handler == null)
             {
                 return;
@@ -1179,7 +1178,7 @@ namespace App.Midi
             {
                 Core.Modelo.Accion action = pendingActions[ConstantTable.GetInt32(8468)];
                 pendingActions.RemoveAt(ConstantTable.GetInt32(8472));
-                string key = Convert.ToString(action.NombreGUI_CBBox_Actual);
+                string key = action.NombreGUI_CBBox_Actual;
                 // The action's shortcut must have been registered during the scan, or the indexer
                 // throws.
                 FrameworkElement element = (FrameworkElement)namedElements[key];
@@ -1200,7 +1199,7 @@ namespace App.Midi
 
             public float? lastValue;
 
-            public float? pendingValue;
+            public float? previousValue;
 
             public long? timestampTicks;
 
@@ -1242,17 +1241,17 @@ namespace App.Midi
                     // invertDirection. A fader stays latched until it comes close enough to the
                     // stored value.
                     bool withinRange = Math.Abs(lastValue.Value - value) < ConstantTable.GetNumber(26396) * (invertDirection ? ConstantTable.GetNumber(26412) : ConstantTable.GetNumber(26404));
-                    // When the position is outside the band, the previous reading (pendingValue)
+                    // When the position is outside the band, the previous reading (previousValue)
                     // tells the direction of travel. If the fader moved past lastValue between two
                     // updates, it counts as having crossed the stored value, so takeover happens
                     // even if no single reading fell inside the band.
-                    if (!withinRange && pendingValue.HasValue)
+                    if (!withinRange && previousValue.HasValue)
                     {
-                        if (pendingValue > lastValue && value < lastValue)
+                        if (previousValue > lastValue && value < lastValue)
                         {
                             withinRange = ConstantTable.GetInt32(26424) != 0;
                         }
-                        else if (pendingValue < lastValue)
+                        else if (previousValue < lastValue)
                         {
                             // The reading was below lastValue and is now above it, so the fader
                             // crossed the target on the way up.
@@ -1266,9 +1265,9 @@ namespace App.Midi
                     // isLatched is set straight from the result of the range test. Every update
                     // therefore re-decides the latch instead of only ever clearing it.
                     isLatched = (withinRange ? 1 : 0) == ConstantTable.GetInt32(26428);
-                    // The current reading is kept as pendingValue so the next update can work out
+                    // The current reading is kept as previousValue so the next update can work out
                     // the direction of travel.
-                    pendingValue = value;
+                    previousValue = value;
                     invertDirection = ConstantTable.GetInt32(26432) != 0;
                 }
             }
