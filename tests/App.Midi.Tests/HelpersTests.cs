@@ -151,8 +151,8 @@ namespace App.Midi.Tests
         public void DataHelperIndexEnumAndToleranceRules()
         {
             Assert.Equal(new[] { 5, 6, 7, 2, 3, 4 }, DataHelper.BuildWrappedIndexRange(5, 2, 8));
-            Assert.Equal(81, DataHelper.GetMaxEnumValue(typeof(SlotCode)));
-            Assert.Equal(Enum.GetNames(typeof(SlotCode)).Length, DataHelper.GetEnumMembers(typeof(SlotCode)).Length);
+            Assert.Equal(81, DataHelper.GetMaxEnumValue(typeof(Percussion)));
+            Assert.Equal(Enum.GetNames(typeof(Percussion)).Length, DataHelper.GetEnumMembers(typeof(Percussion)).Length);
             Assert.True(DataHelper.ContainsFlags(AttributeTargets.Class | AttributeTargets.Method, AttributeTargets.Method));
             Assert.False(DataHelper.ContainsFlags(AttributeTargets.Class, AttributeTargets.Method));
             // True only when the gap is larger than the threshold.

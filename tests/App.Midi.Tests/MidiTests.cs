@@ -12,13 +12,13 @@ namespace App.Midi.Tests
         {
             public List<object> Messages = new List<object>();
 
-            public Received(ActivatableDevice port)
+            public Received(MidiInputPort port)
             {
                 // The handlers are joined the way MidiParameterControl.Initialize joins them.
                 port.ControlChangeReceived += m => Messages.Add(m);
-                port.SwitchReceived += m => Messages.Add(m);
+                port.NoteOnOffReceived += m => Messages.Add(m);
                 port.ProgramChangeReceived += m => Messages.Add(m);
-                port.NoteReceived += m => Messages.Add(m);
+                port.PitchBendReceived += m => Messages.Add(m);
                 port.SysExReceived += m => Messages.Add(m);
             }
         }
@@ -36,7 +36,7 @@ namespace App.Midi.Tests
         [Fact]
         public void ShortMessagesAreRaisedAsTheirMessageClasses()
         {
-            var port = new ActivatableDevice(0);
+            var port = new MidiInputPort(0);
             var received = new Received(port);
 
             port.HandleShortMessage(0x00643C91);    // note on, channel 2, note 60, velocity 100
@@ -46,22 +46,22 @@ namespace App.Midi.Tests
             port.HandleShortMessage(0x004001EF);    // pitch bend 0x01 + 0x40 << 7, channel 16
 
             Assert.Equal(5, received.Messages.Count);
-            var on = Assert.IsType<SwitchMessage>(received.Messages[0]);
-            Assert.Equal(new object[] { (Stage)1, 60, 100 }, new object[] { on.Channel, on.Number, on.State });
-            var off = Assert.IsType<SwitchMessage>(received.Messages[1]);
-            Assert.Equal(new object[] { (Stage)1, 60, 0 }, new object[] { off.Channel, off.Number, off.State });
+            var on = Assert.IsType<NoteOnOffMessage>(received.Messages[0]);
+            Assert.Equal(new object[] { (Channel)1, 60, 100 }, new object[] { on.Channel, on.Number, on.Velocity });
+            var off = Assert.IsType<NoteOnOffMessage>(received.Messages[1]);
+            Assert.Equal(new object[] { (Channel)1, 60, 0 }, new object[] { off.Channel, off.Number, off.Velocity });
             var cc = Assert.IsType<ControlChangeMessage>(received.Messages[2]);
-            Assert.Equal(new object[] { (Stage)3, (ErrorCode)7, 90 }, new object[] { cc.Channel, cc.Control, cc.Value });
+            Assert.Equal(new object[] { (Channel)3, (MidiCode)7, 90 }, new object[] { cc.Channel, cc.Control, cc.Value });
             var program = Assert.IsType<ProgramChangeMessage>(received.Messages[3]);
-            Assert.Equal(new object[] { (Stage)5, 12 }, new object[] { program.Channel, program.Number });
-            var bend = Assert.IsType<MidiEvent>(received.Messages[4]);
-            Assert.Equal(new object[] { (Stage)15, 8193 }, new object[] { bend.Channel, bend.Value });
+            Assert.Equal(new object[] { (Channel)5, 12 }, new object[] { program.Channel, program.Number });
+            var bend = Assert.IsType<PitchBendMessage>(received.Messages[4]);
+            Assert.Equal(new object[] { (Channel)15, 8193 }, new object[] { bend.Channel, bend.Value });
         }
 
         [Fact]
         public void AftertouchChannelPressureAndSystemMessagesRaiseNothingWhileSysExIsPassedWhole()
         {
-            var port = new ActivatableDevice(0);
+            var port = new MidiInputPort(0);
             var received = new Received(port);
 
             port.HandleShortMessage(0x00403CA0);    // polyphonic aftertouch
@@ -77,28 +77,28 @@ namespace App.Midi.Tests
         [Fact]
         public void ShortMessageEncodersPackStatusChannelAndSevenBitData()
         {
-            Assert.Equal(0x00643C91u, ShortMessage.EncodeConnect((Stage)1, (ControlValue)60, 100));
-            Assert.Equal(0x00003C81u, ShortMessage.EncodeConnectWithOffset((Stage)1, (ControlValue)60, 0));
-            Assert.Equal(0x007F07B0u, ShortMessage.EncodeSubmit((Stage)0, (ErrorCode)7, 127));
-            Assert.Equal(0x004001EFu, ShortMessage.EncodeFill((Stage)15, 8193));
-            Assert.Equal(0x00005AD3u, ShortMessage.EncodeSkip((Stage)3, 90));
-            Assert.Equal(0x00000CC4u, ShortMessage.EncodeBind((Stage)4, (BindValue)12));
+            Assert.Equal(0x00643C91u, ShortMessage.EncodeNoteOn((Channel)1, (Pitch)60, 100));
+            Assert.Equal(0x00003C81u, ShortMessage.EncodeNoteOff((Channel)1, (Pitch)60, 0));
+            Assert.Equal(0x007F07B0u, ShortMessage.EncodeControlChange((Channel)0, (MidiCode)7, 127));
+            Assert.Equal(0x004001EFu, ShortMessage.EncodePitchBend((Channel)15, 8193));
+            Assert.Equal(0x00005AD3u, ShortMessage.EncodeChannelPressure((Channel)3, 90));
+            Assert.Equal(0x00000CC4u, ShortMessage.EncodeProgramChange((Channel)4, (Instrument)12));
 
             // What the output side sends, the input side reads back unchanged (motor fader value).
-            var port = new ActivatableDevice(0);
-            MidiEvent bend = null;
-            port.NoteReceived += m => bend = m;
-            port.HandleShortMessage((int)ShortMessage.EncodeFill((Stage)9, 12345));
-            Assert.Equal((Stage)9, bend.Channel);
+            var port = new MidiInputPort(0);
+            PitchBendMessage bend = null;
+            port.PitchBendReceived += m => bend = m;
+            port.HandleShortMessage((int)ShortMessage.EncodePitchBend((Channel)9, 12345));
+            Assert.Equal((Channel)9, bend.Channel);
             Assert.Equal(12345, bend.Value);
         }
 
         [Fact]
-        public void ErrorMessagesNameKnownCodesCallOtherValidOnesUnknownAndRejectInvalidOnes()
+        public void MidiCodeNamesKnownCodesCallOtherValidOnesUnknownAndRejectInvalidOnes()
         {
-            Assert.Equal("NOTE_ON", ErrorCode.NOTE_ON.GetMessage());
-            Assert.Equal("UNKNOWN", ((ErrorCode)0x108).GetMessage());    // a user-defined code without a name
-            Assert.Throws<ArgumentException>(() => ErrorCode.Ready.GetMessage());    // below every status byte
+            Assert.Equal("NOTE_ON", MidiCode.NOTE_ON.GetName());
+            Assert.Equal("UNKNOWN", ((MidiCode)0x108).GetName());    // a user-defined code without a name
+            Assert.Throws<ArgumentException>(() => MidiCode.ModulationWheel.GetName());    // below every status byte
         }
 
         [Fact]

@@ -17,6 +17,6 @@ namespace App.Midi
 
         public ICollectionView Items { get; private set; }
 
-        public ControlMode Mode { get; set; }
+        public LoadState Mode { get; set; }
     }
 }

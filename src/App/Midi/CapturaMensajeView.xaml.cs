@@ -79,31 +79,31 @@ namespace App.Midi {
             MidiParameterControl parametro = control != null ? m_MIDIDecoder.DevicesByKey[control.IdDispositivo] as MidiParameterControl : null;
 
             // Dispositivo con mapeo fijo del pad: no hace falta capturar
-            if (parametro != null && parametro.Port.Label == DeviceLabel.XYPad) {
+            if (parametro != null && parametro.Profile.Label == DeviceLabel.XYPad) {
                 if (parametro.Controller.HasXYPad) {
                     this._ref_CtrlTouch = new Core.Modelo.ControlMIDI() {
                         IdDispositivo = control.IdDispositivo,
-                        Canal = MidiParameterControl.MinimumValue,
-                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
-                        Direccion = MidiParameterControl.NoteOffset,
-                        ValorMin = MidiParameterControl.ChannelMask,
-                        ValorMax = MidiParameterControl.ValueStep
+                        Canal = MidiParameterControl.PadChannel,
+                        TipoMensajeMIDI = MidiParameterControl.PadMessageType,
+                        Direccion = MidiParameterControl.PadTouchNumber,
+                        ValorMin = MidiParameterControl.PadMinimum,
+                        ValorMax = MidiParameterControl.PadMaximum
                     };
                     this._ref_CtrlX = new Core.Modelo.ControlMIDI() {
                         IdDispositivo = control.IdDispositivo,
-                        Canal = MidiParameterControl.MinimumValue,
-                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
-                        Direccion = MidiParameterControl.MaximumValue,
-                        ValorMin = MidiParameterControl.ChannelMask,
-                        ValorMax = MidiParameterControl.ValueStep
+                        Canal = MidiParameterControl.PadChannel,
+                        TipoMensajeMIDI = MidiParameterControl.PadMessageType,
+                        Direccion = MidiParameterControl.PadXNumber,
+                        ValorMin = MidiParameterControl.PadMinimum,
+                        ValorMax = MidiParameterControl.PadMaximum
                     };
                     this._ref_CtrlY = new Core.Modelo.ControlMIDI() {
                         IdDispositivo = control.IdDispositivo,
-                        Canal = MidiParameterControl.MinimumValue,
-                        TipoMensajeMIDI = MidiParameterControl.ParameterMessageType,
-                        Direccion = MidiParameterControl.DefaultValue,
-                        ValorMin = MidiParameterControl.ChannelMask,
-                        ValorMax = MidiParameterControl.ValueStep
+                        Canal = MidiParameterControl.PadChannel,
+                        TipoMensajeMIDI = MidiParameterControl.PadMessageType,
+                        Direccion = MidiParameterControl.PadYNumber,
+                        ValorMin = MidiParameterControl.PadMinimum,
+                        ValorMax = MidiParameterControl.PadMaximum
                     };
                     // The fixed mapping skips the whole wizard. Closing is queued on the
                     // dispatcher once, and the early return keeps this message out of any step's

@@ -15,7 +15,7 @@ public class ContentHost : ContentControl
     /// </summary>
     public event EventHandler Change;
 
-    public Toggle State { get; set; }
+    public AssignmentState State { get; set; }
 
     public TipoBoton ButtonType { get; set; }
 

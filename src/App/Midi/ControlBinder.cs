@@ -43,9 +43,9 @@ namespace App.Midi
                 {
                     if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.PitchBend || SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.CC)
                     {
-                        // For a Pulsador on a MidiDeviceSession, the incoming value is replaced by
+                        // For a Pulsador on a MackieControlDriver, the incoming value is replaced by
                         // a fixed table value, chosen separately for pitch bend and CC.
-                        if (device is MidiDeviceSession)
+                        if (device is MackieControlDriver)
                         {
                             if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
@@ -64,15 +64,15 @@ namespace App.Midi
                         StaticHolder51.Invoke(ctrlMIDI, new int?(value));
                         ctrlMIDI.ValorMax = new int?(value);
                     }
-                    else if (device is MidiDeviceSession && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
+                    else if (device is MackieControlDriver && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                     {
                         StaticHolder51.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25732)));
                         ctrlMIDI.ValorMax = new int?(ConstantTable.GetInt32(25736));
                     }
                     else if (device is MidiParameterControl && ((MidiParameterControl)device).Controller.KorgModoNativo)
                     {
-                        StaticHolder51.Invoke(ctrlMIDI, new int?(MidiParameterControl.ChannelMask));
-                        ctrlMIDI.ValorMax = new int?(MidiParameterControl.ValueStep);
+                        StaticHolder51.Invoke(ctrlMIDI, new int?(MidiParameterControl.PadMinimum));
+                        ctrlMIDI.ValorMax = new int?(MidiParameterControl.PadMaximum);
                     }
                     else
                     {

@@ -1,27 +1,27 @@
 namespace App.Midi
 {
     /// <summary>
-    /// A control change: controller number (ErrorCode holds the controller numbers) and value.
+    /// A control change: controller number (MidiCode holds the controller numbers) and value.
     /// </summary>
     public class ControlChangeMessage
     {
-        private Stage channel;
-        private ErrorCode control;
+        private Channel channel;
+        private MidiCode control;
         private int value;
 
-        public ControlChangeMessage(Stage channel, ErrorCode control, int value)
+        public ControlChangeMessage(Channel channel, MidiCode control, int value)
         {
             this.channel = channel;
             this.control = control;
             this.value = value;
         }
 
-        public Stage Channel
+        public Channel Channel
         {
             get { return this.channel; }
         }
 
-        public ErrorCode Control
+        public MidiCode Control
         {
             get { return this.control; }
         }

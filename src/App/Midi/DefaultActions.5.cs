@@ -179,18 +179,18 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Every device and handle is tried, even after one fails, so a single faulty port does not
+        /// Every input and output port is tried, even after one fails, so a single faulty port does not
         /// leave the others closed. ok starts from a table value and is only ever reassigned on
         /// failure, never reset.
         /// </summary>
         public static bool EnableInactiveControls()
         {
             bool ok = ConstantTable.Get(6616) != 0;
-            // Devices are processed before native handles. The IsOpen check keeps an already open
+            // Input ports are processed before output ports. The IsOpen check keeps an already open
             // port from being opened again.
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.Devices)
+            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.InputDevices)
             {
-                ActivatableDevice dispositivo = entradait.Device as ActivatableDevice;
+                MidiInputPort dispositivo = entradait.Device as MidiInputPort;
                 if (dispositivo != null)
                 {
                     try
@@ -204,9 +204,9 @@ namespace App.Midi
                     }
                 }
             }
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.Handles)
+            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.OutputDevices)
             {
-                NativeHandle manejador = entradait.Device as NativeHandle;
+                MidiOutputPort manejador = entradait.Device as MidiOutputPort;
                 if (manejador != null)
                 {
                     try
@@ -230,9 +230,9 @@ namespace App.Midi
         public static bool DisableActiveControls()
         {
             bool ok = ConstantTable.Get(6628) != 0;
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.Devices)
+            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.InputDevices)
             {
-                ActivatableDevice dispositivo = entradait.Device as ActivatableDevice;
+                MidiInputPort dispositivo = entradait.Device as MidiInputPort;
                 if (dispositivo != null)
                 {
                     try
@@ -246,9 +246,9 @@ namespace App.Midi
                     }
                 }
             }
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.Handles)
+            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.OutputDevices)
             {
-                NativeHandle manejador = entradait.Device as NativeHandle;
+                MidiOutputPort manejador = entradait.Device as MidiOutputPort;
                 if (manejador != null)
                 {
                     try

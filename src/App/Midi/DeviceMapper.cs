@@ -20,7 +20,7 @@ namespace App.Midi
         /// <summary>
         /// Keyed by device name, so two devices sharing a name share one saved snapshot.
         /// </summary>
-        private Dictionary<string, Dictionary<ContentHost, Toggle>> savedStates = new Dictionary<string,Dictionary<ContentHost, Toggle>>();
+        private Dictionary<string, Dictionary<ContentHost, AssignmentState>> savedStates = new Dictionary<string,Dictionary<ContentHost, AssignmentState>>();
         public DeviceMapper(List<ContentHost> hosts, MappedControl control)
         {
             // Copies the list, so later changes to the caller's list are not tracked and their
@@ -58,7 +58,7 @@ namespace App.Midi
         {
             foreach (var item in items)
             {
-                item.State = Toggle.Idle;
+                item.State = AssignmentState.Idle;
             }
         }
         /// <summary>
@@ -75,14 +75,14 @@ namespace App.Midi
                     case TipoBoton.Continuo:
                         if (endpoint == item.Control)
                         {
-                            item.State = Toggle.Pending;
+                            item.State = AssignmentState.Pending;
                             return true;
                         }
                         break;
                     case TipoBoton.DirectionalJoystick:
                         if (endpoint==item.Joystick.Axes.Horizontal || endpoint==item.Joystick.Axes.Vertical)
                         {
-                            item.State = Toggle.Assigned;
+                            item.State = AssignmentState.Assigned;
                             return true;
                         }
 
@@ -118,8 +118,8 @@ namespace App.Midi
                                 .Where(m => m.Accion.NombreGUI_CBBox_Actual == item.Control.Mapping.Accion.NombreGUI_CBBox_Actual)
                                 .FirstOrDefault();
                             item.State = mapped != null && mapped.Control != null 
-                                ? Toggle.Assigned 
-                                : Toggle.Pending;
+                                ? AssignmentState.Assigned 
+                                : AssignmentState.Pending;
                         }
                     }
 
@@ -134,7 +134,7 @@ namespace App.Midi
         /// </summary>
         public void PrepareMappings()
         {
-            if (!savedStates.ContainsKey(inputDevice.Nombre)) savedStates.Add(inputDevice.Nombre, new Dictionary<ContentHost, Toggle>());
+            if (!savedStates.ContainsKey(inputDevice.Nombre)) savedStates.Add(inputDevice.Nombre, new Dictionary<ContentHost, AssignmentState>());
             savedStates[inputDevice.Nombre].Clear();
             foreach (var item in items)
             {

@@ -58,9 +58,9 @@ namespace App.Midi
 		/// <summary>
 		/// The note in the given octave, counted so that C in octave 4 is note 60.
 		/// </summary>
-		public ControlValue GetValue(int octave)
+		public Pitch GetValue(int octave)
 		{
-			return (ControlValue) ((octave + 1) * 12 + OffsetOf(letter) + accidental);
+			return (Pitch) ((octave + 1) * 12 + OffsetOf(letter) + accidental);
 		}
 
 		public override string ToString()

@@ -6,17 +6,17 @@ namespace App.Midi
     public interface IMidiBindingSource
     {
         /// <summary>
-        /// Looks up the binding registered for a stage.
+        /// Looks up the binding registered for a channel.
         /// </summary>
-        ControlMIDI ResolveControl(Stage stage);
-        Dictionary<Stage, bool> ControlStates { get; }
+        ControlMIDI BuildControl(Channel channel);
+        Dictionary<Channel, bool> ControlStates { get; }
 
         void RegisterControl(ControlMIDI control);
 
         /// <summary>
-        /// Reports whether the control has a binding at the given level.
+        /// Reports whether the control has a binding at the given value.
         /// </summary>
-        bool HasBinding(ControlMIDI control, int level);
+        bool TrySendFaderValue(ControlMIDI control, int value);
 
         string Label { get; }
     }

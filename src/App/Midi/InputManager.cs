@@ -66,9 +66,9 @@ namespace App.Midi
                     // The MIDI model is checked in this order, so the iRig flag only applies when
                     // the type matches none of the earlier models.
                     if ((int)(d as ControladorMIDI).TipoControladorMIDI == 0)
-                        driver = new MidiDeviceSession(d as ControladorMIDI);
-                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)InitializationMessage.TipoControlador.MACKIE_C4)
-                        driver = new InitializationMessage(d as ControladorMIDI);
+                        driver = new MackieControlDriver(d as ControladorMIDI);
+                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MackieC4Driver.TipoControlador.MACKIE_C4)
+                        driver = new MackieC4Driver(d as ControladorMIDI);
                     else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MidiControlBinder.TipoControlador.Launchpad_MK2)
                         driver = new MidiControlBinder(d as ControladorMIDI);
                     else if ((d as ControladorMIDI).esControladorIRig)

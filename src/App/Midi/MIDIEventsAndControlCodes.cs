@@ -9,35 +9,35 @@ namespace App.Midi
     //
     // This helper extension allows HEX constant comparison to MIDI Values
     //
-    public static class ErrorMessages
+    public static class MidiCodeExtensions
     {
 
 
         /// <summary>
         /// Keyed by the numeric value of each code. A valid code missing from this table gets
-        /// "UNKNOWN" from GetMessage.
+        /// "UNKNOWN" from GetName.
         /// </summary>
         private static Dictionary<Int32, String> _lookup = new Dictionary<Int32, string>()
         {
-            { (Int32)ErrorCode.NOTE_OFF,"NOTE_OFF"},
-            { (Int32)ErrorCode.NOTE_ON,"NOTE_ON"},
-            { (Int32)ErrorCode.AFTER_TOUCH,"AFTER_TOUCH"},
-            { (Int32)ErrorCode.CONTROL_CHANGE,"CONTROL_CHANGE"},
-            { (Int32)ErrorCode.PROGRAM_CHANGE,"PROGRAM_CHANGE"},
-            { (Int32)ErrorCode.CHANNEL_PRESSURE,"CHANNEL_PRESSURE"},
-            { (Int32)ErrorCode.PITCH_BEND,"PITCH_BEND"},            
-            { (Int32)ErrorCode.MIDI_OUT,"MIDI_OUT"},
-            { (Int32)ErrorCode.ZENBEVIA_BEAT,"ZENBEVIA_BEAT"},
-            { (Int32)ErrorCode.ZENBEVIA_NOTE,"ZENBEVIA_NOTE"},
-            { (Int32)ErrorCode.ZENBEVIA_ARCHIVE,"ZENBEVIA_ARCHIVE"},
-            { (Int32)ErrorCode.ZENBEVIA_PERIODIC,"ZENBEVIA_PERIODIC"},
-            { (Int32)ErrorCode.ZENBEVIA_DEBUG,"ZENBEVIA_DEBUG"},
-            { (Int32)ErrorCode.ZENBEVIA_PAUSE,"ZENBEVIA_PAUSE"},
-            { (Int32)ErrorCode.ZENBEVIA_EVENT,"ZENBEVIA_EVENT"},           
+            { (Int32)MidiCode.NOTE_OFF,"NOTE_OFF"},
+            { (Int32)MidiCode.NOTE_ON,"NOTE_ON"},
+            { (Int32)MidiCode.AFTER_TOUCH,"AFTER_TOUCH"},
+            { (Int32)MidiCode.CONTROL_CHANGE,"CONTROL_CHANGE"},
+            { (Int32)MidiCode.PROGRAM_CHANGE,"PROGRAM_CHANGE"},
+            { (Int32)MidiCode.CHANNEL_PRESSURE,"CHANNEL_PRESSURE"},
+            { (Int32)MidiCode.PITCH_BEND,"PITCH_BEND"},            
+            { (Int32)MidiCode.MIDI_OUT,"MIDI_OUT"},
+            { (Int32)MidiCode.ZENBEVIA_BEAT,"ZENBEVIA_BEAT"},
+            { (Int32)MidiCode.ZENBEVIA_NOTE,"ZENBEVIA_NOTE"},
+            { (Int32)MidiCode.ZENBEVIA_ARCHIVE,"ZENBEVIA_ARCHIVE"},
+            { (Int32)MidiCode.ZENBEVIA_PERIODIC,"ZENBEVIA_PERIODIC"},
+            { (Int32)MidiCode.ZENBEVIA_DEBUG,"ZENBEVIA_DEBUG"},
+            { (Int32)MidiCode.ZENBEVIA_PAUSE,"ZENBEVIA_PAUSE"},
+            { (Int32)MidiCode.ZENBEVIA_EVENT,"ZENBEVIA_EVENT"},           
         };
 
 
-        public static Boolean IsValidCode(this ErrorCode value)
+        public static Boolean IsValidCode(this MidiCode value)
         {
             return (value >= MessageValues.MIN_MESSAGE_VALUES) && (value <= MessageValues.MAX_MESSAGE_VALUES) || (int)value >= MessageValues.USER_DEFINED;
 
@@ -47,7 +47,7 @@ namespace App.Midi
         /// Throws ArgumentException when IsValidCode is false, so callers can validate without
         /// checking a return value.
         /// </summary>
-        public static void ValidateCode(this ErrorCode value)
+        public static void ValidateCode(this MidiCode value)
         {
             if (!value.IsValidCode())
             {
@@ -55,7 +55,7 @@ namespace App.Midi
             }
         }
 
-        public static string GetMessage(this ErrorCode value)
+        public static string GetName(this MidiCode value)
         {
             // Validation runs before the lookup, so an invalid code throws instead of returning
             // "UNKNOWN".
@@ -72,14 +72,14 @@ namespace App.Midi
         }
 
 
-    } // ErrorMessages
+    } // MidiCodeExtensions
 
 
 
 
 
     //
-    // base constant name class
+    // base class of a named MIDI port
     //
     public class NamedItem
     {
@@ -93,7 +93,7 @@ namespace App.Midi
         }
 
         //
-        // access to constant name
+        // the port name
         //                 
         public string Name
         {

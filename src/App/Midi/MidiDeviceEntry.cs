@@ -6,7 +6,7 @@ namespace App.Midi
 {
     /// <summary>
     /// One installed MIDI port as the device lists show it: its name and its port object, an
-    /// ActivatableDevice for an input, a NativeHandle for an output. Each list is built once, so
+    /// MidiInputPort for an input, a MidiOutputPort for an output. Each list is built once, so
     /// every caller shares the same port objects and the same entries.
     /// </summary>
     public class MidiDeviceEntry
@@ -41,7 +41,7 @@ namespace App.Midi
                 {
                     List<MidiDeviceEntry> entries = new List<MidiDeviceEntry>();
                     for (int i = 0; i < MidiIn.NumberOfDevices; i++)
-                        entries.Add(new MidiDeviceEntry(MidiIn.DeviceInfo(i).ProductName, new ActivatableDevice(i)));
+                        entries.Add(new MidiDeviceEntry(MidiIn.DeviceInfo(i).ProductName, new MidiInputPort(i)));
                     inputDevices = entries;
                 }
                 return inputDevices;
@@ -53,24 +53,10 @@ namespace App.Midi
             get
             {
                 if (outputDevices == null)
-                    outputDevices = NativeHandle.Instances.Select(handle => new MidiDeviceEntry(handle.Name, handle)).ToList();
+                    outputDevices = MidiOutputPort.Instances.Select(handle => new MidiDeviceEntry(handle.Name, handle)).ToList();
                 return outputDevices;
             }
         }
 
-        public static List<MidiDeviceEntry> InstalledDevices
-        {
-            get { return InputDevices; }
-        }
-
-        public static IEnumerable<MidiDeviceEntry> Devices
-        {
-            get { return InputDevices; }
-        }
-
-        public static IEnumerable<MidiDeviceEntry> Handles
-        {
-            get { return OutputDevices; }
-        }
     }
 }

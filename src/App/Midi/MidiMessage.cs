@@ -1,21 +1,21 @@
 namespace App.Midi
 {
     /// <summary>
-    /// A channel message that addresses a numbered item: a note for SwitchMessage, a program for
+    /// A channel message that addresses a numbered item: a note for NoteOnOffMessage, a program for
     /// ProgramChangeMessage.
     /// </summary>
     public class MidiMessage
     {
-        private Stage channel;
+        private Channel channel;
         private int number;
 
-        public MidiMessage(Stage channel, int number)
+        public MidiMessage(Channel channel, int number)
         {
             this.channel = channel;
             this.number = number;
         }
 
-        public Stage Channel
+        public Channel Channel
         {
             get { return this.channel; }
         }

@@ -16,7 +16,7 @@ namespace App.Midi
         /// </summary>
         protected void StartUpdates()
         {
-            Transmitter = NativeHandle.Instances.Where(IsMatchingOutput).FirstOrDefault();
+            Transmitter = MidiOutputPort.Instances.Where(IsMatchingOutput).FirstOrDefault();
             if (Transmitter != null)
             {
                 // A port left open by an earlier run is closed first, as the input port is.
@@ -40,26 +40,26 @@ namespace App.Midi
             if (MidiController.KorgModoNativo)
             {
                 waitingForSysEx = true;
-                Transmitter.WriteBytes(new byte[] { 0xf0, 0x42, 0x50, 0x00, 0x00, 0xf7 });
+                Transmitter.SendSysEx(new byte[] { 0xf0, 0x42, 0x50, 0x00, 0x00, 0xf7 });
             }
         }
         #endregion
 
-        #region SetOutputState
+        #region SetKorgNativeMode
 
         /// <summary>
         /// Switches the controller's Korg native mode on or off. The three bytes kept from its
         /// search device reply are its global channel and its two-byte family id.
         /// </summary>
-        protected void SetOutputState(bool nativeMode)
+        protected void SetKorgNativeMode(bool nativeMode)
         {
-            Transmitter.WriteBytes(new byte[] { 0xf0, 0x42, (byte)(0x40 | firstSysExByte), 0x00, 0x01, secondSysExByte, thirdSysExByte, 0x00, 0x00, (byte)(nativeMode ? 1 : 0), 0xf7 });
+            Transmitter.SendSysEx(new byte[] { 0xf0, 0x42, (byte)(0x40 | globalChannel), 0x00, 0x01, familyIdLow, familyIdHigh, 0x00, 0x00, (byte)(nativeMode ? 1 : 0), 0xf7 });
         }
         #endregion
 
         #region IsMatchingOutput
 
-        bool IsMatchingOutput(NativeHandle p_Salida)
+        bool IsMatchingOutput(MidiOutputPort p_Salida)
         {
             return string.Equals(p_Salida.Name, MidiController.NombreDispositivoSalida);
         }

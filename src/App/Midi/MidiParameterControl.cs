@@ -15,7 +15,7 @@ namespace App.Midi
         {
             this.MidiController = p_ControladorMIDIRecibido;
 
-            this.OutputPort = ControllerProfile.FindProfile(p_ControladorMIDIRecibido.Modelo);
+            this.MidiProfile = ControllerProfile.FindProfile(p_ControladorMIDIRecibido.Modelo);
 
             this.deviceType = (Mode)ConstantTable.Get(22832);
         }
@@ -23,23 +23,23 @@ namespace App.Midi
 
 
 
-        public static TiposMensajesMIDIEnum ParameterMessageType = (TiposMensajesMIDIEnum)ConstantTable.Get(22836);
+        public static TiposMensajesMIDIEnum PadMessageType = (TiposMensajesMIDIEnum)ConstantTable.Get(22836);
 
 
 
-        public static int ChannelMask = ConstantTable.Get(22840);
+        public static int PadMinimum = ConstantTable.Get(22840);
 
 
-        public static int ValueStep = ConstantTable.Get(22844);
+        public static int PadMaximum = ConstantTable.Get(22844);
 
 
-        public static int MinimumValue = ConstantTable.Get(22848);
+        public static int PadChannel = ConstantTable.Get(22848);
 
-        public static int MaximumValue = ConstantTable.Get(22852);
+        public static int PadXNumber = ConstantTable.Get(22852);
 
-        public static int DefaultValue = ConstantTable.Get(22856);
+        public static int PadYNumber = ConstantTable.Get(22856);
 
-        public static int NoteOffset = ConstantTable.Get(22860);
+        public static int PadTouchNumber = ConstantTable.Get(22860);
 
         static int MinimumDelay = ConstantTable.Get(22864);
 
@@ -48,13 +48,13 @@ namespace App.Midi
         #region Atributos y propiedades
 
         protected ControladorMIDI MidiController;
-        protected ControllerProfile OutputPort;
-        protected ActivatableDevice InputDevice2;
-        protected NativeHandle Transmitter;
+        protected ControllerProfile MidiProfile;
+        protected MidiInputPort InputPort;
+        protected MidiOutputPort Transmitter;
         private bool waitingForSysEx;
-        private byte firstSysExByte;
-        private byte secondSysExByte;
-        private byte thirdSysExByte;
+        private byte globalChannel;
+        private byte familyIdLow;
+        private byte familyIdHigh;
         protected int? CurrentNumber;
         protected Dictionary<int, Dictionary<string, BindingEntry>> Bindings;
 
@@ -63,9 +63,9 @@ namespace App.Midi
 		public ControladorMIDI Controller { get { return this.MidiController; } }
         #endregion
 
-		#region Port
+		#region Profile
 		
-		public ControllerProfile Port { get { return this.OutputPort; } }
+		public ControllerProfile Profile { get { return this.MidiProfile; } }
         #endregion
 
 
@@ -161,19 +161,19 @@ namespace App.Midi
 
 
 
-            MidiDeviceEntry deviceEntry = MidiDeviceEntry.InstalledDevices.
+            MidiDeviceEntry deviceEntry = MidiDeviceEntry.InputDevices.
                                                     Where(IsMatchingDevice).
                                                     FirstOrDefault();
-            InputDevice2 = (ActivatableDevice)(object)(deviceEntry != null ? deviceEntry.Device : null);
-            enabled = InputDevice2 != null;
+            InputPort = (MidiInputPort)(deviceEntry != null ? deviceEntry.Device : null);
+            enabled = InputPort != null;
             if (enabled == (ConstantTable.Get(22668) != 0))
             {
                 try
                 {
                     // A device left open by an earlier run is closed first, so the handlers below
                     // are attached before a fresh Open.
-                    if (InputDevice2.IsOpen)
-                        InputDevice2.Close();
+                    if (InputPort.IsOpen)
+                        InputPort.Close();
                 }
                 catch (Exception)
                 {
@@ -183,14 +183,14 @@ namespace App.Midi
                 {
                     //  Agrega controladores
                     
-                    InputDevice2.ControlChangeReceived += OnControlChangeReceived;
-                    InputDevice2.SwitchReceived += OnSwitchReceived;
-                    InputDevice2.ProgramChangeReceived += OnProgramChangeReceived;
-                    InputDevice2.NoteReceived += OnNoteReceived;
-                    InputDevice2.SysExReceived += HandleSysExData;
+                    InputPort.ControlChangeReceived += OnControlChangeReceived;
+                    InputPort.NoteOnOffReceived += OnNoteOnOffReceived;
+                    InputPort.ProgramChangeReceived += OnProgramChangeReceived;
+                    InputPort.PitchBendReceived += OnPitchBendReceived;
+                    InputPort.SysExReceived += HandleSysExData;
                     
-                    InputDevice2.Open();
-                    InputDevice2.StartReceiving(null, ConstantTable.Get(22672) != 0);
+                    InputPort.Open();
+                    InputPort.StartReceiving(null, ConstantTable.Get(22672) != 0);
 
                     // This pause after the device starts receiving is the same minimum delay used
                     // in Stop after the output is released.
@@ -217,7 +217,7 @@ namespace App.Midi
 		/// Only acts while a reply is awaited and only for the two controller models in the table.
 		/// A message with the wrong marker byte or the wrong length is ignored and the wait
 		/// continues. Once a reply is accepted, the wait ends, three bytes are stored and the
-		/// output state is set.
+		/// Korg native mode is set.
 		/// </summary>
 		protected virtual void HandleSysExData(SysExMessage p_MensajeRecibido)
 		{
@@ -231,10 +231,10 @@ namespace App.Midi
                     if (p_MensajeRecibido.Data.Length == ConstantTable.Get(22704) && p_MensajeRecibido.Data[ConstantTable.Get(22696)] == ConstantTable.Get(22700))
                     {
                         waitingForSysEx = ConstantTable.Get(22708) != 0;
-                        firstSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22712)];
-                        secondSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22716)];
-                        thirdSysExByte = p_MensajeRecibido.Data[ConstantTable.Get(22720)];
-                        SetOutputState(MidiController.KorgModoNativo);
+                        globalChannel = p_MensajeRecibido.Data[ConstantTable.Get(22712)];
+                        familyIdLow = p_MensajeRecibido.Data[ConstantTable.Get(22716)];
+                        familyIdHigh = p_MensajeRecibido.Data[ConstantTable.Get(22720)];
+                        SetKorgNativeMode(MidiController.KorgModoNativo);
                     }
                 }
             }
@@ -244,8 +244,8 @@ namespace App.Midi
         #region ReleaseOutput
 
         /// <summary>
-        /// Ends any pending SysEx wait. If this controller's flag is set, it resets the output
-        /// state before the transmitter is closed, because no further messages can be sent after
+        /// Ends any pending SysEx wait. If this controller's flag is set, it switches Korg native
+        /// mode off before the transmitter is closed, because no further messages can be sent after
         /// Close.
         /// </summary>
         protected virtual void ReleaseOutput()
@@ -255,7 +255,7 @@ namespace App.Midi
             if (Transmitter != null)
             {
                 if (MidiController.KorgModoNativo)
-                    SetOutputState(ConstantTable.Get(22760) != 0);
+                    SetKorgNativeMode(ConstantTable.Get(22760) != 0);
                 Transmitter.Close();
                 Transmitter = null;
             }
@@ -282,21 +282,21 @@ namespace App.Midi
                         Thread.Sleep(MinimumDelay);
                     }
 
-                    if (InputDevice2 != null)
+                    if (InputPort != null)
                     {
                         //  Limpia salida
-                        InputDevice2.ClearOutput();
+                        InputPort.StopReceiving();
 
                         // Handlers are removed after Close, so Initialize can attach them again
                         // without adding duplicates.
-                        InputDevice2.Close();
+                        InputPort.Close();
 
                         //  Quita controladores
-                        InputDevice2.ControlChangeReceived -= OnControlChangeReceived;
-                        InputDevice2.SwitchReceived -= OnSwitchReceived;
-                        InputDevice2.ProgramChangeReceived -= OnProgramChangeReceived;
-                        InputDevice2.NoteReceived -= OnNoteReceived;
-                        InputDevice2.SysExReceived -= HandleSysExData;
+                        InputPort.ControlChangeReceived -= OnControlChangeReceived;
+                        InputPort.NoteOnOffReceived -= OnNoteOnOffReceived;
+                        InputPort.ProgramChangeReceived -= OnProgramChangeReceived;
+                        InputPort.PitchBendReceived -= OnPitchBendReceived;
+                        InputPort.SysExReceived -= HandleSysExData;
                     }
                 }
             }
@@ -322,7 +322,7 @@ namespace App.Midi
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_MensajeRecibido.Value, null));
         }
 
-        protected virtual void OnNoteReceived(MidiEvent p_MensajeRecibido)
+        protected virtual void OnPitchBendReceived(PitchBendMessage p_MensajeRecibido)
         {
             ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
 
@@ -345,7 +345,7 @@ namespace App.Midi
 
 			ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
 			StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22784));
-			p_ControlMIDIMensajeRegistrado.Direccion = (int)p_MensajeRecibido.Number;
+			p_ControlMIDIMensajeRegistrado.Direccion = p_MensajeRecibido.Number;
 			if (StaticHolder12.Invoke(MidiController) == false)
 				StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22788));
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_Velocity, null));
@@ -356,11 +356,11 @@ namespace App.Midi
 
 		#region Eventos
 
-		private void OnSwitchReceived(SwitchMessage p_MensajeRecibido)
+		private void OnNoteOnOffReceived(NoteOnOffMessage p_MensajeRecibido)
         {
-            // A switch state of zero and any nonzero state map to two fixed velocities, so only
+            // A velocity of zero and any nonzero velocity map to two fixed velocities, so only
             // the on/off distinction reaches listeners.
-            if (p_MensajeRecibido.State == 0)
+            if (p_MensajeRecibido.Velocity == 0)
                 SendValue(p_MensajeRecibido, ConstantTable.Get(22792));
             else
                 SendValue(p_MensajeRecibido, ConstantTable.Get(22796));
@@ -396,17 +396,17 @@ namespace App.Midi
 		}
 		#endregion
 
-		#region ApplyRelativeValue
+		#region SendInactiveValue
 		
-		protected virtual void ApplyRelativeValue(ControlMIDI p_ControlMIDIRecibido)
+		protected virtual void SendInactiveValue(ControlMIDI p_ControlMIDIRecibido)
 		{
 			DispatchValue(p_ControlMIDIRecibido, (int)p_ControlMIDIRecibido.ValorMin);
 		}
 		#endregion
 
-		#region ApplyAbsoluteValue
+		#region SendActiveValue
 		
-		protected virtual void ApplyAbsoluteValue(ControlMIDI p_ControlMIDIRecibido)
+		protected virtual void SendActiveValue(ControlMIDI p_ControlMIDIRecibido)
 		{
 			DispatchValue(p_ControlMIDIRecibido, (int)p_ControlMIDIRecibido.ValorMax);
 		}
@@ -425,14 +425,14 @@ namespace App.Midi
             try
             {
                 // When the port is disabled, nothing is sent and nothing is stored.
-                if (OutputPort.IsEnabled)
+                if (MidiProfile.IsEnabled)
                 {
                     if (p_ControlMIDIRecibido.Shift == CurrentNumber)
                     {
                         if (p_Activado)
-                            ApplyAbsoluteValue(p_ControlMIDIRecibido);
+                            SendActiveValue(p_ControlMIDIRecibido);
                         else
-                            ApplyRelativeValue(p_ControlMIDIRecibido);
+                            SendInactiveValue(p_ControlMIDIRecibido);
                     }
 
                     if (p_GuardarEnElDiccionario)
@@ -456,36 +456,36 @@ namespace App.Midi
         
 
         /// <summary>
-        /// Sends nothing unless a transmitter exists. The stage is the control's channel minus a
+        /// Sends nothing unless a transmitter exists. The channel is the control's channel minus a
         /// table offset, so the channel must have a value.
         /// </summary>
         protected void DispatchValue(ControlMIDI p_ControlMIDIRecibido, int p_Velocity)
         {
             if (Transmitter != null)
                 {
-                    Stage stage;
+                    Channel channel;
 
-                    stage = (Stage)(p_ControlMIDIRecibido.Canal.Value - ConstantTable.Get(22812));
+                    channel = (Channel)(p_ControlMIDIRecibido.Canal.Value - ConstantTable.Get(22812));
 
 
                     if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22816))
                     {
-                        // A zero velocity is sent as two fixed messages, one plain and one with an
-                        // offset, instead of a single message carrying zero.
+                        // A zero velocity is sent as a note on and a note off with fixed velocities,
+                        // instead of a single message carrying zero.
                         if (p_Velocity == 0)
                         {
-                            Transmitter.Connect(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22820));
-                            Transmitter.ConnectWithOffset(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22824));
+                            Transmitter.SendNoteOn(channel, (Pitch)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22820));
+                            Transmitter.SendNoteOff(channel, (Pitch)p_ControlMIDIRecibido.Direccion.Value, ConstantTable.Get(22824));
                         }
                         else
-                            Transmitter.Connect(stage, (ControlValue)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
+                            Transmitter.SendNoteOn(channel, (Pitch)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
                     }
 
-                    else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == 0)
-                        Transmitter.Submit(stage, (ErrorCode)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
+                    else if (PropertyReader.Invoke(p_ControlMIDIRecibido) == TiposMensajesMIDIEnum.ControlChange)
+                        Transmitter.SendControlChange(channel, (MidiCode)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
 
                     else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22828))
-                        Transmitter.Fill(stage, p_Velocity);
+                        Transmitter.SendPitchBend(channel, p_Velocity);
                     
             }
         }

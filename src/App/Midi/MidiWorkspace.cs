@@ -46,8 +46,8 @@ namespace App.Midi
         private InputManager inputManager;
         private bool pickupEnabled;
         private Dictionary<string, PickupLatch> pickupLatches;
-        private Dictionary<string, List<Stage>> activeStages;
-        private object stageLock;
+        private Dictionary<string, List<Channel>> activeChannels;
+        private object channelLock;
         private bool isActive;
         private Thread monitorThread;
         private object trackerContext;
@@ -76,8 +76,8 @@ namespace App.Midi
             // Mappings are grouped by action name, which is the key ProcessControl builds for a
             // control index.
             mappingsByKey = configuration.DispositivosEntrada.SelectMany(device => device.Mapeados).GroupBy(mapping => mapping.Accion.NombreGUI_CBBox_Actual).ToDictionary(group => group.Key, group => group.ToList());
-            stageLock = new object();
-            activeStages = new Dictionary<string, List<Stage>>();
+            channelLock = new object();
+            activeChannels = new Dictionary<string, List<Channel>>();
             pendingActions = new List<Core.Modelo.Accion>();
             actionTimer = new DispatcherTimer();
             actionTimer.Interval = TimeSpan.FromMilliseconds(100);
@@ -97,23 +97,23 @@ namespace App.Midi
             foreach (Core.Modelo.ControladorMIDI controller in configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>())
             {
                 // Feedback mappings are pushed only to controllers of one kind that report
-                // feedback. Devices not present as MidiOutputDevice are skipped.
+                // feedback. Devices not present as IMotorFaderFeedback are skipped.
                 if ((int)controller.TipoControladorMIDI == ConstantTable.GetInt32(7892) && controller.FadersMotorizados)
                 {
-                    MidiOutputDevice device = inputManager.DevicesByKey[controller.Id] as MidiOutputDevice;
+                    IMotorFaderFeedback device = inputManager.DevicesByKey[controller.Id] as IMotorFaderFeedback;
                     if (device != null)
                     {
                         // Only mappings whose action name contains the derived fragment take part
                         // in feedback.
                         List<Core.Modelo.Mapeado> mappings = controller.Mapeados.Where(mapping => mapping.Accion.NombreGUI_CBBox_Actual.Contains(StringTable.Get(14848).Substring(ConstantTable.GetInt32(26440), StringTable.Get(14848).Length - ConstantTable.GetInt32(26444)))).ToList();
-                        Dictionary<Stage, Core.Modelo.ControlMIDI> feedback = new Dictionary<Stage, Core.Modelo.ControlMIDI>();
+                        Dictionary<Channel, Core.Modelo.ControlMIDI> feedback = new Dictionary<Channel, Core.Modelo.ControlMIDI>();
                         foreach (Core.Modelo.Mapeado mapping in mappings)
                         {
                             int? slot = mapping.Accion.ObtenerIndice();
                             if (slot.HasValue)
                             {
-                                // Dictionary.Add throws if two mappings resolve to the same stage.
-                                feedback.Add((Stage)(slot.Value - ConstantTable.GetInt32(7896)), (Core.Modelo.ControlMIDI)mapping.Control);
+                                // Dictionary.Add throws if two mappings resolve to the same channel.
+                                feedback.Add((Channel)(slot.Value - ConstantTable.GetInt32(7896)), (Core.Modelo.ControlMIDI)mapping.Control);
                             }
                         }
                         device.SetFeedbackMappings(feedback);
@@ -259,14 +259,14 @@ namespace App.Midi
         /// <summary>
         /// Hands one mapped action on to the host's value control it names, the scroll managers,
         /// the wheel-delta tracker and the workspace windows shown. Input arrives on the devices'
-        /// threads, so the work is posted to the UI thread. Stages touched on the devices are
+        /// threads, so the work is posted to the UI thread. Channels touched on the devices are
         /// collected first, so the monitor thread refreshes them once they are released.
         /// </summary>
         public void ProcessMessage(Core.Modelo.Mapeado mapping, int value, object origin)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                CollectActiveStages();
+                CollectActiveChannels();
                 SetFaderValue(mapping, value);
                 foreach (ControlMapper mapper in controlMappers)
                 {
@@ -546,7 +546,7 @@ namespace App.Midi
             {
                 try
                 {
-                    UpdateActiveStages();
+                    UpdateActiveChannels();
                 }
                 catch (Exception)
                 {
@@ -557,35 +557,35 @@ namespace App.Midi
             }
         }
 
-        private void CollectActiveStages()
+        private void CollectActiveChannels()
         {
-            // Mode 0 turns all stage tracking off.
+            // Mode 0 turns all channel tracking off.
             if ((int)monitorMode == 0)
             {
                 return;
             }
-            // stageLock is shared with UpdateActiveStages, which runs on the background monitor
+            // channelLock is shared with UpdateActiveChannels, which runs on the background monitor
             // thread. Both methods mutate the same per-device lists.
-            lock (stageLock)
+            lock (channelLock)
             {
                 foreach (InputDevice device in inputManager.Devices)
                 {
                     IMidiBindingSource source = device as IMidiBindingSource;
                     if (source != null)
                     {
-                        if (!activeStages.ContainsKey(source.Label))
+                        if (!activeChannels.ContainsKey(source.Label))
                         {
-                            activeStages.Add(source.Label, new List<Stage>());
+                            activeChannels.Add(source.Label, new List<Channel>());
                         }
                         // ControlStates is copied before iterating, so the device can change its
                         // own dictionary meanwhile without breaking this enumeration.
-                        foreach (KeyValuePair<Stage, bool> state in new Dictionary<Stage, bool>(source.ControlStates))
+                        foreach (KeyValuePair<Channel, bool> state in new Dictionary<Channel, bool>(source.ControlStates))
                         {
                             if (state.Value)
                             {
-                                if (!activeStages[source.Label].Contains(state.Key))
+                                if (!activeChannels[source.Label].Contains(state.Key))
                                 {
-                                    activeStages[source.Label].Add(state.Key);
+                                    activeChannels[source.Label].Add(state.Key);
                                 }
                             }
                         }
@@ -594,15 +594,15 @@ namespace App.Midi
             }
         }
 
-        private void UpdateActiveStages()
+        private void UpdateActiveChannels()
         {
             if ((int)monitorMode == 0)
             {
                 return;
             }
-            lock (stageLock)
+            lock (channelLock)
             {
-                foreach (KeyValuePair<string, List<Stage>> entry in activeStages)
+                foreach (KeyValuePair<string, List<Channel>> entry in activeChannels)
                 {
                     IMidiBindingSource source = inputManager.DevicesByKey[entry.Key] as IMidiBindingSource;
                     if (source != null)
@@ -611,21 +611,21 @@ namespace App.Midi
                         // the end means earlier indices are not shifted before they are visited.
                         for (int i = entry.Value.Count - ConstantTable.GetInt32(8124); i >= ConstantTable.GetInt32(8132); i -= ConstantTable.GetInt32(8128))
                         {
-                            Stage stage = entry.Value[i];
-                            if (source.ControlStates.ContainsKey(stage) && source.ControlStates[stage])
+                            Channel channel = entry.Value[i];
+                            if (source.ControlStates.ContainsKey(channel) && source.ControlStates[channel])
                             {
                                 continue;
                             }
-                            entry.Value.Remove(stage);
-                            // The stage is removed from the active list before it is resolved, so
+                            entry.Value.Remove(channel);
+                            // The channel is removed from the active list before it is resolved, so
                             // it is processed only once per release.
-                            source.ResolveControl(stage);
+                            source.BuildControl(channel);
                             // This runs on the monitor thread. Reading a WPF control's value must
                             // happen on the UI thread, so the refresh is posted to the dispatcher.
-                            // Each posted lambda captures its own stage, declared inside the loop.
+                            // Each posted lambda captures its own channel, declared inside the loop.
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                int index = (int)stage;
+                                int index = (int)channel;
                                 int value = GetControlValue(index);
                                 ProcessControl(index, value, null);
                             }));
@@ -692,10 +692,10 @@ namespace App.Midi
                                             if (Core.Modelo.Accion.IntentarObtenerNumero(mapping.Accion.NombreGUI_CBBox_Actual, StringTable.Get(14848), out actionIndex))
                                             {
                                                 int scaled = ComputeControlValue(midiControl, value);
-                                                // The result reports whether the device already has
-                                                // a binding for this scaled value. The last matching
+                                                // The result tells whether the device sent this
+                                                // scaled value to its fader. The last matching
                                                 // mapping decides what is returned.
-                                                result = bindingSource.HasBinding(midiControl, scaled);
+                                                result = bindingSource.TrySendFaderValue(midiControl, scaled);
                                             }
                                         }
                                     }

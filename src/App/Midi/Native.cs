@@ -4,8 +4,8 @@ using System.Text;
 namespace App.Midi
 {
     /// <summary>
-    /// The Windows multimedia (winmm) MIDI output calls that NativeHandle makes, with the records
-    /// they exchange. Every call returns the system's result code; NativeHandle turns a failure
+    /// The Windows multimedia (winmm) MIDI output calls that MidiOutputPort makes, with the records
+    /// they exchange. Every call returns the system's result code; MidiOutputPort turns a failure
     /// into an exception.
     /// </summary>
     public static class Native
@@ -22,7 +22,7 @@ namespace App.Midi
         /// <summary>
         /// An open output port, as the system identifies it.
         /// </summary>
-        public struct RawHandle
+        public struct HMIDIOUT
         {
             public nint Value;
         }
@@ -32,7 +32,7 @@ namespace App.Midi
         /// name the device lists show.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-        public struct HandleOwner
+        public struct MIDIOUTCAPS
         {
             public ushort ManufacturerId;
             public ushort ProductId;
@@ -50,7 +50,7 @@ namespace App.Midi
         /// The header of a long (SysEx) message (MIDIHDR): Data points to the bytes to send.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
-        public struct ByteBuffer
+        public struct MIDIHDR
         {
             public nint Data;
             public int BufferLength;
@@ -67,47 +67,47 @@ namespace App.Midi
         /// <summary>
         /// Called by the system for an output port opened with a callback.
         /// </summary>
-        public delegate void OutputCallback(RawHandle handle, uint message, nuint instance, nuint param1, nuint param2);
+        public delegate void OutputCallback(HMIDIOUT handle, uint message, nuint instance, nuint param1, nuint param2);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutGetNumDevs")]
         public static extern uint GetDeviceCount();
 
         [DllImport("winmm.dll", EntryPoint = "midiOutGetDevCapsW", CharSet = CharSet.Unicode)]
-        private static extern ResultCode GetDeviceCaps(nuint deviceId, out HandleOwner caps, uint capsSize);
+        private static extern ResultCode GetDeviceCaps(nuint deviceId, out MIDIOUTCAPS caps, uint capsSize);
 
-        public static ResultCode GetDeviceCaps(nuint deviceId, out HandleOwner caps)
+        public static ResultCode GetDeviceCaps(nuint deviceId, out MIDIOUTCAPS caps)
         {
-            return GetDeviceCaps(deviceId, out caps, (uint)Marshal.SizeOf(typeof(HandleOwner)));
+            return GetDeviceCaps(deviceId, out caps, (uint)Marshal.SizeOf(typeof(MIDIOUTCAPS)));
         }
 
         [DllImport("winmm.dll", EntryPoint = "midiOutOpen")]
-        private static extern ResultCode OpenOutput(out RawHandle handle, nuint deviceId, OutputCallback callback, nuint instance, uint flags);
+        private static extern ResultCode OpenOutput(out HMIDIOUT handle, nuint deviceId, OutputCallback callback, nuint instance, uint flags);
 
         /// <summary>
         /// Without a callback the port is opened with no notification.
         /// </summary>
-        public static ResultCode OpenOutput(out RawHandle handle, nuint deviceId, OutputCallback callback, nuint instance)
+        public static ResultCode OpenOutput(out HMIDIOUT handle, nuint deviceId, OutputCallback callback, nuint instance)
         {
             return OpenOutput(out handle, deviceId, callback, instance, callback == null ? CallbackNull : CallbackFunction);
         }
 
         [DllImport("winmm.dll", EntryPoint = "midiOutClose")]
-        public static extern ResultCode CloseOutput(RawHandle handle);
+        public static extern ResultCode CloseOutput(HMIDIOUT handle);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutReset")]
-        public static extern ResultCode ResetOutput(RawHandle handle);
+        public static extern ResultCode ResetOutput(HMIDIOUT handle);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutShortMsg")]
-        public static extern ResultCode SendShortMessage(RawHandle handle, uint message);
+        public static extern ResultCode SendShortMessage(HMIDIOUT handle, uint message);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutPrepareHeader")]
-        public static extern ResultCode PrepareHeader(RawHandle handle, nint header, uint headerSize);
+        public static extern ResultCode PrepareHeader(HMIDIOUT handle, nint header, uint headerSize);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutLongMsg")]
-        public static extern ResultCode SendLongMessage(RawHandle handle, nint header, uint headerSize);
+        public static extern ResultCode SendLongMessage(HMIDIOUT handle, nint header, uint headerSize);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutUnprepareHeader")]
-        public static extern ResultCode UnprepareHeader(RawHandle handle, nint header, uint headerSize);
+        public static extern ResultCode UnprepareHeader(HMIDIOUT handle, nint header, uint headerSize);
 
         [DllImport("winmm.dll", EntryPoint = "midiOutGetErrorTextW", CharSet = CharSet.Unicode)]
         private static extern ResultCode GetErrorText(ResultCode result, StringBuilder text, uint textLength);

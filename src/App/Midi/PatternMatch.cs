@@ -134,9 +134,9 @@ namespace App.Midi
 			}
 		}
 		
-		public static global::System.Collections.Generic.List<PatternMatch> FindMatches(global::System.Collections.Generic.List<ControlValue> values)
+		public static global::System.Collections.Generic.List<PatternMatch> FindMatches(global::System.Collections.Generic.List<Pitch> values)
 		{
-			ControlValue[] sorted = RankSorter.Invoke(values);
+			Pitch[] sorted = RankSorter.Invoke(values);
 			global::System.Array.Sort(sorted);
 			var offsets = new int[sorted.Length];
 			for (int i = ConstantTable.Get(16412); i < sorted.Length; i += ConstantTable.Get(16420))
@@ -170,7 +170,7 @@ namespace App.Midi
 							// With inversion i the bass is the i-th chord note, which after
 							// sorting sits i places from the end of the sorted input; with no
 							// inversion it is the first sorted value.
-							ControlValue bass = (i == 0) ? sorted[ConstantTable.Get(16472)] : sorted[sorted.Length - i];
+							Pitch bass = (i == 0) ? sorted[ConstantTable.Get(16472)] : sorted[sorted.Length - i];
 							Fragment primary = RankHelper.GetPrimary(bass);
 							ListAdder.Invoke(matches, new PatternMatch(primary, layout, i));
 							// A bass value with two spellings yields two matches, one per
@@ -185,7 +185,7 @@ namespace App.Midi
 			return matches;
 		}
 		
-		public bool IsUsed(ControlValue value)
+		public bool IsUsed(Pitch value)
 		{
 			return used[RankHelper.ToIndex(value)];
 		}
@@ -233,14 +233,14 @@ namespace App.Midi
 		{
 			// Every used flag is reset before the chord notes are marked, so the array only
 			// reflects this chord.
-			ControlValue root = head.GetValue(ConstantTable.Get(16524));
+			Pitch root = head.GetValue(ConstantTable.Get(16524));
 			for (int k = ConstantTable.Get(16508); k < ConstantTable.Get(16520); k += ConstantTable.Get(16516))
 				used[k] = ConstantTable.Get(16512) != 0;
 			for (int i = ConstantTable.Get(16528); i < baseLayout.Intervals.Length; i += ConstantTable.Get(16544)) {
-				ControlValue note = default(ControlValue);
+				Pitch note = default(Pitch);
 				// The sum of root and interval is cast without overflow checks.
 				unchecked {
-					note = (ControlValue) ((int) root + baseLayout.Intervals[i]);
+					note = (Pitch) ((int) root + baseLayout.Intervals[i]);
 				}
 				// Letters are counted from the root's letter and wrapped while past the upper
 				// bound, so spelling follows the layout's letter steps and not the pitch alone.

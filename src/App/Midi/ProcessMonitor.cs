@@ -35,7 +35,7 @@ namespace App.Midi
         public ProcessMonitor()
         {
             applicationList = new ApplicationCollection(applications);
-            applicationList.Mode = ControlMode.Loading;
+            applicationList.Mode = LoadState.Loading;
             currentProcessId = Process.GetCurrentProcess().Id;
             is64BitPlatform = PlatformCheck.Is64BitPlatform;
             refreshTimer.Interval = TimeSpan.FromMilliseconds(500d);
@@ -103,11 +103,11 @@ namespace App.Midi
                 // Refresh is needed because applications is changed directly, not through the
                 // view.
                 applicationList.Items.Refresh();
-                applicationList.Mode = ControlMode.Ready;
+                applicationList.Mode = LoadState.Ready;
             }
             catch (Exception)
             {
-                applicationList.Mode = ControlMode.Error;
+                applicationList.Mode = LoadState.Error;
             }
         }
 

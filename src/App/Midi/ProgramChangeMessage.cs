@@ -5,7 +5,7 @@ namespace App.Midi
     /// </summary>
     public class ProgramChangeMessage : MidiMessage
     {
-        public ProgramChangeMessage(Stage channel, int program)
+        public ProgramChangeMessage(Channel channel, int program)
             : base(channel, program)
         {
         }

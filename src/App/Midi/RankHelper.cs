@@ -11,7 +11,7 @@ namespace App.Midi
 		/// <summary>
 		/// Position of the value within its octave, 0 for C up to 11 for B.
 		/// </summary>
-		internal static int ToIndex(ControlValue value)
+		internal static int ToIndex(Pitch value)
 		{
 			return ((int) value % 12 + 12) % 12;
 		}
@@ -19,7 +19,7 @@ namespace App.Midi
 		/// <summary>
 		/// Spelling with a natural or a sharp.
 		/// </summary>
-		internal static Fragment GetPrimary(ControlValue value)
+		internal static Fragment GetPrimary(Pitch value)
 		{
 			return Create(value, SharpLetters[ToIndex(value)]);
 		}
@@ -27,7 +27,7 @@ namespace App.Midi
 		/// <summary>
 		/// Spelling with a natural or a flat; the same as GetPrimary for a natural.
 		/// </summary>
-		internal static Fragment GetAlternate(ControlValue value)
+		internal static Fragment GetAlternate(Pitch value)
 		{
 			return Create(value, FlatLetters[ToIndex(value)]);
 		}
@@ -36,7 +36,7 @@ namespace App.Midi
 		/// Spells the value with the given letter, with as few signs as fit it (from six flats to
 		/// five sharps).
 		/// </summary>
-		internal static Fragment Create(ControlValue value, char letter)
+		internal static Fragment Create(Pitch value, char letter)
 		{
 			int accidental = ((ToIndex(value) - Fragment.OffsetOf(letter)) % 12 + 18) % 12 - 6;
 			return new Fragment(letter, accidental);

@@ -7,57 +7,57 @@ namespace App.Midi
     /// </summary>
     internal static class ShortMessage
     {
-        private static uint Encode(ErrorCode status, Stage stage, int data1, int data2)
+        private static uint Encode(MidiCode status, Channel channel, int data1, int data2)
         {
-            return (uint)((int)status | ((int)stage & 0x0f) | ((data1 & 0x7f) << 8) | ((data2 & 0x7f) << 16));
+            return (uint)((int)status | ((int)channel & 0x0f) | ((data1 & 0x7f) << 8) | ((data2 & 0x7f) << 16));
         }
 
         /// <summary>
         /// Note on.
         /// </summary>
-        internal static uint EncodeConnect(Stage stage, ControlValue note, int velocity)
+        internal static uint EncodeNoteOn(Channel channel, Pitch note, int velocity)
         {
-            return Encode(ErrorCode.NOTE_ON, stage, (int)note, velocity);
+            return Encode(MidiCode.NOTE_ON, channel, (int)note, velocity);
         }
 
         /// <summary>
         /// Note off.
         /// </summary>
-        internal static uint EncodeConnectWithOffset(Stage stage, ControlValue note, int velocity)
+        internal static uint EncodeNoteOff(Channel channel, Pitch note, int velocity)
         {
-            return Encode(ErrorCode.NOTE_OFF, stage, (int)note, velocity);
+            return Encode(MidiCode.NOTE_OFF, channel, (int)note, velocity);
         }
 
         /// <summary>
         /// Control change.
         /// </summary>
-        internal static uint EncodeSubmit(Stage stage, ErrorCode control, int value)
+        internal static uint EncodeControlChange(Channel channel, MidiCode control, int value)
         {
-            return Encode(ErrorCode.CONTROL_CHANGE, stage, (int)control, value);
+            return Encode(MidiCode.CONTROL_CHANGE, channel, (int)control, value);
         }
 
         /// <summary>
         /// Pitch bend: the 14-bit value goes out low 7 bits first.
         /// </summary>
-        internal static uint EncodeFill(Stage stage, int value)
+        internal static uint EncodePitchBend(Channel channel, int value)
         {
-            return Encode(ErrorCode.PITCH_BEND, stage, value, value >> 7);
+            return Encode(MidiCode.PITCH_BEND, channel, value, value >> 7);
         }
 
         /// <summary>
         /// Channel pressure, which has one data byte.
         /// </summary>
-        internal static uint EncodeSkip(Stage stage, int value)
+        internal static uint EncodeChannelPressure(Channel channel, int value)
         {
-            return Encode(ErrorCode.CHANNEL_PRESSURE, stage, value, 0);
+            return Encode(MidiCode.CHANNEL_PRESSURE, channel, value, 0);
         }
 
         /// <summary>
         /// Program change, which has one data byte.
         /// </summary>
-        internal static uint EncodeBind(Stage stage, BindValue program)
+        internal static uint EncodeProgramChange(Channel channel, Instrument program)
         {
-            return Encode(ErrorCode.PROGRAM_CHANGE, stage, (int)program, 0);
+            return Encode(MidiCode.PROGRAM_CHANGE, channel, (int)program, 0);
         }
     }
 }

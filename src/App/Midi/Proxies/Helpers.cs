@@ -446,7 +446,7 @@ namespace App.Midi
 
     internal static class RankSorter
     {
-        internal static ControlValue[] Invoke(List<ControlValue> values)
+        internal static Pitch[] Invoke(List<Pitch> values)
         {
             return values.ToArray();
         }

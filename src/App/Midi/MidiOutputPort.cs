@@ -5,13 +5,13 @@ using System.Runtime.InteropServices;
 using System.Collections.ObjectModel;
 namespace App.Midi
 {
-    public class NativeHandle : NamedItem
+    public class MidiOutputPort : NamedItem
     {
         private nuint index;
-        private Native.HandleOwner info;
+        private Native.MIDIOUTCAPS info;
         private bool isOpen;
-        private Native.RawHandle handle;
-        private NativeHandle(nuint index, Native.HandleOwner info) : base(info.Name)
+        private Native.HMIDIOUT handle;
+        private MidiOutputPort(nuint index, Native.MIDIOUTCAPS info) : base(info.Name)
         {
             this.index = index;
             this.info = info;
@@ -19,7 +19,7 @@ namespace App.Midi
         }
 
         private static object syncRoot = new object();
-        private static NativeHandle[] instances = null;
+        private static MidiOutputPort[] instances = null;
         /// <summary>
         /// Dropping the cached list makes the next read of Instances query the system again, so
         /// newly installed ports appear.
@@ -36,7 +36,7 @@ namespace App.Midi
         /// The list is built once under syncRoot and then reused until ClearCache is called;
         /// callers receive a read-only wrapper over the cached array.
         /// </summary>
-        public static System.Collections.ObjectModel.ReadOnlyCollection<NativeHandle> Instances
+        public static System.Collections.ObjectModel.ReadOnlyCollection<MidiOutputPort> Instances
         {
             get
             {
@@ -46,7 +46,7 @@ namespace App.Midi
                     {
                         instances = LoadInstances();
                     }
-                    return new ReadOnlyCollection<NativeHandle>(instances);
+                    return new ReadOnlyCollection<MidiOutputPort>(instances);
                 }
             }
 
@@ -91,7 +91,7 @@ namespace App.Midi
         /// <summary>
         /// Resets the open port through the system; the port stays open afterwards.
         /// </summary>
-        public void Free()
+        public void Reset()
         {
             lock (this)
             {
@@ -100,73 +100,72 @@ namespace App.Midi
             }
         }
 
-        public void Connect(Stage stage, ControlValue value, int amount)
+        public void SendNoteOn(Channel channel, Pitch note, int velocity)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnect(stage, value, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeNoteOn(channel, note, velocity)));
             }
         }
 
-        public void ConnectWithOffset(Stage stage, ControlValue value, int amount)
+        public void SendNoteOff(Channel channel, Pitch note, int velocity)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnectWithOffset(stage, value, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeNoteOff(channel, note, velocity)));
             }
         }
 
         /// <summary>
-        /// Sends the same connect message as Connect, with a fixed stage and the slot used as the
-        /// control value.
+        /// Sends a note on for a General MIDI percussion sound, on the fixed percussion channel.
         /// </summary>
-        public void Configure(SlotCode slot, int amount)
+        public void SendPercussion(Percussion percussion, int velocity)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeConnect((Stage)ConstantTable.Get(18124), (ControlValue)slot, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeNoteOn((Channel)ConstantTable.Get(18124), (Pitch)percussion, velocity)));
             }
         }
 
-        public void Submit(Stage stage, ErrorCode code, int amount)
+        public void SendControlChange(Channel channel, MidiCode control, int value)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeSubmit(stage, code, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeControlChange(channel, control, value)));
             }
         }
 
-        public void Fill(Stage stage, int amount)
+        public void SendPitchBend(Channel channel, int value)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeFill(stage, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodePitchBend(channel, value)));
             }
         }
 
-        public void Bind(Stage stage, BindValue binding)
+        public void SendProgramChange(Channel channel, Instrument instrument)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeBind(stage, binding)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeProgramChange(channel, instrument)));
             }
         }
 
-        public void WriteBytes(byte[] data)
+        public void SendSysEx(byte[] data)
         {
             lock (this)
             {
                 EnsureOpen();
                 nint buffer = default(nint);
-                uint headerSize = (uint)Marshal.SizeOf(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle));
-                Native.ByteBuffer header;
-                header = default(Native.ByteBuffer);
+                uint headerSize = (uint)Marshal.SizeOf(SendLevel.Invoke(typeof(Native.MIDIHDR).TypeHandle));
+                Native.MIDIHDR header;
+                header = default(Native.MIDIHDR);
                 header.Data = Marshal.AllocHGlobal(data.Length);
                 for (int i = ConstantTable.Get(18144); i < data.Length; i += ConstantTable.Get(18148))
                 {
@@ -181,7 +180,7 @@ namespace App.Midi
                 {
                     // If allocating the header block fails, the data block allocated above is
                     // released first so it does not leak.
-                    buffer = Marshal.AllocHGlobal(Marshal.SizeOf(SendLevel.Invoke(typeof(Native.ByteBuffer).TypeHandle)));
+                    buffer = Marshal.AllocHGlobal(Marshal.SizeOf(SendLevel.Invoke(typeof(Native.MIDIHDR).TypeHandle)));
                 }
                 catch (Exception)
                 {
@@ -228,12 +227,12 @@ namespace App.Midi
             }
         }
 
-        public void Skip(Stage stage, int amount)
+        public void SendChannelPressure(Channel channel, int value)
         {
             lock (this)
             {
                 EnsureOpen();
-                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeSkip(stage, amount)));
+                CheckResult(Native.SendShortMessage(handle, ShortMessage.EncodeChannelPressure(channel, value)));
             }
         }
 
@@ -279,16 +278,16 @@ namespace App.Midi
         /// One entry per installed output port; the port index passed to the system is the same as
         /// the array position.
         /// </summary>
-        private static NativeHandle[] LoadInstances()
+        private static MidiOutputPort[] LoadInstances()
         {
             uint count = Native.GetDeviceCount();
-            NativeHandle[] result = new NativeHandle[(int)count];
+            MidiOutputPort[] result = new MidiOutputPort[count];
             for (uint i = (uint)ConstantTable.Get(18168); i < count; i += (uint)ConstantTable.Get(18172))
             {
-                Native.HandleOwner caps;
-                caps = default(Native.HandleOwner);
+                Native.MIDIOUTCAPS caps;
+                caps = default(Native.MIDIOUTCAPS);
                 Native.GetDeviceCaps(i, out caps);
-                result[(int)i] = new NativeHandle(i, caps);
+                result[i] = new MidiOutputPort(i, caps);
             }
             return result;
         }

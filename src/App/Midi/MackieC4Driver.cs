@@ -2,7 +2,7 @@ namespace App.Midi
 {
     using System.Collections.Generic;
 
-    internal class InitializationMessage : MidiParameterControl
+    internal class MackieC4Driver : MidiParameterControl
     {
         private byte[] header;
 
@@ -10,7 +10,7 @@ namespace App.Midi
         /// The header opens the SysEx message with the Mackie C4's identification: manufacturer
         /// 00 00 66, model 17.
         /// </summary>
-        public InitializationMessage(Core.Modelo.ControladorMIDI controller)
+        public MackieC4Driver(Core.Modelo.ControladorMIDI controller)
             : base(controller)
         {
             this.header = new byte[] { 0xf0, 0x00, 0x00, 0x66, 0x17 };
@@ -45,7 +45,7 @@ namespace App.Midi
             bytes.AddRange(new byte[] { 0, 0x60 });
             bytes.Add((byte)(0x60 + offset));
             bytes.AddRange(new byte[] { 0xc4, 1 });
-            this.Transmitter.WriteBytes(bytes.ToArray());
+            this.Transmitter.SendSysEx(bytes.ToArray());
         }
     }
 }

@@ -27,26 +27,29 @@ namespace App.Midi
         public IntPtr Handle;
     }
 
-    public enum ErrorCode : int
+    public enum MidiCode : int
     {
-        Ready = 1,
-        Busy = 6,
-        Idle = 7,
-        Paused = 10,
-        Stopped = 11,
-        Failed = 38,
-        Pending = 64,
-        Queued = 91,
-        Running = 92,
-        Retrying = 93,
-        Expired = 94,
-        Cancelled = 95,
-        Rejected = 98,
-        Accepted = 99,
-        Closed = 100,
-        Opened = 101,
-        Locked = 121,
-        Unlocked = 123,
+        /// <summary>
+        /// Controller numbers of control change messages.
+        /// </summary>
+        ModulationWheel = 1,
+        DataEntryMSB = 6,
+        Volume = 7,
+        Pan = 10,
+        Expression = 11,
+        DataEntryLSB = 38,
+        SustainPedal = 64,
+        ReverbLevel = 91,
+        TremoloLevel = 92,
+        ChorusLevel = 93,
+        DetuneLevel = 94,
+        PhaserLevel = 95,
+        NonRegisteredParameterLSB = 98,
+        NonRegisteredParameterMSB = 99,
+        RegisteredParameterLSB = 100,
+        RegisteredParameterMSB = 101,
+        ResetAllControllers = 121,
+        AllNotesOff = 123,
         /// <summary>
         /// Channel message status bytes (upper nibble, channel 0).
         /// </summary>
@@ -92,7 +95,7 @@ namespace App.Midi
         Shortcut = 8,
     }
 
-    public enum Toggle : int
+    public enum AssignmentState : int
     {
         Off = 0,
         On = 1,

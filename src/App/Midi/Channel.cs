@@ -4,7 +4,7 @@ namespace App.Midi
     /// A MIDI channel, zero-based (0 is channel 1, 15 is channel 16). ControlMIDI.Canal counts
     /// from 1, so callers subtract their offset before casting.
     /// </summary>
-    public enum Stage
+    public enum Channel
     {
     }
 }

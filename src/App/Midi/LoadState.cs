@@ -1,6 +1,6 @@
 namespace App.Midi
 {
-    internal enum ControlMode
+    internal enum LoadState
 {
         /// <summary>
         /// Explicit values keep Off and On matching false and true as 0 and 1.

@@ -3,7 +3,7 @@ namespace App.Midi
     /// <summary>
     /// A MIDI note number, 0 to 127, as carried by note on and note off messages.
     /// </summary>
-    public enum ControlValue
+    public enum Pitch
     {
     }
 }

@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace App.Midi
 {
-    public class MidiDeviceSession : MidiParameterControl, IMidiBindingSource, MidiOutputDevice
+    public class MackieControlDriver : MidiParameterControl, IMidiBindingSource, IMotorFaderFeedback
     {
         public static int MaxPages;
         public static int PageSize;
@@ -16,33 +16,33 @@ namespace App.Midi
 
         private static Dictionary<char, byte> segmentMap;
 
-        private Dictionary<Stage, PendingNote> pendingNotes;
-        private Timer noteTimer;
-        private Dictionary<Stage, bool> controlStates;
-        private Dictionary<Stage, bool> heldStages;
-        private Dictionary<Stage, int> lastValues;
-        private object noteLock = new object();
+        private Dictionary<Channel, PendingFaderValue> pendingFaderValues;
+        private Timer faderTimer;
+        private Dictionary<Channel, bool> controlStates;
+        private Dictionary<Channel, bool> heldChannels;
+        private Dictionary<Channel, int> lastValues;
+        private object faderLock = new object();
         private byte[] sysExHeader;
         private Timer textTimer;
-        private string primaryText;
-        private bool primaryChanged;
-        private string secondaryText;
-        private bool secondaryChanged;
-        private string tertiaryText;
-        private bool tertiaryChanged;
+        private string lcdText;
+        private bool lcdChanged;
+        private string timecodeText;
+        private bool timecodeChanged;
+        private string assignmentText;
+        private bool assignmentChanged;
         private Timer meterTimer;
-        private Dictionary<Stage, float?> channelLevels;
-        private Dictionary<Stage, bool> overloadStates;
+        private Dictionary<Channel, float?> channelLevels;
+        private Dictionary<Channel, bool> overloadStates;
         private object levelLock = new object();
 
-        public MidiDeviceSession(Core.Modelo.ControladorMIDI midiController) : base(midiController)
+        public MackieControlDriver(Core.Modelo.ControladorMIDI midiController) : base(midiController)
         {
             byte[] header = new byte[ConstantTable.GetInt(22100)];
             header[ConstantTable.GetInt(22104)] = (byte)ConstantTable.GetInt(22108);
             sysExHeader = header;
         }
 
-        static MidiDeviceSession()
+        static MackieControlDriver()
         {
             Dictionary<char, byte> map = new Dictionary<char, byte>();
             for (int key = 22112; key <= 22616; key += 8)
@@ -53,54 +53,54 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// A copy taken under noteLock, because the note timer and the note input change the
+        /// A copy taken under faderLock, because the fader timer and the pitch bend input change the
         /// states on their own threads.
         /// </summary>
-        public Dictionary<Stage, bool> ControlStates
+        public Dictionary<Channel, bool> ControlStates
         {
             get
             {
-                lock (noteLock)
+                lock (faderLock)
                 {
-                    return new Dictionary<Stage, bool>(controlStates);
+                    return new Dictionary<Channel, bool>(controlStates);
                 }
             }
         }
 
-        private string PrimaryText
+        private string LcdText
         {
             set
             {
-                primaryText = value;
-                primaryChanged = ConstantTable.GetInt(21564) != 0;
+                lcdText = value;
+                lcdChanged = ConstantTable.GetInt(21564) != 0;
             }
         }
 
-        private string SecondaryText
+        private string TimecodeText
         {
             set
             {
-                secondaryText = value;
-                secondaryChanged = ConstantTable.GetInt(21568) != 0;
+                timecodeText = value;
+                timecodeChanged = ConstantTable.GetInt(21568) != 0;
             }
         }
 
-        private string TertiaryText
+        private string AssignmentText
         {
             set
             {
-                tertiaryText = value;
-                tertiaryChanged = ConstantTable.GetInt(21572) != 0;
+                assignmentText = value;
+                assignmentChanged = ConstantTable.GetInt(21572) != 0;
             }
         }
 
-        public Core.Modelo.ControlMIDI ResolveControl(Stage stage)
+        public Core.Modelo.ControlMIDI BuildControl(Channel channel)
         {
             Core.Modelo.ControlMIDI control = new Core.Modelo.ControlMIDI();
 
             control.IdDispositivo = Label;
             control.TipoMensajeMIDI = (Core.Modelo.TiposMensajesMIDIEnum)ConstantTable.GetInt(21576);
-            control.Canal = new int?((int)stage + ConstantTable.GetInt(21580));
+            control.Canal = (int)channel + ConstantTable.GetInt(21580);
 
             return control;
         }
@@ -109,10 +109,10 @@ namespace App.Midi
         {
             bool result = base.Initialize();
 
-            pendingNotes = new Dictionary<Stage, PendingNote>();
+            pendingFaderValues = new Dictionary<Channel, PendingFaderValue>();
 
             int period = ConstantTable.GetInt(21584);
-            // The note timer's period is raised to the profile's Offset when one is set, so the
+            // The fader timer's period is raised to the profile's Offset when one is set, so the
             // period is never shorter than the table's default.
             ControllerProfile profile = ControllerProfile.FindProfile(MidiController.Modelo);
             if (profile.Offset.HasValue)
@@ -120,11 +120,11 @@ namespace App.Midi
                 period = Math.Max(period, profile.Offset.Value);
             }
 
-            noteTimer = new Timer(new TimerCallback(NoteTimerTick), null, ConstantTable.GetInt(21588), period);
+            faderTimer = new Timer(new TimerCallback(FaderTimerTick), null, ConstantTable.GetInt(21588), period);
 
-            PrimaryText = new string((char)ConstantTable.GetInt(21592), ConstantTable.GetInt(21596));
-            TertiaryText = StringTable.GetString(98960);
-            SecondaryText = StringTable.GetString(98965);
+            LcdText = new string((char)ConstantTable.GetInt(21592), ConstantTable.GetInt(21596));
+            AssignmentText = StringTable.GetString(98960);
+            TimecodeText = StringTable.GetString(98965);
 
             // The text timer is created only when at least one display exists; Stop checks for
             // null before disposing it.
@@ -133,19 +133,19 @@ namespace App.Midi
                 textTimer = new Timer(new TimerCallback(TextTimerTick), null, ConstantTable.GetInt(21600), ConstantTable.GetInt(21604));
             }
 
-            controlStates = new Dictionary<Stage, bool>();
-            heldStages = new Dictionary<Stage, bool>();
-            lastValues = new Dictionary<Stage, int>();
-            channelLevels = new Dictionary<Stage, float?>();
+            controlStates = new Dictionary<Channel, bool>();
+            heldChannels = new Dictionary<Channel, bool>();
+            lastValues = new Dictionary<Channel, int>();
+            channelLevels = new Dictionary<Channel, float?>();
 
-            // Every stage in the metered range gets a null level up front, so SetChannelLevel can
+            // Every channel in the metered range gets a null level up front, so SetChannelLevel can
             // index channelLevels directly without checking for the key.
-            for (Stage stage = (Stage)ConstantTable.GetInt(21608); (int)stage <= ConstantTable.GetInt(21616); stage = (Stage)((int)stage + ConstantTable.GetInt(21612)))
+            for (Channel channel = (Channel)ConstantTable.GetInt(21608); (int)channel <= ConstantTable.GetInt(21616); channel = (Channel)((int)channel + ConstantTable.GetInt(21612)))
             {
-                channelLevels[stage] = null;
+                channelLevels[channel] = null;
             }
 
-            overloadStates = new Dictionary<Stage, bool>();
+            overloadStates = new Dictionary<Channel, bool>();
 
             if (Controller.Meters)
             {
@@ -161,29 +161,29 @@ namespace App.Midi
             // while the transmitter is still in use.
             if (MidiController.LCDs)
             {
-                ResetPrimaryText(ConstantTable.GetInt(21628) != 0);
-                SendPrimaryText(primaryText);
+                ResetLcdText(ConstantTable.GetInt(21628) != 0);
+                SendLcdText(lcdText);
             }
 
             if (MidiController.AssignmentDisplay)
             {
-                TertiaryText = StringTable.GetString(98960);
-                SendTertiaryText(tertiaryText);
+                AssignmentText = StringTable.GetString(98960);
+                SendAssignmentText(assignmentText);
             }
 
             if (MidiController.TimecodeDisplay)
             {
-                SecondaryText = StringTable.GetString(98965);
-                SendSecondaryText(secondaryText);
+                TimecodeText = StringTable.GetString(98965);
+                SendTimecodeText(timecodeText);
             }
 
             base.Stop();
 
             // Each timer is disposed and set to null so that calling Stop twice does nothing more.
-            if (noteTimer != null)
+            if (faderTimer != null)
             {
-                noteTimer.Dispose();
-                noteTimer = null;
+                faderTimer.Dispose();
+                faderTimer = null;
             }
 
             if (textTimer != null)
@@ -201,7 +201,7 @@ namespace App.Midi
 
         private bool IsNoteControlled(MidiMessage message)
         {
-            int number = (int)message.Number;
+            int number = message.Number;
 
             if ((int)message.Channel == 0)
             {
@@ -214,9 +214,9 @@ namespace App.Midi
             return ConstantTable.GetInt(21644) != 0;
         }
 
-        private Stage ToStage(ControlValue value)
+        private Channel ToChannel(Pitch value)
         {
-            return (Stage)(ConstantTable.GetInt(21648) + ((int)value - ConstantTable.GetInt(21652)));
+            return (Channel)(ConstantTable.GetInt(21648) + ((int)value - ConstantTable.GetInt(21652)));
         }
 
         protected override void SendValue(MidiMessage message, int value)
@@ -227,7 +227,7 @@ namespace App.Midi
             }
         }
 
-        private void NoteTimerTick(object state)
+        private void FaderTimerTick(object state)
         {
             try
             {
@@ -235,20 +235,20 @@ namespace App.Midi
                 {
                     long now = Environment.TickCount;
 
-                    // Pending notes and held stages are read and written under noteLock, so this
-                    // tick and OnNoteReceived never interleave on the same dictionaries.
-                    lock (noteLock)
+                    // Pending fader values and held channels are read and written under faderLock, so this
+                    // tick and OnPitchBendReceived never interleave on the same dictionaries.
+                    lock (faderLock)
                     {
                         // The values are copied with ToList because entries are removed inside the
                         // loop, and removing from a dictionary while enumerating its live values
                         // would throw.
-                        foreach (PendingNote note in pendingNotes.Values.ToList())
+                        foreach (PendingFaderValue pending in pendingFaderValues.Values.ToList())
                         {
                             bool held;
-                            // A stage found in heldStages with true is skipped and keeps its
-                            // pending note until it is released; a stage missing from the
+                            // A channel found in heldChannels with true is skipped and keeps its
+                            // pending value until it is released; a channel missing from the
                             // dictionary is treated as not held.
-                            if (heldStages.TryGetValue(note.Channel, out held))
+                            if (heldChannels.TryGetValue(pending.Channel, out held))
                             {
                                 if (held)
                                 {
@@ -260,15 +260,15 @@ namespace App.Midi
                             // milliseconds, so a delay is measured by subtracting two TickCount
                             // readings; the difference is taken as an int, so it stays right when
                             // the counter wraps.
-                            if (unchecked((int)(now - note.Timestamp)) > ConstantTable.GetInt(21660))
+                            if (unchecked((int)(now - pending.Timestamp)) > ConstantTable.GetInt(21660))
                             {
                                 // The stored value is sent again with the force flag from the
-                                // table, then the note is dropped and the stage's control state is
+                                // table, then the pending value is dropped and the channel's control state is
                                 // reset; this is how a touched control is released after the
                                 // delay.
-                                Fill(note.Channel, note.Value, ConstantTable.GetInt(21664) != 0);
-                                pendingNotes.Remove(note.Channel);
-                                controlStates[note.Channel] = ConstantTable.GetInt(21668) != 0;
+                                SendFaderValue(pending.Channel, pending.Value, ConstantTable.GetInt(21664) != 0);
+                                pendingFaderValues.Remove(pending.Channel);
+                                controlStates[pending.Channel] = ConstantTable.GetInt(21668) != 0;
                             }
                         }
                     }
@@ -280,27 +280,27 @@ namespace App.Midi
             }
         }
 
-        protected override void OnNoteReceived(MidiEvent midiEvent)
+        protected override void OnPitchBendReceived(PitchBendMessage message)
         {
-            lock (noteLock)
+            lock (faderLock)
             {
-                // A new note for the same channel replaces the old one and restarts its delay,
-                // because PendingNote stamps the current TickCount.
-                pendingNotes[midiEvent.Channel] = new PendingNote(midiEvent.Channel, midiEvent.Value);
+                // A new value for the same channel replaces the old one and restarts its delay,
+                // because PendingFaderValue stamps the current TickCount.
+                pendingFaderValues[message.Channel] = new PendingFaderValue(message.Channel, message.Value);
 
                 if (Controller.FadersMotorizados)
                 {
-                    controlStates[midiEvent.Channel] = ConstantTable.GetInt(21676) != 0;
+                    controlStates[message.Channel] = ConstantTable.GetInt(21676) != 0;
                 }
 
                 // lastValues is updated here so that Fill can later compare against what the
                 // surface last reported and skip sending the same value back.
-                lastValues[midiEvent.Channel] = midiEvent.Value;
+                lastValues[message.Channel] = message.Value;
             }
 
-            // The base handler runs outside noteLock, so whatever it does cannot hold up the note
+            // The base handler runs outside faderLock, so whatever it does cannot hold up the fader
             // timer.
-            base.OnNoteReceived(midiEvent);
+            base.OnPitchBendReceived(message);
         }
 
         public override void RegisterBinding(Core.Modelo.ControlMIDI control, bool connect, bool store = true)
@@ -314,14 +314,14 @@ namespace App.Midi
                         if (connect)
                         {
                             // Both branches convert the one-based channel the same way and differ
-                            // only in the last argument passed to Connect.
+                            // only in the last argument passed to SendNoteOn.
                             int channel = (control.Canal - ConstantTable.GetInt(21684)).Value;
-                            Transmitter.Connect((Stage)channel, (ControlValue)control.Direccion.Value, ConstantTable.GetInt(21688));
+                            Transmitter.SendNoteOn((Channel)channel, (Pitch)control.Direccion.Value, ConstantTable.GetInt(21688));
                         }
                         else
                         {
                             int channel = (control.Canal - ConstantTable.GetInt(21692)).Value;
-                            Transmitter.Connect((Stage)channel, (ControlValue)control.Direccion.Value, ConstantTable.GetInt(21696));
+                            Transmitter.SendNoteOn((Channel)channel, (Pitch)control.Direccion.Value, ConstantTable.GetInt(21696));
                         }
                     }
 
@@ -340,33 +340,33 @@ namespace App.Midi
         {
             if (Transmitter != null)
             {
-                // The control value is shifted by two table constants into an ErrorCode before it
+                // The control value is shifted by two table constants into an MidiCode before it
                 // is submitted.
                 int code = control.Direccion.Value - ConstantTable.GetInt(21704) + ConstantTable.GetInt(21708);
                 int channel = (control.Canal - ConstantTable.GetInt(21712)).Value;
 
-                Transmitter.Submit((Stage)channel, (ErrorCode)code, ConstantTable.GetInt(21716));
+                Transmitter.SendControlChange((Channel)channel, (MidiCode)code, ConstantTable.GetInt(21716));
             }
         }
 
-        public bool HasBinding(Core.Modelo.ControlMIDI control, int value)
+        public bool TrySendFaderValue(Core.Modelo.ControlMIDI control, int value)
         {
-            // The channel is turned into a zero-based stage by subtracting a table offset; a null
+            // The one-based Canal is turned into a zero-based channel by subtracting a table offset; a null
             // Canal throws at .Value.
-            Stage stage = (Stage)(control.Canal - ConstantTable.GetInt(21772)).Value;
+            Channel channel = (Channel)(control.Canal - ConstantTable.GetInt(21772)).Value;
             bool active;
 
-            // The states and last values are read and written under noteLock, as the note timer
-            // and the note input do on their own threads.
-            lock (noteLock)
+            // The states and last values are read and written under faderLock, as the fader timer
+            // and the pitch bend input do on their own threads.
+            lock (faderLock)
             {
-                // TryGetValue leaves active false for a stage with no entry, so an unknown stage
+                // TryGetValue leaves active false for a channel with no entry, so an unknown channel
                 // counts as inactive and its value is sent.
-                controlStates.TryGetValue(stage, out active);
+                controlStates.TryGetValue(channel, out active);
 
                 if (!active)
                 {
-                    Fill(stage, value, ConstantTable.GetInt(21776) != 0);
+                    SendFaderValue(channel, value, ConstantTable.GetInt(21776) != 0);
                     return ConstantTable.GetInt(21780) != 0;
                 }
             }
@@ -376,14 +376,14 @@ namespace App.Midi
 
         public void RegisterControl(Core.Modelo.ControlMIDI control)
         {
-            HasBinding(control, ConstantTable.GetInt(21788));
+            TrySendFaderValue(control, ConstantTable.GetInt(21788));
         }
 
         /// <summary>
         /// Each fader's control is registered, which sends the fader its starting position unless
         /// it is being touched.
         /// </summary>
-        public void SetFeedbackMappings(Dictionary<Stage, Core.Modelo.ControlMIDI> mappings)
+        public void SetFeedbackMappings(Dictionary<Channel, Core.Modelo.ControlMIDI> mappings)
         {
             foreach (Core.Modelo.ControlMIDI control in mappings.Values)
             {
@@ -391,19 +391,19 @@ namespace App.Midi
             }
         }
 
-        private void Fill(Stage stage, int value, bool force = false)
+        private void SendFaderValue(Channel channel, int value, bool force = false)
         {
             if (Transmitter != null)
             {
                 if (Controller.FadersMotorizados)
                 {
-                    // A value is sent only when forced, when the stage has never been sent, or
-                    // when it differs from the last value recorded for that stage; this is the
+                    // A value is sent only when forced, when the channel has never been sent, or
+                    // when it differs from the last value recorded for that channel; this is the
                     // rule that forwards values only when they change.
-                    if (force || (!lastValues.ContainsKey(stage) || lastValues[stage] != value))
+                    if (force || (!lastValues.ContainsKey(channel) || lastValues[channel] != value))
                     {
-                        lastValues[stage] = value;
-                        Transmitter.Fill(stage, value);
+                        lastValues[channel] = value;
+                        Transmitter.SendPitchBend(channel, value);
                     }
                 }
             }
@@ -421,7 +421,7 @@ namespace App.Midi
             // encabezado
             lst.AddRange(sysExHeader);
             // idCanal o Posición
-            lst.Add(channel.GetValueOrDefault(OutputPort.Channel));
+            lst.Add(channel.GetValueOrDefault(MidiProfile.Channel));
             // programaciónMIDI
             lst.AddRange(payload);
             // aviso de fin de mensaje SysEx
@@ -430,11 +430,11 @@ namespace App.Midi
             return lst.ToArray();
         }
 
-        public void SetPrimaryText(Stage stage, ToggleState state, string text, bool pending = false)
+        public void SetLcdText(Channel channel, DisplayRow row, string text, bool pending = false)
         {
             if (MidiController.LCDs)
             {
-                if ((int)stage <= ConstantTable.GetInt(21800))
+                if ((int)channel <= ConstantTable.GetInt(21800))
                 {
                     if (text.Length > ConstantTable.GetInt(21804))
                     {
@@ -442,34 +442,34 @@ namespace App.Midi
                     }
 
                     // Text is cut down to a fixed length and then padded, so every cell has the
-                    // same width and the Remove and Insert below keep primaryText the same length.
+                    // same width and the Remove and Insert below keep lcdText the same length.
                     text = text.PadRight(ConstantTable.GetInt(21816), (char)ConstantTable.GetInt(21820));
 
-                    // The offset is computed from the stage and the toggle row, so each stage has
-                    // two cells, one per ToggleState.
-                    int offset = (int)stage * ConstantTable.GetInt(21824) + (int)state * ConstantTable.GetInt(21828);
+                    // The offset is computed from the channel and the display row, so each channel has
+                    // two cells, one per DisplayRow.
+                    int offset = (int)channel * ConstantTable.GetInt(21824) + (int)row * ConstantTable.GetInt(21828);
 
-                    primaryText = primaryText.Remove(offset, ConstantTable.GetInt(21832));
-                    primaryText = primaryText.Insert(offset, text);
+                    lcdText = lcdText.Remove(offset, ConstantTable.GetInt(21832));
+                    lcdText = lcdText.Insert(offset, text);
                     // The caller decides whether the timer should send the change now or wait for
-                    // EnablePrimary.
-                    primaryChanged = pending;
+                    // EnableLcd.
+                    lcdChanged = pending;
                 }
             }
         }
 
-        public void EnablePrimary()
+        public void EnableLcd()
         {
-            primaryChanged = ConstantTable.GetInt(21836) != 0;
+            lcdChanged = ConstantTable.GetInt(21836) != 0;
         }
 
-        public void ResetPrimaryText(bool pending = false)
+        public void ResetLcdText(bool pending = false)
         {
-            primaryText = new string((char)ConstantTable.GetInt(21840), ConstantTable.GetInt(21844));
-            primaryChanged = pending;
+            lcdText = new string((char)ConstantTable.GetInt(21840), ConstantTable.GetInt(21844));
+            lcdChanged = pending;
         }
 
-        private void SendPrimaryText(string text)
+        private void SendLcdText(string text)
         {
             if (Transmitter != null)
             {
@@ -482,13 +482,13 @@ namespace App.Midi
                     };
                     data.AddRange(Encoding.ASCII.GetBytes(text));
 
-                    byte[] message = BuildSysEx(data.ToArray(), default(byte?));
-                    Transmitter.WriteBytes(message);
+                    byte[] message = BuildSysEx(data.ToArray());
+                    Transmitter.SendSysEx(message);
                 }
             }
         }
 
-        public void SetSecondaryText(string text)
+        public void SetTimecodeText(string text)
         {
             if (MidiController.TimecodeDisplay)
             {
@@ -498,11 +498,11 @@ namespace App.Midi
                 }
 
                 text = text.PadRight(ConstantTable.GetInt(21868), (char)ConstantTable.GetInt(21872));
-                SecondaryText = text;
+                TimecodeText = text;
             }
         }
 
-        private void SendSecondaryText(string text)
+        private void SendTimecodeText(string text)
         {
             if (Transmitter != null && MidiController.TimecodeDisplay)
             {
@@ -525,7 +525,7 @@ namespace App.Midi
 
                     // Positions count down from a base value, so the first character goes to the
                     // highest digit address.
-                    Transmitter.Submit((Stage)ConstantTable.GetInt(21896), (ErrorCode)(ConstantTable.GetInt(21900) + (ConstantTable.GetInt(21904) - position)), segmentMap[upper] + dot);
+                    Transmitter.SendControlChange((Channel)ConstantTable.GetInt(21896), (MidiCode)(ConstantTable.GetInt(21900) + (ConstantTable.GetInt(21904) - position)), segmentMap[upper] + dot);
                     position += ConstantTable.GetInt(21908);
                 }
             }
@@ -541,7 +541,7 @@ namespace App.Midi
             return text.Remove(index, ConstantTable.GetInt(21920)).Insert(index, character.ToString());
         }
 
-        public void SetTertiaryText(string text)
+        public void SetAssignmentText(string text)
         {
             if (MidiController.AssignmentDisplay)
             {
@@ -553,11 +553,11 @@ namespace App.Midi
                 // This display is padded on the left, so its text is right-aligned, unlike the
                 // secondary display.
                 text = text.PadLeft(ConstantTable.GetInt(21936), (char)ConstantTable.GetInt(21940));
-                TertiaryText = text;
+                AssignmentText = text;
             }
         }
 
-        private void SendTertiaryText(string text)
+        private void SendAssignmentText(string text)
         {
             if (Transmitter != null)
             {
@@ -588,7 +588,7 @@ namespace App.Midi
                             dot = ConstantTable.GetInt(21976);
                         }
 
-                        Transmitter.Submit((Stage)ConstantTable.GetInt(21980), (ErrorCode)(ConstantTable.GetInt(21984) + (ConstantTable.GetInt(21988) - position)), segmentMap[upper] + dot);
+                        Transmitter.SendControlChange((Channel)ConstantTable.GetInt(21980), (MidiCode)(ConstantTable.GetInt(21984) + (ConstantTable.GetInt(21988) - position)), segmentMap[upper] + dot);
                         position += ConstantTable.GetInt(21992);
                         i += ConstantTable.GetInt(21996);
                     }
@@ -602,32 +602,32 @@ namespace App.Midi
             {
                 if (isActive)
                 {
-                    if (MidiController.LCDs && primaryChanged)
+                    if (MidiController.LCDs && lcdChanged)
                     {
-                        if (!string.IsNullOrEmpty(primaryText))
+                        if (!string.IsNullOrEmpty(lcdText))
                         {
                             // The flag is cleared before sending, so a change made while the send
                             // runs sets it again and goes out on the next tick.
-                            primaryChanged = ConstantTable.GetInt(22000) != 0;
-                            SendPrimaryText(primaryText);
+                            lcdChanged = ConstantTable.GetInt(22000) != 0;
+                            SendLcdText(lcdText);
                         }
                     }
 
-                    if (MidiController.TimecodeDisplay && secondaryChanged)
+                    if (MidiController.TimecodeDisplay && timecodeChanged)
                     {
-                        if (!string.IsNullOrEmpty(secondaryText))
+                        if (!string.IsNullOrEmpty(timecodeText))
                         {
-                            secondaryChanged = ConstantTable.GetInt(22004) != 0;
-                            SendSecondaryText(secondaryText);
+                            timecodeChanged = ConstantTable.GetInt(22004) != 0;
+                            SendTimecodeText(timecodeText);
                         }
                     }
 
-                    if (MidiController.AssignmentDisplay && tertiaryChanged)
+                    if (MidiController.AssignmentDisplay && assignmentChanged)
                     {
-                        if (!string.IsNullOrEmpty(tertiaryText))
+                        if (!string.IsNullOrEmpty(assignmentText))
                         {
-                            tertiaryChanged = ConstantTable.GetInt(22008) != 0;
-                            SendTertiaryText(tertiaryText);
+                            assignmentChanged = ConstantTable.GetInt(22008) != 0;
+                            SendAssignmentText(assignmentText);
                         }
                     }
                 }
@@ -650,11 +650,11 @@ namespace App.Midi
                     {
                         if (Transmitter != null)
                         {
-                            foreach (KeyValuePair<Stage, float?> entry in channelLevels)
+                            foreach (KeyValuePair<Channel, float?> entry in channelLevels)
                             {
                                 if (entry.Value.HasValue)
                                 {
-                                    Stage stage = entry.Key;
+                                    Channel channel = entry.Key;
                                     // Levels are scaled and offset into a fraction, and values
                                     // under the floor are clamped up before they become a meter
                                     // step.
@@ -666,33 +666,33 @@ namespace App.Midi
                                     }
 
                                     int meter = Convert.ToInt32(level * ConstantTable.GetFloat(22032));
-                                    // The stage goes in the high bits and the meter in the low
+                                    // The channel goes in the high bits and the meter in the low
                                     // bits, with values above the maximum capped at a fixed top
                                     // value.
-                                    Transmitter.Skip((Stage)ConstantTable.GetInt(22036), (byte)(int)stage << ConstantTable.GetInt(22040) | (meter > ConstantTable.GetInt(22044) ? ConstantTable.GetInt(22048) : meter));
+                                    Transmitter.SendChannelPressure((Channel)ConstantTable.GetInt(22036), (byte)channel << ConstantTable.GetInt(22040) | (meter > ConstantTable.GetInt(22044) ? ConstantTable.GetInt(22048) : meter));
 
                                     bool overload = (meter < ConstantTable.GetInt(22052) ? 1 : 0) == ConstantTable.GetInt(22056);
 
-                                    // The overload flag is sent only when it changes for a stage;
-                                    // the first reading for a stage is always sent.
-                                    if (overloadStates.ContainsKey(stage))
+                                    // The overload flag is sent only when it changes for a channel;
+                                    // the first reading for a channel is always sent.
+                                    if (overloadStates.ContainsKey(channel))
                                     {
-                                        if (overloadStates[stage] == overload)
+                                        if (overloadStates[channel] == overload)
                                         {
                                             continue;
                                         }
                                     }
 
-                                    overloadStates[stage] = overload;
-                                    Transmitter.Skip((Stage)ConstantTable.GetInt(22060), (byte)(int)stage << ConstantTable.GetInt(22064) | (overload ? ConstantTable.GetInt(22072) : ConstantTable.GetInt(22068)));
+                                    overloadStates[channel] = overload;
+                                    Transmitter.SendChannelPressure((Channel)ConstantTable.GetInt(22060), (byte)channel << ConstantTable.GetInt(22064) | (overload ? ConstantTable.GetInt(22072) : ConstantTable.GetInt(22068)));
                                 }
                             }
 
-                            // All levels are cleared after each send, so a stage with no new level
+                            // All levels are cleared after each send, so a channel with no new level
                             // in the next period sends nothing.
-                            for (Stage stage = (Stage)ConstantTable.GetInt(22076); (int)stage <= ConstantTable.GetInt(22084); stage = (Stage)((int)stage + ConstantTable.GetInt(22080)))
+                            for (Channel channel = (Channel)ConstantTable.GetInt(22076); (int)channel <= ConstantTable.GetInt(22084); channel = (Channel)((int)channel + ConstantTable.GetInt(22080)))
                             {
-                                channelLevels[stage] = null;
+                                channelLevels[channel] = null;
                             }
                         }
                     }
@@ -704,36 +704,36 @@ namespace App.Midi
             }
         }
 
-        public void SetChannelLevel(Stage stage, float level)
+        public void SetChannelLevel(Channel channel, float level)
         {
             lock (levelLock)
             {
-                // Stages outside the metered range are ignored, which also avoids a missing-key
+                // Channels outside the metered range are ignored, which also avoids a missing-key
                 // lookup.
-                if ((int)stage >= ConstantTable.GetInt(22092))
+                if ((int)channel >= ConstantTable.GetInt(22092))
                 {
-                    if ((int)stage <= ConstantTable.GetInt(22096))
+                    if ((int)channel <= ConstantTable.GetInt(22096))
                     {
-                        float? current = channelLevels[stage];
+                        float? current = channelLevels[channel];
 
                         // Within one timer period only the highest level is kept, so short peaks
                         // are still metered.
                         if (!current.HasValue || current.Value < level)
                         {
-                            channelLevels[stage] = new float?(level);
+                            channelLevels[channel] = level;
                         }
                     }
                 }
             }
         }
 
-        private class PendingNote
+        private class PendingFaderValue
         {
             public long Timestamp;
-            public Stage Channel;
+            public Channel Channel;
             public int Value;
 
-            public PendingNote(Stage channel, int value)
+            public PendingFaderValue(Channel channel, int value)
             {
                 Timestamp = Environment.TickCount;
                 Channel = channel;
@@ -741,7 +741,7 @@ namespace App.Midi
             }
         }
 
-        public enum ToggleState : int
+        public enum DisplayRow : int
         {
             Off = 0,
             On = 1,

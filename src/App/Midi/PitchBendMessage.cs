@@ -3,18 +3,18 @@ namespace App.Midi
     /// <summary>
     /// A pitch bend: the 14-bit value, 0 to 16383, that motor faders send and receive.
     /// </summary>
-    public class MidiEvent
+    public class PitchBendMessage
     {
-        private Stage channel;
+        private Channel channel;
         private int value;
 
-        public MidiEvent(Stage channel, int value)
+        public PitchBendMessage(Channel channel, int value)
         {
             this.channel = channel;
             this.value = value;
         }
 
-        public Stage Channel
+        public Channel Channel
         {
             get { return this.channel; }
         }

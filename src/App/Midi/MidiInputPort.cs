@@ -5,10 +5,10 @@ namespace App.Midi
 {
     /// <summary>
     /// One MIDI input port. Open and Close take and release the port; StartReceiving and
-    /// ClearOutput start and stop the flow of messages. Every message is raised on the driver's
+    /// StopReceiving start and stop the flow of messages. Every message is raised on the driver's
     /// thread, as one of the five events below.
     /// </summary>
-    public class ActivatableDevice
+    public class MidiInputPort
     {
         private const int SysExBufferSize = 1024;
         private const int SysExBufferCount = 16;
@@ -17,12 +17,12 @@ namespace App.Midi
         private MidiIn port;
 
         public event Action<ControlChangeMessage> ControlChangeReceived;
-        public event Action<SwitchMessage> SwitchReceived;
+        public event Action<NoteOnOffMessage> NoteOnOffReceived;
         public event Action<ProgramChangeMessage> ProgramChangeReceived;
-        public event Action<MidiEvent> NoteReceived;
+        public event Action<PitchBendMessage> PitchBendReceived;
         public event Action<SysExMessage> SysExReceived;
 
-        public ActivatableDevice(int deviceNumber)
+        public MidiInputPort(int deviceNumber)
         {
             this.deviceNumber = deviceNumber;
         }
@@ -59,7 +59,7 @@ namespace App.Midi
             this.port.Start();
         }
 
-        public void ClearOutput()
+        public void StopReceiving()
         {
             this.port.Stop();
         }
@@ -76,37 +76,37 @@ namespace App.Midi
 
         /// <summary>
         /// A short message packs status, first and second data byte from the lowest byte up.
-        /// Note off and note on become SwitchMessage (a note off with state 0), pitch bend becomes
-        /// MidiEvent with its 14-bit value; aftertouch, channel pressure and system messages are
+        /// Note off and note on become NoteOnOffMessage (a note off with velocity 0), pitch bend becomes
+        /// PitchBendMessage with its 14-bit value; aftertouch, channel pressure and system messages are
         /// not raised.
         /// </summary>
         internal void HandleShortMessage(int message)
         {
-            Stage channel = (Stage)(message & 0x0f);
+            Channel channel = (Channel)(message & 0x0f);
             int data1 = (message >> 8) & 0x7f;
             int data2 = (message >> 16) & 0x7f;
 
-            switch ((ErrorCode)(message & 0xf0))
+            switch ((MidiCode)(message & 0xf0))
             {
-                case ErrorCode.NOTE_OFF:
-                    if (this.SwitchReceived != null)
-                        this.SwitchReceived(new SwitchMessage(channel, data1, 0));
+                case MidiCode.NOTE_OFF:
+                    if (this.NoteOnOffReceived != null)
+                        this.NoteOnOffReceived(new NoteOnOffMessage(channel, data1, 0));
                     break;
-                case ErrorCode.NOTE_ON:
-                    if (this.SwitchReceived != null)
-                        this.SwitchReceived(new SwitchMessage(channel, data1, data2));
+                case MidiCode.NOTE_ON:
+                    if (this.NoteOnOffReceived != null)
+                        this.NoteOnOffReceived(new NoteOnOffMessage(channel, data1, data2));
                     break;
-                case ErrorCode.CONTROL_CHANGE:
+                case MidiCode.CONTROL_CHANGE:
                     if (this.ControlChangeReceived != null)
-                        this.ControlChangeReceived(new ControlChangeMessage(channel, (ErrorCode)data1, data2));
+                        this.ControlChangeReceived(new ControlChangeMessage(channel, (MidiCode)data1, data2));
                     break;
-                case ErrorCode.PROGRAM_CHANGE:
+                case MidiCode.PROGRAM_CHANGE:
                     if (this.ProgramChangeReceived != null)
                         this.ProgramChangeReceived(new ProgramChangeMessage(channel, data1));
                     break;
-                case ErrorCode.PITCH_BEND:
-                    if (this.NoteReceived != null)
-                        this.NoteReceived(new MidiEvent(channel, data1 | (data2 << 7)));
+                case MidiCode.PITCH_BEND:
+                    if (this.PitchBendReceived != null)
+                        this.PitchBendReceived(new PitchBendMessage(channel, data1 | (data2 << 7)));
                     break;
             }
         }

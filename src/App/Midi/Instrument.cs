@@ -3,7 +3,7 @@ namespace App.Midi
     /// <summary>
     /// A MIDI program number, 0 to 127, as carried by a program change message.
     /// </summary>
-    public enum BindValue
+    public enum Instrument
     {
     }
 }
