@@ -147,7 +147,7 @@ namespace App.Midi {
             // Only these two status values lead to the main window. Every other status opens the
             // licensing window.
             if ((int)status == ConstantTable.GetValue(10340) || (int)status == ConstantTable.GetValue(10344)) {
-                MainWindow2 window = (MainWindow2)Settings.CreateWindow(ConstantTable.GetValue(10348) != 0);
+                RoutingWindowBase window = (RoutingWindowBase)Settings.CreateWindow(ConstantTable.GetValue(10348) != 0);
                 // The main window is only run when this check fails; otherwise the method ends
                 // without showing a window.
                 if (!StaticHolder96.Execute(window)) {

@@ -17,6 +17,6 @@ namespace App.Midi
 
         public ICollectionView Items { get; private set; }
 
-        public LoadState Mode { get; set; }
+        public LoadState State { get; set; }
     }
 }

@@ -40,7 +40,7 @@ namespace App.Midi
         }
 
         private Configuracion configuracion;
-        private Option111 modo;
+        private EditorMode modo;
         private string selectedDevice;
         private ControlBase selectedItem;
         private List<ControlBase> items;
@@ -81,7 +81,7 @@ namespace App.Midi
             get { return new MappingIndex(this.configuracion); }
         }
 
-        public Option111 Modo
+        public EditorMode Modo
         {
             get { return this.modo; }
             set

@@ -41,7 +41,7 @@ namespace App.Midi
                 }
                 if (ctrlMIDI != null)
                 {
-                    if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.PitchBend || SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.CC)
+                    if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
                         // For a Pulsador on a MackieControlDriver, the incoming value is replaced by
                         // a fixed table value, chosen separately for pitch bend and CC.
@@ -49,7 +49,7 @@ namespace App.Midi
                         {
                             if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
-                                if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.PitchBend)
+                                if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                                 {
                                     value = ConstantTable.GetInt32(25720);
                                 }
@@ -95,7 +95,7 @@ namespace App.Midi
             }
             // Velocity input also sets the target's value, queued through the application
             // dispatcher rather than run on the calling thread.
-            if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoEntradaETipo.Velocity)
+            if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoNota)
             {
                 ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => StaticHolder27.Invoke(target, new int?(value))));
             }

@@ -15,7 +15,7 @@ namespace App.Midi
 	{
 		#region Propiedad privadas
 		FrameworkElement _Contenedor;
-		Dictionary<String, Toggle2> _Diccionario = new Dictionary<String, Toggle2>();
+		Dictionary<String, WheelInputMode> _Diccionario = new Dictionary<String, WheelInputMode>();
 		Dictionary<String, Boolean> _Hover = new Dictionary<String, Boolean>();
 		Dictionary<String, Control> _ControlesMIDI;
 		Dictionary<String, Control> _ControlesOSC;
@@ -27,7 +27,7 @@ namespace App.Midi
 		#endregion
 
 		#region Propiedades
-		public Dictionary<String, Toggle2> Entries
+		public Dictionary<String, WheelInputMode> InputModes
 		{
 			get { return _Diccionario; }
 		}
@@ -44,13 +44,13 @@ namespace App.Midi
 			set { _ControlesOSC = value; }
 		}
 
-		public Dictionary<String, Control> LookupControls
+		public Dictionary<String, Control> GateControls
 		{
 			get { return _ControlesGestosOSC; }
 			set { _ControlesGestosOSC = value; }
 		}
 
-		public Dictionary<String, Control> FeedbackControls
+		public Dictionary<String, Control> ContinuousControls
 		{
 			get { return _ControlesGestosMIDI; }
 			set { _ControlesGestosMIDI = value; }
@@ -90,11 +90,11 @@ namespace App.Midi
 			{
 				if (NuevoMapeado1.Accion.NombreGUI_CBBox_Actual == StringTable.Get(16334))
 				{
-					foreach (ControlMapper Ghost in ListaDeGestores)
+					foreach (ControlMapper Gestor in ListaDeGestores)
 					{
-						// Every manager gets the same lookup control. Dictionary.Add throws
+						// Every manager gets the same gate control. Dictionary.Add throws
 						// ArgumentException if that description is already present.
-						Ghost.LookupControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
+						Gestor.GateControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
 					}
 					continue;
 				}
@@ -114,15 +114,15 @@ namespace App.Midi
 					}
 					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16159), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].FeedbackControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].ContinuousControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
 					}
 				}
 
 			}
 			// Containers are assigned only after every manager has received all of its controls.
-			foreach (ControlMapper Ghost in ListaDeGestores)
+			foreach (ControlMapper Gestor in ListaDeGestores)
 			{
-				Ghost.AsignarContenedor(ConfiguracionControles);
+				Gestor.AsignarContenedor(ConfiguracionControles);
 			}
 		}
 
@@ -136,11 +136,11 @@ namespace App.Midi
 		{
 			foreach (String Nombre in _ControlesMIDI.Keys)
 			{
-				if (_ControlesOSC.ContainsKey(Nombre)) _Diccionario[Nombre] = Toggle2.Botones;
+				if (_ControlesOSC.ContainsKey(Nombre)) _Diccionario[Nombre] = WheelInputMode.Botones;
 			}
 			foreach (String Nombre in _ControlesGestosMIDI.Keys)
 			{
-				_Diccionario[Nombre] = Toggle2.Continuo;
+				_Diccionario[Nombre] = WheelInputMode.Continuo;
 			}
 			_Contenedor.MouseEnter += new MouseEventHandler(_Contenedor_MouseEnter);
 			_Contenedor.MouseLeave += new MouseEventHandler(_Contenedor_MouseLeave);
@@ -249,12 +249,12 @@ namespace App.Midi
 		public void ProcessMapping(Mapeado Mapeado, int MIDIValue)
 		{
 			Control ControlBuscado;
-			Toggle2 TipoControl;
+			WheelInputMode TipoControl;
 			String Nombre = Mapeado.Control.IdDispositivo;
 			String Descripcion = Mapeado.Control.Describe();
 			if (_ControlesGestosOSC.TryGetValue(Descripcion, out ControlBuscado))
 			{
-				// The lookup control acts as a gate for continuous scrolling. While it does not
+				// The gate control switches continuous scrolling on and off. While it does not
 				// match its minimum value, scrolling stays off and the baseline is cleared.
 				_Rotacion = ControlBuscado.MatchesMinValue(MIDIValue);
 				if (!_Rotacion)
@@ -267,7 +267,7 @@ namespace App.Midi
 			{
 				// Only names that have an entry in EnabledFlags react; other mapped controls are
 				// ignored.
-				if (TipoControl == Toggle2.Botones && _Hover.ContainsKey(Nombre))
+				if (TipoControl == WheelInputMode.Botones && _Hover.ContainsKey(Nombre))
 				{
 					ControlMIDI ControlMIDI = _ControlesMIDI[Nombre] as ControlMIDI;
 					ControlMIDI ControlMIDIGesto = _ControlesOSC[Nombre] as ControlMIDI;
@@ -279,10 +279,9 @@ namespace App.Midi
 							// The secondary control may be an OSC control, which is no ControlMIDI.
 							if (ControlMIDIGesto != null && ControlMIDI.Describe() == ControlMIDIGesto.Describe())
 							{
-								Int32 NuevoValor = MIDIValue;
 								// The value is given to whichever of the two mapped controls has
 								// the nearer Maximo, and that decides the scroll direction.
-								if (Math.Abs(NuevoValor - ControlMIDI.ValorMax.Value) < Math.Abs(NuevoValor - ControlMIDIGesto.ValorMax.Value))
+								if (Math.Abs(MIDIValue - ControlMIDI.ValorMax.Value) < Math.Abs(MIDIValue - ControlMIDIGesto.ValorMax.Value))
 								{
 									WheelDelta += ConstantTable.GetInt32(9028);
 									return;
@@ -320,7 +319,7 @@ namespace App.Midi
 					WheelDelta -= ConstantTable.GetInt32(9068);
 					return;
 				}
-				if (TipoControl == Toggle2.Continuo && _Hover.ContainsKey(Nombre))
+				if (TipoControl == WheelInputMode.Continuo && _Hover.ContainsKey(Nombre))
 				{
 					if (_ControlesGestosMIDI[Nombre].Describe() == Descripcion && _Rotacion)
 					{

@@ -37,12 +37,12 @@ namespace App.Midi
                 var ctrlMIDI = buttonSelect.Resolve(SingletonHolder76.Invoke(item.Mapping), value, out int valor);
                 if (ctrlMIDI != null)
                 {
-                    if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoEntradaETipo.PitchBend)
+                    if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                     {
                         ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25752) != 0);
                         return;
                     }
-                    else if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoEntradaETipo.CC)
+                    else if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
                         ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25760) != 0);
                         return;

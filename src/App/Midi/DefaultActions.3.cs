@@ -78,7 +78,7 @@ namespace App.Midi
             // before misGlobal was appended.
             foreach (Accion accionGlobal in actions2)
             {
-                accionGlobal.Tipo = Option61.Global;
+                accionGlobal.Tipo = TipoAccion.Global;
                 // Add throws on a duplicate key, unlike the indexer used in the later sections. So
                 // this loop fails if actions2 already held an entry whose name is in actions, or
                 // if this method runs a second time on the same store.
@@ -92,19 +92,19 @@ namespace App.Midi
             {
                 Accion tempNCV = new Accion();
                 tempNCV.NombreGUI_CBBox_Actual = ("Play " + i);
-                tempNCV.Tipo = Option61.MEV;
+                tempNCV.Tipo = TipoAccion.MEV;
                 // Indexer assignment replaces an existing entry of the same name rather than
                 // throwing.
                 actions[tempNCV.NombreGUI_CBBox_Actual] = tempNCV;
 
                 Accion tempNCA = new Accion();
                 tempNCA.NombreGUI_CBBox_Actual = ("Change Commands " + i);
-                tempNCA.Tipo = Option61.MEV;
+                tempNCA.Tipo = TipoAccion.MEV;
                 actions[tempNCA.NombreGUI_CBBox_Actual] = tempNCA;
 
                 Accion tempColorBank = new Accion();
                 tempColorBank.NombreGUI_CBBox_Actual = ("Change ColorBank " + i);
-                tempColorBank.Tipo = Option61.MEV;
+                tempColorBank.Tipo = TipoAccion.MEV;
                 actions[tempColorBank.NombreGUI_CBBox_Actual] = tempColorBank;
             }
 
@@ -114,7 +114,7 @@ namespace App.Midi
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;
-                accion.Tipo = Option61.MEV;
+                accion.Tipo = TipoAccion.MEV;
                 actions[unaAccion] = accion;
             }
 
@@ -126,7 +126,7 @@ namespace App.Midi
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;
-                accion.Tipo = Option61.MEV;
+                accion.Tipo = TipoAccion.MEV;
                 actions[unaAccion] = accion;
             }
 
@@ -136,7 +136,7 @@ namespace App.Midi
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;
-                accion.Tipo = Option61.Pulso;
+                accion.Tipo = TipoAccion.Pulso;
                 actions[unaAccion] = accion;
             }
 
@@ -150,7 +150,7 @@ namespace App.Midi
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;
-                accion.Tipo = Option61.Shortcut;
+                accion.Tipo = TipoAccion.Shortcut;
                 actions[unaAccion] = accion;
             }
 

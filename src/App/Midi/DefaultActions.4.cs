@@ -123,7 +123,7 @@ namespace App.Midi
             {
               // The range follows accion.Tipo, not the alias that matched. So a control alias
               // whose Tipo is PitchBend still gets the wide range.
-              if (accion.Tipo == TipoMensaje.PitchBend)
+              if (accion.Tipo == TipoAccion.PitchBend)
               {
                 control.ValorMinimo = 0;
                 // 16383 is the largest 14-bit value (2^14 - 1). 127 below is the largest 7-bit

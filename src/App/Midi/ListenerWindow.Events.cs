@@ -52,7 +52,7 @@ namespace App.Midi
         private TextBlock statusText;
 
         protected Core.Modelo.Configuracion CurrentConfiguration;
-        private Option111 mode;
+        private EditorMode mode;
         private ConnectivityMonitor connectivityMonitor;
         private InputManager inputDevices;
         private bool configurationModified;
@@ -83,7 +83,7 @@ namespace App.Midi
             {
                 KeyboardHook.Initialize(this, ConstantTable.GetValue(25620) != 0);
             }
-            this.mode = Option111.MODO_NINGUNO;
+            this.mode = EditorMode.MODO_NINGUNO;
             this.Loaded += new RoutedEventHandler(OnLoaded);
             this.Closing += new CancelEventHandler(OnClosing);
             this.ConfigDescriptions = new Dictionary<string, string>
@@ -108,7 +108,7 @@ namespace App.Midi
         /// property and the tree. It requires configurationTree to be set, so it must not run
         /// before InitializeRibbonControls.
         /// </summary>
-        public Option111 Modo
+        public EditorMode Modo
         {
             get { return this.mode; }
             set
@@ -233,7 +233,7 @@ namespace App.Midi
 
             // Goes through the Modo setter so EsModoSeleccionable and the tree's mode stay in step
             // with the field.
-            this.Modo = Option111.MODO_NINGUNO;
+            this.Modo = EditorMode.MODO_NINGUNO;
 
             this.UpdateControlStates();
             // Setting this property also rebuilds the title, so the title reflects the new
@@ -402,19 +402,19 @@ namespace App.Midi
         protected virtual void OnSelectModeOff(object sender, System.Windows.RoutedEventArgs e)
 		{
             this.activated = true;
-            this.Modo = Option111.MODO_REPRODUCCION;
+            this.Modo = EditorMode.MODO_REPRODUCCION;
             UpdateControlStates();
         }
 
         protected virtual void OnSelectModeOn(object sender, System.Windows.RoutedEventArgs e)
 		{
-            this.Modo = Option111.MODO_MONITORIZACION;
+            this.Modo = EditorMode.MODO_MONITORIZACION;
             UpdateControlStates();
 		}
 
         protected virtual void OnSelectModeAuto(object sender, System.Windows.RoutedEventArgs e)
 		{
-            this.Modo = Option111.MODO_DISENIO;
+            this.Modo = EditorMode.MODO_DISENIO;
             UpdateControlStates();
         }
         
@@ -462,7 +462,7 @@ namespace App.Midi
         /// </summary>
         private void UpdateInputDevices()
         {
-            bool needed = this.CurrentConfiguration != null && (this.mode == Option111.MODO_REPRODUCCION || this.mode == Option111.MODO_DISENIO);
+            bool needed = this.CurrentConfiguration != null && (this.mode == EditorMode.MODO_REPRODUCCION || this.mode == EditorMode.MODO_DISENIO);
             if (needed && this.inputDevices == null)
             {
                 this.inputDevices = new InputManager(this.CurrentConfiguration);
@@ -502,7 +502,7 @@ namespace App.Midi
         /// </summary>
         private void ApplyInput(InputDevice device, Core.Modelo.Control control, int value)
         {
-            if (this.mode == Option111.MODO_DISENIO)
+            if (this.mode == EditorMode.MODO_DISENIO)
             {
                 ControlBase selectedItem = this.configurationTree.SelectedItem;
                 if (selectedItem != null && ControlBinder.ApplyMidiValue(device, selectedItem, control, value))
@@ -510,7 +510,7 @@ namespace App.Midi
                     this.ShowEditedItem(selectedItem);
                 }
             }
-            else if (this.mode == Option111.MODO_REPRODUCCION)
+            else if (this.mode == EditorMode.MODO_REPRODUCCION)
             {
                 this.configurationTree.Select(control.Describe(), true);
                 if (this.configurationTree.SelectedItem != null)
@@ -694,9 +694,9 @@ namespace App.Midi
             this.showActiveToggle.IsEnabled = this.CurrentConfiguration != null;
             this.showAllToggle.IsEnabled = this.CurrentConfiguration != null;
             this.showHiddenToggle.IsEnabled = this.CurrentConfiguration != null;
-            this.showActiveToggle.IsChecked = this.mode == Option111.MODO_REPRODUCCION;
-            this.showAllToggle.IsChecked = this.mode == Option111.MODO_MONITORIZACION;
-            this.showHiddenToggle.IsChecked = this.mode == Option111.MODO_DISENIO;
+            this.showActiveToggle.IsChecked = this.mode == EditorMode.MODO_REPRODUCCION;
+            this.showAllToggle.IsChecked = this.mode == EditorMode.MODO_MONITORIZACION;
+            this.showHiddenToggle.IsChecked = this.mode == EditorMode.MODO_DISENIO;
             var selectedItem = this.configurationTree.SelectedItem;
             Core.Modelo.Control selectedControl;
             if (selectedItem == null)
@@ -711,7 +711,7 @@ namespace App.Midi
             // The tool button needs an OSC control selected in MODO_NINGUNO; the help button needs
             // a non-OSC control in a selectable mode. With no selection, selectedControl is null
             // and so counts as non-OSC.
-            this.toolButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && this.mode == Option111.MODO_NINGUNO && isOscControl == true;
+            this.toolButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && this.mode == EditorMode.MODO_NINGUNO && isOscControl == true;
             this.helpButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && ModeChecker.IsSelectedMode(this.mode) && isOscControl == false;
             // The tree and the hint label are shown exclusively: tree when a configuration is
             // loaded, hint otherwise.
@@ -996,20 +996,20 @@ namespace App.Midi
             // Outside design mode the hint depends on activation and mode; MODO_MONITORIZACION
             // after activation yields null, which AppendFormattedText ignores, leaving the status
             // empty.
-            if (this.mode != Option111.MODO_DISENIO)
+            if (this.mode != EditorMode.MODO_DISENIO)
             {
                 if (this.activated == false)
                 {
                     etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25580)];
 
                 }
-                else if (this.mode == Option111.MODO_REPRODUCCION)
+                else if (this.mode == EditorMode.MODO_REPRODUCCION)
                 {
                     etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25588)];
 
 
                 }
-                else if (this.mode == Option111.MODO_NINGUNO)
+                else if (this.mode == EditorMode.MODO_NINGUNO)
                 {
                     etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25592)];
                 }

@@ -134,8 +134,8 @@ namespace App.Midi
         {
             // The status panel is shown only in Run mode, while the learn button works only in
             // Edit mode. Other modes hide the panel and disable the button.
-            statusPanel.Visibility = _ArbolConfiguracion.Modo == Option111.MODO_REPRODUCCION ? Visibility.Visible : Visibility.Collapsed;
-            applyButton.IsEnabled = _ArbolConfiguracion.Modo == Option111.MODO_DISENIO;
+            statusPanel.Visibility = _ArbolConfiguracion.Modo == EditorMode.MODO_REPRODUCCION ? Visibility.Visible : Visibility.Collapsed;
+            applyButton.IsEnabled = _ArbolConfiguracion.Modo == EditorMode.MODO_DISENIO;
         }
 
         private void HighlightMatchingChannels(string id)
@@ -232,7 +232,7 @@ namespace App.Midi
         {
             // Incoming values are ignored in every mode except Run, including while mappings are
             // being learned.
-            if (_ArbolConfiguracion.Modo == Option111.MODO_REPRODUCCION)
+            if (_ArbolConfiguracion.Modo == EditorMode.MODO_REPRODUCCION)
             {
                 string id = e.Control.Describe();
                 // The press channel is checked first. If the same hardware control is also mapped

@@ -11,9 +11,9 @@ namespace App.Midi
         /// <summary>
         /// True only for the CC and BD modes.
         /// </summary>
-        public static bool IsSelectedMode(Option111 mode)
+        public static bool IsSelectedMode(EditorMode mode)
         {
-            return mode == Option111.CC || mode == Option111.BD;
+            return mode == EditorMode.CC || mode == EditorMode.BD;
         }
     }
 }

@@ -3,24 +3,24 @@ namespace App.Midi
 	public class PatternMatch
 	{
 		
-		public static Layout DefaultLayout;
+		public static ChordPattern DefaultLayout;
 		
-		public static Layout FallbackLayout;
+		public static ChordPattern FallbackLayout;
 		
-		public static Layout WildcardLayout;
+		public static ChordPattern WildcardLayout;
 		
-		public static Layout EmptyLayout;
+		public static ChordPattern EmptyLayout;
 		
-		public static Layout ReferenceLayout;
+		public static ChordPattern ReferenceLayout;
 		
-		public static Layout[] Layouts;
+		public static ChordPattern[] Layouts;
 		private readonly Fragment head;
-		private readonly Layout baseLayout;
+		private readonly ChordPattern baseLayout;
 		private int index;
 		private readonly bool[] used;
 		private readonly Fragment[] fragments;
 		
-		public PatternMatch(Fragment head, Layout baseLayout, int index)
+		public PatternMatch(Fragment head, ChordPattern baseLayout, int index)
 		{
 			if (baseLayout == null)
 				throw new global::System.ArgumentNullException();
@@ -49,7 +49,7 @@ namespace App.Midi
 			// Layouts are tried in array order and the first whose symbol matches and ends the
 			// text or is followed by the separator wins, so a symbol that is a prefix of another
 			// must come after it.
-			foreach (Layout layout in Layouts)
+			foreach (ChordPattern layout in Layouts)
 				if (position + SingletonHolder02.Invoke(layout.Symbol) <= SingletonHolder02.Invoke(text)
 					&& Scanner.Call(text, position, layout.Symbol, ConstantTable.Get(16576), SingletonHolder02.Invoke(layout.Symbol)) == 0
 					&& (position + SingletonHolder02.Invoke(layout.Symbol) == SingletonHolder02.Invoke(text) || CharAccess.Invoke(text, position + SingletonHolder02.Invoke(layout.Symbol)) == ConstantTable.Get(16580))) {
@@ -110,7 +110,7 @@ namespace App.Midi
 			}
 		}
 		
-		public Layout BaseLayout
+		public ChordPattern BaseLayout
 		{
 			get
 			{
@@ -142,7 +142,7 @@ namespace App.Midi
 			for (int i = ConstantTable.Get(16412); i < sorted.Length; i += ConstantTable.Get(16420))
 				offsets[i] = (int) sorted[i] - (int) sorted[ConstantTable.Get(16416)];
 			global::System.Collections.Generic.List<PatternMatch> matches = ValueHolder962.Call();
-			foreach (Layout layout in Layouts) {
+			foreach (ChordPattern layout in Layouts) {
 				int[] intervals = layout.Intervals;
 				// Only layouts with as many intervals as there are distinct input values can
 				// match.
@@ -229,7 +229,7 @@ namespace App.Midi
 				+ SingletonHolder090.Invoke(baseLayout);
 		}
 		
-		static void FillFragments(Fragment head, Layout baseLayout, bool[] used, Fragment[] fragments)
+		static void FillFragments(Fragment head, ChordPattern baseLayout, bool[] used, Fragment[] fragments)
 		{
 			// Every used flag is reset before the chord notes are marked, so the array only
 			// reflects this chord.

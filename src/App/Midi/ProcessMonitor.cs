@@ -35,7 +35,7 @@ namespace App.Midi
         public ProcessMonitor()
         {
             applicationList = new ApplicationCollection(applications);
-            applicationList.Mode = LoadState.Loading;
+            applicationList.State = LoadState.Loading;
             currentProcessId = Process.GetCurrentProcess().Id;
             is64BitPlatform = PlatformCheck.Is64BitPlatform;
             refreshTimer.Interval = TimeSpan.FromMilliseconds(500d);
@@ -103,11 +103,11 @@ namespace App.Midi
                 // Refresh is needed because applications is changed directly, not through the
                 // view.
                 applicationList.Items.Refresh();
-                applicationList.Mode = LoadState.Ready;
+                applicationList.State = LoadState.Ready;
             }
             catch (Exception)
             {
-                applicationList.Mode = LoadState.Error;
+                applicationList.State = LoadState.Error;
             }
         }
 

@@ -3,10 +3,10 @@ using System.Linq;
 namespace App.Midi
 {
     /// <summary>
-    /// The routing window: MainWindow2 with its controls laid out in XAML and handed to the base
+    /// The routing window: RoutingWindowBase with its controls laid out in XAML and handed to the base
     /// through InitializeControls before the window loads.
     /// </summary>
-    public partial class RoutingWindow : MainWindow2
+    public partial class RoutingWindow : RoutingWindowBase
     {
         /// <summary>
         /// The workspace windows that the mapped actions drive; created when routing starts.

@@ -12,7 +12,7 @@ namespace Core.Modelo
     public class Accion
     {
         private string _NombreGUI_CBBox_Actual;
-        private App.Midi.Option61 _Tipo;
+        private App.Midi.TipoAccion _Tipo;
         private TipoComandos _ComandosRecibidos;
 
         #region Propiedades
@@ -25,7 +25,7 @@ namespace Core.Modelo
             set { this._NombreGUI_CBBox_Actual = value; }
         }
 
-        public App.Midi.Option61 Tipo
+        public App.Midi.TipoAccion Tipo
         {
             get { return this._Tipo; }
             set { this._Tipo = value; }

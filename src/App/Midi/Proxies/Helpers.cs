@@ -483,7 +483,7 @@ namespace App.Midi
 
     internal static class SingletonHolder090
     {
-        internal static int Invoke(Layout layout)
+        internal static int Invoke(ChordPattern layout)
         {
             return layout.GetHashCode();
         }

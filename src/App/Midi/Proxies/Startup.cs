@@ -229,7 +229,7 @@ namespace App.Midi
 
     internal static class StaticHolder96
     {
-        internal static bool Execute(MainWindow2 window)
+        internal static bool Execute(RoutingWindowBase window)
         {
             return window.Cerrar;
         }

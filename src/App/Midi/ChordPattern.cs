@@ -4,9 +4,9 @@ namespace App.Midi
 	/// A chord layout for PatternMatch: its symbol, the semitone intervals of its notes above the
 	/// root, and how many letters each note lies above the root's letter.
 	/// </summary>
-	public class Layout
+	public class ChordPattern
 	{
-		public Layout(string symbol, int[] intervals, int[] letterOffsets)
+		public ChordPattern(string symbol, int[] intervals, int[] letterOffsets)
 		{
 			Symbol = symbol;
 			Intervals = intervals;

@@ -15,7 +15,7 @@ namespace App.Midi
     /// created here, so that call must come before the window loads, because every handler reads
     /// these fields.
     /// </summary>
-    public class MainWindow2 : Window
+    public class RoutingWindowBase : Window
     {
         private Ribbon ribbon;
         private RibbonApplicationMenu applicationMenu;
@@ -84,7 +84,7 @@ namespace App.Midi
         /// With readOnly set, OnLoaded skips reading the startup notice file. Everything else in
         /// loading runs the same.
         /// </summary>
-        public MainWindow2(bool readOnly)
+        public RoutingWindowBase(bool readOnly)
         {
             isSuppressed = false;
             isReadOnly = readOnly;
@@ -101,7 +101,7 @@ namespace App.Midi
         /// The flag is static, so the first-run prompt is offered at most once per process, even
         /// when this window is closed and another instance is created.
         /// </summary>
-        static MainWindow2()
+        static RoutingWindowBase()
         {
             _primerInicio = true;
         }
@@ -565,7 +565,7 @@ namespace App.Midi
             if (!e.Cancel)
             {
                 ((Window)sender).Closing -= new CancelEventHandler(OnWindowClosing);
-                ((MainWindow2)AppRuntime.Settings.CreateWindow(ConstantTable.GetInt32(10836) != 0)).Show();
+                ((RoutingWindowBase)AppRuntime.Settings.CreateWindow(ConstantTable.GetInt32(10836) != 0)).Show();
             }
         }
 

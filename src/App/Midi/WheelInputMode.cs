@@ -3,7 +3,7 @@ namespace App.Midi
     /// <summary>
     /// How a mapped input drives the wheel: as buttons or as a continuous control.
     /// </summary>
-    public enum Toggle2
+    public enum WheelInputMode
     {
         Botones,
         Continuo

@@ -4,7 +4,7 @@ namespace App.Midi
     /// Kind of an action in the catalogue. PitchBend marks an action whose OSC control gets the
     /// 14-bit range.
     /// </summary>
-    public enum Option61 : int
+    public enum TipoAccion : int
     {
         Global = 0,
         MEV = 1,

@@ -4,7 +4,7 @@ namespace App.Midi
     /// View modes of the configuration editor. MainWindow3 switches between the four MODO_
     /// values; ModeChecker counts only CC and BD as selectable modes.
     /// </summary>
-    public enum Option111
+    public enum EditorMode
     {
         MODO_NINGUNO,
         MODO_REPRODUCCION,
