@@ -110,14 +110,14 @@ namespace App.Midi
                                                 // Each default is applied only when its guarding
                                                 // flag on the profile is false; a profile with the
                                                 // flag set keeps the value read from the file.
-                                                if (!profile.IsDisabled)
-                                                    Formatter.Invoke(controller, profile.UsesMapping);
-                                                if (!profile.IsHidden)
-                                                    SingletonHolder20.Invoke(controller, profile.UsesPitch);
-                                                if (!profile.IsLocked)
-                                                    SingletonHolder036.Invoke(controller, profile.UsesLedState);
-                                                if (!profile.ReceivesFeedback)
-                                                    FeedbackSetter.Invoke(controller, profile.SendsFeedback);
+                                                if (!profile.LCDsEditable)
+                                                    Formatter.Invoke(controller, profile.LCDs);
+                                                if (!profile.MetersEditable)
+                                                    SingletonHolder20.Invoke(controller, profile.Meters);
+                                                if (!profile.TimecodeDisplayEditable)
+                                                    SingletonHolder036.Invoke(controller, profile.TimecodeDisplay);
+                                                if (!profile.AssignmentDisplayEditable)
+                                                    FeedbackSetter.Invoke(controller, profile.AssignmentDisplay);
                                             }
                                         }
                                     }

@@ -15,30 +15,30 @@ namespace App.Midi
         public ModelosControladoresMIDIEnum ModelType;
         public TiposControladorasMIDIEnum ControllerType;
         public string Label;
-        public int? Number;
-        public int? SecondaryNumber;
-        public bool HasInput;
-        public bool HasOutput;
-        public bool IsRelative;
-        public bool IsInverted;
-        public bool SendsFeedback;
-        public bool ReceivesFeedback;
-        public bool UsesMapping;
-        public bool IsDisabled;
-        public bool UsesLedState;
-        public bool IsLocked;
-        public bool UsesPitch;
-        public bool IsHidden;
+        public int? LabelKey;
+        public int? NumeroFaders;
+        public bool Encoders;
+        public bool EncodersEditable;
+        public bool FadersMotorizados;
+        public bool FadersMotorizadosEditable;
+        public bool AssignmentDisplay;
+        public bool AssignmentDisplayEditable;
+        public bool LCDs;
+        public bool LCDsEditable;
+        public bool TimecodeDisplay;
+        public bool TimecodeDisplayEditable;
+        public bool Meters;
+        public bool MetersEditable;
         public bool IsEnabled;
-        public int? Offset;
+        public int? FaderTimerPeriod;
         public byte Channel;
         public bool IsSoftTakeover;
-        public bool IsAbsolute;
-        public bool IsToggle;
+        public bool HasKorgModoNativo;
+        public bool KorgModoNativo;
 
         /// <summary>
         /// Every new profile starts enabled or not, and on a channel, according to fixed table
-        /// values, so deserialized profiles without those fields keep these defaults.
+        /// values, so profiles that do not set those fields keep these defaults.
         /// </summary>
         public ControllerProfile()
         {
@@ -59,18 +59,18 @@ namespace App.Midi
         {
             ControllerProfile.ProfileModelFilter filter = new ControllerProfile.ProfileModelFilter();
             filter.ModelFilterValue = model;
-            return System.Linq.Enumerable.FirstOrDefault<ControllerProfile>(System.Linq.Enumerable.Where<ControllerProfile>((IEnumerable<ControllerProfile>)ControllerProfile.Profiles, new Func<ControllerProfile, bool>(filter.MatchesModel)));
+            return System.Linq.Enumerable.FirstOrDefault<ControllerProfile>(System.Linq.Enumerable.Where<ControllerProfile>(ControllerProfile.Profiles, new Func<ControllerProfile, bool>(filter.MatchesModel)));
         }
 
         /// <summary>
-        /// Profiles with a Number are shown through the translated controller format; otherwise the
+        /// Profiles with a LabelKey are shown through the translated controller format; otherwise the
         /// plain Label is shown, which may be null.
         /// </summary>
         public override string ToString()
         {
-            if (!NullableHasValue.Call(ref Number))
+            if (!NullableHasValue.Call(ref LabelKey))
                 return Label;
-            return StaticHolder60.Invoke(AppRuntime.Translator.Labels, ValueHolder762.Call(ref Number));
+            return StaticHolder60.Invoke(AppRuntime.Translator.Labels, ValueHolder762.Call(ref LabelKey));
         }
 
         private sealed class ProfileModelFilter

@@ -112,12 +112,12 @@ namespace App.Midi
             pendingFaderValues = new Dictionary<Channel, PendingFaderValue>();
 
             int period = ConstantTable.GetInt(21584);
-            // The fader timer's period is raised to the profile's Offset when one is set, so the
+            // The fader timer's period is raised to the profile's FaderTimerPeriod when one is set, so the
             // period is never shorter than the table's default.
             ControllerProfile profile = ControllerProfile.FindProfile(MidiController.Modelo);
-            if (profile.Offset.HasValue)
+            if (profile.FaderTimerPeriod.HasValue)
             {
-                period = Math.Max(period, profile.Offset.Value);
+                period = Math.Max(period, profile.FaderTimerPeriod.Value);
             }
 
             faderTimer = new Timer(new TimerCallback(FaderTimerTick), null, ConstantTable.GetInt(21588), period);

@@ -301,24 +301,24 @@ namespace App.Midi
             ControllerProfile profile = (ControllerProfile)SourceComboBox.SelectedItem;
             if (profile != null)
             {
-                FirstCheckBox.IsChecked = profile.HasInput;
-                FirstCheckBox.IsEnabled = profile.HasOutput;
-                SecondCheckBox.IsChecked = profile.IsRelative;
-                SecondCheckBox.IsEnabled = profile.IsInverted;
+                FirstCheckBox.IsChecked = profile.Encoders;
+                FirstCheckBox.IsEnabled = profile.EncodersEditable;
+                SecondCheckBox.IsChecked = profile.FadersMotorizados;
+                SecondCheckBox.IsEnabled = profile.FadersMotorizadosEditable;
                 ThirdCheckLabelBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsSoftTakeover);
                 ThirdCheckBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsSoftTakeover);
                 ThirdCheckBox.IsChecked = ConstantTable.GetInt(23920) != 0;
-                // Without a secondary number the current value is kept, so a value typed for a
+                // Without a NumeroFaders default the current value is kept, so a value typed for a
                 // previous profile carries over.
-                if (profile.SecondaryNumber.HasValue)
+                if (profile.NumeroFaders.HasValue)
                 {
-                    ValueUpDown.Value = profile.SecondaryNumber;
+                    ValueUpDown.Value = profile.NumeroFaders;
                 }
-                ValueUpDown.IsEnabled = (profile.SecondaryNumber.HasValue ? 1 : 0) == ConstantTable.GetInt(23924);
-                ModeBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsAbsolute);
-                ModeOptionsBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsAbsolute);
-                FirstRadioButton.IsChecked = profile.IsToggle;
-                SecondRadioButton.IsChecked = (profile.IsToggle ? 1 : 0) == ConstantTable.GetInt(23928);
+                ValueUpDown.IsEnabled = (profile.NumeroFaders.HasValue ? 1 : 0) == ConstantTable.GetInt(23924);
+                ModeBorder.Visibility = BoolToIntConverter.ToVisibility(profile.HasKorgModoNativo);
+                ModeOptionsBorder.Visibility = BoolToIntConverter.ToVisibility(profile.HasKorgModoNativo);
+                FirstRadioButton.IsChecked = profile.KorgModoNativo;
+                SecondRadioButton.IsChecked = (profile.KorgModoNativo ? 1 : 0) == ConstantTable.GetInt(23928);
                 StatusBorder.Visibility = (Visibility)((int)profile.ModelType == ConstantTable.GetInt(23932)
                     ? ConstantTable.GetInt(23940)
                     : ConstantTable.GetInt(23936));

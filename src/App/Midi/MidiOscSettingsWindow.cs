@@ -496,9 +496,9 @@ namespace App.Midi
                                     // because the old mode means nothing for a different model.
                                     break;
                                 }
-                                // Mode changes only count for absolute profiles; a relative
-                                // profile ends the comparison here.
-                                if ((profile.IsAbsolute == false))
+                                // Mode changes only count for profiles with a Korg native mode;
+                                // any other profile ends the comparison here.
+                                if ((profile.HasKorgModoNativo == false))
                                 {
                                     break;
                                 }
