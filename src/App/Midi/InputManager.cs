@@ -42,9 +42,9 @@ namespace App.Midi
                 {
                     foreach (var mapeado in d.Mapeados)
                     {
-                        // Only mappings whose action type is 1 are batched; the list is built only
+                        // Only mappings whose action kind is MEV are batched; the list is built only
                         // when hot plug is enabled.
-                        if ((int)mapeado.Accion.Tipo == 1)
+                        if (mapeado.Accion.Tipo == TipoAccion.MEV)
                             _hotplug_lista.Add(mapeado.Control.Describe());
                     }
                 }
@@ -65,7 +65,7 @@ namespace App.Midi
                     MidiParameterControl driver;
                     // The MIDI model is checked in this order, so the iRig flag only applies when
                     // the type matches none of the earlier models.
-                    if ((int)(d as ControladorMIDI).TipoControladorMIDI == 0)
+                    if ((d as ControladorMIDI).TipoControladorMIDI == TiposControladorasMIDIEnum.MackieControl)
                         driver = new MackieControlDriver(d as ControladorMIDI);
                     else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MackieC4Driver.TipoControlador.MACKIE_C4)
                         driver = new MackieC4Driver(d as ControladorMIDI);

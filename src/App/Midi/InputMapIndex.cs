@@ -68,7 +68,7 @@ namespace App.Midi
         {
             Mapeado mapeado = null;
             // Defaults to 127 for plain mappings; only the resolver path can change it.
-            cantidadValoresControl = 127;
+            cantidadValoresControl = System.CONSTANTE_MIDI.VALOR_MAXIMO;
             string nombreControl = Controlador.Describe();
             if (_mapeosControles.ContainsKey(nombreControl))
             {

@@ -48,9 +48,8 @@ namespace App.Midi
 					// With no earlier value there is no step yet, so only the baseline is stored.
 					if (ultimosValoresFiltro[indice].HasValue)
 					{
-						int descuento = 0;
 						// The step is inverted: going from 60 to 64 adds -4 to WheelDelta.
-						descuento = -(Valor - ultimosValoresFiltro[indice].GetValueOrDefault());
+						int descuento = -(Valor - ultimosValoresFiltro[indice].GetValueOrDefault());
 						codigosControlFiltro[indice].WheelDelta += descuento;
 					}
 					ultimosValoresFiltro[indice] = Valor;

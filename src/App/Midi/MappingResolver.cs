@@ -36,10 +36,10 @@ namespace App.Midi
             ControlMIDI midi_secundario = _secondary.Control as ControlMIDI;
 
             // Distance-based choice only applies when both mappings use the same MIDI control and
-            // the input type is 0; otherwise the mapping is chosen by matching description.
+            // the message is a control change; otherwise the mapping is chosen by matching description.
             if (midi != null && midi_primario != null && midi_secundario != null
                 && midi_primario.Describe() == midi_secundario.Describe()
-                && (int)midi.TipoMensajeMIDI == 0)
+                && midi.TipoMensajeMIDI == TiposMensajesMIDIEnum.ControlChange)
             {
                 //Distancia del valor a cada mapeado
                 int distancia_primario = Math.Abs(valor - midi_primario.ValorMax.Value);

@@ -86,7 +86,7 @@ namespace App.Midi
                 ControllerProfile profile = ControllerProfile.FindProfile(controller.Modelo);
                 return profile != null && profile.IsSoftTakeover && !controller.FadersMotorizados;
             });
-            workspace = new MidiWorkspace(settings, deviceWatcher, (ModoMonitoreoObjetos)ConstantTable.GetInt32(7956), pickupEnabled, settings.HabServidorOSCSolvoTraApp);
+            workspace = new MidiWorkspace(settings, inputManager, (ModoMonitoreoObjetos)ConstantTable.GetInt32(7956), pickupEnabled, settings.HabServidorOSCSolvoTraApp);
             workspace.Load();
         }
 

@@ -76,8 +76,8 @@ namespace App.Midi
         protected bool closeRequested;
         protected bool isSuppressed;
         protected bool isReadOnly;
-        protected bool isConnected;
-        protected InputManager deviceWatcher;
+        protected bool isRunning;
+        protected InputManager inputManager;
         private InputMapIndex mapIndex;
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace App.Midi
             configurationComboBox.ItemsSource = AppRuntime.Model.Configurations;
             // This handler is attached after ItemsSource is set, so filling the list raises no
             // event. It runs only for the selection made next or by the user.
-            configurationComboBox.SelectionChanged += new SelectionChangedEventHandler(OnDeviceSelectionChanged);
+            configurationComboBox.SelectionChanged += new SelectionChangedEventHandler(OnConfigurationSelectionChanged);
             // The automatic selection only happens when the item count equals the configured
             // value. It raises the handler above, which fills the controller rows.
             if (configurationComboBox.Items.Count == ConstantTable.GetInt32(10492))
@@ -282,8 +282,8 @@ namespace App.Midi
             // and the window is shown.
             Application.Current.Dispatcher.BeginInvoke(new Action(OnDispatcherRunFirstStart));
 
-            // closeRequested can already be true if a status event fired during Start() above. In
-            // that case the window closes once loading completes.
+            // closeRequested can already be true if a status event fired after StartPolling() above.
+            // In that case the window closes once loading completes.
             if (closeRequested)
             {
                 Close();
@@ -315,7 +315,7 @@ namespace App.Midi
         /// have at most five MIDI controllers, since each index addresses the fixed five-element
         /// arrays.
         /// </summary>
-        protected virtual void OnDeviceSelectionChanged(object sender, SelectionChangedEventArgs e)
+        protected virtual void OnConfigurationSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             Border[] labelBorders = new Border[] { labelBorder0, labelBorder1, labelBorder2, labelBorder3, labelBorder4 };
             Border[] inputBorders = new Border[] { inputBorder0, inputBorder1, inputBorder2, inputBorder3, inputBorder4 };
@@ -402,7 +402,7 @@ namespace App.Midi
             {
                 AppRuntime.Paths.ExchangeData(ChargeLevel.Shutdown);
             }
-            if (isConnected)
+            if (isRunning)
             {
                 Stop();
             }
@@ -456,7 +456,7 @@ namespace App.Midi
             {
                 if (!closeRequested)
                 {
-                    if (isConnected)
+                    if (isRunning)
                     {
                         Stop();
                     }
@@ -480,7 +480,7 @@ namespace App.Midi
             // text.
             if (e.State == CountdownNotifier.CountdownState.Running)
             {
-                if (isConnected)
+                if (isRunning)
                 {
                     Stop();
                 }
@@ -565,7 +565,7 @@ namespace App.Midi
             if (!e.Cancel)
             {
                 ((Window)sender).Closing -= new CancelEventHandler(OnWindowClosing);
-                ((RoutingWindowBase)AppRuntime.Settings.CreateWindow(ConstantTable.GetInt32(10836) != 0)).Show();
+                AppRuntime.Settings.CreateWindow(ConstantTable.GetInt32(10836) != 0).Show();
             }
         }
 
@@ -591,8 +591,8 @@ namespace App.Midi
 
         protected virtual void UpdateRibbonToggles()
         {
-            firstChannelToggle.IsChecked = new bool?(StateLabels.State == ReleaseChannel.Stable);
-            secondChannelToggle.IsChecked = new bool?(StateLabels.State == ReleaseChannel.Beta);
+            firstChannelToggle.IsChecked = StateLabels.State == ReleaseChannel.Stable;
+            secondChannelToggle.IsChecked = StateLabels.State == ReleaseChannel.Beta;
             UpdateTitle();
         }
 
@@ -753,7 +753,7 @@ namespace App.Midi
         /// Hook for subclasses to cancel a start after validation. Returning false leaves
         /// everything unchanged.
         /// </summary>
-        protected virtual bool ShouldAutoStart()
+        protected virtual bool ShouldStart()
         {
             return true;
         }
@@ -768,7 +768,7 @@ namespace App.Midi
             {
                 if (ValidateSelectedDevices())
                 {
-                    if (ShouldAutoStart())
+                    if (ShouldStart())
                     {
                         if (AppRuntime.Settings.StartMinimized)
                         {
@@ -780,12 +780,12 @@ namespace App.Midi
                         SaveMappings();
 
                         mapIndex = new InputMapIndex(settings);
-                        deviceWatcher = new InputManager(settings, AppRuntime.Settings.AutoSave);
-                        deviceWatcher.ControlChanged += new EventHandler<InputDevice.ControlChangedEventArgs>(OnControlChanged);
-                        deviceWatcher.Initialize();
+                        inputManager = new InputManager(settings, AppRuntime.Settings.AutoSave);
+                        inputManager.ControlChanged += new EventHandler<InputDevice.ControlChangedEventArgs>(OnControlChanged);
+                        inputManager.Initialize();
 
                         // Inactive devices are only reported. Routing still starts with the rest.
-                        foreach (InputDevice device in deviceWatcher.Devices)
+                        foreach (InputDevice device in inputManager.Devices)
                         {
                             if (!device.IsActive)
                             {
@@ -818,9 +818,9 @@ namespace App.Midi
                         }
 
                         OnAfterStart();
-                        // isConnected is set last. If anything above throws, it stays false and
+                        // isRunning is set last. If anything above throws, it stays false and
                         // the catch block rolls back through Stop.
-                        isConnected = true;
+                        isRunning = true;
                     }
                 }
             }
@@ -839,15 +839,15 @@ namespace App.Midi
         /// </summary>
         protected virtual void Stop()
         {
-            if (deviceWatcher != null)
+            if (inputManager != null)
             {
-                deviceWatcher.ControlChanged -= new EventHandler<InputDevice.ControlChangedEventArgs>(OnControlChanged);
-                deviceWatcher.Stop();
-                deviceWatcher = null;
+                inputManager.ControlChanged -= new EventHandler<InputDevice.ControlChangedEventArgs>(OnControlChanged);
+                inputManager.Stop();
+                inputManager = null;
             }
 
             inputMonitor.Stop();
-            isConnected = false;
+            isRunning = false;
             stopButton.IsEnabled = false;
             SetControlsState(true, ConstantTable.GetInt32(10988) != 0, ConstantTable.GetInt32(10992) != 0);
         }
