@@ -86,35 +86,35 @@ namespace App.Midi
 				NuevoMapeado.AddRange(NuevoMapeadoFiltrado);
 
 			}
-			foreach (Mapeado NuevoMapeado1 in NuevoMapeado)
+			foreach (Mapeado MapeadoNuevo in NuevoMapeado)
 			{
-				if (NuevoMapeado1.Accion.NombreGUI_CBBox_Actual == StringTable.Get(16334))
+				if (MapeadoNuevo.Accion.NombreGUI_CBBox_Actual == StringTable.Get(16334))
 				{
 					foreach (ControlMapper Gestor in ListaDeGestores)
 					{
 						// Every manager gets the same gate control. Dictionary.Add throws
 						// ArgumentException if that description is already present.
-						Gestor.GateControls.Add(NuevoMapeado1.Control.Describe(), NuevoMapeado1.Control);
+						Gestor.GateControls.Add(MapeadoNuevo.Control.Describe(), MapeadoNuevo.Control);
 					}
 					continue;
 				}
-				Int32? Indice = NuevoMapeado1.Accion.ObtenerIndice();
+				Int32? Indice = MapeadoNuevo.Accion.ObtenerIndice();
 				// The action index is shifted by a constant offset before it is used to pick a
 				// manager from the list.
 				if (Indice.HasValue && Indice.Value - ConstantTable.GetInt32(8944) < ListaDeGestores.Count)
 				{
 					int Numero;
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16196), out Numero))
+					if (Accion.IntentarObtenerNumero(MapeadoNuevo.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16196), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8948)].PrimaryControls.Add(MapeadoNuevo.Control.IdDispositivo, MapeadoNuevo.Control);
 					}
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16241), out Numero))
+					if (Accion.IntentarObtenerNumero(MapeadoNuevo.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16241), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8952)].SecondaryControls.Add(MapeadoNuevo.Control.IdDispositivo, MapeadoNuevo.Control);
 					}
-					if (Accion.IntentarObtenerNumero(NuevoMapeado1.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16159), out Numero))
+					if (Accion.IntentarObtenerNumero(MapeadoNuevo.Accion.NombreGUI_CBBox_Actual, StringTable.Get(16159), out Numero))
 					{
-						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].ContinuousControls.Add(NuevoMapeado1.Control.IdDispositivo, NuevoMapeado1.Control);
+						ListaDeGestores[Indice.Value - ConstantTable.GetInt32(8956)].ContinuousControls.Add(MapeadoNuevo.Control.IdDispositivo, MapeadoNuevo.Control);
 					}
 				}
 
