@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;
@@ -156,7 +157,7 @@ if(!globalHook)
 if(targetWindow==null)
 {
 throw
-SingletonHolder82.Call(StringTable.GetString(98986));
+new ArgumentException(StringTable.GetString(98986));
 }
 }
 }

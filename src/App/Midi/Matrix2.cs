@@ -90,7 +90,7 @@ namespace App.Midi {
             // count.
             if (((length0 != length1) 
                         || (length2 != length3))) {
-                throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
+                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
             for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15272); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15284))) {
@@ -110,7 +110,7 @@ namespace App.Midi {
             int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15300));
             if (((length0 != length1) 
                         || (length2 != length3))) {
-                throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
+                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
             for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15304); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15316))) {
@@ -129,7 +129,7 @@ namespace App.Midi {
             int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15328));
             int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15332));
             if ((length2 != length1)) {
-                throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88152));
+                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88152));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length3);
             for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15336); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15356))) {
@@ -237,7 +237,7 @@ namespace App.Midi {
                 // saved values back before it returns.
                 return new Matrix2(InvertArray(this.Data));
             }
-            throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88223));
+            throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88223));
         }
         
         public Matrix2 Transpose() {
@@ -265,7 +265,7 @@ namespace App.Midi {
         /// </summary>
         public double Determinant() {
             if ((this.IsSquare == false)) {
-                throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88326));
+                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88326));
             }
             return DeterminantOf(this.Data);
         }
@@ -402,7 +402,7 @@ namespace App.Midi {
             // an exception.
             try {
                 if ((determinant == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15712))) {
-                    throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88512));
+                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88512));
                 }
             }
             catch (System.Exception ex) {
@@ -522,7 +522,7 @@ namespace App.Midi {
             // both are only logged and execution continues.
             try {
                 if ((length0 != length1)) {
-                    throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88608));
+                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88608));
                 }
             }
             catch (System.Exception ex) {
@@ -530,7 +530,7 @@ namespace App.Midi {
             }
             try {
                 if ((length0 == 0)) {
-                    throw SingletonHolder82.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88657));
+                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88657));
                 }
             }
             catch (System.Exception ex) {

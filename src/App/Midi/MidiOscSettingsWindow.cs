@@ -372,7 +372,7 @@ namespace App.Midi
                 if ((IsOSCChecked == true))
                 {
                     oscHostTextBox.Text = oscHostTextBox.Text.Trim();
-                    if ((NetworkValidation.IsValidPort(oscHostTextBox.Text) == false))
+                    if ((InputValidator.IsValidPort(oscHostTextBox.Text) == false))
                     {
                         error = AppRuntime.Translator.Labels[ConstantTable.Get(24476)];
                     }

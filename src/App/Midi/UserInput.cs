@@ -46,7 +46,7 @@ namespace App.Midi {
         public MessagePacket(System.Net.IPEndPoint source, string address, TypeDefinition typeDefinition = null)
             : base(source, address, typeDefinition) {
 
-            Guard.ThrowIfFalse(FootSwitch.Invoke(address, "/undef"));
+            Guard.ThrowIfFalse(address != "/undef");
             char tag = (char) ConstantTable.GetInt(13684);
             types = tag.ToString();
         }
@@ -152,7 +152,7 @@ namespace App.Midi {
                 } else if (code == ConstantTable.GetInt(13552) + 2) {
                     value = PacketBase.ConvertFromBytes<Timestamp>(buffer, ref position);
                 } else {
-                    LogWriter.WriteLine(string.Concat("Invalid type code in OscMessage: ", code.ToString()));
+                    System.Diagnostics.Trace.WriteLine(string.Concat("Invalid type code in OscMessage: ", code.ToString()));
                     continue;
                 }
                 //
@@ -187,9 +187,9 @@ namespace App.Midi {
                     tag = (char) ConstantTable.GetInt(13632);
                     break;
                 case "System.Single":
-                    // The tag for a float depends on the value itself as tested by DataMapper, not
-                    // on its type alone.
-                    tag = (char) (DataMapper.Invoke((float) (object) value) ? ConstantTable.GetInt(13640) : ConstantTable.GetInt(13636));
+                    // The tag for a float depends on whether the value is infinite, not on its type
+                    // alone.
+                    tag = (char) (float.IsInfinity((float) (object) value) ? ConstantTable.GetInt(13640) : ConstantTable.GetInt(13636));
                     break;
                 case "System.Int64":
                     tag = (char) ConstantTable.GetInt(13644);
@@ -217,7 +217,7 @@ namespace App.Midi {
                     tag = (char) (((bool) (object) value) ? ConstantTable.GetInt(13672) : ConstantTable.GetInt(13668));
                     break;
                 default:
-                    throw SingletonHolder82.Create("Invalid argument type");
+                    throw new ArgumentException("Invalid argument type");
                 }
             }
             // The tag is appended before the argument is stored, so if the switch throws, neither
@@ -243,7 +243,7 @@ namespace App.Midi {
             // The check on Count == 0 is covered by the second test as well; negative positions
             // are not checked here and fall to the list indexer.
             if (Arguments.Count == 0 || Arguments.Count <= position) {
-                throw IndexOutOfRangeFactory.Create();
+                throw new IndexOutOfRangeException();
             }
             // Only the argument changes; its tag in the type list stays as before, so a value of a
             // different type will be encoded under the old tag.
