@@ -26,12 +26,12 @@ namespace App.Midi
                 var force = ConstantTable.GetInt32(25700) != 0;
                 // A mapping with no control yet, or one whose description matches by name, takes
                 // this control; only then is the second flag read.
-                if (SingletonHolder76.Invoke(result) == null || string.Equals(SingletonHolder76.Invoke(result).Describe(), control.Describe()))
+                if (result.Control == null || string.Equals(result.Control.Describe(), control.Describe()))
                 {
                     MappingControlSetter.Invoke(result, control);
                     force = ConstantTable.GetInt32(25704) != 0;
                 }
-                var ctrlMIDI = SingletonHolder76.Invoke(result) as ControlMIDI;
+                var ctrlMIDI = result.Control as ControlMIDI;
                 // When the flag is set, the range collapses to the single incoming value before
                 // any further widening.
                 if (force && ctrlMIDI != null)
@@ -97,7 +97,7 @@ namespace App.Midi
             // dispatcher rather than run on the calling thread.
             if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoNota)
             {
-                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => StaticHolder27.Invoke(target, new int?(value))));
+                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => target.Valor = new int?(value)));
             }
             return ConstantTable.GetInt32(25744) != 0;
         }

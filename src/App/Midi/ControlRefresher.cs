@@ -34,7 +34,7 @@ namespace App.Midi
                 var buttonSelect = new MappingResolver { Primary = ctrlXbtn1.primaryControl.Mapping, Secondary = ctrlXbtn1.secondaryControl.Mapping };
                 // Resolve picks the primary or secondary mapping for this value; when it returns
                 // null, or the type is neither pitch bend nor CC, nothing changes.
-                var ctrlMIDI = buttonSelect.Resolve(SingletonHolder76.Invoke(item.Mapping), value, out int valor);
+                var ctrlMIDI = buttonSelect.Resolve(item.Mapping.Control, value, out int valor);
                 if (ctrlMIDI != null)
                 {
                     if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
@@ -51,7 +51,7 @@ namespace App.Midi
             }
             else
             {
-                StaticHolder27.Invoke(item, new int?(value));
+                item.Valor = new int?(value);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -10,10 +11,10 @@ namespace App.Midi
     {
         public MainWindow5()
         {
-            ValueHolder74.Call(this);
-            // When SingletonHolder90 returns true the constructor stops here, so no grid is filled
+            this.InitializeComponent();
+            // In design mode the constructor stops here, so no grid is filled
             // and no tab appearance is applied.
-            if (SingletonHolder90.Call(this))
+            if (DesignerProperties.GetIsInDesignMode(this))
             {
                 return;
             }
@@ -36,11 +37,11 @@ namespace App.Midi
         /// </summary>
         private void ApplyTabAppearance()
         {
-            Timer2.Apply(FirstTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7256)));
-            Timer2.Apply(SecondTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7260)));
-            Timer2.Apply(ThirdTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7264)));
-            Timer2.Apply(FourthTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7268)));
-            Timer2.Apply(FifthTabItem, StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7272)));
+            FirstTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7256));
+            SecondTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7260));
+            ThirdTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7264));
+            FourthTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7268));
+            FifthTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7272));
         }
     }
 }

@@ -157,10 +157,10 @@ namespace App.Midi {
         public MappingPanel() {
             // This runs before the check below and before any slot is read, so whatever it does to
             // this instance happens even when the constructor returns early.
-            SingletonHolder101.Invoke(this);
+            this.InitializeComponent();
             // When this check returns true, the constructor stops here. Nothing is collected and
             // nothing is mapped, so Controles returns null for this instance.
-            if (SingletonHolder90.Invoke(this)) {
+            if (global::System.ComponentModel.DesignerProperties.GetIsInDesignMode(this)) {
                 return;
             }
             // The list follows slot order, so ItemControl01 is at index 0 and ItemControl66 is at
@@ -170,72 +170,72 @@ namespace App.Midi {
             global::System.Collections.Generic.List<ControlBase> items = new global::System.Collections.Generic.List<ControlBase>();
             // Each slot field is set only by Connect during component loading. It must be assigned
             // by now, or a null reference is handed to the list.
-            ControlListBuilder.Add(items, ItemControl01);
-            ControlListBuilder.Add(items, ItemControl02);
-            ControlListBuilder.Add(items, ItemControl03);
-            ControlListBuilder.Add(items, ItemControl04);
-            ControlListBuilder.Add(items, ItemControl05);
-            ControlListBuilder.Add(items, ItemControl06);
-            ControlListBuilder.Add(items, ItemControl07);
-            ControlListBuilder.Add(items, ItemControl08);
-            ControlListBuilder.Add(items, ItemControl09);
-            ControlListBuilder.Add(items, ItemControl10);
-            ControlListBuilder.Add(items, ItemControl11);
-            ControlListBuilder.Add(items, ItemControl12);
-            ControlListBuilder.Add(items, ItemControl13);
-            ControlListBuilder.Add(items, ItemControl14);
-            ControlListBuilder.Add(items, ItemControl15);
-            ControlListBuilder.Add(items, ItemControl16);
-            ControlListBuilder.Add(items, ItemControl17);
-            ControlListBuilder.Add(items, ItemControl18);
-            ControlListBuilder.Add(items, ItemControl19);
-            ControlListBuilder.Add(items, ItemControl20);
-            ControlListBuilder.Add(items, ItemControl21);
-            ControlListBuilder.Add(items, ItemControl22);
-            ControlListBuilder.Add(items, ItemControl23);
-            ControlListBuilder.Add(items, ItemControl24);
-            ControlListBuilder.Add(items, ItemControl25);
-            ControlListBuilder.Add(items, ItemControl26);
-            ControlListBuilder.Add(items, ItemControl27);
-            ControlListBuilder.Add(items, ItemControl28);
-            ControlListBuilder.Add(items, ItemControl29);
-            ControlListBuilder.Add(items, ItemControl30);
-            ControlListBuilder.Add(items, ItemControl31);
-            ControlListBuilder.Add(items, ItemControl32);
-            ControlListBuilder.Add(items, ItemControl33);
-            ControlListBuilder.Add(items, ItemControl34);
-            ControlListBuilder.Add(items, ItemControl35);
-            ControlListBuilder.Add(items, ItemControl36);
-            ControlListBuilder.Add(items, ItemControl37);
-            ControlListBuilder.Add(items, ItemControl38);
-            ControlListBuilder.Add(items, ItemControl39);
-            ControlListBuilder.Add(items, ItemControl40);
-            ControlListBuilder.Add(items, ItemControl41);
-            ControlListBuilder.Add(items, ItemControl42);
-            ControlListBuilder.Add(items, ItemControl43);
-            ControlListBuilder.Add(items, ItemControl44);
-            ControlListBuilder.Add(items, ItemControl45);
-            ControlListBuilder.Add(items, ItemControl46);
-            ControlListBuilder.Add(items, ItemControl47);
-            ControlListBuilder.Add(items, ItemControl48);
-            ControlListBuilder.Add(items, ItemControl49);
-            ControlListBuilder.Add(items, ItemControl50);
-            ControlListBuilder.Add(items, ItemControl51);
-            ControlListBuilder.Add(items, ItemControl52);
-            ControlListBuilder.Add(items, ItemControl53);
-            ControlListBuilder.Add(items, ItemControl54);
-            ControlListBuilder.Add(items, ItemControl55);
-            ControlListBuilder.Add(items, ItemControl56);
-            ControlListBuilder.Add(items, ItemControl57);
-            ControlListBuilder.Add(items, ItemControl58);
-            ControlListBuilder.Add(items, ItemControl59);
-            ControlListBuilder.Add(items, ItemControl60);
-            ControlListBuilder.Add(items, ItemControl61);
-            ControlListBuilder.Add(items, ItemControl62);
-            ControlListBuilder.Add(items, ItemControl63);
-            ControlListBuilder.Add(items, ItemControl64);
-            ControlListBuilder.Add(items, ItemControl65);
-            ControlListBuilder.Add(items, ItemControl66);
+            items.Add(ItemControl01);
+            items.Add(ItemControl02);
+            items.Add(ItemControl03);
+            items.Add(ItemControl04);
+            items.Add(ItemControl05);
+            items.Add(ItemControl06);
+            items.Add(ItemControl07);
+            items.Add(ItemControl08);
+            items.Add(ItemControl09);
+            items.Add(ItemControl10);
+            items.Add(ItemControl11);
+            items.Add(ItemControl12);
+            items.Add(ItemControl13);
+            items.Add(ItemControl14);
+            items.Add(ItemControl15);
+            items.Add(ItemControl16);
+            items.Add(ItemControl17);
+            items.Add(ItemControl18);
+            items.Add(ItemControl19);
+            items.Add(ItemControl20);
+            items.Add(ItemControl21);
+            items.Add(ItemControl22);
+            items.Add(ItemControl23);
+            items.Add(ItemControl24);
+            items.Add(ItemControl25);
+            items.Add(ItemControl26);
+            items.Add(ItemControl27);
+            items.Add(ItemControl28);
+            items.Add(ItemControl29);
+            items.Add(ItemControl30);
+            items.Add(ItemControl31);
+            items.Add(ItemControl32);
+            items.Add(ItemControl33);
+            items.Add(ItemControl34);
+            items.Add(ItemControl35);
+            items.Add(ItemControl36);
+            items.Add(ItemControl37);
+            items.Add(ItemControl38);
+            items.Add(ItemControl39);
+            items.Add(ItemControl40);
+            items.Add(ItemControl41);
+            items.Add(ItemControl42);
+            items.Add(ItemControl43);
+            items.Add(ItemControl44);
+            items.Add(ItemControl45);
+            items.Add(ItemControl46);
+            items.Add(ItemControl47);
+            items.Add(ItemControl48);
+            items.Add(ItemControl49);
+            items.Add(ItemControl50);
+            items.Add(ItemControl51);
+            items.Add(ItemControl52);
+            items.Add(ItemControl53);
+            items.Add(ItemControl54);
+            items.Add(ItemControl55);
+            items.Add(ItemControl56);
+            items.Add(ItemControl57);
+            items.Add(ItemControl58);
+            items.Add(ItemControl59);
+            items.Add(ItemControl60);
+            items.Add(ItemControl61);
+            items.Add(ItemControl62);
+            items.Add(ItemControl63);
+            items.Add(ItemControl64);
+            items.Add(ItemControl65);
+            items.Add(ItemControl66);
             // The list is published only after all 66 entries are added, so readers never see a
             // partly built list.
             this.controls = items;
@@ -345,12 +345,12 @@ namespace App.Midi {
 
         /// <summary>
         /// This resolves a named handler from markup into a delegate of the requested type, bound
-        /// to this panel. All of the work is done by ValueHolder79.Invoke.
+        /// to this panel. All of the work is done by Delegate.CreateDelegate.
         /// </summary>
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         internal global::System.Delegate CreateEventDelegate(global::System.Type delegateType, string handler) {
-            return ValueHolder79.Invoke(delegateType, this, handler);
+            return global::System.Delegate.CreateDelegate(delegateType, this, handler);
         }
         
         /// <summary>

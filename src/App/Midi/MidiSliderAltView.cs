@@ -14,7 +14,7 @@ namespace App.Midi
     {
         public MidiSliderAltView()
         {
-            SingletonHolder21.Call(this);
+            this.InitializeComponent();
         }
 
         /// <summary>
@@ -25,12 +25,12 @@ namespace App.Midi
         {
             get
             {
-                return StaticHolder71.Call(this);
+                return base.Valor;
             }
             set
             {
-                StaticHolder27.Call(this, value);
-                SliderValueSetter.Invoke(this.ValueSlider, value ?? ConstantTable.GetInt32(25832));
+                base.Valor = value;
+                this.ValueSlider.Value = value ?? ConstantTable.GetInt32(25832);
             }
         }
 
@@ -41,13 +41,13 @@ namespace App.Midi
         public override void ApplyColor(Color color)
         {
             base.ApplyColor(color);
-            HostMappingSetter.Invoke(ContentHost, Mapping);
+            ContentHost.Mapeado = Mapping;
             ControlMIDI ctrlMIDI;
-            if ((ctrlMIDI = SingletonHolder76.Invoke(Mapping) as ControlMIDI) != null)
+            if ((ctrlMIDI = Mapping.Control as ControlMIDI) != null)
             {
                 // The minimum is applied before the maximum.
-                SliderMinimumSetter.Invoke(this.ValueSlider, ctrlMIDI.ValorMin ?? ConstantTable.GetInt32(25836));
-                Delve.Invoke(this.ValueSlider, ctrlMIDI.ValorMax ?? ConstantTable.GetInt32(25840));
+                this.ValueSlider.Minimum = ctrlMIDI.ValorMin ?? ConstantTable.GetInt32(25836);
+                this.ValueSlider.Maximum = ctrlMIDI.ValorMax ?? ConstantTable.GetInt32(25840);
             }
         }
 
@@ -58,9 +58,9 @@ namespace App.Midi
         public override void ResetState(bool resetAll = false)
         {
             base.ResetState(resetAll);
-            SliderMinimumSetter.Invoke(this.ValueSlider, ConstantTable.GetDouble(25844));
-            Delve.Invoke(this.ValueSlider, ConstantTable.GetDouble(25852));
-            SliderValueSetter.Invoke(this.ValueSlider, ConstantTable.GetDouble(25860));
+            this.ValueSlider.Minimum = ConstantTable.GetDouble(25844);
+            this.ValueSlider.Maximum = ConstantTable.GetDouble(25852);
+            this.ValueSlider.Value = ConstantTable.GetDouble(25860);
         }
     }
 }

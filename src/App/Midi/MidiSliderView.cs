@@ -14,7 +14,7 @@ namespace App.Midi
     {
         public MidiSliderView()
         {
-            ComponentInitializer.Call(this);
+            this.InitializeComponent();
         }
 
         /// <summary>
@@ -25,12 +25,12 @@ namespace App.Midi
         {
             get
             {
-                return StaticHolder71.Call(this);
+                return base.Valor;
             }
             set
             {
-                StaticHolder27.Call(this, value);
-                SliderValueSetter.Invoke(this.ValueSlider, value ?? ConstantTable.GetInt32(25776));
+                base.Valor = value;
+                this.ValueSlider.Value = value ?? ConstantTable.GetInt32(25776);
             }
         }
 
@@ -41,13 +41,13 @@ namespace App.Midi
         public override void ApplyColor(Color color)
         {
             base.ApplyColor(color);
-            HostMappingSetter.Invoke(ContentHost, Mapping);
+            ContentHost.Mapeado = Mapping;
             ControlMIDI ctrlMIDI;
-            if ((ctrlMIDI = SingletonHolder76.Invoke(Mapping) as ControlMIDI) != null)
+            if ((ctrlMIDI = Mapping.Control as ControlMIDI) != null)
             {
                 // The minimum is set before the maximum.
-                SliderMinimumSetter.Invoke(this.ValueSlider, ctrlMIDI.ValorMin ?? ConstantTable.GetInt32(25780));
-                Delve.Invoke(this.ValueSlider, ctrlMIDI.ValorMax ?? ConstantTable.GetInt32(25784));
+                this.ValueSlider.Minimum = ctrlMIDI.ValorMin ?? ConstantTable.GetInt32(25780);
+                this.ValueSlider.Maximum = ctrlMIDI.ValorMax ?? ConstantTable.GetInt32(25784);
             }
         }
 
@@ -58,9 +58,9 @@ namespace App.Midi
         public override void ResetState(bool resetAll = false)
         {
             base.ResetState(resetAll);
-            SliderMinimumSetter.Invoke(this.ValueSlider, ConstantTable.GetDouble(25788));
-            Delve.Invoke(this.ValueSlider, ConstantTable.GetDouble(25796));
-            SliderValueSetter.Invoke(this.ValueSlider, ConstantTable.GetDouble(25804));
+            this.ValueSlider.Minimum = ConstantTable.GetDouble(25788);
+            this.ValueSlider.Maximum = ConstantTable.GetDouble(25796);
+            this.ValueSlider.Value = ConstantTable.GetDouble(25804);
         }
     }
 }
