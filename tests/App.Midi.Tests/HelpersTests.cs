@@ -116,7 +116,7 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void TimestampsCompareByTimeUpToTheUnsetLimit()
+        public void TimestampsCompareByTimeUpToTheMaxValueLimit()
         {
             var early = new Timestamp(new DateTime(2021, 5, 1, 0, 0, 0, DateTimeKind.Utc));
             var same = new Timestamp(new DateTime(2021, 5, 1, 0, 0, 0, DateTimeKind.Utc));
@@ -127,9 +127,9 @@ namespace App.Midi.Tests
             Assert.False(early == null || null == early);
             Assert.True((Timestamp)null == null);
 
-            Assert.Equal(Timestamp.Epoch.AddDays(13996), Timestamp.Unset.Time);
-            Assert.True(Timestamp.IsAfterEpoch(Timestamp.Unset.Time));
-            Assert.False(Timestamp.IsAfterEpoch(Timestamp.Unset.Time.AddMilliseconds(1)));
+            Assert.Equal(Timestamp.Epoch.AddDays(13996), Timestamp.MaxValue.Time);
+            Assert.True(Timestamp.IsWithinRange(Timestamp.MaxValue.Time));
+            Assert.False(Timestamp.IsWithinRange(Timestamp.MaxValue.Time.AddMilliseconds(1)));
         }
 
         [Fact]

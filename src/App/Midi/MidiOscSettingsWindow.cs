@@ -306,7 +306,7 @@ namespace App.Midi
                 {
                     // The comparison is by reference, so the setup being edited is skipped, while
                     // another setup with the same name is still caught.
-                    if (((object)other != (object)configuration))
+                    if ((other != configuration))
                     {
                         // Names are compared case-insensitively and the other setup's name is
                         // trimmed, so "Live" and " live" count as the same name.
@@ -393,12 +393,11 @@ namespace App.Midi
                     }
                 }
             }
-            bool isValid = error == null;
             if ((error != null))
             {
                 MessageDisplayer.ShowError(this, error);
             }
-            return isValid;
+            return error == null;
         }
 
         /// <summary>
@@ -453,7 +452,7 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Validates, asks for confirmation when a controller's third option changes on an existing
+        /// Validates, asks for confirmation when a controller's IgnorarCanal option changes on an existing
         /// setup, then saves and closes with DialogResult true. Any exception while doing this
         /// shows one generic error and leaves the dialog open.
         /// </summary>
@@ -481,10 +480,10 @@ namespace App.Midi
                             MidiControlPanel panel = panels[j];
                             if ((controllers[i].Id == panel.ControladorMIDI.Id))
                             {
-                                bool thirdOption = controllers[i].IgnorarCanal;
-                                // A third-option change is recorded before the model check, so a
+                                bool ignorarCanal = controllers[i].IgnorarCanal;
+                                // An IgnorarCanal change is recorded before the model check, so a
                                 // controller can appear in both changedOptions and changedModels.
-                                if ((thirdOption != panel.ThirdCheckBox.IsChecked.GetValueOrDefault()))
+                                if ((ignorarCanal != panel.ThirdCheckBox.IsChecked.GetValueOrDefault()))
                                 {
                                     changedOptions.Add(j);
                                 }
@@ -502,8 +501,8 @@ namespace App.Midi
                                 {
                                     break;
                                 }
-                                bool firstOption = controllers[i].KorgModoNativo;
-                                if ((firstOption == panel.FirstRadioButton.IsChecked.GetValueOrDefault()))
+                                bool korgModoNativo = controllers[i].KorgModoNativo;
+                                if ((korgModoNativo == panel.FirstRadioButton.IsChecked.GetValueOrDefault()))
                                 {
                                     break;
                                 }

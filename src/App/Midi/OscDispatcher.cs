@@ -30,7 +30,7 @@ namespace App.Midi
         /// <summary>
         /// Receptor dos pacotes OSC.
         /// </summary>
-        private OscTransport address;
+        private OscTransport transport;
 
         /// <summary>
         /// Canal Osc com as configurações do receptor dos pacotes OSC.
@@ -40,26 +40,26 @@ namespace App.Midi
         /// <summary>
         /// Thread que processa as mensagens recebidas.
         /// </summary>
-        private Thread sendingThread;
+        private Thread processingThread;
 
-        private BlockingCollection<QueuedEvent> sendingQueue;
+        private BlockingCollection<QueuedEvent> receivedQueue;
 
-        private CancellationTokenSource sendingThreadCancellationSource;
+        private CancellationTokenSource processingThreadCancellationSource;
 
         /// <summary>
         /// Inicia uma nova instância do OscDispatcher.
         /// </summary>
-        /// <param name="Connection">Objeto que possui configurações do canal</param>
-        public OscDispatcher(ServidorOSC Connection)
+        /// <param name="servidorOSC">Objeto que possui configurações do canal</param>
+        public OscDispatcher(ServidorOSC servidorOSC)
         {
             key = StringTable.GetString(18460);
             deviceType = (Mode)ConstantTable.GetInt32(21548);
-            _servidorOSCModelo = Connection;
+            _servidorOSCModelo = servidorOSC;
             this.feedbackTargets = new List<TargetEntry>();
             foreach(OscSendTarget sendTarget in _servidorOSCModelo.OscSendTargets)
             {
                 IPEndPoint targetAddress = new IPEndPoint(System.Net.IPAddress.Parse(sendTarget.IpAddress),
-                    (int)sendTarget.Port);
+                    sendTarget.Port);
                 this.feedbackTargets.Add(new TargetEntry() { Endpoint = targetAddress });
             }
         }
@@ -71,7 +71,7 @@ namespace App.Midi
         {
             get
             {
-                return this.address;
+                return this.transport;
             }
         }
 
@@ -82,12 +82,12 @@ namespace App.Midi
         /// <returns>Mensagem não endereçada</returns>
         public MessagePacket CreateMessage(string address)
         {
-            return new MessagePacket(this.address.Collection, address);
+            return new MessagePacket(this.transport.LocalEndPoint, address);
         }
 
         public MessagePacket CreateMessage(string address, object initialValue)
         {
-            return new MessagePacket(this.address.Collection, address, initialValue);
+            return new MessagePacket(this.transport.LocalEndPoint, address, initialValue);
         }
 
         #region Métodos de controle do listener OSC
@@ -97,19 +97,18 @@ namespace App.Midi
         /// </summary>
         public override bool Initialize()
         {
-            this.sendingQueue = new BlockingCollection<QueuedEvent>();
-            this.sendingThreadCancellationSource = new CancellationTokenSource();
-            ThreadStart threadStart = new ThreadStart(this.SendingThread);
-            this.sendingThread = new Thread(threadStart);
-            this.sendingThread.IsBackground = ConstantTable.GetInt32(21448) != 0;
-            this.sendingThread.Start();
+            this.receivedQueue = new BlockingCollection<QueuedEvent>();
+            this.processingThreadCancellationSource = new CancellationTokenSource();
+            this.processingThread = new Thread(new ThreadStart(this.ProcessingThread));
+            this.processingThread.IsBackground = ConstantTable.GetInt32(21448) != 0;
+            this.processingThread.Start();
 
-            this.address = new OscTransport(TransportType.Udp, IPAddress.Any, _servidorOSCModelo.ListenPort, ConstantTable.GetInt32(21456) != 0);
-            this.address.EnableBroadcast = ConstantTable.GetInt32(21460) != 0;
-            this.address.PacketReceived += new EventHandler<SessionEventArgs>(address_PacketReceived);
-            this.address.Start();
+            this.transport = new OscTransport(TransportType.Udp, IPAddress.Any, _servidorOSCModelo.ListenPort, ConstantTable.GetInt32(21456) != 0);
+            this.transport.EnableBroadcast = ConstantTable.GetInt32(21460) != 0;
+            this.transport.PacketReceived += new EventHandler<MessageEventArgs>(transport_PacketReceived);
+            this.transport.Start();
 
-            Debug.controlStatus.IsOn = this.address.IsOpen;
+            Debug.controlStatus.IsOn = this.transport.IsOpen;
 
             this.isActive = ConstantTable.GetInt32(21464) != 0;
             return ConstantTable.GetInt32(21468) != 0;
@@ -122,27 +121,27 @@ namespace App.Midi
         {
             this.isActive = ConstantTable.GetInt32(21472) != 0;
 
-            this.sendingThreadCancellationSource.Cancel();
-            this.sendingThreadCancellationSource.Dispose();
-            if (address != null)
+            this.processingThreadCancellationSource.Cancel();
+            this.processingThreadCancellationSource.Dispose();
+            if (transport != null)
             {
-                address.PacketReceived -= new EventHandler<SessionEventArgs>(address_PacketReceived);
-                address.Stop();
-                address = null;
+                transport.PacketReceived -= new EventHandler<MessageEventArgs>(transport_PacketReceived);
+                transport.Stop();
+                transport = null;
             }
         }
 
         /// <summary>
         /// Envia uma mensagem OSC para o destino informado ou, sem destino, para os destinos conhecidos.
         /// </summary>
-        /// <param name="oscMessageFactory">Mensagem osc criada por CreateMessage</param>
-        public void Send(MessagePacket oscMessageFactory, IPEndPoint target = null, bool onlyEnabled = false)
+        /// <param name="message">Mensagem osc criada por CreateMessage</param>
+        public void Send(MessagePacket message, IPEndPoint target = null, bool onlyEnabled = false)
         {
             try
             {
                 if (target != null)
                 {
-                    oscMessageFactory.SendToTarget(target);
+                    message.SendToTarget(target);
                 }
                 else
                 {
@@ -160,14 +159,14 @@ namespace App.Midi
                             continue;
                         }
 
-                        if (oscMessageFactory.Address == Address.HandShakeRDP &&
+                        if (message.Address == Address.HandShakeRDP &&
                             feedbackTarget.Enabled && !feedbackTarget.Verified)
                         {
-                            this.HandleSendOscMessage(feedbackTarget.Endpoint, ConstantTable.GetInt32(21484) != 0);
+                            this.SendHandshake(feedbackTarget.Endpoint, ConstantTable.GetInt32(21484) != 0);
                         }
                         else
                         {
-                            oscMessageFactory.SendToTarget(feedbackTarget.Endpoint);
+                            message.SendToTarget(feedbackTarget.Endpoint);
                         }
                     }
                 }
@@ -204,7 +203,7 @@ namespace App.Midi
                 x => x.Enabled && (DateTime.Now.Ticks - x.Timestamp) > ConstantTable.GetInt32(21476));
         }
 
-        private void HandleSendOscMessage(System.Net.IPEndPoint target, bool skipIncompatible)
+        private void SendHandshake(System.Net.IPEndPoint target, bool skipIncompatible)
         {
             DefaultActions settings = AppRuntime.Settings as DefaultActions;
             MessagePacket message = this.CreateMessage(Address.HandShakeRDP);
@@ -221,7 +220,7 @@ namespace App.Midi
         private struct QueuedEvent
         {
             public object Sender;
-            public SessionEventArgs Args;
+            public MessageEventArgs Args;
         }
 
         /// <summary>
@@ -229,25 +228,25 @@ namespace App.Midi
         /// até que o método retorne, portanto as mensagens precisam ser devidamente enviadas para outra thread, para que o método
         /// retorne o mais rápido possível.
         /// </summary>
-        private void address_PacketReceived(object sender, SessionEventArgs e)
+        private void transport_PacketReceived(object sender, MessageEventArgs e)
         {
             QueuedEvent bufferedMessage = new QueuedEvent {
                 Sender = sender,
                 Args = e
             };
-            this.sendingQueue.Add(bufferedMessage);
+            this.receivedQueue.Add(bufferedMessage);
         }
 
         /// <summary>
         /// Processa, em thread própria, as mensagens recebidas e enfileiradas.
         /// </summary>
-        private void SendingThread()
+        private void ProcessingThread()
         {
             try
             {
-                while (!sendingThreadCancellationSource.IsCancellationRequested)
+                while (!processingThreadCancellationSource.IsCancellationRequested)
                 {
-                    QueuedEvent bufferedMessage = this.sendingQueue.Take(this.sendingThreadCancellationSource.Token);
+                    QueuedEvent bufferedMessage = this.receivedQueue.Take(this.processingThreadCancellationSource.Token);
                     // Uma mensagem com erro é descartada; as seguintes continuam a ser processadas.
                     try
                     {
@@ -266,19 +265,19 @@ namespace App.Midi
         /// <summary>
         /// Trata o handshake dos clientes e converte os valores recebidos em alterações de controle.
         /// </summary>
-        private void ProcessMessage(object sender, SessionEventArgs e)
+        private void ProcessMessage(object sender, MessageEventArgs e)
         {
-            string messageAddress = e.Session.Address;
+            string messageAddress = e.Message.Address;
             if (messageAddress == Address.HandShakeRDP)
             {
                 TargetEntry finalTarget;
                 lock (this.feedbackTargets)
                 {
                     this.RefreshFeedbackTargets();
-                    finalTarget = this.feedbackTargets.Where(x => x.Endpoint.Equals(e.Session.Target)).FirstOrDefault();
+                    finalTarget = this.feedbackTargets.Where(x => x.Endpoint.Equals(e.Message.Source)).FirstOrDefault();
                     if (finalTarget == null)
                     {
-                        finalTarget = new TargetEntry() { Endpoint = e.Session.Target };
+                        finalTarget = new TargetEntry() { Endpoint = e.Message.Source };
                         if (!this.feedbackTargets.Contains(finalTarget))
                         {
                             this.feedbackTargets.Add(finalTarget);
@@ -291,7 +290,7 @@ namespace App.Midi
                 bool compatible = ConstantTable.GetInt32(21492) != 0;
                 try
                 {
-                    Version remoteVersion = new Version(e.Session.Arguments[ConstantTable.GetInt32(21496)].ToString());
+                    Version remoteVersion = new Version(e.Message.Arguments[ConstantTable.GetInt32(21496)].ToString());
                     Version requiredVersion = new Version(StringTable.GetString(98934));
                     compatible = (remoteVersion.CompareTo(requiredVersion) < ConstantTable.GetInt32(21500)) == (ConstantTable.GetInt32(21504) != 0);
                 }
@@ -302,20 +301,20 @@ namespace App.Midi
                 finalTarget.Verified = compatible;
                 if (!compatible)
                 {
-                    this.HandleSendOscMessage(e.Session.Target, ConstantTable.GetInt32(21508) != 0);
+                    this.SendHandshake(e.Message.Source, ConstantTable.GetInt32(21508) != 0);
                     return;
                 }
             }
             else if (messageAddress == StringTable.GetString(98941))
             {
                 string reply = Environment.MachineName;
-                this.CreateMessage(messageAddress, reply).SendToTarget(e.Session.Target);
+                this.CreateMessage(messageAddress, reply).SendToTarget(e.Message.Source);
                 return;
             }
 
-            if (e.Session.Arguments.Count > ConstantTable.GetInt32(21512))
+            if (e.Message.Arguments.Count > ConstantTable.GetInt32(21512))
             {
-                object value = e.Session.Arguments[ConstantTable.GetInt32(21516)];
+                object value = e.Message.Arguments[ConstantTable.GetInt32(21516)];
                 int? controlValue = null;
                 ControlOSC control = new ControlOSC
                 {
@@ -338,7 +337,7 @@ namespace App.Midi
 
                 if (controlValue.HasValue)
                 {
-                    RaiseControlChanged(this, new ControlChangedEventArgs(control, controlValue.Value, e.Session.Target));
+                    RaiseControlChanged(this, new ControlChangedEventArgs(control, controlValue.Value, e.Message.Source));
                 }
             }
         }

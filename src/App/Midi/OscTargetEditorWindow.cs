@@ -1,7 +1,7 @@
 namespace App.Midi
 {
     /// <summary>
-    /// Interaction logic for osc_io_button_cfg.xaml
+    /// Interaction logic for OscTargetEditorWindow.xaml
     /// </summary>
     public partial class OscTargetEditorWindow : System.Windows.Window
     {
@@ -13,11 +13,11 @@ namespace App.Midi
             this.InitializeComponent();
         }
 
-        public OscTargetEditorWindow(System.Windows.Window Owner,
+        public OscTargetEditorWindow(System.Windows.Window owner,
                                         Core.Modelo.OscSendTarget target)
             : this()
         {
-            this.Owner = Owner;
+            this.Owner = owner;
             this.target = target;
             this.Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
         }
@@ -83,7 +83,7 @@ namespace App.Midi
 
         private bool ValidateInput()
         {
-            string ex = null;
+            string error = null;
 
             //Throw Anpassungen um beim Senden Fehler auszugleichen -> IPAdresse mit Whitespaces oder "\n" eliminiert
             this.nameTextBox.Text = this.nameTextBox.Text.Trim();
@@ -92,27 +92,27 @@ namespace App.Midi
 
             if (System.String.IsNullOrEmpty(this.nameTextBox.Text))
             {
-                ex = AppRuntime.Translator.Labels[ConstantTable.Get(23448)];
+                error = AppRuntime.Translator.Labels[ConstantTable.Get(23448)];
             }
             // Only the first failing field is reported: name, then address, then port.
-            if (ex == null)
+            if (error == null)
             {
                 if (!InputValidator.IsValidAddress(this.addressTextBox.Text))
                 {
-                    ex = AppRuntime.Translator.Labels[ConstantTable.Get(23452)];
+                    error = AppRuntime.Translator.Labels[ConstantTable.Get(23452)];
                 }
             }
-            if (ex == null)
+            if (error == null)
             {
                 if (!InputValidator.IsValidPort(this.portTextBox.Text))
                 {
-                    ex = AppRuntime.Translator.Labels[ConstantTable.Get(23456)];
+                    error = AppRuntime.Translator.Labels[ConstantTable.Get(23456)];
                 }
             }
 
-            if (ex != null)
+            if (error != null)
             {
-                MessageDisplayer.Show(this, ex);
+                MessageDisplayer.Show(this, error);
                 return false;
             }
 

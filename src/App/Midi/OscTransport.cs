@@ -38,12 +38,12 @@ namespace App.Midi
         /// <summary>
         /// Ocorre, na thread do receptor, para cada mensagem recebida.
         /// </summary>
-        public event EventHandler<SessionEventArgs> PacketReceived;
+        public event EventHandler<MessageEventArgs> PacketReceived;
 
         /// <summary>
         /// Endereço local do receptor, usado como origem das mensagens criadas.
         /// </summary>
-        public IPEndPoint Collection
+        public IPEndPoint LocalEndPoint
         {
             get
             {
@@ -139,10 +139,10 @@ namespace App.Midi
                     continue;
                 }
 
-                EventHandler<SessionEventArgs> handler = this.PacketReceived;
+                EventHandler<MessageEventArgs> handler = this.PacketReceived;
                 if (handler != null)
                 {
-                    handler(this, new SessionEventArgs(message));
+                    handler(this, new MessageEventArgs(message));
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace App.Midi {
         protected PacketBase(IPEndPoint source, string address, TypeDefinition typeDefinition) {
             // The type definition is not kept: the subclass builds the type
             // list from the arguments it writes.
-            this.target = source;
+            this.source = source;
             this.address = address;
             this.arguments = new List<object>();
         }
@@ -31,9 +31,9 @@ namespace App.Midi {
         // Endpoint the packet came from; for a packet made here, the local
         // endpoint of the transport.
         //
-        public IPEndPoint Target {
+        public IPEndPoint Source {
             get {
-                return target;
+                return source;
             }
         }
 
@@ -175,7 +175,7 @@ namespace App.Midi {
             return ToWireOrder(DataHelper.Slice(data, position, length));
         }
 
-        private IPEndPoint target;
+        private IPEndPoint source;
         private string address;
         private List<object> arguments;
     }

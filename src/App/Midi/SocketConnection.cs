@@ -127,7 +127,7 @@ namespace App.Midi
         }
         private void BeginReceive(){
             System.Array.Clear(_receiveBuffer,0,_receiveBuffer.Length);
-            System.IAsyncResult result=_socket.BeginReceive(_receiveBuffer,0,_receiveBuffer.Length,System.Net.Sockets.SocketFlags.None,_receiveCallback,null);
+            _socket.BeginReceive(_receiveBuffer,0,_receiveBuffer.Length,System.Net.Sockets.SocketFlags.None,_receiveCallback,null);
         }
         private void OnReceived(System.IAsyncResult asyncResult){
             if(_closed)

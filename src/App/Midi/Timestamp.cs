@@ -29,28 +29,25 @@ namespace App.Midi
         /// </summary>
         public Timestamp(byte[] data)
         {
-            byte[] firstBytes = DataHelper.Slice(data, 0, 4);
-            byte[] secondBytes = DataHelper.Slice(data, 4, 4);
+            byte[] secondsBytes = DataHelper.Slice(data, 0, 4);
+            byte[] fractionBytes = DataHelper.Slice(data, 4, 4);
             // The wire order follows ByteOrder, so fields are swapped only when it differs from
             // the machine order.
             if (BitConverter.IsLittleEndian != ByteOrder.IsLittleEndian)
             {
-                firstBytes = DataHelper.ReverseBytes(firstBytes);
-                secondBytes = DataHelper.ReverseBytes(secondBytes);                
+                secondsBytes = DataHelper.ReverseBytes(secondsBytes);
+                fractionBytes = DataHelper.ReverseBytes(fractionBytes);                
             }
 
-            uint firstValue = BitConverter.ToUInt32(firstBytes, 0);
-            uint secondValue = BitConverter.ToUInt32(secondBytes, 0);
+            uint seconds = BitConverter.ToUInt32(secondsBytes, 0);
+            uint fraction = BitConverter.ToUInt32(fractionBytes, 0);
             
-            DateTime result;
-            DateTime start = Epoch;
             // The first field counts whole seconds and the second milliseconds, e.g. 2 and 500
             // give 2000-01-01 00:00:02.5.
-            start = start.AddSeconds(firstValue);
-            result = start.AddMilliseconds(secondValue);
+            DateTime result = Epoch.AddSeconds(seconds).AddMilliseconds(fraction);
             
-            // Values past the upper limit checked by IsAfterEpoch throw instead of being stored.
-            Guard.ThrowIfFalse(IsAfterEpoch(result));
+            // Values past the upper limit checked by IsWithinRange throw instead of being stored.
+            Guard.ThrowIfFalse(IsWithinRange(result));
             time = result;
 
         }
@@ -59,9 +56,9 @@ namespace App.Midi
         public static readonly DateTime Epoch
             = new DateTime(2000, 1, 1, 00, 00, 00, DateTimeKind.Utc);        
         /// <summary>
-        /// Unset is the latest time IsAfterEpoch accepts.
+        /// MaxValue is the latest time IsWithinRange accepts.
         /// </summary>
-        public static readonly Timestamp Unset
+        public static readonly Timestamp MaxValue
             = new Timestamp( Epoch.AddDays(13996));
 
         private System.DateTime time;
@@ -139,10 +136,9 @@ namespace App.Midi
 
 
         /// <summary>
-        /// Despite the name, this only checks the upper bound Epoch plus 13996 days; dates before
-        /// Epoch pass.
+        /// Checks only the upper bound Epoch plus 13996 days; dates before Epoch pass.
         /// </summary>
-        public static bool IsAfterEpoch(DateTime date)
+        public static bool IsWithinRange(DateTime date)
         {
             return date <= Epoch.AddDays(13996);
         }
@@ -155,7 +151,7 @@ namespace App.Midi
         {            
             // Ticks % 10000 drops sub-millisecond ticks, e.g. 12345 ticks become 10000.
             date = date.AddTicks(-date.Ticks % 10000);
-            Guard.ThrowIfFalse(IsAfterEpoch(date));
+            Guard.ThrowIfFalse(IsWithinRange(date));
             time = date;                        
         }
 

@@ -35,7 +35,7 @@ namespace App.Midi {
             //
             // Add from the object to the argument list.............
             //
-            int argumentCount = this.Write<object>(argument);
+            this.Write<object>(argument);
         }
 
         //-----------------------------------------------------
@@ -223,7 +223,7 @@ namespace App.Midi {
             // The tag is appended before the argument is stored, so if the switch throws, neither
             // the type list nor the argument list changes.
             types = string.Concat(types, tag.ToString());
-            Arguments.Add((object) value);
+            Arguments.Add(value);
             // The return value is the argument count minus a table value, so it depends on that
             // constant and not on the count alone.
             return Arguments.Count - ConstantTable.GetInt(13676);
@@ -274,22 +274,22 @@ namespace App.Midi {
     // A convenient class that serves mainly to define an event
     // for an OscMessage object.
     // 
-    public class SessionEventArgs : System.EventArgs {
+    public class MessageEventArgs : System.EventArgs {
         // Constructor: Makes this thing an OSC message.
-        public SessionEventArgs(MessagePacket message) {
-            // A message that is null, or empty by this guard's test, is rejected, so Session never
+        public MessageEventArgs(MessagePacket message) {
+            // A message that is null, or empty by this guard's test, is rejected, so Message never
             // returns null.
-            Guard.ThrowIfNullOrEmpty((object) message);
-            this.session = message;
+            Guard.ThrowIfNullOrEmpty(message);
+            this.message = message;
         }
         //
         // Data member
         //
-        private MessagePacket session;
+        private MessagePacket message;
         // Read-only property
-        public MessagePacket Session {
+        public MessagePacket Message {
             get {
-                return session;
+                return message;
             }
         }
     }
