@@ -101,7 +101,7 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// The OSC context of the control bound to the selected item, or null.
+        /// The description (Describe()) of the control bound to the selected item, or null.
         /// </summary>
         public string SelectedId
         {
@@ -156,7 +156,7 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Selects the control whose bound control has the given OSC context; null clears the
+        /// Selects the control whose bound control has the given description; null clears the
         /// selection. SelectionChanged is raised only when notify is true.
         /// </summary>
         public void Select(string id, bool notify)

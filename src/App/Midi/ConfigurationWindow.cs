@@ -68,8 +68,8 @@ namespace App.Midi
 
         void UpdateTexts()
         {
-            // Standard is 0, so this picks the assign title; Extended picks the unassign title.
-            if (this.mode == 0)
+            // Standard picks the assign title; Extended picks the unassign title.
+            if (this.mode == ConfigurationMode.Standard)
                 this.Title = AppRuntime.Translator.GetString("EjecucionConfiguracionesDialogo.Titulo.Asignar");
             
             else if (this.mode == ConfigurationMode.Extended)

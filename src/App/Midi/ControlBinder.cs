@@ -20,28 +20,28 @@ namespace App.Midi
         /// </summary>
         public static bool ApplyMidiValue(InputDevice device, ControlBase target, Core.Modelo.Control control, int value)
         {
-            var result = target.Mapping;
-            if (SingletonHolder065.Invoke(result).Accepts(control))
+            var mapping = target.Mapping;
+            if (SingletonHolder065.Invoke(mapping).Accepts(control))
             {
                 var force = ConstantTable.GetInt32(25700) != 0;
                 // A mapping with no control yet, or one whose description matches by name, takes
                 // this control; only then is the second flag read.
-                if (result.Control == null || string.Equals(result.Control.Describe(), control.Describe()))
+                if (mapping.Control == null || string.Equals(mapping.Control.Describe(), control.Describe()))
                 {
-                    MappingControlSetter.Invoke(result, control);
+                    MappingControlSetter.Invoke(mapping, control);
                     force = ConstantTable.GetInt32(25704) != 0;
                 }
-                var ctrlMIDI = result.Control as ControlMIDI;
+                var ctrlMIDI = mapping.Control as ControlMIDI;
                 // When the flag is set, the range collapses to the single incoming value before
                 // any further widening.
                 if (force && ctrlMIDI != null)
                 {
-                    StaticHolder51.Invoke(ctrlMIDI, new int?(value));
-                    ctrlMIDI.ValorMax = new int?(value);
+                    StaticHolder51.Invoke(ctrlMIDI, value);
+                    ctrlMIDI.ValorMax = value;
                 }
                 if (ctrlMIDI != null)
                 {
-                    if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
+                    if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
                         // For a Pulsador on a MackieControlDriver, the incoming value is replaced by
                         // a fixed table value, chosen separately for pitch bend and CC.
@@ -49,7 +49,7 @@ namespace App.Midi
                         {
                             if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
-                                if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
+                                if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                                 {
                                     value = ConstantTable.GetInt32(25720);
                                 }
@@ -61,18 +61,18 @@ namespace App.Midi
                         }
                         // Pitch bend and CC always pin both minimum and maximum to the value, so
                         // the range never widens for these types.
-                        StaticHolder51.Invoke(ctrlMIDI, new int?(value));
-                        ctrlMIDI.ValorMax = new int?(value);
+                        StaticHolder51.Invoke(ctrlMIDI, value);
+                        ctrlMIDI.ValorMax = value;
                     }
                     else if (device is MackieControlDriver && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
                     {
-                        StaticHolder51.Invoke(ctrlMIDI, new int?(ConstantTable.GetInt32(25732)));
-                        ctrlMIDI.ValorMax = new int?(ConstantTable.GetInt32(25736));
+                        StaticHolder51.Invoke(ctrlMIDI, ConstantTable.GetInt32(25732));
+                        ctrlMIDI.ValorMax = ConstantTable.GetInt32(25736);
                     }
                     else if (device is MidiParameterControl && ((MidiParameterControl)device).Controller.KorgModoNativo)
                     {
-                        StaticHolder51.Invoke(ctrlMIDI, new int?(MidiParameterControl.PadMinimum));
-                        ctrlMIDI.ValorMax = new int?(MidiParameterControl.PadMaximum);
+                        StaticHolder51.Invoke(ctrlMIDI, MidiParameterControl.PadMinimum);
+                        ctrlMIDI.ValorMax = MidiParameterControl.PadMaximum;
                     }
                     else
                     {
@@ -80,11 +80,11 @@ namespace App.Midi
                         // it, and a value above the maximum raises it.
                         if (value < ctrlMIDI.ValorMin)
                         {
-                            StaticHolder51.Invoke(ctrlMIDI, new int?(value));
+                            StaticHolder51.Invoke(ctrlMIDI, value);
                         }
                         if (value > ctrlMIDI.ValorMax)
                         {
-                            ctrlMIDI.ValorMax = new int?(value);
+                            ctrlMIDI.ValorMax = value;
                         }
                     }
                 }
@@ -95,9 +95,9 @@ namespace App.Midi
             }
             // Velocity input also sets the target's value, queued through the application
             // dispatcher rather than run on the calling thread.
-            if (SingletonHolder065.Invoke(result).ComandosRecibidos == TipoComandos.ComandoNota)
+            if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoNota)
             {
-                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => target.Valor = new int?(value)));
+                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => target.Valor = value));
             }
             return ConstantTable.GetInt32(25744) != 0;
         }

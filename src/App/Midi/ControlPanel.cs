@@ -65,7 +65,7 @@ namespace App.Midi {
         /// </summary>
         public void SetRunning(bool enabled) {
             primaryControl.IsChecked = enabled;
-            secondaryControl.IsChecked = enabled ? false : true;
+            secondaryControl.IsChecked = !enabled;
             if (scroller == null) {
                 scroller = VisualTreeExtensions.FindVisualChild<ScrollViewer>(this);
             }
@@ -74,8 +74,7 @@ namespace App.Midi {
                 cantidadADesplazar *= -1;
             }
             if (scroller != null) {
-                ScrollViewer scr = scroller;
-                scr.ScrollToVerticalOffset(scr.VerticalOffset + cantidadADesplazar);
+                scroller.ScrollToVerticalOffset(scroller.VerticalOffset + cantidadADesplazar);
             }
             timer.Stop();
             timer.Start();
@@ -97,9 +96,9 @@ namespace App.Midi {
             }
             if (valor.HasValue) {
                 control.Mapping.Control = (Core.Modelo.ControlMIDI)selected.Mapping.Control.Clone();
-                Core.Modelo.ControlMIDI configuracion = control.Mapping.Control as Core.Modelo.ControlMIDI;
-                configuracion.Direccion = valor;
-                configuracion.ValorMin = valor;
+                Core.Modelo.ControlMIDI controlMidi = control.Mapping.Control as Core.Modelo.ControlMIDI;
+                controlMidi.Direccion = valor;
+                controlMidi.ValorMin = valor;
             }
             return control;
         }
@@ -154,7 +153,7 @@ namespace App.Midi {
         
         internal System.Windows.Controls.Slider valueSlider;
         
-        internal SimpleControlPanel deviceSelector;
+        internal SimpleMappingLabelPanel deviceSelector;
         
         private bool isInitialized;
         
@@ -188,8 +187,8 @@ namespace App.Midi {
         }
 
 
-        public override void ResetState(bool silent = false) {
-            base.ResetState(silent);
+        public override void ResetState(bool resetAll = false) {
+            base.ResetState(resetAll);
             valueSlider.Minimum = System.CONSTANTE_MIDI.VALOR_MINIMO;
             valueSlider.Maximum = System.CONSTANTE_MIDI.VALOR_MAXIMO;
             valueSlider.Value = 0;
@@ -221,7 +220,7 @@ namespace App.Midi {
                     this.valueSlider = ((System.Windows.Controls.Slider)(target));
                     return;
                 case 2:
-                    this.deviceSelector = ((SimpleControlPanel)(target));
+                    this.deviceSelector = ((SimpleMappingLabelPanel)(target));
                     return;
                 default:
                     this.isInitialized = true;

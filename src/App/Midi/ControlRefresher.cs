@@ -14,44 +14,44 @@ namespace App.Midi
     {
         public static void RefreshControl(ControlBase item, Core.Modelo.Control control, int value)
         {
-            var ctrlXbtnSelec = VisualTreeExtensions.FindAncestor<ControllerSelector>(item);
-            if (ctrlXbtnSelec != null)
+            var selector = VisualTreeExtensions.FindAncestor<ControllerSelector>(item);
+            if (selector != null)
             {
-                // The selector is written only when its current name differs from the control's
-                // device name, so it switches to the device the value came from.
-                if (!string.Equals(ctrlXbtnSelec.IdDispositivo, control.IdDispositivo))
+                // The selector is written only when its selected device id differs from the
+                // control's device id, so it switches to the device the value came from.
+                if (!string.Equals(selector.IdDispositivo, control.IdDispositivo))
                 {
-                    ctrlXbtnSelec.IdDispositivo = control.IdDispositivo;
+                    selector.IdDispositivo = control.IdDispositivo;
                 }
             }
             ConfigurationTreeView.Refresh(item);
             // Toggle mappings switch the parent panel on or off instead of taking the value;
-            // ctrlXbtn1 is used without a null check, so a toggle item must sit inside a
+            // panel is used without a null check, so a toggle item must sit inside a
             // ControlPanel.
             if (DefaultActions.IsToggleAction(SingletonHolder065.Invoke(item.Mapping)))
             {
-                var ctrlXbtn1 = VisualTreeExtensions.FindAncestor<ControlPanel>(item);
-                var buttonSelect = new MappingResolver { Primary = ctrlXbtn1.primaryControl.Mapping, Secondary = ctrlXbtn1.secondaryControl.Mapping };
+                var panel = VisualTreeExtensions.FindAncestor<ControlPanel>(item);
+                var resolver = new MappingResolver { Primary = panel.primaryControl.Mapping, Secondary = panel.secondaryControl.Mapping };
                 // Resolve picks the primary or secondary mapping for this value; when it returns
                 // null, or the type is neither pitch bend nor CC, nothing changes.
-                var ctrlMIDI = buttonSelect.Resolve(item.Mapping.Control, value, out int valor);
-                if (ctrlMIDI != null)
+                var mapping = resolver.Resolve(item.Mapping.Control, value, out int valor);
+                if (mapping != null)
                 {
-                    if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
+                    if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                     {
-                        ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25752) != 0);
+                        panel.SetRunning(ConstantTable.GetInt32(25752) != 0);
                         return;
                     }
-                    else if (SingletonHolder065.Invoke(ctrlMIDI).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
+                    else if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
-                        ctrlXbtn1.SetRunning(ConstantTable.GetInt32(25760) != 0);
+                        panel.SetRunning(ConstantTable.GetInt32(25760) != 0);
                         return;
                     }
                 }
             }
             else
             {
-                item.Valor = new int?(value);
+                item.Valor = value;
             }
         }
     }

@@ -186,7 +186,7 @@ namespace App.Midi
                     }
                     // The flag becomes an int status through the converter; nothing is set while
                     // the control or configuration is null.
-                    mappedControl.Status = BoolToIntConverter.ToInt(hasMappings);
+                    mappedControl.Status = BoolConversions.ToInt(hasMappings);
                 }
             }
         }

@@ -715,9 +715,9 @@ namespace App.Midi
             this.helpButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && ModeChecker.IsSelectedMode(this.mode) && isOscControl == false;
             // The tree and the hint label are shown exclusively: tree when a configuration is
             // loaded, hint otherwise.
-            configurationTree.Visibility = BoolToIntConverter.ToVisibility(this.CurrentConfiguration != null);
-            hintLabel.Visibility = BoolToIntConverter.ToVisibility(this.CurrentConfiguration == null);
-            statusBorder.Visibility = BoolToIntConverter.ToVisibility(this.CurrentConfiguration != null);
+            configurationTree.Visibility = BoolConversions.ToVisibility(this.CurrentConfiguration != null);
+            hintLabel.Visibility = BoolConversions.ToVisibility(this.CurrentConfiguration == null);
+            statusBorder.Visibility = BoolConversions.ToVisibility(this.CurrentConfiguration != null);
 
             this.UpdateTitle();
 
@@ -1106,16 +1106,16 @@ namespace App.Midi
         private void UpdateWarnings()
         {
             this.ShowMessages(this.warningMessages, this.connectionText);
-            connectionBorder.Visibility = BoolToIntConverter.ToVisibility((this.warningMessages.Count > 0));
+            connectionBorder.Visibility = BoolConversions.ToVisibility((this.warningMessages.Count > 0));
         }
 
         private void UpdateUnmapped()
         {
             this.ShowMessages(this.unmappedMessages, this.countText);
-            this.countText.Visibility = BoolToIntConverter.ToVisibility((this.unmappedMessages.Count > 0));
+            this.countText.Visibility = BoolConversions.ToVisibility((this.unmappedMessages.Count > 0));
             // The border follows the total error count, so it can show even when the only error is
             // the unmapped key, which has no text in countText.
-            this.modeBorder.Visibility = BoolToIntConverter.ToVisibility((configurationTree.Errors.Count > 0));            
+            this.modeBorder.Visibility = BoolConversions.ToVisibility((configurationTree.Errors.Count > 0));            
         }
 
         #endregion

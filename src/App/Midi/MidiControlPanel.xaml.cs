@@ -53,14 +53,14 @@ namespace App.Midi
 
             // These three flags are static and read only here, so a change affects panels created
             // afterwards, not existing ones.
-            this.SecondCheckLabelBorder.Visibility = BoolToIntConverter.ToVisibility(_fadersMotorizadosVisible);
-            this.SecondCheckBorder.Visibility = BoolToIntConverter.ToVisibility(_fadersMotorizadosVisible);
+            this.SecondCheckLabelBorder.Visibility = BoolConversions.ToVisibility(_fadersMotorizadosVisible);
+            this.SecondCheckBorder.Visibility = BoolConversions.ToVisibility(_fadersMotorizadosVisible);
 
-            this.FirstCheckLabelBorder.Visibility = BoolToIntConverter.ToVisibility(_encodersVisible);
-            this.FirstCheckBorder.Visibility = BoolToIntConverter.ToVisibility(_encodersVisible);
+            this.FirstCheckLabelBorder.Visibility = BoolConversions.ToVisibility(_encodersVisible);
+            this.FirstCheckBorder.Visibility = BoolConversions.ToVisibility(_encodersVisible);
 
-            this.ValueLabelBorder.Visibility = BoolToIntConverter.ToVisibility(_numeroFadersVisible);
-            this.ValueBorder.Visibility = BoolToIntConverter.ToVisibility(_numeroFadersVisible);
+            this.ValueLabelBorder.Visibility = BoolConversions.ToVisibility(_numeroFadersVisible);
+            this.ValueBorder.Visibility = BoolConversions.ToVisibility(_numeroFadersVisible);
 
             this.DataContext = this;
             this.FirstListComboBox.ItemsSource = MidiDeviceEntry.OutputDevices;
@@ -305,8 +305,8 @@ namespace App.Midi
                 FirstCheckBox.IsEnabled = profile.EncodersEditable;
                 SecondCheckBox.IsChecked = profile.FadersMotorizados;
                 SecondCheckBox.IsEnabled = profile.FadersMotorizadosEditable;
-                ThirdCheckLabelBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsSoftTakeover);
-                ThirdCheckBorder.Visibility = BoolToIntConverter.ToVisibility(profile.IsSoftTakeover);
+                ThirdCheckLabelBorder.Visibility = BoolConversions.ToVisibility(profile.IsSoftTakeover);
+                ThirdCheckBorder.Visibility = BoolConversions.ToVisibility(profile.IsSoftTakeover);
                 ThirdCheckBox.IsChecked = ConstantTable.GetInt(23920) != 0;
                 // Without a NumeroFaders default the current value is kept, so a value typed for a
                 // previous profile carries over.
@@ -315,8 +315,8 @@ namespace App.Midi
                     ValueUpDown.Value = profile.NumeroFaders;
                 }
                 ValueUpDown.IsEnabled = (profile.NumeroFaders.HasValue ? 1 : 0) == ConstantTable.GetInt(23924);
-                ModeBorder.Visibility = BoolToIntConverter.ToVisibility(profile.HasKorgModoNativo);
-                ModeOptionsBorder.Visibility = BoolToIntConverter.ToVisibility(profile.HasKorgModoNativo);
+                ModeBorder.Visibility = BoolConversions.ToVisibility(profile.HasKorgModoNativo);
+                ModeOptionsBorder.Visibility = BoolConversions.ToVisibility(profile.HasKorgModoNativo);
                 FirstRadioButton.IsChecked = profile.KorgModoNativo;
                 SecondRadioButton.IsChecked = (profile.KorgModoNativo ? 1 : 0) == ConstantTable.GetInt(23928);
                 StatusBorder.Visibility = (Visibility)((int)profile.ModelType == ConstantTable.GetInt(23932)

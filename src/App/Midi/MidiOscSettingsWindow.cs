@@ -91,7 +91,7 @@ namespace App.Midi
         /// </summary>
         private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            channelPanel.Visibility = BoolToIntConverter.ToVisibility(AppRuntime.Settings.EnableLogging);
+            channelPanel.Visibility = BoolConversions.ToVisibility(AppRuntime.Settings.EnableLogging);
             controllerNumberUpDown.Maximum = ConstantTable.Get(24228);
             controllerNumberUpDown.ValueChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(OnControllerCountChanged);
             // A null configuration means a new setup. A blank one is created so that
@@ -268,10 +268,10 @@ namespace App.Midi
             {
                 // Hidden rather than collapsed, so the list keeps its height. For example, with a
                 // count of 2, items 3 to 5 keep their space but cannot be seen.
-                items[i].Visibility = BoolToIntConverter.ToHiddenVisibility((i < count));
+                items[i].Visibility = BoolConversions.ToHiddenVisibility((i < count));
             }
             insertControllerButton.IsEnabled = (count > controllerNumberUpDown.Minimum.Value);
-            controlsGrid.Visibility = BoolToIntConverter.ToVisibility((count > ConstantTable.Get(24408)));
+            controlsGrid.Visibility = BoolConversions.ToVisibility((count > ConstantTable.Get(24408)));
             // Turning on MIDI-over-network forces the server on and locks its box. Because of
             // this, IsOSCChecked is true whenever midiCheckBox is checked.
             if (midiCheckBox.IsChecked.GetValueOrDefault())

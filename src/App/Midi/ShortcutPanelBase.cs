@@ -51,7 +51,7 @@ namespace App.Midi
                     grid.Children.Add(ctrl);
                     // Each formatted key has to exist in cfg.Actions, otherwise the indexer throws
                     // partway through filling the grid.
-                    ctrl.Setup(new Mapeado(cfg.Actions[string.Format(keyFormat, j)], (Core.Modelo.Control)null));
+                    ctrl.Setup(new Mapeado(cfg.Actions[string.Format(keyFormat, j)], null));
                     controls.Add(ctrl);
                     j += ConstantTable.GetInt(7244);
                 }

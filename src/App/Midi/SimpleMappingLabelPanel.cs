@@ -3,7 +3,7 @@
 namespace App.Midi {
     
     
-    public class SimpleControlPanel : App.Midi.ControlPanelBase, System.Windows.Markup.IComponentConnector {
+    public class SimpleMappingLabelPanel : App.Midi.MappingLabelPanelBase, System.Windows.Markup.IComponentConnector {
         
         
         #line 85 "..\..\..\..\..\..\Controles\ControlMapeadoMensajeProduccion.xaml"
@@ -42,7 +42,7 @@ namespace App.Midi {
         
         private bool isInitialized;
         
-        public SimpleControlPanel() {
+        public SimpleMappingLabelPanel() {
             this.InitializeComponent();
             this.TypeLabel = this.SimpleTypeLabel;
             this.ValueLabel = this.SimpleValueLabel;

@@ -29,44 +29,43 @@ namespace App.Midi
             // design mode only the XAML children are shown.
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
-                List<ControlBase> controls = new List<ControlBase>();
-                controls.Add(firstButton);
-                controls.Add(secondButton);
-                controls.Add(thirdButton);
-                this.controls = controls;
+                this.controls = new List<ControlBase>();
+                this.controls.Add(firstButton);
+                this.controls.Add(secondButton);
+                this.controls.Add(thirdButton);
                 // The "as" cast yields null if the settings are not DefaultActions, and the first
                 // lookup below then throws a NullReferenceException.
                 DefaultActions cfg = AppRuntime.Settings as DefaultActions;
 
                 // The three XAML buttons are bound first so they lead the Controles list, ahead of
                 // the generated rows.
-                firstButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14939)], (Core.Modelo.Control)null));
-                secondButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14967)], (Core.Modelo.Control)null));
-                thirdButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14903)], (Core.Modelo.Control)null));
+                firstButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14939)], null));
+                secondButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14967)], null));
+                thirdButton.Setup(new Mapeado(cfg.Actions[StringTable.Get(14903)], null));
                 // Each pass adds one row of three controls, all placed at row i plus a fixed
                 // offset, and each action key is formatted from i plus its own offset.
                 for (int i = ConstantTable.GetInt(7044); i < ConstantTable.GetInt(7100); i = i + ConstantTable.GetInt(7096))
                 {
-                    MappedControl combo = new MappedControl();
-                    combo.Titulo = StringTable.Get(18638);
+                    MappedControl firstControl = new MappedControl();
+                    firstControl.Titulo = StringTable.Get(18638);
                     // The row offset keeps generated rows apart from the rows used by the fixed
                     // buttons; the flag picks the bottom margin in AddToGrid.
-                    AddToGrid(combo, ConstantTable.GetInt(7048), i + ConstantTable.GetInt(7052), ConstantTable.GetInt(7056) != 0);
+                    AddToGrid(firstControl, ConstantTable.GetInt(7048), i + ConstantTable.GetInt(7052), ConstantTable.GetInt(7056) != 0);
                     // The Actions indexer throws if the formatted key is missing, which stops the
                     // whole panel from being built.
-                    combo.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14867), i + ConstantTable.GetInt(7060))], (Core.Modelo.Control)null));
-                    this.controls.Add(combo);
+                    firstControl.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14867), i + ConstantTable.GetInt(7060))], null));
+                    this.controls.Add(firstControl);
 
-                    MappedControl combo2 = new MappedControl();
-                    combo2.Titulo = StringTable.Get(18647);
-                    AddToGrid(combo2, ConstantTable.GetInt(7064), i + ConstantTable.GetInt(7068), ConstantTable.GetInt(7072) != 0);
-                    combo2.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14884), i + ConstantTable.GetInt(7076))], (Core.Modelo.Control)null));
-                    this.controls.Add(combo2);
+                    MappedControl secondControl = new MappedControl();
+                    secondControl.Titulo = StringTable.Get(18647);
+                    AddToGrid(secondControl, ConstantTable.GetInt(7064), i + ConstantTable.GetInt(7068), ConstantTable.GetInt(7072) != 0);
+                    secondControl.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14884), i + ConstantTable.GetInt(7076))], null));
+                    this.controls.Add(secondControl);
 
-                    SliderControl combo3 = new SliderControl();
-                    AddToGrid(combo3, ConstantTable.GetInt(7080), i + ConstantTable.GetInt(7084), ConstantTable.GetInt(7088) != 0);
-                    combo3.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14848), i + ConstantTable.GetInt(7092))], (Core.Modelo.Control)null));
-                    this.controls.Add(combo3);
+                    SliderControl slider = new SliderControl();
+                    AddToGrid(slider, ConstantTable.GetInt(7080), i + ConstantTable.GetInt(7084), ConstantTable.GetInt(7088) != 0);
+                    slider.Setup(new Mapeado(cfg.Actions[string.Format(StringTable.Get(14848), i + ConstantTable.GetInt(7092))], null));
+                    this.controls.Add(slider);
                 }
             }
         }

@@ -5,7 +5,7 @@ namespace App.Midi
     /// <summary>
     /// Turns a flag into the visibility or the integer state a control shows.
     /// </summary>
-    internal static class BoolToIntConverter
+    internal static class BoolConversions
     {
         internal static Visibility ToVisibility(bool visible)
         {

@@ -41,18 +41,18 @@ namespace App.Midi
             // stays empty and Controles is empty.
             foreach (AccionShortcut item in ((DefaultActions)AppRuntime.Settings).Shortcuts)
             {
-                MappedControl ctrlAtributo = new MappedControl();
-                ctrlAtributo.Titulo = ActionNameProvider.GetName(ShortcutModifierProvider.GetModifier(item));
-                // Shortcut entries are bound through the Shortcut property rather than an action
-                // looked up by key.
+                MappedControl control = new MappedControl();
+                control.Titulo = ActionNameProvider.GetName(ShortcutModifierProvider.GetModifier(item));
+                // The shortcut itself is set as the mapping's Accion, rather than an action looked
+                // up by key.
                 Mapeado mapeado = new Mapeado();
                 mapeado.Accion = item;
-                ctrlAtributo.Setup(mapeado);
-                ctrlAtributo.Margin = new Thickness(ConstantTable.GetDouble(7136), ConstantTable.GetDouble(7144), ConstantTable.GetDouble(7152), ConstantTable.GetDouble(7160));
-                Grid.SetColumn(ctrlAtributo, coluna);
-                Grid.SetRow(ctrlAtributo, linha);
-                listGrid.Children.Add(ctrlAtributo);
-                controls.Add(ctrlAtributo);
+                control.Setup(mapeado);
+                control.Margin = new Thickness(ConstantTable.GetDouble(7136), ConstantTable.GetDouble(7144), ConstantTable.GetDouble(7152), ConstantTable.GetDouble(7160));
+                Grid.SetColumn(control, coluna);
+                Grid.SetRow(control, linha);
+                listGrid.Children.Add(control);
+                controls.Add(control);
 
                 linha += ConstantTable.GetInt(7168);
                 // Only an exact match wraps the column, so the row step has to land on this limit

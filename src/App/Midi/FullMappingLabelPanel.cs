@@ -3,7 +3,7 @@
 namespace App.Midi {
     
     
-    public class FullControlPanel : App.Midi.ControlPanelBase, System.Windows.Markup.IComponentConnector {
+    public class FullMappingLabelPanel : App.Midi.MappingLabelPanelBase, System.Windows.Markup.IComponentConnector {
         
         
         #line 39 "..\..\..\..\..\..\Controles\ControlMapeadoMensaje.xaml"
@@ -77,7 +77,7 @@ namespace App.Midi {
         
         private bool isInitialized;
         
-        public FullControlPanel() {
+        public FullMappingLabelPanel() {
             this.InitializeComponent();
             this.TypeLabel = this.PrimaryTypeLabel;
             this.ValueLabel = this.PrimaryValueLabel;

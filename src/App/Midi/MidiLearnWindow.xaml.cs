@@ -8,7 +8,7 @@ using System.Windows.Threading;
 namespace App.Midi {
 
     /// <summary>
-    /// Interaction logic for CapturaMensajeView.xaml
+    /// Interaction logic for MidiLearnWindow.xaml
     /// </summary>
     public partial class MidiLearnWindow : Window {
 
@@ -126,10 +126,10 @@ namespace App.Midi {
 
                     // Each sample keeps the control together with the value it carried. Controls
                     // are later matched by their Describe() text, not by reference.
-                    muestras.Add(new MidiSample() { Device = e.Control, Position = e.Valor });
+                    muestras.Add(new MidiSample() { Control = e.Control, Value = e.Valor });
                     // El paso termina cuando vuelve a llegar el control con el que empezó
                     if (muestras.Count > 1) {
-                        if (e.Control.Describe() == muestras[0].Device.Describe()) {
+                        if (e.Control.Describe() == muestras[0].Control.Describe()) {
                             if (AvanceAutomaticoHabilitado()) {
                                 // Advancing goes through the dispatcher, so the step change and
                                 // the UI updates run on the window's thread rather than inside the
@@ -231,9 +231,9 @@ namespace App.Midi {
                 // Every step's first and last samples must come from the same control, and that
                 // control becomes the touch control.
                 MidiSample primero = pagina.Samples[0];
-                Core.Modelo.ControlMIDI ctrlPrimero = (Core.Modelo.ControlMIDI)primero.Device;
+                Core.Modelo.ControlMIDI ctrlPrimero = (Core.Modelo.ControlMIDI)primero.Control;
                 MidiSample ultimo = pagina.Samples[pagina.Samples.Count - 1];
-                Core.Modelo.ControlMIDI ctrlUltimo = (Core.Modelo.ControlMIDI)ultimo.Device;
+                Core.Modelo.ControlMIDI ctrlUltimo = (Core.Modelo.ControlMIDI)ultimo.Control;
                 if (ctrlUltimo.Describe() != ctrlPrimero.Describe()) {
                     resultado = false;
                     break;
@@ -243,9 +243,9 @@ namespace App.Midi {
                     // Touch values are taken from its edges: the last sample (release) becomes
                     // ValorMin and the first (press) becomes ValorMax. For example, press 127 and
                     // release 0 give Min 0 and Max 127.
-                    touch.ValorMin = ultimo.Position;
-                    touch.ValorMax = primero.Position;
-                } else if (touch.Describe() != ctrlUltimo.Describe() || touch.ValorMin != ultimo.Position || touch.ValorMax != primero.Position) {
+                    touch.ValorMin = ultimo.Value;
+                    touch.ValorMax = primero.Value;
+                } else if (touch.Describe() != ctrlUltimo.Describe() || touch.ValorMin != ultimo.Value || touch.ValorMax != primero.Value) {
                     resultado = false;
                     break;
                 }
@@ -263,35 +263,35 @@ namespace App.Midi {
                 Dictionary<string, int> deltaY = new Dictionary<string, int>();
 
                 foreach (MidiSample muestra in m_MAP_UI[WizardStep.Touch].Samples) {
-                    string clave = muestra.Device.Describe();
+                    string clave = muestra.Control.Describe();
                     if (!inicioTouch.ContainsKey(clave)) {
-                        inicioTouch.Add(clave, muestra.Position);
+                        inicioTouch.Add(clave, muestra.Value);
                     }
-                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Device;
+                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Control;
                 }
 
                 foreach (MidiSample muestra in m_MAP_UI[WizardStep.X].Samples) {
-                    string clave = muestra.Device.Describe();
+                    string clave = muestra.Control.Describe();
                     // The X displacement of a control is its first value in the X step minus its
                     // first value in the touch step. For example, 40 during touch and 90 at the
                     // start of X give +50. Only controls seen in both steps get a value.
                     if (inicioTouch.ContainsKey(clave) && !deltaX.ContainsKey(clave)) {
-                        deltaX.Add(clave, muestra.Position - inicioTouch[clave]);
+                        deltaX.Add(clave, muestra.Value - inicioTouch[clave]);
                     }
                     if (!inicioX.ContainsKey(clave)) {
-                        inicioX.Add(clave, muestra.Position);
+                        inicioX.Add(clave, muestra.Value);
                     }
-                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Device;
+                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Control;
                 }
 
                 foreach (MidiSample muestra in m_MAP_UI[WizardStep.Y].Samples) {
-                    string clave = muestra.Device.Describe();
+                    string clave = muestra.Control.Describe();
                     // The Y displacement is measured against the control's first value in the X
                     // step, which is where the finger stood when Y began.
                     if (inicioX.ContainsKey(clave) && !deltaY.ContainsKey(clave)) {
-                        deltaY.Add(clave, muestra.Position - inicioX[clave]);
+                        deltaY.Add(clave, muestra.Value - inicioX[clave]);
                     }
-                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Device;
+                    controles[clave] = (Core.Modelo.ControlMIDI)muestra.Control;
                 }
 
                 // Por cada eje, el control que más se desplazó
@@ -326,21 +326,21 @@ namespace App.Midi {
                             Core.Modelo.ControlMIDI[] ejesXY = new Core.Modelo.ControlMIDI[] { ejeX, ejeY };
                             for (int i = 0; i < ejesXY.Length; i++) {
                                 Core.Modelo.ControlMIDI eje = ejesXY[i];
-                                if (muestra.Device.Describe() == eje.Describe()) {
+                                if (muestra.Control.Describe() == eje.Describe()) {
                                     // The range is seeded from the first matching sample. After
                                     // that it widens across every remaining sample of every step.
                                     if (!eje.ValorMin.HasValue) {
-                                        eje.ValorMin = muestra.Position;
-                                        eje.ValorMax = muestra.Position;
+                                        eje.ValorMin = muestra.Value;
+                                        eje.ValorMax = muestra.Value;
                                     } else if (!invertido[i]) {
-                                        eje.ValorMin = Math.Min(eje.ValorMin.GetValueOrDefault(), muestra.Position);
-                                        eje.ValorMax = Math.Max(eje.ValorMax.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMin = Math.Min(eje.ValorMin.GetValueOrDefault(), muestra.Value);
+                                        eje.ValorMax = Math.Max(eje.ValorMax.GetValueOrDefault(), muestra.Value);
                                     } else {
                                         // For a reversed axis, ValorMin holds the largest value
                                         // and ValorMax the smallest. For example, samples 100, 60
                                         // and 20 give Min 100 and Max 20.
-                                        eje.ValorMin = Math.Max(eje.ValorMin.GetValueOrDefault(), muestra.Position);
-                                        eje.ValorMax = Math.Min(eje.ValorMax.GetValueOrDefault(), muestra.Position);
+                                        eje.ValorMin = Math.Max(eje.ValorMin.GetValueOrDefault(), muestra.Value);
+                                        eje.ValorMax = Math.Min(eje.ValorMax.GetValueOrDefault(), muestra.Value);
                                     }
                                 }
                             }
@@ -392,8 +392,8 @@ namespace App.Midi {
         }
 
         private struct MidiSample {
-            public Core.Modelo.Control Device;
-            public int Position;
+            public Core.Modelo.Control Control;
+            public int Value;
         }
 
     }

@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 
 namespace App.Midi {
-    public class ControlPanelBase : System.Windows.Controls.UserControl {
+    public class MappingLabelPanelBase : System.Windows.Controls.UserControl {
         
         #line 27 "..\..\..\..\..\..\Controles\ControlMapeadoMensaje.xaml"
         protected System.Windows.Controls.Label TypeLabel;
@@ -34,11 +34,11 @@ namespace App.Midi {
         #line hidden
         
         
-        static ControlPanelBase() {
-            ModoCompactoProperty = MappedControl.ModoCompactoProperty.AddOwner(typeof(ControlPanelBase));
+        static MappingLabelPanelBase() {
+            ModoCompactoProperty = MappedControl.ModoCompactoProperty.AddOwner(typeof(MappingLabelPanelBase));
         }
         
-        public ControlPanelBase() {
+        public MappingLabelPanelBase() {
         }
         
         public static readonly System.Windows.DependencyProperty ModoCompactoProperty;
