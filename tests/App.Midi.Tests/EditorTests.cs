@@ -5,7 +5,7 @@ namespace App.Midi.Tests
 {
     public class EditorTests
     {
-        // MainWindow3.Modo sets EsModoSeleccionable (and the help button's state) from this rule:
+        // ConfigurationEditorWindowBase.Modo sets EsModoSeleccionable (and the expand-all button's state) from this rule:
         // only CC and BD count as selectable; the four view modes the editor switches between do not.
         [Theory]
         [InlineData(EditorMode.MODO_DISENIO, false)]

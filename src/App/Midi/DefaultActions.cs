@@ -288,7 +288,7 @@ namespace App.Midi
 
         public override System.Windows.Window OpenWindow(bool modal = false)
         {
-            return new MainWindow4(modal, true);
+            return new ConfigurationEditorWindow(modal, true);
         }
 
         public override Configuracion GetConfiguration()

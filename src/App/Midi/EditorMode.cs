@@ -1,7 +1,7 @@
 namespace App.Midi
 {
     /// <summary>
-    /// View modes of the configuration editor. MainWindow3 switches between the four MODO_
+    /// View modes of the configuration editor. ConfigurationEditorWindowBase switches between the four MODO_
     /// values; ModeChecker counts only CC and BD as selectable modes.
     /// </summary>
     public enum EditorMode

@@ -69,8 +69,8 @@ namespace App.Midi
                         driver = new MackieControlDriver(d as ControladorMIDI);
                     else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MackieC4Driver.TipoControlador.MACKIE_C4)
                         driver = new MackieC4Driver(d as ControladorMIDI);
-                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)MidiControlBinder.TipoControlador.Launchpad_MK2)
-                        driver = new MidiControlBinder(d as ControladorMIDI);
+                    else if ((int)(d as ControladorMIDI).TipoControladorMIDI == (int)LaunchpadMK2Driver.TipoControlador.Launchpad_MK2)
+                        driver = new LaunchpadMK2Driver(d as ControladorMIDI);
                     else if ((d as ControladorMIDI).esControladorIRig)
                         driver = new MIDIiRig_MK2(d as ControladorMIDI);
                     else

@@ -242,80 +242,80 @@ namespace App.Midi {
             // AppRuntime.Settings must be a DefaultActions at this point. The "as" cast yields
             // null for any other type, and reading defaults.Actions on the next line would then
             // throw before any slot is mapped.
-            DefaultActions defaults = (object)AppRuntime.Settings as DefaultActions;
+            DefaultActions defaults = AppRuntime.Settings as DefaultActions;
             // Each slot gets its default action, looked up by a name taken from StringTable. The
             // second argument is an explicitly null Core.Modelo.Control, so the mapping carries an
             // action and no bound control. The slots are the same objects already in the list, so
             // the mappings are visible through Controles too. What Krypton.Find returns for a name
             // not present in defaults.Actions is decided by that method.
-            ControlMapper.Map(ItemControl01, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15003)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl02, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15029)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl03, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15055)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl04, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15073)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl05, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15111)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl06, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15137)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl07, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15163)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl08, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15193)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl09, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15223)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl10, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15245)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl11, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15267)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl12, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15285)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl13, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15303)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl14, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15321)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl15, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15339)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl16, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15353)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl17, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15361)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl18, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15391)), ((global::Core.Modelo.Control)(null))));
+            ControlMapper.Map(ItemControl01, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15003)), null));
+            ControlMapper.Map(ItemControl02, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15029)), null));
+            ControlMapper.Map(ItemControl03, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15055)), null));
+            ControlMapper.Map(ItemControl04, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15073)), null));
+            ControlMapper.Map(ItemControl05, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15111)), null));
+            ControlMapper.Map(ItemControl06, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15137)), null));
+            ControlMapper.Map(ItemControl07, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15163)), null));
+            ControlMapper.Map(ItemControl08, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15193)), null));
+            ControlMapper.Map(ItemControl09, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15223)), null));
+            ControlMapper.Map(ItemControl10, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15245)), null));
+            ControlMapper.Map(ItemControl11, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15267)), null));
+            ControlMapper.Map(ItemControl12, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15285)), null));
+            ControlMapper.Map(ItemControl13, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15303)), null));
+            ControlMapper.Map(ItemControl14, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15321)), null));
+            ControlMapper.Map(ItemControl15, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15339)), null));
+            ControlMapper.Map(ItemControl16, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15353)), null));
+            ControlMapper.Map(ItemControl17, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15361)), null));
+            ControlMapper.Map(ItemControl18, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15391)), null));
             // This slot and slots 38, 54, 55 and 60 take their names from keys outside the
             // ascending run used by the others. Keep each key with its slot when editing.
-            ControlMapper.Map(ItemControl19, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7111)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl20, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15419)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl21, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15422)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl22, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15425)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl23, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15439)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl24, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15461)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl25, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15479)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl26, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15482)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl27, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15485)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl28, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15488)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl29, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15510)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl30, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15528)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl31, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15554)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl32, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15557)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl33, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15560)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl34, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15563)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl35, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15585)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl36, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15607)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl37, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15621)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl38, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(1387)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl39, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15639)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl40, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15661)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl41, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15668)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl42, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15682)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl43, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15712)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl44, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15736)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl45, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15758)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl46, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15792)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl47, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15830)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl48, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15852)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl49, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15874)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl50, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15892)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl51, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15922)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl52, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15948)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl53, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15986)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl54, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7436)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl55, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7439)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl56, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16024)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl57, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16027)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl58, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16030)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl59, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16068)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl60, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7433)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl61, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16106)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl62, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16109)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl63, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16112)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl64, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16117)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl65, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16131)), ((global::Core.Modelo.Control)(null))));
-            ControlMapper.Map(ItemControl66, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16149)), ((global::Core.Modelo.Control)(null))));
+            ControlMapper.Map(ItemControl19, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7111)), null));
+            ControlMapper.Map(ItemControl20, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15419)), null));
+            ControlMapper.Map(ItemControl21, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15422)), null));
+            ControlMapper.Map(ItemControl22, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15425)), null));
+            ControlMapper.Map(ItemControl23, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15439)), null));
+            ControlMapper.Map(ItemControl24, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15461)), null));
+            ControlMapper.Map(ItemControl25, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15479)), null));
+            ControlMapper.Map(ItemControl26, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15482)), null));
+            ControlMapper.Map(ItemControl27, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15485)), null));
+            ControlMapper.Map(ItemControl28, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15488)), null));
+            ControlMapper.Map(ItemControl29, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15510)), null));
+            ControlMapper.Map(ItemControl30, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15528)), null));
+            ControlMapper.Map(ItemControl31, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15554)), null));
+            ControlMapper.Map(ItemControl32, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15557)), null));
+            ControlMapper.Map(ItemControl33, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15560)), null));
+            ControlMapper.Map(ItemControl34, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15563)), null));
+            ControlMapper.Map(ItemControl35, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15585)), null));
+            ControlMapper.Map(ItemControl36, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15607)), null));
+            ControlMapper.Map(ItemControl37, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15621)), null));
+            ControlMapper.Map(ItemControl38, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(1387)), null));
+            ControlMapper.Map(ItemControl39, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15639)), null));
+            ControlMapper.Map(ItemControl40, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15661)), null));
+            ControlMapper.Map(ItemControl41, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15668)), null));
+            ControlMapper.Map(ItemControl42, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15682)), null));
+            ControlMapper.Map(ItemControl43, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15712)), null));
+            ControlMapper.Map(ItemControl44, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15736)), null));
+            ControlMapper.Map(ItemControl45, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15758)), null));
+            ControlMapper.Map(ItemControl46, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15792)), null));
+            ControlMapper.Map(ItemControl47, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15830)), null));
+            ControlMapper.Map(ItemControl48, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15852)), null));
+            ControlMapper.Map(ItemControl49, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15874)), null));
+            ControlMapper.Map(ItemControl50, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15892)), null));
+            ControlMapper.Map(ItemControl51, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15922)), null));
+            ControlMapper.Map(ItemControl52, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15948)), null));
+            ControlMapper.Map(ItemControl53, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(15986)), null));
+            ControlMapper.Map(ItemControl54, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7436)), null));
+            ControlMapper.Map(ItemControl55, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7439)), null));
+            ControlMapper.Map(ItemControl56, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16024)), null));
+            ControlMapper.Map(ItemControl57, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16027)), null));
+            ControlMapper.Map(ItemControl58, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16030)), null));
+            ControlMapper.Map(ItemControl59, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16068)), null));
+            ControlMapper.Map(ItemControl60, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(7433)), null));
+            ControlMapper.Map(ItemControl61, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16106)), null));
+            ControlMapper.Map(ItemControl62, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16109)), null));
+            ControlMapper.Map(ItemControl63, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16112)), null));
+            ControlMapper.Map(ItemControl64, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16117)), null));
+            ControlMapper.Map(ItemControl65, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16131)), null));
+            ControlMapper.Map(ItemControl66, new global::Core.Modelo.Mapeado(Krypton.Find(defaults.Actions, StringTable.Get(16149)), null));
         }
         
         /// <summary>

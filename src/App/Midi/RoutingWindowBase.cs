@@ -936,7 +936,7 @@ namespace App.Midi
         private void SwitchToSetupWindow()
         {
             isSuppressed = true;
-            MainWindow3 setupWindow = (MainWindow3)AppRuntime.Settings.OpenWindow(isAutoDetected);
+            ConfigurationEditorWindowBase setupWindow = (ConfigurationEditorWindowBase)AppRuntime.Settings.OpenWindow(isAutoDetected);
             setupWindow.Closing += new CancelEventHandler(OnWindowClosing);
             setupWindow.Show();
             Close();

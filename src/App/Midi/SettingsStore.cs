@@ -122,7 +122,7 @@ namespace App.Midi
 
         public virtual Window OpenWindow(bool configuracion_Cambiar = false)
         {
-            return new MainWindow3(configuracion_Cambiar);
+            return new ConfigurationEditorWindowBase(configuracion_Cambiar);
         }
 
         public virtual string ExecutablePath {

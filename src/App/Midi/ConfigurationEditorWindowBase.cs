@@ -10,44 +10,44 @@ using Microsoft.Win32;
 
 namespace App.Midi
 {
-	public class MainWindow3 : Window
+	public class ConfigurationEditorWindowBase : Window
 	{
         /// <summary>
-        /// Registered with Window as owner type, not MainWindow3, and defaults to false until Modo
+        /// Registered with Window as owner type, not ConfigurationEditorWindowBase, and defaults to false until Modo
         /// is first set.
         /// </summary>
         public static readonly DependencyProperty EsModoSeleccionableProperty = DependencyProperty.Register(StringTable.GetString(100342), typeof(bool), typeof(Window), new PropertyMetadata(false));
 
         private Ribbon mainRibbon;
         private RibbonApplicationMenu appMenu;
+        private RibbonApplicationMenuItem newMenuItem;
         private RibbonApplicationMenuItem openMenuItem;
-        private RibbonApplicationMenuItem saveMenuItem;
-        private RibbonApplicationMenuItem printMenuItem;
-        private RibbonApplicationMenuItem closeMenuItem;
+        private RibbonApplicationMenuItem importMenuItem;
+        private RibbonApplicationMenuItem exportMenuItem;
         private RibbonApplicationMenuItem exitMenuItem;
         private RibbonTab mainTab;
         private RibbonGroup fileGroup;
-        private RibbonButton newButton;
+        private RibbonButton saveButton;
         private RibbonGroup editGroup;
         private RibbonButton editButton;
+        private RibbonButton resetMappingsButton;
         private RibbonButton deleteButton;
-        private RibbonButton refreshButton;
         private RibbonGroup viewGroup;
-        private RibbonToggleButton showActiveToggle;
-        private RibbonToggleButton showAllToggle;
-        private RibbonToggleButton showHiddenToggle;
+        private RibbonToggleButton runModeToggle;
+        private RibbonToggleButton monitorModeToggle;
+        private RibbonToggleButton designModeToggle;
         private RibbonGroup toolsGroup;
-        private RibbonButton toolButton;
-        private RibbonButton helpButton;
+        private RibbonButton editMappingButton;
+        private RibbonButton expandAllButton;
         private DeviceListView controllerPicker;
         private ConfigurationTreeView configurationTree;
         private Label hintLabel;
-        private Border modeBorder;
-        private TextBlock countText;
-        private TextBlock modeText;
+        private Border errorBorder;
+        private TextBlock errorText;
+        private TextBlock usedDevicesText;
         private Button closeButton;
-        private Border connectionBorder;
-        private TextBlock connectionText;
+        private Border warningBorder;
+        private TextBlock warningText;
         private Border statusBorder;
         private TextBlock statusText;
 
@@ -57,24 +57,24 @@ namespace App.Midi
         private InputManager inputDevices;
         private bool configurationModified;
         private bool activated;
-        private bool startHidden;
+        private bool createConfigurationOnStart;
         private bool closingForced;
         protected Dictionary<string, string> ConfigLabels;
         protected Dictionary<string, string> ConfigDescriptions;
-        private List<string> unmappedMessages = new List<string>();
+        private List<string> errorMessages = new List<string>();
         private List<string> warningMessages = new List<string>();
 
-        public MainWindow3()
+        public ConfigurationEditorWindowBase()
         {
         }
 
         /// <summary>
-        /// In the designer only the hidden flag is set; no hooks, handlers or dictionaries are
+        /// In the designer only the create-on-start flag is set; no hooks, handlers or dictionaries are
         /// created.
         /// </summary>
-        public MainWindow3(bool hidden = false)
+        public ConfigurationEditorWindowBase(bool createConfigurationOnStart = false)
         {
-            this.startHidden = hidden;
+            this.createConfigurationOnStart = createConfigurationOnStart;
             if (DesignerProperties.GetIsInDesignMode(this))
             {
                 return;
@@ -142,35 +142,35 @@ namespace App.Midi
         {
             this.mainRibbon = MainRibbon;
             this.appMenu = AppMenu;
-            this.openMenuItem = OpenMenuItem;
-            this.saveMenuItem = SaveMenuItem;
-            this.printMenuItem = PrintMenuItem;
-            this.closeMenuItem = CloseMenuItem;
+            this.newMenuItem = OpenMenuItem;
+            this.openMenuItem = SaveMenuItem;
+            this.importMenuItem = PrintMenuItem;
+            this.exportMenuItem = CloseMenuItem;
             this.exitMenuItem = ExitMenuItem;
             this.mainTab = MainTab;
             this.fileGroup = FileGroup;
-            this.newButton = NewButton;
+            this.saveButton = NewButton;
             this.editGroup = EditGroup;
             this.editButton = EditButton;
-            this.deleteButton = DeleteButton;
-            this.refreshButton = RefreshButton;
+            this.resetMappingsButton = DeleteButton;
+            this.deleteButton = RefreshButton;
             this.viewGroup = ViewGroup;
-            this.showActiveToggle = ShowActiveToggle;
-            this.showAllToggle = ShowAllToggle;
-            this.showHiddenToggle = ShowHiddenToggle;
+            this.runModeToggle = ShowActiveToggle;
+            this.monitorModeToggle = ShowAllToggle;
+            this.designModeToggle = ShowHiddenToggle;
             this.toolsGroup = ToolsGroup;
-            this.toolButton = ToolButton;
-            this.helpButton = HelpButton;
+            this.editMappingButton = ToolButton;
+            this.expandAllButton = HelpButton;
             this.controllerPicker = ControllerPicker;
             this.configurationTree = ProgressPanel;
             this.hintLabel = HintLabel;
-            this.modeBorder = ModeBorder;
-            this.countText = CountText;
-            this.modeText = ModeText;
+            this.errorBorder = ModeBorder;
+            this.errorText = CountText;
+            this.usedDevicesText = ModeText;
             this.closeButton = CloseButton;
             this.closeButton.Click += new RoutedEventHandler(OnCloseMessagesClick);
-            this.connectionBorder = ConnectionBorder;
-            this.connectionText = ConnectionText;
+            this.warningBorder = ConnectionBorder;
+            this.warningText = ConnectionText;
             this.statusBorder = StatusBorder;
             this.statusText = StatusText;
             // The application menu is attached once the ribbon itself has loaded.
@@ -179,24 +179,24 @@ namespace App.Midi
             this.controllerPicker.DeviceSelected += new EventHandler<DeviceListView.DeviceSelectionEventArgs>(OnDeviceSelected);
         }
 
-        private sealed class ExportSelectionContext
+        private sealed class ImportSelectionContext
         {
-            public ConfigurationWindow OwnerWindow;
+            public ConfigurationWindow SelectionWindow;
 
             internal bool IsInSelection(Core.Modelo.Configuracion configuration)
             {
-                return this.OwnerWindow.Configuraciones.Contains(configuration.Nombre);
+                return this.SelectionWindow.Configuraciones.Contains(configuration.Nombre);
             }
         }
 
 
-        private sealed class ImportSelectionContext
+        private sealed class ExportSelectionContext
         {
-            public ConfigurationWindow OwnerWindow;
+            public ConfigurationWindow SelectionWindow;
 
             internal bool IsInSelection(Core.Modelo.Configuracion configuration)
             {
-                return this.OwnerWindow.Configuraciones.Contains(configuration.Nombre);
+                return this.SelectionWindow.Configuraciones.Contains(configuration.Nombre);
             }
         }
 
@@ -337,7 +337,7 @@ namespace App.Midi
 
                         if (message != null)
                         {
-                            var result = MessageDisplayer.ShowMessage(this, message);
+                            MessageDisplayer.ShowMessage(this, message);
                             break;
                         }
                     }
@@ -357,7 +357,7 @@ namespace App.Midi
                     {
                         if (configurationTree.AcceptedTags.Contains(tag))
                         {
-                            var result = MessageDisplayer.ShowMessage(this, ConfigDescriptions[tag]);
+                            MessageDisplayer.ShowMessage(this, ConfigDescriptions[tag]);
                             break;
                         }
                     }
@@ -367,7 +367,7 @@ namespace App.Midi
             catch (Exception)
             {
                 string message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25292)];
-                var result = MessageDisplayer.ShowMessage(this, message);
+                MessageDisplayer.ShowMessage(this, message);
                 // A save that threw has failed, so ConfirmPendingChanges keeps the pending action
                 // from going ahead.
                 failed = true;
@@ -395,7 +395,7 @@ namespace App.Midi
             catch (System.Exception)
             {
                 string message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25300)];
-                MessageBoxResult result = MessageDisplayer.ShowMessage(this, message);
+                MessageDisplayer.ShowMessage(this, message);
             }
         }
 
@@ -552,7 +552,7 @@ namespace App.Midi
             catch (System.Exception)
             {
                 String message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25344)];
-                var result = MessageDisplayer.ShowMessage(this, message);
+                MessageDisplayer.ShowMessage(this, message);
             }
 		}
 
@@ -587,15 +587,15 @@ namespace App.Midi
                 {
                     // The dialog starts with every imported name preselected; after it closes,
                     // Configuraciones holds the user's choice.
-                    var selection = new ExportSelectionContext();
-                    selection.OwnerWindow = new ConfigurationWindow(this);
-                    selection.OwnerWindow.Modo = ConfigurationWindow.ConfigurationMode.Standard;
+                    var selection = new ImportSelectionContext();
+                    selection.SelectionWindow = new ConfigurationWindow(this);
+                    selection.SelectionWindow.Modo = ConfigurationWindow.ConfigurationMode.Standard;
                     foreach (Core.Modelo.Configuracion configuration in importedStore.Configurations)
                     {
-                        selection.OwnerWindow.Configuraciones.Add(configuration.Nombre);
+                        selection.SelectionWindow.Configuraciones.Add(configuration.Nombre);
                     }
 
-                    if (selection.OwnerWindow.ShowDialog() == true)
+                    if (selection.SelectionWindow.ShowDialog() == true)
                     {
                         try
                         {
@@ -603,7 +603,7 @@ namespace App.Midi
                             // Any selected name that already exists in the model stops the import
                             // after one message, and nothing is added. This makes an import all or
                             // nothing with respect to name clashes.
-                            foreach (string name in selection.OwnerWindow.Configuraciones)
+                            foreach (string name in selection.SelectionWindow.Configuraciones)
                             {
                                 foreach (Core.Modelo.Configuracion existing in AppRuntime.Model.Configurations)
                                 {
@@ -650,11 +650,11 @@ namespace App.Midi
 
         protected virtual void OnExportClick(object sender, System.Windows.RoutedEventArgs e)
         {
-            var selection = new ImportSelectionContext();
-            selection.OwnerWindow = new ConfigurationWindow(this);
-            selection.OwnerWindow.Modo = ConfigurationWindow.ConfigurationMode.Extended;
+            var selection = new ExportSelectionContext();
+            selection.SelectionWindow = new ConfigurationWindow(this);
+            selection.SelectionWindow.Modo = ConfigurationWindow.ConfigurationMode.Extended;
 
-            if (selection.OwnerWindow.ShowDialog() == true)
+            if (selection.SelectionWindow.ShowDialog() == true)
             {
                 var saveDialog = new SaveFileDialog();
                 saveDialog.Filter = AppRuntime.Translator.Labels[ConstantTable.GetValue(25416)];
@@ -672,11 +672,11 @@ namespace App.Midi
                         }
                         exportStore.Save();
                         var message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25428)];
-                        var result = MessageDisplayer.ShowMessage(this, message);
+                        MessageDisplayer.ShowMessage(this, message);
                     }
                     catch (System.Exception)
                     {
-                        var result = MessageDisplayer.ShowMessage(this, AppRuntime.Translator.Labels[ConstantTable.GetValue(25432)]);
+                        MessageDisplayer.ShowMessage(this, AppRuntime.Translator.Labels[ConstantTable.GetValue(25432)]);
                     }
                 }
             }
@@ -687,16 +687,16 @@ namespace App.Midi
 		{
             // Every configuration-dependent command is enabled only while a configuration is
             // loaded; the three toggles mirror the mode as a radio group.
-            this.newButton.IsEnabled = this.CurrentConfiguration != null;
+            this.saveButton.IsEnabled = this.CurrentConfiguration != null;
             this.editButton.IsEnabled = this.CurrentConfiguration != null;
+            this.resetMappingsButton.IsEnabled = this.CurrentConfiguration != null;
             this.deleteButton.IsEnabled = this.CurrentConfiguration != null;
-            this.refreshButton.IsEnabled = this.CurrentConfiguration != null;
-            this.showActiveToggle.IsEnabled = this.CurrentConfiguration != null;
-            this.showAllToggle.IsEnabled = this.CurrentConfiguration != null;
-            this.showHiddenToggle.IsEnabled = this.CurrentConfiguration != null;
-            this.showActiveToggle.IsChecked = this.mode == EditorMode.MODO_REPRODUCCION;
-            this.showAllToggle.IsChecked = this.mode == EditorMode.MODO_MONITORIZACION;
-            this.showHiddenToggle.IsChecked = this.mode == EditorMode.MODO_DISENIO;
+            this.runModeToggle.IsEnabled = this.CurrentConfiguration != null;
+            this.monitorModeToggle.IsEnabled = this.CurrentConfiguration != null;
+            this.designModeToggle.IsEnabled = this.CurrentConfiguration != null;
+            this.runModeToggle.IsChecked = this.mode == EditorMode.MODO_REPRODUCCION;
+            this.monitorModeToggle.IsChecked = this.mode == EditorMode.MODO_MONITORIZACION;
+            this.designModeToggle.IsChecked = this.mode == EditorMode.MODO_DISENIO;
             var selectedItem = this.configurationTree.SelectedItem;
             Core.Modelo.Control selectedControl;
             if (selectedItem == null)
@@ -711,8 +711,8 @@ namespace App.Midi
             // The tool button needs an OSC control selected in MODO_NINGUNO; the help button needs
             // a non-OSC control in a selectable mode. With no selection, selectedControl is null
             // and so counts as non-OSC.
-            this.toolButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && this.mode == EditorMode.MODO_NINGUNO && isOscControl == true;
-            this.helpButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && ModeChecker.IsSelectedMode(this.mode) && isOscControl == false;
+            this.editMappingButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && this.mode == EditorMode.MODO_NINGUNO && isOscControl == true;
+            this.expandAllButton.IsEnabled = this.CurrentConfiguration != null && this.configurationTree.SelectedItem != null && ModeChecker.IsSelectedMode(this.mode) && isOscControl == false;
             // The tree and the hint label are shown exclusively: tree when a configuration is
             // loaded, hint otherwise.
             configurationTree.Visibility = BoolConversions.ToVisibility(this.CurrentConfiguration != null);
@@ -820,12 +820,12 @@ namespace App.Midi
             StateLabels.StateChanged += OnStateChanged;            
             StateLabels.SetState(AppRuntime.Settings.StartupPath);
             this.UpdateControlStates();
-            if (this.startHidden)
+            if (this.createConfigurationOnStart)
             {
-                // Deferred through the dispatcher so the hidden-start action runs after Loaded
+                // Deferred through the dispatcher so the new-configuration start runs after Loaded
                 // finishes and the window is fully initialised, rather than re-entering dialogs
                 // from inside the Loaded handler.
-                Application.Current.Dispatcher.BeginInvoke(new Action(OnStartHidden), new object[0]);
+                Application.Current.Dispatcher.BeginInvoke(new Action(StartNewConfiguration), new object[0]);
             }
         }
 
@@ -838,25 +838,25 @@ namespace App.Midi
         {
             appMenu.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25136)];
             RibbonMenuHelper.RefreshApplicationMenu(appMenu);
-            openMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25140)];
-            saveMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25144)];
-            printMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25148)];
-            closeMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25152)];
+            newMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25140)];
+            openMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25144)];
+            importMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25148)];
+            exportMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25152)];
             exitMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25156)];
             mainTab.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25160)];
             fileGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25164)];
-            newButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25168)];
+            saveButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25168)];
             editGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25172)];
             editButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25176)];
-            deleteButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25180)];
-            refreshButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25184)];
+            resetMappingsButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25180)];
+            deleteButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25184)];
             viewGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25188)];
-            showAllToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25192)];
-            showActiveToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25196)];
-            showHiddenToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25200)];
+            monitorModeToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25192)];
+            runModeToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25196)];
+            designModeToggle.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25200)];
             toolsGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetValue(25204)];
-            toolButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25208)];
-            helpButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25212)];
+            editMappingButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25208)];
+            expandAllButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetValue(25212)];
             closeButton.Content = AppRuntime.Translator.Labels[ConstantTable.GetValue(25216)];
             hintLabel.Content = AppRuntime.Translator.Labels[ConstantTable.GetValue(25220)];
         }
@@ -938,7 +938,7 @@ namespace App.Midi
                 controllerPicker.SetInactiveDevices(inactiveDevices);
                 controllerPicker.SetDeviceUsage(deviceUsage);
                 warningMessages.Clear();
-                unmappedMessages.Clear();
+                errorMessages.Clear();
                 if (inactiveNames.Count > 0)
                 {
                     message = string.Format(AppRuntime.Translator.Labels[ConstantTable.GetValue(25504)], string.Join(StringTable.GetString(100321), inactiveNames).Trim());
@@ -959,21 +959,21 @@ namespace App.Midi
                     // otherwise the indexer throws.
                     if (error != Core.Modelo.Configuracion.UnmappedControlKey)
                     {
-                        unmappedMessages.Add(ConfigLabels[error]);
+                        errorMessages.Add(ConfigLabels[error]);
                     }
                 }
                 // The used-devices line is cleared and collapsed first, so it disappears when no
                 // device has any mapped control.
-                modeText.Inlines.Clear();
-                modeText.Visibility = Visibility.Collapsed;
+                usedDevicesText.Inlines.Clear();
+                usedDevicesText.Visibility = Visibility.Collapsed;
                 if (usedNames.Count > 0)
                 {
                     string usedMessage = string.Format(AppRuntime.Translator.Labels[ConstantTable.GetValue(25516)], string.Join(StringTable.GetString(100321), usedNames).Trim());
-                    AppendFormattedText(usedMessage, modeText);
-                    modeText.Visibility = Visibility.Visible;
+                    AppendFormattedText(usedMessage, usedDevicesText);
+                    usedDevicesText.Visibility = Visibility.Visible;
                 }
                 UpdateWarnings();
-                UpdateUnmapped();
+                UpdateErrors();
             }
         }
 
@@ -991,7 +991,7 @@ namespace App.Midi
 
 		protected virtual string GetStatusMessage()
 		{
-			string etContent = null;
+			string message = null;
 
             // Outside design mode the hint depends on activation and mode; MODO_MONITORIZACION
             // after activation yields null, which AppendFormattedText ignores, leaving the status
@@ -1000,64 +1000,64 @@ namespace App.Midi
             {
                 if (this.activated == false)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25580)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25580)];
 
                 }
                 else if (this.mode == EditorMode.MODO_REPRODUCCION)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25588)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25588)];
 
 
                 }
                 else if (this.mode == EditorMode.MODO_NINGUNO)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25592)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25592)];
                 }
             }
             else
             {
-                var p = this.configurationTree.SelectedItem;
-                if (p == null)
+                var selectedItem = this.configurationTree.SelectedItem;
+                if (selectedItem == null)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25596)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25596)];
                 }
-                else if (p is SliderControl)
+                else if (selectedItem is SliderControl)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25600)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25600)];
                 }
-                else if (p is ButtonControl)
+                else if (selectedItem is ButtonControl)
                 {
-                    etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25604)];
+                    message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25604)];
                 }
-                else if (p is MappedControl)
+                else if (selectedItem is MappedControl)
                 {
                     // A MappedControl's hint depends on whether it is the primary or secondary
                     // control of its enclosing ControlPanel. Inside a panel but in neither slot,
                     // the hint stays null.
-                    ControlPanel parentPanel = VisualTreeExtensions.FindAncestor<ControlPanel>(p);
+                    ControlPanel parentPanel = VisualTreeExtensions.FindAncestor<ControlPanel>(selectedItem);
                     if (parentPanel != null)
                     {
-                        if (parentPanel.primaryControl == p)
+                        if (parentPanel.primaryControl == selectedItem)
                         {
-                            etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25608)];
+                            message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25608)];
                         }
-                        else if (parentPanel.secondaryControl == p)
+                        else if (parentPanel.secondaryControl == selectedItem)
                         {
-                            etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25612)];
+                            message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25612)];
                         }
                     }
                     else
                     {
-                        etContent = AppRuntime.Translator.Labels[ConstantTable.GetValue(25616)];
+                        message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25616)];
                     }
                 }
                 else
                 {
-                    etContent = string.Empty;
+                    message = string.Empty;
                 }
             }
 
-            return etContent;
+            return message;
         }
 
         private void AppendFormattedText(String formattedText, System.Windows.Controls.TextBlock target)
@@ -1066,21 +1066,20 @@ namespace App.Midi
             {
                 return;
             }
-            String text = formattedText;
             // Splits on two markers, so even-indexed pieces are plain text and odd-indexed pieces
             // are the text between markers, rendered bold. A message with no markers yields one
             // plain run; an unmatched marker turns the rest of the string bold.
-            string[] spl = text.Split(new[] { StringTable.GetString(100326), StringTable.GetString(100333) }, StringSplitOptions.None);
-            for (int i = 0; i < spl.Length; i += 1)
+            string[] parts = formattedText.Split(new[] { StringTable.GetString(100326), StringTable.GetString(100333) }, StringSplitOptions.None);
+            for (int i = 0; i < parts.Length; i += 1)
             {
                 if (i % 2 == 0)
                 {
-                    target.Inlines.Add(new Run(spl[i]));
+                    target.Inlines.Add(new Run(parts[i]));
                 }
                 else
                 {
                     var bold = new Bold();
-                    bold.Inlines.Add(new Run(spl[i]));
+                    bold.Inlines.Add(new Run(parts[i]));
                     target.Inlines.Add(bold);
                 }
             }
@@ -1091,41 +1090,41 @@ namespace App.Midi
             target.Inlines.Clear();
             // Messages are separated by line breaks, with none before the first; an empty list
             // leaves the target empty.
-            var sum = 0;
-            while (sum < messages.Count)
+            var index = 0;
+            while (index < messages.Count)
             {
-                if (sum > 0)
+                if (index > 0)
                 {
                     target.Inlines.Add(new LineBreak());
                 }
-                AppendFormattedText(messages[sum], target);                
-                sum += 1;
+                AppendFormattedText(messages[index], target);                
+                index += 1;
             }
         }
 
         private void UpdateWarnings()
         {
-            this.ShowMessages(this.warningMessages, this.connectionText);
-            connectionBorder.Visibility = BoolConversions.ToVisibility((this.warningMessages.Count > 0));
+            this.ShowMessages(this.warningMessages, this.warningText);
+            warningBorder.Visibility = BoolConversions.ToVisibility((this.warningMessages.Count > 0));
         }
 
-        private void UpdateUnmapped()
+        private void UpdateErrors()
         {
-            this.ShowMessages(this.unmappedMessages, this.countText);
-            this.countText.Visibility = BoolConversions.ToVisibility((this.unmappedMessages.Count > 0));
+            this.ShowMessages(this.errorMessages, this.errorText);
+            this.errorText.Visibility = BoolConversions.ToVisibility((this.errorMessages.Count > 0));
             // The border follows the total error count, so it can show even when the only error is
-            // the unmapped key, which has no text in countText.
-            this.modeBorder.Visibility = BoolConversions.ToVisibility((configurationTree.Errors.Count > 0));            
+            // the unmapped key, which has no text in errorText.
+            this.errorBorder.Visibility = BoolConversions.ToVisibility((configurationTree.Errors.Count > 0));            
         }
 
         #endregion
 
         #region Comandos relacionados con la ventana
 
-        private void OnStartHidden()
+        private void StartNewConfiguration()
         {
             {
-                // Starting hidden goes straight into the create flow, which first asks about
+                // Starting this way goes straight into the create flow, which first asks about
                 // pending changes and then shows the settings dialog.
                 this.OnSaveClick(this, new System.Windows.RoutedEventArgs());
 

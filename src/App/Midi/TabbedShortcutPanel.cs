@@ -5,11 +5,11 @@ using System.Windows.Controls;
 namespace App.Midi
 {
     /// <summary>
-    /// Interaction logic for MainWindow5.xaml
+    /// Interaction logic for TabbedShortcutPanel.xaml
     /// </summary>
-    public partial class MainWindow5 : ShortcutPanelBase
+    public partial class TabbedShortcutPanel : ShortcutPanelBase
     {
-        public MainWindow5()
+        public TabbedShortcutPanel()
         {
             this.InitializeComponent();
             // In design mode the constructor stops here, so no grid is filled
@@ -28,14 +28,14 @@ namespace App.Midi
             FillGrid(SixthTabGrid, StringTable.GetString(16513), ConstantTable.GetInt(7332), ConstantTable.GetInt(7336));
             // Runs only after all six grids are filled, and only when the early return above was
             // not taken.
-            this.ApplyTabAppearance();
+            this.ApplyTabHeaders();
         }
         
         /// <summary>
-        /// Only the first five tabs get an appearance; the sixth keeps its default.
+        /// Only the first five tabs get a header; the sixth keeps its default.
         /// SettingsStore.Current is read again for every tab.
         /// </summary>
-        private void ApplyTabAppearance()
+        private void ApplyTabHeaders()
         {
             FirstTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7256));
             SecondTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7260));

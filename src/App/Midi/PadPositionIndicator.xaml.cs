@@ -4,7 +4,7 @@ using System.Windows.Media;
 
 namespace App.Midi
 {
-    public partial class StatusIndicator : UserControl
+    public partial class PadPositionIndicator : UserControl
     {
         /// <summary>
         /// Both coordinates are optional; null means no position is held. ResetPosition sets both
@@ -13,7 +13,7 @@ namespace App.Midi
         private int? positionX;
         private int? positionY;
         private bool isReset;
-        public StatusIndicator()
+        public PadPositionIndicator()
         {
             InitializeComponent();
             // Hidden, not Collapsed, so the control keeps its layout space while the light is not

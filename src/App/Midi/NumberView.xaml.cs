@@ -7,7 +7,7 @@ using System.Windows.Controls;
 namespace App.Midi
 {
     /// <summary>
-    /// Lógica de interacción para EditorNota.xaml
+    /// Lógica de interacción para NumberView.xaml
     /// </summary>
     public partial class NumberView : UserControl
     {

@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace App.Midi
 {
     /// <summary>
-    /// Interaction logic for VCrearControlesController.xaml
+    /// Interaction logic for MidiMappingWindow.xaml
     /// </summary>
     public partial class MidiMappingWindow : Window
     {
@@ -30,9 +30,9 @@ namespace App.Midi
             InitializeComponent();
         }
 
-        public MidiMappingWindow(Window inController, Configuracion inConfiguracion, ControlBase inParametro) : this()
+        public MidiMappingWindow(Window inOwner, Configuracion inConfiguracion, ControlBase inParametro) : this()
         {
-            WindowLinkHelpers.LinkOwnedWindow(this, inController);
+            WindowLinkHelpers.LinkOwnedWindow(this, inOwner);
             _cOConfiguracion = inConfiguracion;
             _cOParametro = inParametro;
 
@@ -78,10 +78,9 @@ namespace App.Midi
             this.midiRadioButton.Click += this.rbTipoControl_Click;
 
             List<int> lisValores = new List<int>();
-            int i = 0;
             // 0..127 inclusive gives the 128 note or controller numbers a 7-bit MIDI data byte can
             // hold.
-            for (i = 0; i <= 127; i = i + 1)
+            for (int i = CONSTANTE_MIDI.VALOR_MINIMO; i <= CONSTANTE_MIDI.VALOR_MAXIMO; i = i + 1)
             {
                 lisValores.Add(i);
             }
@@ -162,8 +161,8 @@ namespace App.Midi
                 // fixed table values, whatever the user entered.
                 if (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.ControlChange)
                 {
-                    _cCMidi.ValorMin = new Nullable<int>(ConstantTable.Get(24796));
-                    _cCMidi.ValorMax = new Nullable<int>(ConstantTable.Get(24800));
+                    _cCMidi.ValorMin = ConstantTable.Get(24796);
+                    _cCMidi.ValorMax = ConstantTable.Get(24800);
                 }
                 this._cOParametro.Mapping.Control = _cCMidi;
                 return;
@@ -354,7 +353,7 @@ namespace App.Midi
                 if (_cCMidi != null)
                 {
                     deviceComboBox.SelectedItem = _cOConfiguracion.FindInputDevice(_cCMidi.IdDispositivo) as ControladorMIDI;
-                    // SelectedItem is matched against the boxed int items 0..127; a null Comando
+                    // SelectedItem is matched against the boxed int items 0..127; a null Direccion
                     // leaves no note selected.
                     noteComboBox.SelectedItem = _cCMidi.Direccion;
                     noteOnRadioButton.IsChecked = (_cCMidi.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOnOff);

@@ -7,15 +7,15 @@ using System.Windows;
 namespace App.Midi
 {
     
-    public partial class MainWindow4 : MainWindow3
+    public partial class ConfigurationEditorWindow : ConfigurationEditorWindowBase
     {
         /// <summary>
         /// Set only outside design mode; when true, OnLoaded queues a run of OnRunClick once the
         /// window has loaded.
         /// </summary>
-        private bool isTestMode;
+        private bool offerControllerConfigurations;
 
-        public MainWindow4(bool seguro = false, bool isTestMode = false) :base( seguro)
+        public ConfigurationEditorWindow(bool createConfigurationOnStart = false, bool offerControllerConfigurations = false) :base( createConfigurationOnStart)
         {
             InitializeComponent();
 
@@ -24,7 +24,7 @@ namespace App.Midi
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
 
-            this.isTestMode = isTestMode;
+            this.offerControllerConfigurations = offerControllerConfigurations;
 
             InitializeRibbonControls(
                 MainRibbon,
@@ -86,7 +86,7 @@ namespace App.Midi
                 MenuSeparator.Visibility = Visibility.Collapsed;
             }
 
-            if (isTestMode)
+            if (offerControllerConfigurations)
             {
                 // Queued on the dispatcher so the run dialog opens after Loaded finishes, not
                 // inside it.

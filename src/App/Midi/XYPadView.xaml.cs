@@ -8,9 +8,9 @@ using System.Windows.Controls;
 namespace App.Midi
 {
     /// <summary>
-    /// Lógica interna para MixerView.xaml
+    /// Lógica interna para XYPadView.xaml
     /// </summary>
-    public partial class MixerView : UserControl
+    public partial class XYPadView : UserControl
     {
 
         public event EventHandler<SelectionArgs> SelectionChanged;
@@ -23,7 +23,7 @@ namespace App.Midi
 
         private InputManager _DispositivoMIDIEntrada_Controle;
 
-        private List<ControlBase> _DispositivosMIDIEntrada_Nota;
+        private List<ControlBase> _Controles;
 
         public InputManager DispositivosEntrada
         {
@@ -47,11 +47,11 @@ namespace App.Midi
         {
             get
             {
-                return _DispositivosMIDIEntrada_Nota;
+                return _Controles;
             }
             set
             {
-                _DispositivosMIDIEntrada_Nota = value;
+                _Controles = value;
             }
         }
 
@@ -67,7 +67,7 @@ namespace App.Midi
             }
         }
 
-        public MixerView()
+        public XYPadView()
         {
             InitializeComponent();
             // In the designer there is no runtime, so translated texts and the load hook are
@@ -77,7 +77,7 @@ namespace App.Midi
                 return;
             }
             ApplyTexts();
-            Loaded += MixerView_Loaded;
+            Loaded += XYPadView_Loaded;
         }
 
         public void Configure(string aIdControle, string aIdControleX, string aIdControleY)
@@ -88,15 +88,15 @@ namespace App.Midi
 
             // The channel list is rebuilt on each call, in the fixed order primary, secondary,
             // tertiary.
-            _DispositivosMIDIEntrada_Nota = new List<ControlBase>();
+            _Controles = new List<ControlBase>();
             SettingsStore settings = AppRuntime.Settings;
 
             primaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControle], null);
-            _DispositivosMIDIEntrada_Nota.Add(primaryChannel);
+            _Controles.Add(primaryChannel);
             secondaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControleX], null);
-            _DispositivosMIDIEntrada_Nota.Add(secondaryChannel);
+            _Controles.Add(secondaryChannel);
             tertiaryChannel.Mapping = new ChannelMapping(settings.Actions[IdControleY], null);
-            _DispositivosMIDIEntrada_Nota.Add(tertiaryChannel);
+            _Controles.Add(tertiaryChannel);
         }
 
         private void ApplyTexts()
@@ -105,7 +105,7 @@ namespace App.Midi
             refreshButton.ToolTip = AppRuntime.Translator.GetString("MixerView.Refresh");
         }
 
-        private void MixerView_Loaded(object sender, RoutedEventArgs e)
+        private void XYPadView_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded can fire more than once, for example after re-parenting. The null check makes
             // the tree and window handlers subscribe only once. A ConfigurationTreeView ancestor
@@ -199,7 +199,7 @@ namespace App.Midi
             string id = _ArbolConfiguracion.SelectedId;
             ControlBase seleccionado = _ArbolConfiguracion.SelectedItem;
             // Configure must have run first, because the channel list is created only there.
-            if (_DispositivosMIDIEntrada_Nota.Contains(seleccionado) && seleccionado.Mapping.Control != null)
+            if (_Controles.Contains(seleccionado) && seleccionado.Mapping.Control != null)
             {
                 return seleccionado.Mapping.Control.Describe();
             }
@@ -207,7 +207,7 @@ namespace App.Midi
                 && secondaryChannel.Mapping.Control?.Describe() != id
                 && tertiaryChannel.Mapping.Control?.Describe() != id)
             {
-                foreach (ControlBase control in _DispositivosMIDIEntrada_Nota)
+                foreach (ControlBase control in _Controles)
                 {
                     if (control.Mapping.Control != null)
                     {
@@ -242,17 +242,17 @@ namespace App.Midi
                     // Device events are handled through the application dispatcher, so every
                     // channel and indicator change runs on the UI thread. Invoke blocks the device
                     // callback until that work finishes.
-                    Application.Current.Dispatcher.Invoke(new Action(() => ResetVolume(e)));
+                    Application.Current.Dispatcher.Invoke(new Action(() => ApplyTouch(e)));
                     return;
                 }
                 if (id == primaryChannel.Mapping.Control?.Describe())
                 {
-                    Application.Current.Dispatcher.Invoke(new Action(() => SetVolumeFromPosition(e)));
+                    Application.Current.Dispatcher.Invoke(new Action(() => SetIndicatorX(e)));
                     return;
                 }
                 if (id == secondaryChannel.Mapping.Control?.Describe())
                 {
-                    Application.Current.Dispatcher.Invoke(new Action(() => SetPanFromPosition(e)));
+                    Application.Current.Dispatcher.Invoke(new Action(() => SetIndicatorY(e)));
                 }
             }
         }
@@ -261,7 +261,7 @@ namespace App.Midi
         /// A press value equal to the control's maximum only refreshes the indicator. Any other
         /// value clears both axis channels and returns the indicator to its reset position.
         /// </summary>
-        private void ResetVolume(InputDevice.ControlChangedEventArgs e)
+        private void ApplyTouch(InputDevice.ControlChangedEventArgs e)
         {
             if (tertiaryChannel.Mapping.Control.MatchesMaxValue(e.Valor))
             {
@@ -273,14 +273,14 @@ namespace App.Midi
             slider.ResetPosition();
         }
 
-        private void SetVolumeFromPosition(InputDevice.ControlChangedEventArgs e)
+        private void SetIndicatorX(InputDevice.ControlChangedEventArgs e)
         {
             ControlMIDI Controle = primaryChannel.Mapping.Control as ControlMIDI;
             float valor = e.Valor;
-            // A control whose Maximo equals its Minimo (both unset too) has no range to place the
-            // value in, so the indicator stays. Example: with Minimo 0, Maximo 127 and value 64,
-            // Percentual is about 0.504; with Largura 300 the position is 0.504 * 278, which
-            // rounds to 140.
+            // A control whose ValorMax equals its ValorMin (both unset too) has no range to place
+            // the value in, so the indicator stays. Example: with ValorMin 0, ValorMax 127 and
+            // value 64, Percentual is about 0.504; with ActualWidth 300 the position is
+            // 0.504 * 278, which rounds to 140.
             if (Controle.ValorMax.GetValueOrDefault() == Controle.ValorMin.GetValueOrDefault())
             {
                 return;
@@ -291,7 +291,7 @@ namespace App.Midi
             slider.PositionX = Convert.ToInt32(Percentual * (slider.ActualWidth - 22));
         }
 
-        private void SetPanFromPosition(InputDevice.ControlChangedEventArgs e)
+        private void SetIndicatorY(InputDevice.ControlChangedEventArgs e)
         {
             ControlMIDI Controle = secondaryChannel.Mapping.Control as ControlMIDI;
             float valor = e.Valor;
@@ -303,7 +303,7 @@ namespace App.Midi
                 /
                 (Controle.ValorMax.GetValueOrDefault() - Controle.ValorMin.GetValueOrDefault());
             // The sign is negated, so a rising value moves the indicator up. Example: with
-            // Percentual 0.5 and Altura 200, PosicionY is -89.
+            // Percentual 0.5 and ActualHeight 200, PositionY is -89.
             slider.PositionY = Convert.ToInt32(-Percentual * (slider.ActualHeight - 22));
         }
     }
