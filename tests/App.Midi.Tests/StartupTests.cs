@@ -63,7 +63,7 @@ namespace App.Midi.Tests
         public void StateLabelsReadNamedTextsFromTheResources()
         {
             // As DefaultActions joins it: ResourceTexts as the table of a language.
-            var labels = new StateLabels(new Dictionary<ReleaseChannel, TextBase> { { StateLabels.State, new ResourceTexts() } });
+            var labels = new Translator(new Dictionary<InterfaceLanguage, TextBase> { { Translator.CurrentLanguage, new ResourceTexts() } });
 
             // Names the licence options window and the configuration picker read.
             Assert.False(string.IsNullOrEmpty(labels.GetString("Sequencer.Options.ProductProtected")));

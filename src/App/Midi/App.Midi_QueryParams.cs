@@ -118,8 +118,8 @@ namespace App.Midi
                 }
                 else
                 {
-                    key = StringArrayLengthAccessor.Invoke(entry.Substring(0, index)).Trim();
-                    value = StringArrayLengthAccessor.Invoke(entry.Substring(index + KeyValueSeparator.Length)).Trim();
+                    key = entry.Substring(0, index).Trim().Trim();
+                    value = entry.Substring(index + KeyValueSeparator.Length).Trim().Trim();
                 }
                 // Add throws on duplicate keys, so repeated keys in the input fail the whole
                 // parse.

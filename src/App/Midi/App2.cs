@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
 namespace App.Midi {
     
     
@@ -21,9 +23,9 @@ namespace App.Midi {
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [System.STAThreadAttribute()]
         public static void Main() {
-            StartupInitializer.Run();
-            StartupGuard.Invoke(Organizer.Call(StringTable.Get(19036)), ConstantTable.Get(6668) != 0);
-            SingletonHolder126.Invoke(new App2());
+            RuntimeHelpers.RunClassConstructor(typeof(StringTable).TypeHandle);
+            new SplashScreen(StringTable.Get(19036)).Show(ConstantTable.Get(6668) != 0);
+            new App2().Run();
         }
     }
 }

@@ -4,6 +4,8 @@ using System.Windows;
 
 using Core.Modelo;
 
+using System.Globalization;
+using System.Threading;
 namespace App.Midi {
     internal static class AppRuntime {
         public static string StatusText;
@@ -12,11 +14,11 @@ namespace App.Midi {
         private static ConfigurationStore2 _model;
         private static UpdateClient _paths;
         private static System.Type[] _knownTypes;
-        private static StateLabels _translator;
+        private static Translator _translator;
         private static System.Threading.Mutex _mutex;
         static AppRuntime() {
         }
-        internal static StateLabels Translator {
+        internal static Translator Translator {
             get {
                 return _translator;
             }
@@ -58,16 +60,16 @@ namespace App.Midi {
         /// listed here.
         /// </summary>
         public static ConfigurationStore2 BuildModel(string path) {
-            System.Collections.Generic.List<System.Type> types = ValueHolder202.Invoke(_knownTypes);
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.AccionShortcut).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ControlMIDI).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ControlTeclado).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ControlXBox).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ControlOSC).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.Teclado).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ControladorMIDI).TypeHandle));
-            ListAppender.Execute(types, SendLevel.Invoke(typeof(Core.Modelo.ServidorOSC).TypeHandle));
-            return new ConfigurationStore2(path, SendLevel.Invoke(typeof(Core.Modelo.Configuraciones).TypeHandle), SingletonHolder014.Execute(types));
+            System.Collections.Generic.List<System.Type> types = new List<Type>(_knownTypes);
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.AccionShortcut).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControlMIDI).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControlTeclado).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControlXBox).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControlOSC).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.Teclado).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControladorMIDI).TypeHandle));
+            types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ServidorOSC).TypeHandle));
+            return new ConfigurationStore2(path, Type.GetTypeFromHandle(typeof(Core.Modelo.Configuraciones).TypeHandle), types.ToArray());
         }
         /// <summary>
         /// Order matters here. The translator is built before any settings are read. _settings is
@@ -75,26 +77,26 @@ namespace App.Midi {
         /// Settings.Description. _knownTypes is also set before BuildModel, which copies it.
         /// </summary>
         public static void Initialize(SettingsStore settings, System.Type[] knownTypes) {
-            System.Collections.Generic.Dictionary<ReleaseChannel, TextBase> texts = DictionaryFactory.Invoke();
-            SingletonHolder87.Execute(texts, (ReleaseChannel)ConstantTable.GetValue(10300), new TextCatalog());
-            SingletonHolder87.Execute(texts, (ReleaseChannel)ConstantTable.GetValue(10304), new TextTable());
-            _translator = new StateLabels(texts);
+            System.Collections.Generic.Dictionary<InterfaceLanguage, TextBase> texts = new Dictionary<InterfaceLanguage, TextBase>();
+            texts.Add((InterfaceLanguage)ConstantTable.GetValue(10300), new TextCatalog());
+            texts.Add((InterfaceLanguage)ConstantTable.GetValue(10304), new TextTable());
+            _translator = new Translator(texts);
             settings.Initialize();
             _settings = settings;
             _knownTypes = knownTypes;
             settings.LoadSettings();
-            string language = settings.StartupPath;
-            if (ValueHolder60.Invoke(language)) {
+            string language = settings.Language;
+            if (string.IsNullOrEmpty(language)) {
                 // The current culture's name is compared with one language string. On a match that
                 // language is kept, otherwise the other one is used.
-                language = StringCompare.Invoke(NameFormatter.Execute(SingletonHolder033.Execute(CurrentCultureAccessor.Invoke())), StringTable.GetString(39275)) ? StringTable.GetString(39275) : StringTable.GetString(39280);
+                language = StringCompare.Invoke(CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToLower(), StringTable.GetString(39275)) ? StringTable.GetString(39275) : StringTable.GetString(39280);
                 // The chosen language is saved, so the next start reuses it instead of detecting
                 // it again.
-                settings.StartupPath = language;
+                settings.Language = language;
                 settings.SaveSettings();
             }
             // Set the language before the model and the update client are created.
-            StateLabels.SetState(language);
+            Translator.SetLanguage(language);
             _model = BuildModel(ConfigFilePath);
             _paths = new UpdateClient(settings.AppName, settings.DataFilePath, settings.Culture, DataFolder);
         }
@@ -105,11 +107,11 @@ namespace App.Midi {
         public static void ReleaseMutex() {
             try {
                 if (_mutex != null) {
-                    Fjord.Execute(_mutex);
+                    _mutex.ReleaseMutex();
                     _mutex = null;
                 }
             } catch (System.Exception ex) {
-                SingletonHolder16.Execute(ex);
+                ex.ToString();
             }
         }
         /// <summary>
@@ -117,18 +119,18 @@ namespace App.Midi {
         /// </summary>
         public static bool TryAcquireInstance() {
             bool createdNew = default;
-            _mutex = MutexFactory.Invoke(ConstantTable.GetValue(10308) != 0, _settings.AppName, ref createdNew);
+            _mutex = new Mutex(ConstantTable.GetValue(10308) != 0, _settings.AppName, out createdNew);
             // createdNew is false when another running copy already owns the named mutex.
             if (!createdNew) {
-                string message = StringFormatter.Invoke(StringTable.GetString(39285), Settings.Theme);
+                string message = StringFormatter.Invoke(StringTable.GetString(39285), Settings.DisplayName);
                 // The message text is picked to match the stored language.
-                if (StringCompare.Invoke(Settings.StartupPath, StringTable.GetString(39280))) {
-                    message = StringFormatter.Invoke(StringTable.GetString(39336), Settings.Theme);
+                if (StringCompare.Invoke(Settings.Language, StringTable.GetString(39280))) {
+                    message = StringFormatter.Invoke(StringTable.GetString(39336), Settings.DisplayName);
                 }
-                System.Windows.MessageBoxResult result = SingletonHolder047.Invoke(message, MessageDisplayer.Title, (System.Windows.MessageBoxButton)ConstantTable.GetValue(10312), (System.Windows.MessageBoxImage)ConstantTable.GetValue(10316), (System.Windows.MessageBoxResult)ConstantTable.GetValue(10320), (System.Windows.MessageBoxOptions)ConstantTable.GetValue(10324));
+                MessageBox.Show(message, MessageDisplayer.Title, (System.Windows.MessageBoxButton)ConstantTable.GetValue(10312), (System.Windows.MessageBoxImage)ConstantTable.GetValue(10316), (System.Windows.MessageBoxResult)ConstantTable.GetValue(10320), (System.Windows.MessageBoxOptions)ConstantTable.GetValue(10324));
                 // Shutdown failures are ignored so the caller still gets the result below.
                 try {
-                    ShutdownInvoker.Execute(ApplicationDispatcher.Invoke());
+                    Application.Current.Shutdown();
                 } catch (System.Exception) {
                 }
                 return ConstantTable.GetValue(10328) != 0;

@@ -35,234 +35,234 @@ namespace App.Midi
             // entries through SingletonHolder70, so two groups of combinations differ in which
             // modifier flag they carry.
             ControlTeclado control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9284) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9288));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9284) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9288));
             // If two entries describe the same combination, the behaviour depends on how
             // StaticHolder90 adds to the dictionary; keep every combination in this list unique.
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37118));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37118));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9292) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9296));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37153));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9292) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9296));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37153));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9300) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9304));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37190));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9300) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9304));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37190));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9308) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9312));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37229));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9308) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9312));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37229));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9316) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9320));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37278));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9316) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9320));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37278));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9324) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9328));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37305));
+            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9324) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9328));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37305));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9332) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9336));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37332));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9332) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9336));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37332));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9340) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9344));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37359));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9340) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9344));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37359));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9348) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9352));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37398));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9348) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9352));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37398));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9356) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9360));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37459));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9356) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9360));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37459));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9364) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9368));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37488));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9364) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9368));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37488));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9372) != 0);
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9372) != 0);
             // This entry, and the others that call AltModifierSetter, carry a second modifier on
             // top of the first, making a three-part combination distinct from the same key with
             // one modifier.
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9376) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9380));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37515));
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9376) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9380));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37515));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9384) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9388) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9392));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37562));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9384) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9388) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9392));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37562));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9396) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9400));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37613));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9396) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9400));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37613));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9404) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9408));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37658));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9404) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9408));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37658));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9412) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9416));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37679));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9412) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9416));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37679));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9420) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9424) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9428));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37708));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9420) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9424) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9428));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37708));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9432) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9436));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37745));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9432) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9436));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37745));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9440) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9444));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37780));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9440) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9444));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37780));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9448) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9452));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37815));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9448) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9452));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37815));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9456) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9460));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37850));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9456) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9460));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37850));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9464) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9468));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37885));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9464) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9468));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37885));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9472) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9476));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37920));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9472) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9476));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37920));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9480) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9484));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37955));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9480) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9484));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37955));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9488) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9492) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9496));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37990));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9488) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9492) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9496));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37990));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9500) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9504) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9508));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38033));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9500) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9504) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9508));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38033));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9512) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9516) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9520));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38072));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9512) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9516) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9520));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38072));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9524) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9528) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9532));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38107));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9524) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9528) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9532));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38107));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9536) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9540));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38142));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9536) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9540));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38142));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9544) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9548));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38163));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9544) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9548));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38163));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9552) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9556));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38188));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9552) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9556));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38188));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9560) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9564) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9568));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38215));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9560) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9564) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9568));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38215));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9572) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9576));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38254));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9572) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9576));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38254));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9580) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9584));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38277));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9580) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9584));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38277));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9588) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9592));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38332));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9588) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9592));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38332));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9596) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9600));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38355));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9596) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9600));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38355));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9604) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9608));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38374));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9604) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9608));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38374));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9612) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9616) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9620));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38393));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9612) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9616) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9620));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38393));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9624) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9628) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9632));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38452));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9624) != 0);
+            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9628) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9632));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38452));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9636) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9640));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38497));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9636) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9640));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38497));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9644) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9648));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38542));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9644) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9648));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38542));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9652) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9656));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38579));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9652) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9656));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38579));
 
             control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9660) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9664));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(38598));
+            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9660) != 0);
+            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9664));
+            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38598));
 
             // The field is assigned only after every entry has been added, so readers see either
             // no table or the complete one.
@@ -296,7 +296,7 @@ namespace App.Midi
             // Base checks run first so their errors and warnings precede the ones added here.
             base.BuildMappings(details, errors, warnings);
             // Starts from the table's initial flag; the first scan below may change it.
-            var needsKeyMapping = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9240) != 0;
+            var needsKeyMapping = (byte)ConstantTable.Get(9240) != 0;
             // First pass: look for any device whose mappings match the action tested by
             // ActionMatch.
             var devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
@@ -313,10 +313,10 @@ namespace App.Midi
                     // device exceeds it, scanning stops since the answer cannot change.
                     if (SingletonHolder076.c6ba73b0d804f6cfc44e43605196f7b7c(
                             ValueHolder146.c6ba73b0d804f6cfc44e43605196f7b7c(device).Where(match.MatchesAction).ToList()) >
-                        ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9244))
+                        ConstantTable.Get(9244))
 
                     {
-                        needsKeyMapping = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9248) != 0;
+                        needsKeyMapping = (byte)ConstantTable.Get(9248) != 0;
                         break;
                     }
                 }
@@ -331,7 +331,7 @@ namespace App.Midi
             // required; otherwise no error is possible.
             if (needsKeyMapping)
             {
-                var found = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9252) != 0;
+                var found = (byte)ConstantTable.Get(9252) != 0;
                 // A new enumerator is taken because the first one has been consumed and disposed.
                 devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
                     DeviceInputSource.caffc9a2e95538a67d93f711baeaee309(this));
@@ -348,7 +348,7 @@ namespace App.Midi
                                     (MappingFilters.CachedPredicate = MappingFilters.Instance.IsKeyAllowed)).FirstOrDefault() !=
                             null)
                         {
-                            found = (byte)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9256) != 0;
+                            found = (byte)ConstantTable.Get(9256) != 0;
                             break;
                         }
                     }
@@ -362,7 +362,7 @@ namespace App.Midi
                 // scan yields a single flag.
                 if (!found)
                 {
-                    ListAdder2.c6ba73b0d804f6cfc44e43605196f7b7c(errors, StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(19297));
+                    ListAdder2.c6ba73b0d804f6cfc44e43605196f7b7c(errors, StringTable.Get(19297));
                 }
             }
         }
@@ -389,7 +389,7 @@ namespace App.Midi
                 {
                     var shortcut = (AccionShortcut) action;
                     message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9260)),
+                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.Get(9260)),
                         ActionNameProvider.caffc9a2e95538a67d93f711baeaee309(
                             ShortcutModifierProvider.c6ba73b0d804f6cfc44e43605196f7b7c(shortcut)));
                 }
@@ -409,11 +409,11 @@ namespace App.Midi
                     {
                         if (!ControlFlagReader.c6ba73b0d804f6cfc44e43605196f7b7c(keyControl))
                         {
-                            valid = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9264) != 0;
+                            valid = ConstantTable.Get(9264) != 0;
                             message = StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(
                                 SettingsStore.Current.Labels,
-                                ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9268));
-                            title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37058);
+                                ConstantTable.Get(9268));
+                            title = StringTable.Get(37058);
                         }
                     }
                     // The reserved lookup is skipped once the key-less check has failed, so that
@@ -425,20 +425,20 @@ namespace App.Midi
                         // to a stored entry.
                         if (Wicker.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl))
                         {
-                            valid = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9272) != 0;
+                            valid = ConstantTable.Get(9272) != 0;
                             // The message includes the stored description of the reserved
                             // combination so the user learns what it is already used for.
                             message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9276)),
+                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.Get(9276)),
                                 Loam.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl));
-                            title = StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(37081);
+                            title = StringTable.Get(37081);
                         }
                     }
                     if (!valid)
                     {
                         // The kind is set only for failures found here, so base failures keep the
                         // kind the base method produced.
-                        kind = (Core.TipoResultadosProceso)ConstantTable.ce9b3ccc2a6409269ac539958f241062b(9280);
+                        kind = (Core.TipoResultadosProceso)ConstantTable.Get(9280);
                     }
                 }
             }
@@ -461,7 +461,7 @@ namespace App.Midi
             {
                 return Accion.TryMatchKey(
                     SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping),
-                    StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(
+                    StringTable.Get(
                         16159), out
                         Index);
             }
@@ -485,7 +485,7 @@ namespace App.Midi
             {
                 return
                     StringCompare.caffc9a2e95538a67d93f711baeaee309(
-                        ValueHolder117.c6ba73b0d804f6cfc44e43605196f7b7c(SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping)), StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(
+                        ValueHolder117.c6ba73b0d804f6cfc44e43605196f7b7c(SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping)), StringTable.Get(
                                 16334));
             }
         }

@@ -803,7 +803,7 @@ namespace App.Midi
             if (e.Cancel == false)
             {
                 this.StopInputDevices();
-                StateLabels.StateChanged -= OnStateChanged;
+                Translator.LanguageChanged -= OnStateChanged;
             }
         }
 
@@ -817,8 +817,8 @@ namespace App.Midi
             LoadConfigurations();
             // Subscribing before SetState makes the initial language state also fill in the ribbon
             // captions.
-            StateLabels.StateChanged += OnStateChanged;            
-            StateLabels.SetState(AppRuntime.Settings.StartupPath);
+            Translator.LanguageChanged += OnStateChanged;            
+            Translator.SetLanguage(AppRuntime.Settings.Language);
             this.UpdateControlStates();
             if (this.createConfigurationOnStart)
             {
@@ -829,7 +829,7 @@ namespace App.Midi
             }
         }
 
-        private void OnStateChanged(object sender, NotifyArgs e)
+        private void OnStateChanged(object sender, LanguageChangedEventArgs e)
         {
             RefreshRibbonMenu();
         }

@@ -57,11 +57,11 @@ namespace App.Midi
 
             // Subscribed on load, so texts follow language changes while the dialog is open.
             // Nothing here unsubscribes.
-            StateLabels.StateChanged += new NotifyHandler(OnStateChanged);
+            Translator.LanguageChanged += new LanguageChangedHandler(OnStateChanged);
             UpdateTexts();
         }
 
-        void OnStateChanged(object sender, NotifyArgs e)
+        void OnStateChanged(object sender, LanguageChangedEventArgs e)
         {
             UpdateTexts();
         }

@@ -40,7 +40,7 @@ namespace App.Midi {
         private bool isInitialized;
         
         public ConsentWindow() {
-            SingletonHolder79.Invoke(this);
+            this.InitializeComponent();
         }
         
         public ConsentWindow(System.Windows.Window ownerWindow, string terms, string details) : 
@@ -84,7 +84,7 @@ namespace App.Midi {
         }
         
         private void OnContinueClicked(object sender, System.Windows.RoutedEventArgs args) {
-            ValueHolder8.Invoke(this);
+            this.Close();
         }
         
         [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification="Generated Code")]
@@ -95,8 +95,8 @@ namespace App.Midi {
                 return;
             }
             this.isInitialized = ConstantTable.Get(21040) != 0;
-            System.Uri resourceLocater = SingletonHolder118.Invoke(StringTable.Get(97958), (System.UriKind)ConstantTable.Get(21044));
-            ComponentLoader.Invoke(this, resourceLocater);
+            System.Uri resourceLocater = new Uri(StringTable.Get(97958), (System.UriKind)ConstantTable.Get(21044));
+            Application.LoadComponent(this, resourceLocater);
         }
         
         [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification="Generated Code")]
@@ -131,7 +131,7 @@ namespace App.Midi {
                 return;
             case 8:
                 this.ContinueButton = ((System.Windows.Controls.Button)(target));
-                RoutedEventBinder.Call(this.ContinueButton, new System.Windows.RoutedEventHandler(this.OnContinueClicked));
+                this.ContinueButton.Click += new System.Windows.RoutedEventHandler(this.OnContinueClicked);
                 return;
             default:
                 this.isInitialized = ConstantTable.Get(21052) != 0;

@@ -15,7 +15,7 @@ internal static class ConstantTable
         if (data == null)
         {
             System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("ConstantTable");
-            data = c8eb2354509e19e6b0561f017daf49f89.c06aa16cd6d22930fd7145ef178911308(0, stream);
+            data = TableResourceReader.ReadBytes(0, stream);
         }
     }
 
@@ -44,19 +44,9 @@ internal static class ConstantTable
         return Get(offset);
     }
 
-    internal static int ce9b3ccc2a6409269ac539958f241062b(int offset)
-    {
-        return Get(offset);
-    }
-
     internal static double GetDouble(int offset)
     {
         return BitConverter.ToDouble(data, offset);
-    }
-
-    internal static double c3c913f8c3becc0b2048a3a809b500f82(int offset)
-    {
-        return GetDouble(offset);
     }
 
     internal static float GetSingle(int offset)

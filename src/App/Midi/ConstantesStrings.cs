@@ -1,7 +1,7 @@
 namespace App.Midi
 {
     /// <summary>
-    /// Names of the activation window's texts, looked up with StateLabels.GetString, and the two
+    /// Names of the activation window's texts, looked up with Translator.GetString, and the two
     /// lines the licensing server answers when the machine has no board serial number.
     /// </summary>
     internal static class ConstantesStrings

@@ -36,7 +36,7 @@ namespace App.Midi
                 // any further widening.
                 if (force && ctrlMIDI != null)
                 {
-                    StaticHolder51.Invoke(ctrlMIDI, value);
+                    ctrlMIDI.ValorMin = value;
                     ctrlMIDI.ValorMax = value;
                 }
                 if (ctrlMIDI != null)
@@ -47,7 +47,7 @@ namespace App.Midi
                         // a fixed table value, chosen separately for pitch bend and CC.
                         if (device is MackieControlDriver)
                         {
-                            if ((int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
+                            if ((int)ctrlMIDI.TipoMensajeMIDI == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
                                 if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                                 {
@@ -61,17 +61,17 @@ namespace App.Midi
                         }
                         // Pitch bend and CC always pin both minimum and maximum to the value, so
                         // the range never widens for these types.
-                        StaticHolder51.Invoke(ctrlMIDI, value);
+                        ctrlMIDI.ValorMin = value;
                         ctrlMIDI.ValorMax = value;
                     }
-                    else if (device is MackieControlDriver && (int)PropertyReader.Invoke(ctrlMIDI) == (int)TiposMensajesMIDIEnum.NoteOnOff)
+                    else if (device is MackieControlDriver && (int)ctrlMIDI.TipoMensajeMIDI == (int)TiposMensajesMIDIEnum.NoteOnOff)
                     {
-                        StaticHolder51.Invoke(ctrlMIDI, ConstantTable.GetInt32(25732));
+                        ctrlMIDI.ValorMin = ConstantTable.GetInt32(25732);
                         ctrlMIDI.ValorMax = ConstantTable.GetInt32(25736);
                     }
                     else if (device is MidiParameterControl && ((MidiParameterControl)device).Controller.KorgModoNativo)
                     {
-                        StaticHolder51.Invoke(ctrlMIDI, MidiParameterControl.PadMinimum);
+                        ctrlMIDI.ValorMin = MidiParameterControl.PadMinimum;
                         ctrlMIDI.ValorMax = MidiParameterControl.PadMaximum;
                     }
                     else
@@ -80,7 +80,7 @@ namespace App.Midi
                         // it, and a value above the maximum raises it.
                         if (value < ctrlMIDI.ValorMin)
                         {
-                            StaticHolder51.Invoke(ctrlMIDI, value);
+                            ctrlMIDI.ValorMin = value;
                         }
                         if (value > ctrlMIDI.ValorMax)
                         {
@@ -97,7 +97,7 @@ namespace App.Midi
             // dispatcher rather than run on the calling thread.
             if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoNota)
             {
-                ApplicationDispatcher.Call().Dispatcher.BeginInvoke(new Action(() => target.Valor = value));
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => target.Valor = value));
             }
             return ConstantTable.GetInt32(25744) != 0;
         }

@@ -36,15 +36,15 @@ namespace App.Midi {
         }
         
         void OnLoaded(object sender, System.Windows.RoutedEventArgs e) {
-            StateLabels.StateChanged += new NotifyHandler(OnStateChanged);
+            Translator.LanguageChanged += new LanguageChangedHandler(OnStateChanged);
             RefreshChecks();
         }
         
         void OnUnloaded(object sender, System.Windows.RoutedEventArgs e) {
-            StateLabels.StateChanged -= new NotifyHandler(OnStateChanged);
+            Translator.LanguageChanged -= new LanguageChangedHandler(OnStateChanged);
         }
         
-        void OnStateChanged(object sender, NotifyArgs e) {
+        void OnStateChanged(object sender, LanguageChangedEventArgs e) {
             RefreshChecks();
         }
         

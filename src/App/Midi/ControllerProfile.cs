@@ -48,7 +48,7 @@ namespace App.Midi
 
         public static List<ControllerProfile> Profiles
         {
-            get { return AppRuntime.Settings.Commands; }
+            get { return AppRuntime.Settings.ControllerProfiles; }
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace App.Midi
         public static string Text100;
         public static string Text101;
         public static string Text102;
-        private List<Accion> actions2;
+        private List<Accion> globalActions;
         private List<AccionShortcut> shortcuts;
         public List<AccionShortcut> Shortcuts
         {
@@ -145,7 +145,7 @@ namespace App.Midi
         /// </summary>
         public DefaultActions(bool dry_run = false)
         {
-            actions2 = new List<Accion>();
+            globalActions = new List<Accion>();
             shortcuts = new List<AccionShortcut>();
             enableLogging = (ConstantTable.Get(6640) != 0);
             standalone = dry_run;
@@ -157,14 +157,14 @@ namespace App.Midi
             description = StringTable.Get(19015);
             // Maps each release channel to the text source used for its state labels. Both keys
             // come from ConstantTable; if they are equal, Add throws.
-            Dictionary<ReleaseChannel, TextBase> dict = new Dictionary<ReleaseChannel, TextBase>();
-            dict.Add((ReleaseChannel)ConstantTable.Get(6644), new TextTable2());
-            dict.Add((ReleaseChannel)ConstantTable.Get(6648), new ResourceTexts());
-            current = new StateLabels(dict);
+            Dictionary<InterfaceLanguage, TextBase> dict = new Dictionary<InterfaceLanguage, TextBase>();
+            dict.Add((InterfaceLanguage)ConstantTable.Get(6644), new TextTable2());
+            dict.Add((InterfaceLanguage)ConstantTable.Get(6648), new ResourceTexts());
+            current = new Translator(dict);
             SeedActions();
-            SingletonHolder75.Invoke(ConstantTable.Get(6652) != 0);
-            Bridge.Invoke(ConstantTable.Get(6656) != 0);
-            SwitchHolder.Invoke(ConstantTable.Get(6660) != 0);
+            MidiControlPanel.FadersMotorizadosVisible = ConstantTable.Get(6652) != 0;
+            MidiControlPanel.NumeroFadersVisible = ConstantTable.Get(6656) != 0;
+            MidiControlPanel.EncodersVisible = ConstantTable.Get(6660) != 0;
             BuildActionValues();
         }
 
@@ -181,9 +181,9 @@ namespace App.Midi
         /// Adds three keys only when missing, so values already loaded or set by the base defaults
         /// are never overwritten. Two of them default to an empty string.
         /// </summary>
-        public override void ApplyDefaults2()
+        public override void ApplyDefaults()
         {
-            base.ApplyDefaults2();
+            base.ApplyDefaults();
             if (!values.ContainsKey(StringTable.Get(14420)))
             {
                 values[StringTable.Get(14420)] = string.Empty;
@@ -255,7 +255,7 @@ namespace App.Midi
                 // file name; version, culture and key token are dropped, so whatever file sits in
                 // BaseDirectory is loaded regardless of its version.
                 string[] fileParts = args.Name.Split(separators);
-                string fileName = string.Concat(fileParts[ConstantTable.Get(5612)], NameFormatter.Invoke(StringTable.Get(14551)));
+                string fileName = string.Concat(fileParts[ConstantTable.Get(5612)], StringTable.Get(14551).ToLower());
                 // Depends on AppRuntime.Settings being this DefaultActions instance, which
                 // Bootstrap sets up before subscribing the handler. The cast throws otherwise, and
                 // the catch turns that into null.
@@ -286,9 +286,9 @@ namespace App.Midi
             return mainWindow;
         }
 
-        public override System.Windows.Window OpenWindow(bool modal = false)
+        public override System.Windows.Window OpenWindow(bool createConfigurationOnStart = false)
         {
-            return new ConfigurationEditorWindow(modal, true);
+            return new ConfigurationEditorWindow(createConfigurationOnStart, true);
         }
 
         public override Configuracion GetConfiguration()

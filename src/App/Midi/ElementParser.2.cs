@@ -18,7 +18,7 @@ public static partial class ElementParser
         bool blankLinesAllowed = false;
         { var child = ValueHolder842.Invoke(source); while (child != null) {
             if (child is XmlElement)
-                if (SpecialNameChecks.IsSpaceName(NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)child)))) {
+                if (SpecialNameChecks.IsSpaceName(SingletonHolder099.Invoke((XmlElement)child).ToLower())) {
                     blankLinesAllowed = true;
                     break;
                 }
@@ -91,7 +91,7 @@ public static partial class ElementParser
             else if (node is XmlText) {
                 // Text nodes whose stripped length is not above the threshold are dropped here,
                 // unlike in CopyNode.
-                if (SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(NodeValueAccessor.Invoke(node))) > ConstantTable.Get(4380))
+                if (SingletonHolder02.Invoke(NodeValueAccessor.Invoke(node).Trim()) > ConstantTable.Get(4380))
                     AppendTrimmedText(container,
                             NodeValueAccessor.Invoke(node));
             }
@@ -100,7 +100,7 @@ public static partial class ElementParser
                 {
                 // A spacing element ends the run; it is not recorded as lastNode, so the caller
                 // resumes at it.
-                if (SpecialNameChecks.IsSpaceName(NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)node)))){
+                if (SpecialNameChecks.IsSpaceName(SingletonHolder099.Invoke((XmlElement)node).ToLower())){
                     break;
                 }
                 }
@@ -144,7 +144,7 @@ public static partial class ElementParser
             if (Equals(ValueHolder08.Invoke(element), StringTable.Get(8234)))
                 return;
 
-            string name = NameFormatter.Invoke(SingletonHolder099.Invoke(element));
+            string name = SingletonHolder099.Invoke(element).ToLower();
 
             // The element is pushed onto ancestors for the duration of its copy and popped below,
             // so nested copies see their full chain.
@@ -190,7 +190,7 @@ public static partial class ElementParser
         XmlNode child = ValueHolder842.Invoke(source);
         while (child != null) {
             if (child is XmlElement) {
-                string name = NameFormatter.Invoke(SingletonHolder099.Invoke((XmlElement)child));
+                string name = SingletonHolder099.Invoke((XmlElement)child).ToLower();
                 if (SpecialNameChecks.IsBlockName(name) ||
                     SpecialNameChecks.IsSpaceName(name) ||
                     StringCompare.Matches(name, StringTable.Get(10022)) ||
@@ -275,14 +275,14 @@ public static partial class ElementParser
         string[] parts = StringSplitter.Invoke(value, separators);
 
         // The first part becomes an attribute only when non-empty after stripping.
-        if (parts.Length != 0 && SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4444)])) > ConstantTable.Get(4448)) {
-            AttributeWriter.Invoke(target, StringTable.Get(12939), StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4452)]));
+        if (parts.Length != 0 && SingletonHolder02.Invoke(parts[ConstantTable.Get(4444)].Trim()) > ConstantTable.Get(4448)) {
+            AttributeWriter.Invoke(target, StringTable.Get(12939), parts[ConstantTable.Get(4452)].Trim());
         }
         // The second attribute is written only when splitting yields exactly the expected part
         // count; other counts keep only the first.
         if (parts.Length == ConstantTable.Get(4456)) {
-            if (SingletonHolder02.Invoke(StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4460)])) > ConstantTable.Get(4464)) {
-                AttributeWriter.Invoke(target, StringTable.Get(12962), StringArrayLengthAccessor.Invoke(parts[ConstantTable.Get(4468)]));
+            if (SingletonHolder02.Invoke(parts[ConstantTable.Get(4460)].Trim()) > ConstantTable.Get(4464)) {
+                AttributeWriter.Invoke(target, StringTable.Get(12962), parts[ConstantTable.Get(4468)].Trim());
             }
         }
 

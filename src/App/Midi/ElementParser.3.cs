@@ -82,7 +82,7 @@ namespace App.Midi
         {
             // The clip kind attribute is chosen from this name: one special name gets its own
             // value, every other name gets the default.
-            var sourceName = NameFormatter.Invoke(SingletonHolder099.Invoke(source));
+            var sourceName = SingletonHolder099.Invoke(source).ToLower();
             // get properties, drill down
             System.Collections.Hashtable _property_list;
             var inheritedProperties = ParseElement(source, properties, out _property_list, parser, path);
@@ -108,7 +108,7 @@ namespace App.Midi
                 // skipped.
                 if (child is XmlElement)
                 {
-                    var childName = NameFormatter.Invoke(SingletonHolder099.Invoke(child));
+                    var childName = SingletonHolder099.Invoke(child).ToLower();
 
                     if (StringCompare.AreEqual(childName, StringTable.GetString(9538)))
                     {
@@ -149,7 +149,7 @@ namespace App.Midi
             }
 
             XmlNode _child_of_Source = source; // start with Source argument
-            var childName = _child_of_Source == null ? null : NameFormatter.Invoke(SingletonHolder099.Invoke(_child_of_Source));
+            var childName = _child_of_Source == null ? null : SingletonHolder099.Invoke(_child_of_Source).ToLower();
             // Merges the source and each following sibling with the matching name into the same
             // track, stopping at the first sibling that does not match or at the end.
             while (_child_of_Source != null && StringCompare.AreEqual(childName, StringTable.GetString(9538)))
@@ -159,7 +159,7 @@ namespace App.Midi
                     _track_element = (XmlElement)_child_of_Source;
                 }
                 _child_of_Source = NextSiblingAccessor.Invoke(_child_of_Source);
-                childName = _child_of_Source == null ? null : NameFormatter.Invoke(SingletonHolder099.Invoke(_child_of_Source));
+                childName = _child_of_Source == null ? null : SingletonHolder099.Invoke(_child_of_Source).ToLower();
 
                 // stop on encountering a non-matching element
             }
@@ -232,7 +232,7 @@ namespace App.Midi
             var child = ValueHolder842.Invoke(source);
             while (child != null)
             {
-                var childName = NameFormatter.Invoke(SingletonHolder099.Invoke(child));
+                var childName = SingletonHolder099.Invoke(child).ToLower();
 
                 if (StringCompare.AreEqual(childName, StringTable.GetString(9546))
                     || StringCompare.AreEqual(childName, StringTable.GetString(9568))

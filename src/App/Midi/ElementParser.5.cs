@@ -38,7 +38,7 @@ namespace App.Midi
 			double max_value = ConstantTable.GetDouble(4556);
 			while (firstChild != null && b)
 			{
-				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(firstChild));
+				string name = SingletonHolder099.Invoke(firstChild).ToLower();
 				if (StringCompare.Execute(name, StringTable.Get(9546)))
 				{
 					// A row group yields its widest row end; a sentinel score means the group did
@@ -97,7 +97,7 @@ namespace App.Midi
 			XmlNode firstChild = ValueHolder842.Invoke(set);
 			while (firstChild != null && flag)
 			{
-				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(firstChild));
+				string name = SingletonHolder099.Invoke(firstChild).ToLower();
 				if (StringCompare.Execute(name, StringTable.Get(9579)))
 				{
 					double num2 = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, num, parser);
@@ -156,7 +156,7 @@ namespace App.Midi
 			while (child != null && flag)
 			{
 				TouchElements(bestMatch);
-				string name = NameFormatter.Invoke(SingletonHolder099.Invoke(child));
+				string name = SingletonHolder099.Invoke(child).ToLower();
 				if (StringCompare.Execute(name, StringTable.Get(9584)))
 				{
 					if (index < LabelFormat.Invoke(bestMatch))

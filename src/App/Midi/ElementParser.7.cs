@@ -24,7 +24,7 @@ namespace App.Midi
 				// element is added.
 				SingletonHolder135.Invoke(e, Dell.Invoke(m), SingletonHolder011.Invoke(m));
 			}
-			@as = NameFormatter.Invoke(SingletonHolder099.Invoke(element));
+			@as = SingletonHolder099.Invoke(element).ToLower();
 			ValueHolder08.Invoke(element);
 			// Assigned on every path, including names that match no branch, where it stays empty
 			// unless the processor fills it.

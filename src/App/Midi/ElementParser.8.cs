@@ -12,7 +12,7 @@ namespace App.Midi
         {
             if (text != null)
             {
-                key = NameFormatter.Invoke(key);
+                key = key.ToLower();
                 string[] pairs = text.Split(new char[] { (char)ConstantTable.GetInt32(5400) });
                 for (int i = 0; i < pairs.Length; i++)
                 {
@@ -21,9 +21,9 @@ namespace App.Midi
                     // separator itself never matches.
                     if (parts.Length == 2)
                     {
-                        if (NameFormatter.Invoke(StringArrayLengthAccessor.Invoke(parts[0])) == key)
+                        if (parts[0].Trim().ToLower() == key)
                         {
-                            return StringArrayLengthAccessor.Invoke(parts[1]);
+                            return parts[1].Trim();
                         }
                     }
                 }
@@ -42,7 +42,7 @@ namespace App.Midi
             {
                 // The suffix checks below run on the normalised text, so the suffixes must be in
                 // the same form NameFormatter produces.
-                text = NameFormatter.Invoke(StringArrayLengthAccessor.Invoke(text));
+                text = text.Trim().ToLower();
                 if (StringEndsWith.Invoke(text, StringTable.Get(5281)))
                 {
                     text = text.Substring(ConstantTable.GetInt32(5444), text.Length - ConstantTable.GetInt32(5448));

@@ -67,10 +67,10 @@ namespace App.Midi
         /// </summary>
         static void ApplyThickness(XmlElement element, Hashtable attributes, string key, string name)
         {
-            string top = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1585))];
-            string right = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1609))];
-            string bottom = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1594))];
-            string left = (string) attributes[StringConcatenator.Concat(key, StringTable.Get(1622))];
+            string top = (string) attributes[string.Concat(key, StringTable.Get(1585))];
+            string right = (string) attributes[string.Concat(key, StringTable.Get(1609))];
+            string bottom = (string) attributes[string.Concat(key, StringTable.Get(1594))];
+            string left = (string) attributes[string.Concat(key, StringTable.Get(1622))];
             if (top != null || right != null || bottom != null || left != null)
             {
                 WriteThicknessAttribute(element, name, left, right, top, bottom);
@@ -105,7 +105,7 @@ namespace App.Midi
                 // element branch adjusts the index again, so every path after this point must
                 // reach it.
                 Compass2.Invoke(context, e);
-                string lowerTag = NameFormatter.Invoke(tagName);
+                string lowerTag = tagName.ToLower();
                 if (TagMatches(lowerTag, 8225, 9818, 9858, 9870, 9914, 9797, 9827, 5625, 9842))
                 {
                     MergeElement(parent, e, properties, parser, context);

@@ -69,7 +69,7 @@ namespace App.Midi
         /// </summary>
         void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-            ValueHolder8.Run(this);
+            this.Close();
         }
     }
 }

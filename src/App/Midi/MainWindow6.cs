@@ -51,20 +51,20 @@ namespace App.Midi
             Loaded+= new RoutedEventHandler(EventosOpciones_Loaded);
         }
         /// <summary>
-        /// The channel is restored from the saved StartupPath before subscribing, so the initial
+        /// The channel is restored from the saved Language before subscribing, so the initial
         /// toggle state comes from settings.
         /// </summary>
         void EventosOpciones_Loaded(object sender, RoutedEventArgs e)
         {
-            StateLabels.SetState(AppRuntime.Settings.StartupPath);
+            Translator.SetLanguage(AppRuntime.Settings.Language);
             // Subscribed on every Loaded and never removed; each state change re-applies the
             // labels.
-            StateLabels.StateChanged += new NotifyHandler(ComprobarConstantemente);
+            Translator.LanguageChanged += new LanguageChangedHandler(OnLanguageChanged);
 
             Actualizar();
             ActualizarCanal();
         }
-        void ComprobarConstantemente(object sender, NotifyArgs e)
+        void OnLanguageChanged(object sender, LanguageChangedEventArgs e)
         {
             Actualizar();
         }
@@ -79,13 +79,13 @@ namespace App.Midi
 
             sizeText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Size"), (object)ConstantTable.Get(20780));
 
-            progressText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Progress"), AppRuntime.Settings.Theme);
+            progressText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Progress"), AppRuntime.Settings.DisplayName);
 
             progressLabel.Content = AppRuntime.Translator.GetString("Sequencer.Options.ProgressLabel");
 
             errorText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Error"), (object)ConstantTable.Get(20796));
 
-            descriptionText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Description"), AppRuntime.Settings.Theme);
+            descriptionText.Text = string.Format(AppRuntime.Translator.GetString("Sequencer.Options.Description"), AppRuntime.Settings.DisplayName);
 
             downloadText.Text = AppRuntime.Translator.GetString("Sequencer.Options.Download");
 
@@ -256,21 +256,21 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// The channel label is written to StartupPath and saved at once, so the choice persists
+        /// The channel label is written to Language and saved at once, so the choice persists
         /// without closing the window.
         /// </summary>
         private void CanalEstable_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            StateLabels.State = ReleaseChannel.Stable;
-            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            Translator.CurrentLanguage = InterfaceLanguage.Stable;
+            AppRuntime.Settings.Language = Translator.GetLanguageName();
             AppRuntime.Settings.SaveSettings();
             
             ActualizarCanal();
         }
         private void CanalBeta_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            StateLabels.State = ReleaseChannel.Beta;
-            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            Translator.CurrentLanguage = InterfaceLanguage.Beta;
+            AppRuntime.Settings.Language = Translator.GetLanguageName();
             AppRuntime.Settings.SaveSettings();
 
             ActualizarCanal();
@@ -282,8 +282,8 @@ namespace App.Midi
         /// </summary>
         void ActualizarCanal()
         {
-            autoUpdateToggle.IsChecked = StateLabels.State == ReleaseChannel.Stable;
-            betaToggle.IsChecked = StateLabels.State == ReleaseChannel.Beta;
+            autoUpdateToggle.IsChecked = Translator.CurrentLanguage == InterfaceLanguage.Stable;
+            betaToggle.IsChecked = Translator.CurrentLanguage == InterfaceLanguage.Beta;
         }
 
         public enum WindowMode : int

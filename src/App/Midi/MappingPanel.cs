@@ -1,3 +1,5 @@
+using System;
+using System.Windows;
 namespace App.Midi {
     public class MappingPanel : global::System.Windows.Controls.UserControl, global::System.Windows.Markup.IComponentConnector {
         
@@ -339,8 +341,8 @@ namespace App.Midi {
                 return;
             }
             this.isInitialized = ConstantTable.GetInt(6920) != 0;
-            global::System.Uri resourceLocator = SingletonHolder118.Invoke(StringTable.Get(19465), ((global::System.UriKind)(ConstantTable.GetInt(6924))));
-            ComponentLoader.Load(this, resourceLocator);
+            global::System.Uri resourceLocator = new Uri(StringTable.Get(19465), ((global::System.UriKind)(ConstantTable.GetInt(6924))));
+            Application.LoadComponent(this, resourceLocator);
         }
 
         /// <summary>

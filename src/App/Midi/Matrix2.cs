@@ -53,7 +53,7 @@ namespace App.Midi {
         
         public bool IsSquare {
             get {
-                return (cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15232)) == cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15236)));
+                return (cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15232)) == cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15236)));
             }
         }
         
@@ -64,37 +64,37 @@ namespace App.Midi {
         /// </summary>
         public bool IsSingular {
             get {
-                return (this.Determinant() == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15240));
+                return (this.Determinant() == ConstantTable.GetDouble(15240));
             }
         }
         
         public int Rows {
             get {
-                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15248));
+                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15248));
             }
         }
         
         public int Columns {
             get {
-                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15252));
+                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15252));
             }
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Add(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15256));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15260));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15264));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15268));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15256));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15260));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15264));
+            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15268));
             // Both dimensions must match; this check does not accept matching only the element
             // count.
             if (((length0 != length1) 
                         || (length2 != length3))) {
-                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
+                throw new ArgumentException(StringTable.Get(88091));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15272); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15284))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15276); (j < length2); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15280))) {
+            for (int i = ConstantTable.Get(15272); (i < length0); i = (i + ConstantTable.Get(15284))) {
+                for (int j = ConstantTable.Get(15276); (j < length2); j = (j + ConstantTable.Get(15280))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) 
                                     + ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j)));
                 }
@@ -104,17 +104,17 @@ namespace App.Midi {
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Subtract(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15288));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15292));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15296));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15300));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15288));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15292));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15296));
+            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15300));
             if (((length0 != length1) 
                         || (length2 != length3))) {
-                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88091));
+                throw new ArgumentException(StringTable.Get(88091));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15304); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15316))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15308); (j < length2); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15312))) {
+            for (int i = ConstantTable.Get(15304); (i < length0); i = (i + ConstantTable.Get(15316))) {
+                for (int j = ConstantTable.Get(15308); (j < length2); j = (j + ConstantTable.Get(15312))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) 
                                     - ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j)));
                 }
@@ -124,17 +124,17 @@ namespace App.Midi {
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Multiply(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15320));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15324));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15328));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15332));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15320));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15324));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15328));
+            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15332));
             if ((length2 != length1)) {
-                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88152));
+                throw new ArgumentException(StringTable.Get(88152));
             }
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length3);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15336); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15356))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15340); (j < length3); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15352))) {
-                    for (int k = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15344); (k < length1); k = (k + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15348))) {
+            for (int i = ConstantTable.Get(15336); (i < length0); i = (i + ConstantTable.Get(15356))) {
+                for (int j = ConstantTable.Get(15340); (j < length3); j = (j + ConstantTable.Get(15352))) {
+                    for (int k = ConstantTable.Get(15344); (k < length1); k = (k + ConstantTable.Get(15348))) {
                         // Adds into the result cell already there, so each new result cell must
                         // start at zero before the k loop runs.
                         c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(result, i, j) 
@@ -154,18 +154,18 @@ namespace App.Midi {
         [System.Runtime.CompilerServices.SpecialName()]
         public static bool AreEqual(Matrix2 left, Matrix2 right) {
             bool result = true;
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15364));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15368));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15372));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15376));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15364));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15368));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15372));
+            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15376));
             if (((length0 != length1) 
                         || (length2 != length3))) {
                 return false;
             }
             // Scans every cell even after a mismatch is found, so the cost is always rows times
             // columns.
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15384); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15400))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15388); (j < length2); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15396))) {
+            for (int i = ConstantTable.Get(15384); (i < length0); i = (i + ConstantTable.Get(15400))) {
+                for (int j = ConstantTable.Get(15388); (j < length2); j = (j + ConstantTable.Get(15396))) {
                     // Exact double inequality: values that differ only by rounding make the
                     // matrices unequal, and a NaN cell never equals anything.
                     if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) != ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j))) {
@@ -199,11 +199,11 @@ namespace App.Midi {
         /// Writes one line per row, then one extra empty line after the last row.
         /// </summary>
         public void Print() {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15412));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15416));
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15420); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15432))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15424); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15428))) {
-                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(StringConcatenator.caffc9a2e95538a67d93f711baeaee309(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88211)), StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88216)));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15412));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15416));
+            for (int i = ConstantTable.Get(15420); (i < length0); i = (i + ConstantTable.Get(15432))) {
+                for (int j = ConstantTable.Get(15424); (j < length1); j = (j + ConstantTable.Get(15428))) {
+                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(string.Concat(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], StringTable.Get(88211)), StringTable.Get(88216)));
                 }
                 Buffer.caffc9a2e95538a67d93f711baeaee309();
             }
@@ -215,11 +215,11 @@ namespace App.Midi {
         /// of the built-in one.
         /// </summary>
         public void Print(string format) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15436));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15440));
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15444); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15456))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15448); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15452))) {
-                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(StringConcatenator.caffc9a2e95538a67d93f711baeaee309(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], format), StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88216)));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15436));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15440));
+            for (int i = ConstantTable.Get(15444); (i < length0); i = (i + ConstantTable.Get(15456))) {
+                for (int j = ConstantTable.Get(15448); (j < length1); j = (j + ConstantTable.Get(15452))) {
+                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(string.Concat(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], format), StringTable.Get(88216)));
                 }
                 Buffer.caffc9a2e95538a67d93f711baeaee309();
             }
@@ -237,7 +237,7 @@ namespace App.Midi {
                 // saved values back before it returns.
                 return new Matrix2(InvertArray(this.Data));
             }
-            throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88223));
+            throw new ArgumentException(StringTable.Get(88223));
         }
         
         public Matrix2 Transpose() {
@@ -265,7 +265,7 @@ namespace App.Midi {
         /// </summary>
         public double Determinant() {
             if ((this.IsSquare == false)) {
-                throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88326));
+                throw new ArgumentException(StringTable.Get(88326));
             }
             return DeterminantOf(this.Data);
         }
@@ -276,8 +276,8 @@ namespace App.Midi {
         /// place, restored from "copy" before every return, and the returned array is a new one.
         /// </summary>
         private static double[,] InvertArray(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15460));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15464));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15460));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15464));
             // A shape mismatch is thrown and caught right here, so it is only logged and the
             // method goes on with unequal dimensions.
             try {
@@ -286,43 +286,43 @@ namespace App.Midi {
                 }
             }
             catch {
-                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88423));
+                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.Get(88423));
             }
             // Snapshot of the input taken before any row operation. It is used to restore the
             // input at the end and as the input to the adjugate fallback.
             double[,] copy = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
             double[,] identity = CreateIdentity(length0);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15468); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15480))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15472); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15476))) {
+            for (int i = ConstantTable.Get(15468); (i < length0); i = (i + ConstantTable.Get(15480))) {
+                for (int j = ConstantTable.Get(15472); (j < length1); j = (j + ConstantTable.Get(15476))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(copy, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
                 }
             }
-            double sign = ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15484);
+            double sign = ConstantTable.GetDouble(15484);
             // When the first pivot is zero, the first lower row with a nonzero entry in that
             // column is swapped up. The same swap is applied to the identity side so the two stay
             // in step.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15492), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15496)) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15500))) {
-                for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15508); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15540))) {
-                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15512)) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15516))) {
-                        SwapRows(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15524), i);
-                        SwapRows(identity, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15528), i);
+            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15492), ConstantTable.Get(15496)) == ConstantTable.GetDouble(15500))) {
+                for (int i = ConstantTable.Get(15508); (i < length0); i = (i + ConstantTable.Get(15540))) {
+                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, ConstantTable.Get(15512)) != ConstantTable.GetDouble(15516))) {
+                        SwapRows(matrix, ConstantTable.Get(15524), i);
+                        SwapRows(identity, ConstantTable.Get(15528), i);
                         // Each swap flips the running product, as a row swap does to a
                         // determinant. "sign" is accumulated here but not returned.
-                        sign = (sign * ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15532));
+                        sign = (sign * ConstantTable.GetDouble(15532));
                         break;
                     }
                 }
             }
-            sign = (sign * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15544), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15548)));
+            sign = (sign * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15544), ConstantTable.Get(15548)));
             // The identity row must be divided first: the divisor is read from matrix, and
             // dividing matrix's row first would turn that pivot into one before the identity side
             // sees it.
-            DivideRow(identity, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15552), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15556), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15560)));
-            DivideRow(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15564), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15568), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15572)));
+            DivideRow(identity, ConstantTable.Get(15552), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15556), ConstantTable.Get(15560)));
+            DivideRow(matrix, ConstantTable.Get(15564), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15568), ConstantTable.Get(15572)));
             // Forward pass. Row j first clears its entries left of the diagonal using the rows
             // above, which are already normalized; then row j is itself normalized.
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15576); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15636))) {
-                for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15580); (i < j); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15584))) {
+            for (int j = ConstantTable.Get(15576); (j < length0); j = (j + ConstantTable.Get(15636))) {
+                for (int i = ConstantTable.Get(15580); (i < j); i = (i + ConstantTable.Get(15584))) {
                     // Order matters for the same reason. The factor matrix[j,i] is read again for
                     // the second call, so identity must be updated while that value is still
                     // uncleared.
@@ -330,7 +330,7 @@ namespace App.Midi {
                     SubtractRow(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
                 }
                 // Only a nonzero pivot is divided out. A zero pivot is left for the check below.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15588))) {
+                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.GetDouble(15588))) {
                     sign = (sign * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                     DivideRow(identity, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                     DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
@@ -338,13 +338,13 @@ namespace App.Midi {
                 // A zero pivot with a nonzero entry further right in the same row stops the
                 // elimination. The input is restored from the snapshot and the result comes from
                 // the cofactor method instead.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15596))) {
+                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(15596))) {
                     // Bounded by the column count. Only entries to the right of the diagonal in
                     // row j are checked.
-                    for (int i = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15604)); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15632))) {
-                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15608))) {
-                            for (int k = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15616); (k < length0); k = (k + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15628))) {
-                                for (int l = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15620); (l < length1); l = (l + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15624))) {
+                    for (int i = (j + ConstantTable.Get(15604)); (i < length1); i = (i + ConstantTable.Get(15632))) {
+                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i) != ConstantTable.GetDouble(15608))) {
+                            for (int k = ConstantTable.Get(15616); (k < length0); k = (k + ConstantTable.Get(15628))) {
+                                for (int l = ConstantTable.Get(15620); (l < length1); l = (l + ConstantTable.Get(15624))) {
                                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, k, l, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(copy, k, l));
                                 }
                             }
@@ -355,8 +355,8 @@ namespace App.Midi {
             }
             // Backward pass, from the last row up. It clears the entries above each diagonal one,
             // leaving matrix as the identity and "identity" as the inverse.
-            for (int j = (length0 - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15640)); (j > ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15660)); j = (j - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15656))) {
-                for (int i = (j - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15644)); (i >= ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15652)); i = (i - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15648))) {
+            for (int j = (length0 - ConstantTable.Get(15640)); (j > ConstantTable.Get(15660)); j = (j - ConstantTable.Get(15656))) {
+                for (int i = (j - ConstantTable.Get(15644)); (i >= ConstantTable.Get(15652)); i = (i - ConstantTable.Get(15648))) {
                     // The identity side goes first, before matrix[i,j] is zeroed by the next call.
                     SubtractRow(identity, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
                     SubtractRow(matrix, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
@@ -364,8 +364,8 @@ namespace App.Midi {
             }
             // Puts the caller's original values back into the input array, undoing the swaps and
             // row operations above.
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15664); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15676))) {
-                for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15668); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15672))) {
+            for (int j = ConstantTable.Get(15664); (j < length0); j = (j + ConstantTable.Get(15676))) {
+                for (int i = ConstantTable.Get(15668); (i < length1); i = (i + ConstantTable.Get(15672))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(copy, j, i));
                 }
             }
@@ -377,12 +377,12 @@ namespace App.Midi {
         /// determinant, and the whole grid is transposed at the end.
         /// </summary>
         private static double[,] InvertByAdjugate(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15680));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15684));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15680));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15684));
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15688); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15708))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15692); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15704))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15696));
+            for (int i = ConstantTable.Get(15688); (i < length0); i = (i + ConstantTable.Get(15708))) {
+                for (int j = ConstantTable.Get(15692); (j < length1); j = (j + ConstantTable.Get(15704))) {
+                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15696));
                 }
             }
             // A non-square input is only logged here. MinorOf then sizes the minors from the row
@@ -393,7 +393,7 @@ namespace App.Midi {
                 }
             }
             catch {
-                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88423));
+                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.Get(88423));
             }
             // Computed once and reused as the divisor for every cell.
             double determinant = DeterminantOf(matrix);
@@ -401,21 +401,21 @@ namespace App.Midi {
             // division is then by zero, which in IEEE doubles gives infinities or NaN rather than
             // an exception.
             try {
-                if ((determinant == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15712))) {
-                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88512));
+                if ((determinant == ConstantTable.GetDouble(15712))) {
+                    throw new ArgumentException(StringTable.Get(88512));
                 }
             }
             catch (System.Exception ex) {
-                Iris.caffc9a2e95538a67d93f711baeaee309(StringConcatenator.caffc9a2e95538a67d93f711baeaee309(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88595), c0b7c75e074984de54ee0e9feedf5f360.c6ba73b0d804f6cfc44e43605196f7b7c(ex)));
+                Iris.caffc9a2e95538a67d93f711baeaee309(string.Concat(StringTable.Get(88595), c0b7c75e074984de54ee0e9feedf5f360.c6ba73b0d804f6cfc44e43605196f7b7c(ex)));
             }
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15720); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15744))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15724); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15740))) {
+            for (int i = ConstantTable.Get(15720); (i < length0); i = (i + ConstantTable.Get(15744))) {
+                for (int j = ConstantTable.Get(15724); (j < length1); j = (j + ConstantTable.Get(15740))) {
                     // One minor per cell: a full copy with one row and one column removed. The
                     // cost grows with the cube of the size, times the cost of each determinant.
                     double minorDeterminant = DeterminantOf(MinorOf(matrix, i, j));
                     // The power term depends on i + j, which gives the checkerboard sign pattern
                     // of cofactors.
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ((JobDispatcher.caffc9a2e95538a67d93f711baeaee309(ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15728), ((i + j) + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15736))) 
+                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ((JobDispatcher.caffc9a2e95538a67d93f711baeaee309(ConstantTable.GetDouble(15728), ((i + j) + ConstantTable.Get(15736))) 
                                     * minorDeterminant) / determinant));
                 }
             }
@@ -430,8 +430,8 @@ namespace App.Midi {
         /// row and does not throw.
         /// </summary>
         private static void DivideRow(double[,] matrix, int row, double divisor) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15748));
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15752); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15756))) {
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15748));
+            for (int j = ConstantTable.Get(15752); (j < length1); j = (j + ConstantTable.Get(15756))) {
                 c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, row, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, row, j) / divisor));
             }
         }
@@ -442,8 +442,8 @@ namespace App.Midi {
         /// that cell.
         /// </summary>
         private static void SubtractRow(double[,] matrix, int targetRow, int sourceRow, double factor) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15760));
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15764); (j < length1); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15768))) {
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15760));
+            for (int j = ConstantTable.Get(15764); (j < length1); j = (j + ConstantTable.Get(15768))) {
                 c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, targetRow, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, targetRow, j) 
                                 - (factor * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, sourceRow, j))));
             }
@@ -454,10 +454,10 @@ namespace App.Midi {
         /// itself leaves it unchanged.
         /// </summary>
         private static double[,] SwapRows(double[,] matrix, int firstRow, int secondRow) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15772));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15776));
-            double temp = ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15780);
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15788); (j < length2); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15792))) {
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15772));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15776));
+            double temp = ConstantTable.GetDouble(15780);
+            for (int j = ConstantTable.Get(15788); (j < length2); j = (j + ConstantTable.Get(15792))) {
                 temp = ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, firstRow, j);
                 c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, firstRow, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, secondRow, j));
                 c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, secondRow, j, temp);
@@ -470,13 +470,13 @@ namespace App.Midi {
         /// </summary>
         private static double[,] CreateIdentity(int size) {
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(size, size);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15796); (i < size); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15824))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15800); (j < size); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15820))) {
+            for (int i = ConstantTable.Get(15796); (i < size); i = (i + ConstantTable.Get(15824))) {
+                for (int j = ConstantTable.Get(15800); (j < size); j = (j + ConstantTable.Get(15820))) {
                     if ((i == j)) {
-                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15804));
+                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15804));
                     }
                     else {
-                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15812));
+                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15812));
                     }
                 }
             }
@@ -487,11 +487,11 @@ namespace App.Midi {
         /// New array, each cell multiplied by the scalar. The input is not modified.
         /// </summary>
         private static double[,] ScaleArray(double scalar, double[,] matrix) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15828));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15832));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15828));
+            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15832));
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length1, length2);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15836); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15848))) {
-                for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15840); (j < length2); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15844))) {
+            for (int i = ConstantTable.Get(15836); (i < length1); i = (i + ConstantTable.Get(15848))) {
+                for (int j = ConstantTable.Get(15840); (j < length2); j = (j + ConstantTable.Get(15844))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (scalar * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j)));
                 }
             }
@@ -503,26 +503,26 @@ namespace App.Midi {
         /// the row-swap sign and every pivot divided out, and their product is the determinant.
         /// </summary>
         private static double DeterminantOf(double[,] matrix) {
-            int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15852);
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15856));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15860));
+            int i = ConstantTable.Get(15852);
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15856));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15860));
             // Backup of the input. It is copied back before the returns that come after the
             // elimination loop.
             double[,] m = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
             int n;
             double s;
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15864); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15876))) {
-                for (i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15868); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15872))) {
+            for (int j = ConstantTable.Get(15864); (j < length0); j = (j + ConstantTable.Get(15876))) {
+                for (i = ConstantTable.Get(15868); (i < length1); i = (i + ConstantTable.Get(15872))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(m, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
                 }
             }
-            n = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15880);
-            s = ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15884);
+            n = ConstantTable.Get(15880);
+            s = ConstantTable.GetDouble(15884);
             // A non-square input and an empty input are each thrown and caught on the spot, so
             // both are only logged and execution continues.
             try {
                 if ((length0 != length1)) {
-                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88608));
+                    throw new ArgumentException(StringTable.Get(88608));
                 }
             }
             catch (System.Exception ex) {
@@ -530,7 +530,7 @@ namespace App.Midi {
             }
             try {
                 if ((length0 == 0)) {
-                    throw new ArgumentException(StringTable.cdf4dd11e5e75ac22010e8ee4250f81d3(88657));
+                    throw new ArgumentException(StringTable.Get(88657));
                 }
             }
             catch (System.Exception ex) {
@@ -538,48 +538,48 @@ namespace App.Midi {
             }
             // A shortcut for one fixed size: the result is the difference of two cross products,
             // with no elimination and no changes to the input.
-            if ((length0 == ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15892))) {
-                return ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15896), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15900)) 
-                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15904), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15908))) 
-                            - (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15912), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15916)) 
-                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15920), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15924))));
+            if ((length0 == ConstantTable.Get(15892))) {
+                return ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15896), ConstantTable.Get(15900)) 
+                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15904), ConstantTable.Get(15908))) 
+                            - (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15912), ConstantTable.Get(15916)) 
+                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15920), ConstantTable.Get(15924))));
             }
             // Zero first pivot: swap in the first lower row whose entry in that column is nonzero,
             // and flip the sign of s.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15928), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15932)) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15936))) {
-                for (n = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15944); (n < length0); n = (n + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15972))) {
-                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, n, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15948)) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15952))) {
-                        SwapRows(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15960), n);
-                        s = (s * ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15964));
+            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15928), ConstantTable.Get(15932)) == ConstantTable.GetDouble(15936))) {
+                for (n = ConstantTable.Get(15944); (n < length0); n = (n + ConstantTable.Get(15972))) {
+                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, n, ConstantTable.Get(15948)) != ConstantTable.GetDouble(15952))) {
+                        SwapRows(matrix, ConstantTable.Get(15960), n);
+                        s = (s * ConstantTable.GetDouble(15964));
                         break;
                     }
                 }
             }
             // If no such row was found, the first column is all zero and the determinant is zero.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15976), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(15980)) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15984))) {
-                return ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(15992);
+            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15976), ConstantTable.Get(15980)) == ConstantTable.GetDouble(15984))) {
+                return ConstantTable.GetDouble(15992);
             }
             // The pivot is multiplied into s before its row is divided by it. Reversing the two
             // steps would multiply in a one instead of the pivot.
-            s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16000), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16004)));
-            DivideRow(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16008), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16012), ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16016)));
+            s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(16000), ConstantTable.Get(16004)));
+            DivideRow(matrix, ConstantTable.Get(16008), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(16012), ConstantTable.Get(16016)));
             // Row j is cleared left of the diagonal by the normalized rows above it. A nonzero
             // pivot is then multiplied into s and divided out.
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16020); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16088))) {
-                for (i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16024); (i < j); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16028))) {
+            for (int j = ConstantTable.Get(16020); (j < length0); j = (j + ConstantTable.Get(16088))) {
+                for (i = ConstantTable.Get(16024); (i < j); i = (i + ConstantTable.Get(16028))) {
                     SubtractRow(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
                 }
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16032))) {
+                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.GetDouble(16032))) {
                     s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                     DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                 }
                 // A zero pivot falls back to a column operation: a nonzero entry further right in
                 // the row is combined into the diagonal column, and the new pivot is then
                 // multiplied into s and divided out.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16040))) {
-                    for (int k = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16048)); (k < length1); k = (k + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16068))) {
-                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, k) != ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16052))) {
-                            SubtractColumn(matrix, j, k, ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16060));
+                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(16040))) {
+                    for (int k = (j + ConstantTable.Get(16048)); (k < length1); k = (k + ConstantTable.Get(16068))) {
+                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, k) != ConstantTable.GetDouble(16052))) {
+                            SubtractColumn(matrix, j, k, ConstantTable.GetDouble(16060));
                             s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                             DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
                             break;
@@ -588,18 +588,18 @@ namespace App.Midi {
                 }
                 // A pivot that is still zero means the matrix is singular. The input is restored
                 // from the backup before the return.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16072))) {
+                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(16072))) {
                     for (int row = 0; (row < length0); row = (row + 1)) {
                         for (int column = 0; (column < length1); column = (column + 1)) {
                             c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, row, column, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(m, row, column));
                         }
                     }
-                    return ConstantTable.c3c913f8c3becc0b2048a3a809b500f82(16080);
+                    return ConstantTable.GetDouble(16080);
                 }
             }
             // Restores the input before the determinant is returned.
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16092); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16104))) {
-                for (i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16096); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16100))) {
+            for (int j = ConstantTable.Get(16092); (j < length0); j = (j + ConstantTable.Get(16104))) {
+                for (i = ConstantTable.Get(16096); (i < length1); i = (i + ConstantTable.Get(16100))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(m, j, i));
                 }
             }
@@ -611,21 +611,21 @@ namespace App.Midi {
         /// Only the row count is read, so the input is taken to be square.
         /// </summary>
         private static double[,] MinorOf(double[,] matrix, int excludedRow, int excludedColumn) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16108));
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309((length0 - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16112)), (length0 - ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16116)));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16108));
+            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309((length0 - ConstantTable.Get(16112)), (length0 - ConstantTable.Get(16116)));
             // p counts output rows and advances only for rows that are kept. q restarts for each
             // kept row and skips the excluded column.
-            int p = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16120);
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16124); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16148))) {
-                int q = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16128);
+            int p = ConstantTable.Get(16120);
+            for (int i = ConstantTable.Get(16124); (i < length0); i = (i + ConstantTable.Get(16148))) {
+                int q = ConstantTable.Get(16128);
                 if ((i != excludedRow)) {
-                    for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16132); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16140))) {
+                    for (int j = ConstantTable.Get(16132); (j < length0); j = (j + ConstantTable.Get(16140))) {
                         if ((j != excludedColumn)) {
                             c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, p, q, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
-                            q = (q + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16136));
+                            q = (q + ConstantTable.Get(16136));
                         }
                     }
-                    p = (p + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16144));
+                    p = (p + ConstantTable.Get(16144));
                 }
             }
             return result;
@@ -635,11 +635,11 @@ namespace App.Midi {
         /// New array with the dimensions swapped, so 2x3 becomes 3x2. Cell (j, i) moves to (i, j).
         /// </summary>
         private static double[,] TransposeArray(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16152));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16156));
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16152));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16156));
             double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length1, length0);
-            for (int j = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16160); (j < length0); j = (j + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16172))) {
-                for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16164); (i < length1); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16168))) {
+            for (int j = ConstantTable.Get(16160); (j < length0); j = (j + ConstantTable.Get(16172))) {
+                for (int i = ConstantTable.Get(16164); (i < length1); i = (i + ConstantTable.Get(16168))) {
                     c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
                 }
             }
@@ -650,9 +650,9 @@ namespace App.Midi {
         /// In place: target column minus factor times source column, for every row.
         /// </summary>
         private static void SubtractColumn(double[,] matrix, int targetColumn, int sourceColumn, double factor) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16176));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16180));
-            for (int i = ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16184); (i < length0); i = (i + ConstantTable.ce9b3ccc2a6409269ac539958f241062b(16188))) {
+            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16176));
+            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16180));
+            for (int i = ConstantTable.Get(16184); (i < length0); i = (i + ConstantTable.Get(16188))) {
                 c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, i, targetColumn, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, targetColumn) 
                                 - (factor * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, sourceColumn))));
             }

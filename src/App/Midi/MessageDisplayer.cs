@@ -11,7 +11,7 @@ namespace App.Midi
     {
         internal static string Title
         {
-            get { return AppRuntime.Settings.Theme; }
+            get { return AppRuntime.Settings.DisplayName; }
         }
 
         internal static MessageBoxResult ShowMessage(Window owner, string message)

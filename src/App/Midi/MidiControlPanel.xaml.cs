@@ -72,7 +72,7 @@ namespace App.Midi
             ResetControls();
             // The static event holds a reference to this panel for as long as the subscription
             // lasts, keeping the panel reachable.
-            StateLabels.StateChanged += OnStateChanged;
+            Translator.LanguageChanged += OnStateChanged;
             SetupTexts();
             // This handler is attached after ResetControls so that clearing the output list during
             // setup does not run it.
@@ -196,7 +196,7 @@ namespace App.Midi
             }
         }
 
-        private void OnStateChanged(object sender, NotifyArgs args)
+        private void OnStateChanged(object sender, LanguageChangedEventArgs args)
         {
             SetupTexts();
         }

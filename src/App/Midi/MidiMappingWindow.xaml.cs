@@ -112,7 +112,7 @@ namespace App.Midi
             RefreshControlState();
 
             // Labels follow later language changes through this subscription.
-            StateLabels.StateChanged += new NotifyHandler(this.AlCambiarLiterales);
+            Translator.LanguageChanged += new LanguageChangedHandler(this.AlCambiarLiterales);
 
             ActualizaLiterales();
         }
@@ -443,7 +443,7 @@ namespace App.Midi
             this.valueRangeBorder.Visibility = visibilidadRango;
         }
 
-        private void AlCambiarLiterales(object sender, NotifyArgs e)
+        private void AlCambiarLiterales(object sender, LanguageChangedEventArgs e)
         {
             ActualizaLiterales();
         }

@@ -107,8 +107,8 @@ namespace App.Midi
                 controllerNumberUpDown.Value = ConstantTable.Get(24236);
             }
             controllerListBox.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(OnControllerSelectionChanged);
-            StateLabels.StateChanged += new NotifyHandler(OnLanguageChanged);
-            Closed += delegate { StateLabels.StateChanged -= new NotifyHandler(OnLanguageChanged); };
+            Translator.LanguageChanged += new LanguageChangedHandler(OnLanguageChanged);
+            Closed += delegate { Translator.LanguageChanged -= new LanguageChangedHandler(OnLanguageChanged); };
             ApplyTexts();
             controllerListBox.Focus();
             // Selecting index 0 before ShowSelectedController is needed, because that method
@@ -164,7 +164,7 @@ namespace App.Midi
             this.ControlesControladoresMIDI[selected].Visibility = Visibility.Visible;
         }
 
-        private void OnLanguageChanged(object sender, NotifyArgs e)
+        private void OnLanguageChanged(object sender, LanguageChangedEventArgs e)
         {
             ApplyTexts();
         }

@@ -163,7 +163,7 @@ namespace App.Midi
             {
                 EnsureOpen();
                 nint buffer = default(nint);
-                uint headerSize = (uint)Marshal.SizeOf(SendLevel.Invoke(typeof(Native.MIDIHDR).TypeHandle));
+                uint headerSize = (uint)Marshal.SizeOf(Type.GetTypeFromHandle(typeof(Native.MIDIHDR).TypeHandle));
                 Native.MIDIHDR header;
                 header = default(Native.MIDIHDR);
                 header.Data = Marshal.AllocHGlobal(data.Length);
@@ -180,7 +180,7 @@ namespace App.Midi
                 {
                     // If allocating the header block fails, the data block allocated above is
                     // released first so it does not leak.
-                    buffer = Marshal.AllocHGlobal(Marshal.SizeOf(SendLevel.Invoke(typeof(Native.MIDIHDR).TypeHandle)));
+                    buffer = Marshal.AllocHGlobal(Marshal.SizeOf(Type.GetTypeFromHandle(typeof(Native.MIDIHDR).TypeHandle)));
                 }
                 catch (Exception)
                 {
@@ -250,7 +250,7 @@ namespace App.Midi
                 {
                     throw new MessageException(StringTable.Get(90756));
                 }
-                throw new MessageException(SingletonHolder16.GetText(text));
+                throw new MessageException(text.ToString());
             }
         }
 

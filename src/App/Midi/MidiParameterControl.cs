@@ -131,7 +131,7 @@ namespace App.Midi
 		{
 			get 
 			{
-				return DeviceNameReader.Invoke(MidiController);
+				return MidiController.Id;
 			}
 		}
 		
@@ -311,13 +311,13 @@ namespace App.Midi
         {
             ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
 
-            ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
-            StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22768));
+            p_ControlMIDIMensajeRegistrado.IdDispositivo = MidiController.Id;
+            p_ControlMIDIMensajeRegistrado.TipoMensajeMIDI = (TiposMensajesMIDIEnum)ConstantTable.Get(22768);
             p_ControlMIDIMensajeRegistrado.Direccion = (int)p_MensajeRecibido.Control;
             // A channel is set on the control only when this flag is false; otherwise the control
             // matches on any channel.
-            if (StaticHolder12.Invoke(MidiController) == false)
-                StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22772));
+            if (MidiController.IgnorarCanal == false)
+                p_ControlMIDIMensajeRegistrado.Canal = (int)p_MensajeRecibido.Channel + ConstantTable.Get(22772);
 
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_MensajeRecibido.Value, null));
         }
@@ -326,10 +326,10 @@ namespace App.Midi
         {
             ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
 
-            ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
-            StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22776));
-            if (StaticHolder12.Invoke(MidiController) == false)
-                StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22780));
+            p_ControlMIDIMensajeRegistrado.IdDispositivo = MidiController.Id;
+            p_ControlMIDIMensajeRegistrado.TipoMensajeMIDI = (TiposMensajesMIDIEnum)ConstantTable.Get(22776);
+            if (MidiController.IgnorarCanal == false)
+                p_ControlMIDIMensajeRegistrado.Canal = (int)p_MensajeRecibido.Channel + ConstantTable.Get(22780);
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_MensajeRecibido.Value, null));
         }
 
@@ -343,11 +343,11 @@ namespace App.Midi
 		{
 			ControlMIDI p_ControlMIDIMensajeRegistrado = new ControlMIDI();
 
-			ControlIdSetter.Invoke(p_ControlMIDIMensajeRegistrado, DeviceNameReader.Invoke(MidiController));
-			StaticHolder01.Invoke(p_ControlMIDIMensajeRegistrado, (TiposMensajesMIDIEnum)ConstantTable.Get(22784));
+			p_ControlMIDIMensajeRegistrado.IdDispositivo = MidiController.Id;
+			p_ControlMIDIMensajeRegistrado.TipoMensajeMIDI = (TiposMensajesMIDIEnum)ConstantTable.Get(22784);
 			p_ControlMIDIMensajeRegistrado.Direccion = p_MensajeRecibido.Number;
-			if (StaticHolder12.Invoke(MidiController) == false)
-				StaticHolder66.Invoke(p_ControlMIDIMensajeRegistrado, (int)p_MensajeRecibido.Channel + ConstantTable.Get(22788));
+			if (MidiController.IgnorarCanal == false)
+				p_ControlMIDIMensajeRegistrado.Canal = (int)p_MensajeRecibido.Channel + ConstantTable.Get(22788);
             RaiseControlChanged(this, new ControlChangedEventArgs(p_ControlMIDIMensajeRegistrado, p_Velocity, null));
 		}
 		#endregion
@@ -468,7 +468,7 @@ namespace App.Midi
                     channel = (Channel)(p_ControlMIDIRecibido.Canal.Value - ConstantTable.Get(22812));
 
 
-                    if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22816))
+                    if ((int)p_ControlMIDIRecibido.TipoMensajeMIDI == ConstantTable.Get(22816))
                     {
                         // A zero velocity is sent as a note on and a note off with fixed velocities,
                         // instead of a single message carrying zero.
@@ -481,10 +481,10 @@ namespace App.Midi
                             Transmitter.SendNoteOn(channel, (Pitch)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
                     }
 
-                    else if (PropertyReader.Invoke(p_ControlMIDIRecibido) == TiposMensajesMIDIEnum.ControlChange)
+                    else if (p_ControlMIDIRecibido.TipoMensajeMIDI == TiposMensajesMIDIEnum.ControlChange)
                         Transmitter.SendControlChange(channel, (MidiCode)p_ControlMIDIRecibido.Direccion.Value, p_Velocity);
 
-                    else if ((int)PropertyReader.Invoke(p_ControlMIDIRecibido) == ConstantTable.Get(22828))
+                    else if ((int)p_ControlMIDIRecibido.TipoMensajeMIDI == ConstantTable.Get(22828))
                         Transmitter.SendPitchBend(channel, p_Velocity);
                     
             }

@@ -347,7 +347,7 @@ namespace App.Midi
                     {
                         return;
                     }
-                    MessagePacket packet = dispatcher.CreateMessage(StringTable.Get(18432) + NameFormatter.Invoke(StringTable.Get(17080)));
+                    MessagePacket packet = dispatcher.CreateMessage(StringTable.Get(18432) + StringTable.Get(17080).ToLower());
                     DefaultActions settings = AppRuntime.Settings as DefaultActions;
                     packet.Write<string>(settings.DataFilePath);
                     int status = Convert.ToInt32(statusElement.GetType().GetProperty(StringTable.Get(35144)).GetValue(statusElement, null));
@@ -394,7 +394,7 @@ namespace App.Midi
                         // exactly one field in the packet.
                         if (texts.Count > ConstantTable.GetInt32(8016))
                         {
-                            selected = StringArrayLengthAccessor.Invoke(texts[ConstantTable.GetInt32(8020)]);
+                            selected = texts[ConstantTable.GetInt32(8020)].Trim();
                         }
                         packet.Write<string>(selected);
                     }

@@ -32,12 +32,12 @@ namespace App.Midi
 
             // The texts are set again whenever the language changes while the dialog is open; the
             // handler is removed when it closes.
-            StateLabels.StateChanged += this.OnStateChanged;
-            this.Closed += delegate { StateLabels.StateChanged -= this.OnStateChanged; };
+            Translator.LanguageChanged += this.OnStateChanged;
+            this.Closed += delegate { Translator.LanguageChanged -= this.OnStateChanged; };
             this.UpdateTexts();
         }
 
-        private void OnStateChanged(object sender, NotifyArgs e)
+        private void OnStateChanged(object sender, LanguageChangedEventArgs e)
         {
             this.UpdateTexts();
         }

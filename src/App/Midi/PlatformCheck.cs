@@ -12,7 +12,7 @@ namespace App.Midi
         public static readonly bool Is64BitPlatform = IntPtr.Size == ConstantTable.GetInt32(9860);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsSupportedOsVersion(IntPtr processHandle)
+        public static bool IsWow64(IntPtr processHandle)
         {
             // Only on versions meeting these thresholds is IsWow64Process called; otherwise a
             // fixed result is returned.

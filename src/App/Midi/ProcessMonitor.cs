@@ -254,7 +254,7 @@ namespace App.Midi
                             {
                                 StringBuilder moduleFileName = new StringBuilder(260);
                                 NativeMethods.GetModuleFileNameEx(processHandle, modules[moduleIndex], moduleFileName, moduleFileName.Capacity);
-                                string modulePath = NameFormatter.Format(moduleFileName.ToString());
+                                string modulePath = moduleFileName.ToString().ToLower();
                                 if (is64BitPlatform)
                                 {
                                     if (modulePath.Contains(StringTable.GetString(38880)))

@@ -263,8 +263,8 @@ namespace App.Midi
             inputMonitor = new CountdownNotifier();
             inputMonitor.StateChanged += new CountdownNotifier.StateChangedHandler(OnCountdownStateChanged);
 
-            StateLabels.StateChanged += new NotifyHandler(OnLabelsChanged);
-            StateLabels.SetState(AppRuntime.Settings.StartupPath);
+            Translator.LanguageChanged += new LanguageChangedHandler(OnLabelsChanged);
+            Translator.SetLanguage(AppRuntime.Settings.Language);
             UpdateRibbonToggles();
 
             // A countdown left over from the last session is resumed only while connected. A
@@ -418,7 +418,7 @@ namespace App.Midi
             {
                 inputMonitor.StateChanged -= new CountdownNotifier.StateChangedHandler(OnCountdownStateChanged);
             }
-            StateLabels.StateChanged -= new NotifyHandler(OnLabelsChanged);
+            Translator.LanguageChanged -= new LanguageChangedHandler(OnLabelsChanged);
 
             if (!isSuppressed)
             {
@@ -504,7 +504,7 @@ namespace App.Midi
             }
         }
 
-        private void OnLabelsChanged(object sender, NotifyArgs e)
+        private void OnLabelsChanged(object sender, LanguageChangedEventArgs e)
         {
             RefreshLocalizedText();
         }
@@ -514,7 +514,7 @@ namespace App.Midi
             applicationMenu.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10764)];
             RibbonMenuHelper.RefreshApplicationMenu(applicationMenu);
             exitMenuItem.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10768)];
-            mainTab.Header = AppRuntime.Settings.Theme;
+            mainTab.Header = AppRuntime.Settings.DisplayName;
             configurationGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10772)];
             configurationButton.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10776)];
             channelGroup.Header = AppRuntime.Translator.Labels[ConstantTable.GetInt32(10780)];
@@ -575,24 +575,24 @@ namespace App.Midi
         /// </summary>
         protected virtual void OnAutoDetectChecked(object sender, RoutedEventArgs e)
         {
-            StateLabels.State = ReleaseChannel.Stable;
-            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            Translator.CurrentLanguage = InterfaceLanguage.Stable;
+            AppRuntime.Settings.Language = Translator.GetLanguageName();
             AppRuntime.Settings.SaveSettings();
             UpdateRibbonToggles();
         }
 
         protected virtual void OnAutoDetectUnchecked(object sender, RoutedEventArgs e)
         {
-            StateLabels.State = ReleaseChannel.Beta;
-            AppRuntime.Settings.StartupPath = StateLabels.GetCurrentLabel();
+            Translator.CurrentLanguage = InterfaceLanguage.Beta;
+            AppRuntime.Settings.Language = Translator.GetLanguageName();
             AppRuntime.Settings.SaveSettings();
             UpdateRibbonToggles();
         }
 
         protected virtual void UpdateRibbonToggles()
         {
-            firstChannelToggle.IsChecked = StateLabels.State == ReleaseChannel.Stable;
-            secondChannelToggle.IsChecked = StateLabels.State == ReleaseChannel.Beta;
+            firstChannelToggle.IsChecked = Translator.CurrentLanguage == InterfaceLanguage.Stable;
+            secondChannelToggle.IsChecked = Translator.CurrentLanguage == InterfaceLanguage.Beta;
             UpdateTitle();
         }
 
@@ -603,7 +603,7 @@ namespace App.Midi
         protected virtual void LogStatus(object sender, RoutedEventArgs e)
         {
             string path = Path.Combine(AppRuntime.DataFolder, StringTable.GetString(39690));
-            if (StateLabels.State == ReleaseChannel.Stable)
+            if (Translator.CurrentLanguage == InterfaceLanguage.Stable)
             {
                 path = Path.Combine(path, StringTable.GetString(39703));
             }
@@ -653,7 +653,7 @@ namespace App.Midi
         /// </summary>
         protected void UpdateTitle()
         {
-            string title = string.Concat(AppRuntime.Settings.Theme, StringTable.GetString(5930), AppRuntime.Settings.Version);
+            string title = string.Concat(AppRuntime.Settings.DisplayName, StringTable.GetString(5930), AppRuntime.Settings.Version);
             if (deviceManager.IsConnected)
             {
                 title = title + StringTable.GetString(39778);

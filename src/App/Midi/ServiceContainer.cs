@@ -34,7 +34,7 @@ namespace App.Midi
         /// <summary>
         /// When T is absent, reference types give null. A non-nullable value type T throws instead.
         /// </summary>
-        public T GetService2<T>()
+        public T GetService<T>()
         {
             object obj;
             this.services.TryGetValue(typeof(T), out obj);

@@ -23,7 +23,7 @@ namespace App.Midi
 
         protected Dictionary<string, Core.Modelo.Accion> actions = new Dictionary<string, Core.Modelo.Accion>();
 
-        protected List<ControllerProfile> commandItems;
+        protected List<ControllerProfile> controllerProfiles;
 
         public static int instanceCount;
 
@@ -35,7 +35,7 @@ namespace App.Midi
 
         private object syncRoot = new object();
 
-        protected static StateLabels current;
+        protected static Translator current;
 
         public abstract Window CreateWindow(bool configuracion_Cambiar=false);
 
@@ -91,7 +91,7 @@ namespace App.Midi
             get { return culture; }
         }
 
-        public string Theme
+        public string DisplayName
         {
             get { return theme; }
         }
@@ -106,7 +106,7 @@ namespace App.Midi
             get { return description; }
         }
 
-        public static StateLabels Current
+        public static Translator Current
         {
             get { return current; }
         }
@@ -116,13 +116,13 @@ namespace App.Midi
             get { return actions; }
         }
 
-        public List<ControllerProfile> Commands {
-            get { return commandItems; }
+        public List<ControllerProfile> ControllerProfiles {
+            get { return controllerProfiles; }
         }
 
-        public virtual Window OpenWindow(bool configuracion_Cambiar = false)
+        public virtual Window OpenWindow(bool createConfigurationOnStart = false)
         {
-            return new ConfigurationEditorWindowBase(configuracion_Cambiar);
+            return new ConfigurationEditorWindowBase(createConfigurationOnStart);
         }
 
         public virtual string ExecutablePath {
@@ -162,14 +162,14 @@ namespace App.Midi
                     }
                 }
                 // Runs after reading so stored values win and only absent keys get defaults.
-                ApplyDefaults2();
+                ApplyDefaults();
             }
         }
 
         /// <summary>
         /// Fills only keys that are absent; existing values, even empty ones, are kept.
         /// </summary>
-        public virtual void ApplyDefaults2()
+        public virtual void ApplyDefaults()
         {
             if (!values.ContainsKey(keys.WCFServices_ip))
             {
@@ -226,7 +226,7 @@ namespace App.Midi
             }
         }
 
-        public string StartupPath
+        public string Language
         {
             get
             {
@@ -409,7 +409,7 @@ namespace App.Midi
 
         /// <summary>
         /// Absent or empty values give DateTime.MinValue, so the empty default written by
-        /// ApplyDefaults2 reads as MinValue.
+        /// ApplyDefaults reads as MinValue.
         /// </summary>
         public DateTime GetDate(string Key)
         {

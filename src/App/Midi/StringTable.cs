@@ -17,7 +17,7 @@ internal class StringTable
             resourceName = System.Text.Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
 
             System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-            data = c8eb2354509e19e6b0561f017daf49f89.c06aa16cd6d22930fd7145ef178911308(97, stream);
+            data = TableResourceReader.ReadBytes(97, stream);
         }
     }
     internal static string Get(int offset)
@@ -62,11 +62,6 @@ internal class StringTable
     }
 
     internal static string GetString(int offset)
-    {
-        return Get(offset);
-    }
-
-    internal static string cdf4dd11e5e75ac22010e8ee4250f81d3(int offset)
     {
         return Get(offset);
     }

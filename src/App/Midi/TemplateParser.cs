@@ -347,7 +347,7 @@ namespace App.Midi
                 // When both sources exist, they are joined with a separator string rather than
                 // concatenated directly, so the last pair of one source and the first pair of the
                 // other stay separate.
-                combined = combined == null ? attribute : StringFormatter2.Concat(combined, StringTable.Get(58), attribute);
+                combined = combined == null ? attribute : string.Concat(combined, StringTable.Get(58), attribute);
             }
             if (combined == null)
             {
@@ -370,10 +370,10 @@ namespace App.Midi
                 }
                 // Keys are normalised and then formatted, so each comparison below matches against
                 // the formatted form of the key.
-                string key = NameFormatter.Format(TextNormalizer.Normalize(pair[ConstantTable.Get(84)]));
+                string key = TextNormalizer.Normalize(pair[ConstantTable.Get(84)]).ToLower();
                 // The value is normalised, decoded and formatted in that order. The readers
                 // compare characters exactly against this result.
-                string value = NameFormatter.Format(ElementParser.Identity(TextNormalizer.Normalize(pair[ConstantTable.Get(88)])));
+                string value = ElementParser.Identity(TextNormalizer.Normalize(pair[ConstantTable.Get(88)])).ToLower();
                 // Every reader for this pair shares one cursor into the value text and advances it
                 // as it consumes words.
                 int index = ConstantTable.Get(92);
@@ -581,7 +581,7 @@ namespace App.Midi
                     {
                         return StringTable.Get(1387);
                     }
-                    return StringConcatenator.Concat(number, suffix);
+                    return string.Concat(number, suffix);
                 }
             }
             return null;
@@ -635,7 +635,7 @@ namespace App.Midi
                         result = text.Substring(start, index - start);
                     }
                 }
-                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(NameFormatter.Format(text.Substring(index, ConstantTable.Get(492))), StringTable.Get(1390)))
+                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(text.Substring(index, ConstantTable.Get(492)).ToLower(), StringTable.Get(1390)))
                 {
                     // Skips to the closing character and past it. When there is no closing
                     // character, the cursor ends at the end of the text. Either way the result is
@@ -756,7 +756,7 @@ namespace App.Midi
         {
             for (int i = ConstantTable.Get(596); i < Flags.Length; i += ConstantTable.Get(600))
             {
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(StringTable.Get(1523), Flags[i]), StringTable.Get(1556));
+                SingletonHolder135.Set(settings, string.Concat(StringTable.Get(1523), Flags[i]), StringTable.Get(1556));
             }
             while (index < SingletonHolder02.GetLength(text))
             {
@@ -773,7 +773,7 @@ namespace App.Midi
                 {
                     break;
                 }
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(StringTable.Get(1523), flag), StringTable.Get(1576));
+                SingletonHolder135.Set(settings, string.Concat(StringTable.Get(1523), flag), StringTable.Get(1576));
             }
         }
 
@@ -816,23 +816,23 @@ namespace App.Midi
             string value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(604) != 0);
             if (value != null)
             {
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1585)), value);
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1594)), value);
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1609)), value);
-                SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1622)), value);
+                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1585)), value);
+                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1594)), value);
+                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1609)), value);
+                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
                 value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(608) != 0);
                 if (value != null)
                 {
-                    SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1609)), value);
-                    SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1622)), value);
+                    SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1609)), value);
+                    SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
                     value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(612) != 0);
                     if (value != null)
                     {
-                        SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1594)), value);
+                        SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1594)), value);
                         value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(616) != 0);
                         if (value != null)
                         {
-                            SingletonHolder135.Set(settings, StringConcatenator.Concat(key, StringTable.Get(1622)), value);
+                            SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
                         }
                     }
                 }

@@ -335,7 +335,7 @@ namespace App.Midi
 					enumerator = LocaleTable.Run(items);
 					try
 					{
-						while (EnumeratorAdvance.Invoke(ref enumerator))
+						while (enumerator.MoveNext())
 						{
 							WorkItem item = Mortar.Invoke(ref enumerator);
 							_queue.Add(item);
@@ -351,7 +351,7 @@ namespace App.Midi
 					enumerator = LocaleTable.Run(items);
 					try
 					{
-						while (EnumeratorAdvance.Invoke(ref enumerator))
+						while (enumerator.MoveNext())
 						{
 							WorkItem item = Mortar.Invoke(ref enumerator);
 							_queue.Add(item.WithTimeOffset(timeOffset));
@@ -428,7 +428,7 @@ namespace App.Midi
 							List<WorkItem>.Enumerator enumerator = LocaleTable.Run(_queue.TakeDue());
 							try
 							{
-								while (EnumeratorAdvance.Invoke(ref enumerator))
+								while (enumerator.MoveNext())
 								{
 									// Items run while the queue lock is held, so Enqueue calls
 									// from other threads block until the batch finishes.

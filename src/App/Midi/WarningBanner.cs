@@ -48,11 +48,11 @@ namespace App.Midi
         {
             // Texts are refilled whenever the label state changes, so a language switch shows
             // without reloading the control.
-            StateLabels.StateChanged += new NotifyHandler(this.OnSettingsChanged);
+            Translator.LanguageChanged += new LanguageChangedHandler(this.OnSettingsChanged);
             this.RefreshTexts();
         }
 
-        private void OnSettingsChanged(object sender, NotifyArgs e)
+        private void OnSettingsChanged(object sender, LanguageChangedEventArgs e)
         {
             this.RefreshTexts();
         }

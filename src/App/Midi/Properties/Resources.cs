@@ -3,7 +3,7 @@ namespace App.Midi.Properties {
     
     /// <summary>
     /// Named texts of the program: the licence window's texts, read through the properties
-    /// below, and the texts other windows look up by name through StateLabels.GetString. The
+    /// below, and the texts other windows look up by name through Translator.GetString. The
     /// resource name follows the file's folder under the project's root namespace.
     /// </summary>
     internal class Resources {

@@ -17,102 +17,13 @@ using Core.Modelo;
 
 namespace App.Midi
 {
-    // App2: entry point, splash screen and application run.
-
-    internal static class StartupInitializer
-    {
-        internal static void Run()
-        {
-            RuntimeHelpers.RunClassConstructor(typeof(StringTable).TypeHandle);
-        }
-    }
-
-    internal static class Organizer
-    {
-        internal static SplashScreen Call(string resourceName)
-        {
-            return new SplashScreen(resourceName);
-        }
-    }
-
-    internal static class StartupGuard
-    {
-        internal static void Invoke(SplashScreen splashScreen, bool autoClose)
-        {
-            splashScreen.Show(autoClose);
-        }
-    }
-
-    internal static class SingletonHolder126
-    {
-        internal static void Invoke(App2 app)
-        {
-            app.Run();
-        }
-    }
-
     // AppRuntime: text sources, model, single instance and the first window.
-
-    internal static class DictionaryFactory
-    {
-        internal static Dictionary<ReleaseChannel, TextBase> Invoke()
-        {
-            return new Dictionary<ReleaseChannel, TextBase>();
-        }
-
-        internal static Dictionary<string, string> Create()
-        {
-            return new Dictionary<string, string>();
-        }
-    }
-
-    internal static class SingletonHolder87
-    {
-        internal static void Execute(Dictionary<ReleaseChannel, TextBase> texts, ReleaseChannel language, TextBase table)
-        {
-            texts.Add(language, table);
-        }
-    }
 
     internal static class ValueHolder60
     {
         internal static bool Invoke(string value)
         {
             return string.IsNullOrEmpty(value);
-        }
-    }
-
-    internal static class CurrentCultureAccessor
-    {
-        internal static CultureInfo Invoke()
-        {
-            return CultureInfo.CurrentCulture;
-        }
-    }
-
-    internal static class SingletonHolder033
-    {
-        internal static string Execute(CultureInfo culture)
-        {
-            return culture.TwoLetterISOLanguageName;
-        }
-    }
-
-    internal static class NameFormatter
-    {
-        internal static string Execute(string value)
-        {
-            return value.ToLower();
-        }
-
-        internal static string Invoke(string value)
-        {
-            return value.ToLower();
-        }
-
-        internal static string Format(string value)
-        {
-            return value.ToLower();
         }
     }
 
@@ -132,99 +43,14 @@ namespace App.Midi
         }
     }
 
-    internal static class ValueHolder202
-    {
-        internal static List<Type> Invoke(Type[] types)
-        {
-            return new List<Type>(types);
-        }
-    }
-
-    internal static class ListAppender
-    {
-        internal static void Execute(List<Type> types, Type type)
-        {
-            types.Add(type);
-        }
-    }
-
-    internal static class SendLevel
-    {
-        internal static Type Invoke(RuntimeTypeHandle handle)
-        {
-            return Type.GetTypeFromHandle(handle);
-        }
-    }
-
-    internal static class SingletonHolder014
-    {
-        internal static Type[] Execute(List<Type> types)
-        {
-            return types.ToArray();
-        }
-    }
-
-    internal static class Fjord
-    {
-        internal static void Execute(Mutex mutex)
-        {
-            mutex.ReleaseMutex();
-        }
-    }
-
     internal static class SingletonHolder16
     {
-        internal static string Execute(Exception exception)
-        {
-            return exception.ToString();
-        }
 
         internal static string Call(object value)
         {
             return value.ToString();
         }
 
-        internal static string GetText(StringBuilder text)
-        {
-            return text.ToString();
-        }
-    }
-
-    internal static class MutexFactory
-    {
-        internal static Mutex Invoke(bool initiallyOwned, string name, ref bool createdNew)
-        {
-            return new Mutex(initiallyOwned, name, out createdNew);
-        }
-    }
-
-    internal static class SingletonHolder047
-    {
-        internal static MessageBoxResult Invoke(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult, MessageBoxOptions options)
-        {
-            return MessageBox.Show(messageBoxText, caption, button, icon, defaultResult, options);
-        }
-    }
-
-    internal static class ApplicationDispatcher
-    {
-        internal static Application Invoke()
-        {
-            return Application.Current;
-        }
-
-        internal static Application Call()
-        {
-            return Application.Current;
-        }
-    }
-
-    internal static class ShutdownInvoker
-    {
-        internal static void Execute(Application application)
-        {
-            application.Shutdown();
-        }
     }
 
     internal static class StaticHolder96
@@ -243,409 +69,7 @@ namespace App.Midi
         }
     }
 
-    // DefaultActions: settings, controller profiles, panel switches and legacy conversion.
-
-    internal static class SingletonHolder75
-    {
-        internal static void Invoke(bool visible)
-        {
-            MidiControlPanel.FadersMotorizadosVisible = visible;
-        }
-    }
-
-    internal static class Bridge
-    {
-        internal static void Invoke(bool visible)
-        {
-            MidiControlPanel.NumeroFadersVisible = visible;
-        }
-    }
-
-    internal static class SwitchHolder
-    {
-        internal static void Invoke(bool visible)
-        {
-            MidiControlPanel.EncodersVisible = visible;
-        }
-    }
-
-    internal static class PresetStore
-    {
-        internal static List<ControllerProfile> Create()
-        {
-            return new List<ControllerProfile>();
-        }
-    }
-
-    internal static class SettingsCollection
-    {
-        internal static void Add(List<ControllerProfile> profiles, ControllerProfile profile)
-        {
-            profiles.Add(profile);
-        }
-    }
-
-    internal static class DictionaryWriter
-    {
-        internal static void Set(Dictionary<string, string> dictionary, string key, string value)
-        {
-            dictionary[key] = value;
-        }
-    }
-
-    internal static class SingletonHolder06
-    {
-        internal static bool Invoke(Dictionary<string, string> dictionary, string key)
-        {
-            return dictionary.ContainsKey(key);
-        }
-    }
-
-    internal static class DictionaryReader
-    {
-        internal static string Invoke(Dictionary<string, string> dictionary, string key)
-        {
-            return dictionary[key];
-        }
-    }
-
-    internal static class ActionValuesReader
-    {
-        internal static Dictionary<string, Accion>.ValueCollection Invoke(Dictionary<string, Accion> actions)
-        {
-            return actions.Values;
-        }
-    }
-
-    internal static class ControllerWrapper
-    {
-        internal static string Invoke(SolvoTra.ModeloV1.Controladora controladora)
-        {
-            return controladora.Nombre;
-        }
-    }
-
-    internal static class SingletonHolder41
-    {
-        internal static bool Invoke(SolvoTra.ModeloV1.Controladora controladora)
-        {
-            return controladora.MackieControl;
-        }
-    }
-
-    internal static class ValueHolder96
-    {
-        internal static bool Invoke(SolvoTra.ModeloV1.Controladora controladora)
-        {
-            return controladora.UsarCanal;
-        }
-    }
-
-    internal static class ControlListReader
-    {
-        internal static List<SolvoTra.ModeloV1.Control> Invoke(SolvoTra.ModeloV1.Controladora controladora)
-        {
-            return controladora.Controles;
-        }
-    }
-
-    internal static class ValueHolder50
-    {
-        internal static void Invoke(Configuracion configuracion, string nombre)
-        {
-            configuracion.Nombre = nombre;
-        }
-    }
-
-    internal static class MidiVersionReader
-    {
-        internal static Guid Get()
-        {
-            return Guid.NewGuid();
-        }
-    }
-
-    internal static class PluginIdSetter
-    {
-        internal static void Invoke(ControladorMIDI controlador, string id)
-        {
-            controlador.Id = id;
-        }
-    }
-
-    internal static class DeviceNameReader
-    {
-        internal static string Invoke(ControladorMIDI controlador)
-        {
-            return controlador.Id;
-        }
-    }
-
-    internal static class ModelSetter
-    {
-        internal static void Invoke(ControladorMIDI controlador, ModelosControladoresMIDIEnum modelo)
-        {
-            controlador.Modelo = modelo;
-        }
-    }
-
-    internal static class ModelReader
-    {
-        internal static ModelosControladoresMIDIEnum Invoke(ControladorMIDI controlador)
-        {
-            return controlador.Modelo;
-        }
-    }
-
-    internal static class SerialFlagSetter
-    {
-        internal static void Invoke(ControladorMIDI controlador, bool ignorarCanal)
-        {
-            controlador.IgnorarCanal = ignorarCanal;
-        }
-    }
-
-    internal static class StaticHolder12
-    {
-        internal static bool Invoke(ControladorMIDI controlador)
-        {
-            return controlador.IgnorarCanal;
-        }
-    }
-
-    internal static class VersionInfo
-    {
-        internal static void Invoke(List<DispositivoEntrada> dispositivos, DispositivoEntrada dispositivo)
-        {
-            dispositivos.Add(dispositivo);
-        }
-    }
-
-    internal static class ControlMidiFactory
-    {
-        internal static ControlMIDI Create()
-        {
-            return new ControlMIDI();
-        }
-    }
-
-    internal static class ControlIdSetter
-    {
-        internal static void Invoke(ControlMIDI control, string idDispositivo)
-        {
-            control.IdDispositivo = idDispositivo;
-        }
-    }
-
-    internal static class StaticHolder01
-    {
-        internal static void Invoke(ControlMIDI control, TiposMensajesMIDIEnum tipo)
-        {
-            control.TipoMensajeMIDI = tipo;
-        }
-    }
-
-    internal static class PropertyReader
-    {
-        internal static TiposMensajesMIDIEnum Invoke(ControlMIDI control)
-        {
-            return control.TipoMensajeMIDI;
-        }
-    }
-
-    internal static class StaticHolder66
-    {
-        internal static void Invoke(ControlMIDI control, int? canal)
-        {
-            control.Canal = canal;
-        }
-    }
-
-    internal static class SecondValueSetter
-    {
-        internal static void Invoke(ControlMIDI control, int? direccion)
-        {
-            control.Direccion = direccion;
-        }
-    }
-
-    internal static class StaticHolder51
-    {
-        internal static void Invoke(ControlMIDI control, int? valorMin)
-        {
-            control.ValorMin = valorMin;
-        }
-    }
-
-    internal static class ExtraValueSetter
-    {
-        internal static void Invoke(ControlMIDI control, int? valorMax)
-        {
-            control.ValorMax = valorMax;
-        }
-    }
-
-    internal static class MessageTypeReader
-    {
-        internal static SolvoTra.ModeloV1.TiposMensajesMIDI? Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.TipoMensaje;
-        }
-    }
-
-    internal static class ControlNameAccessor
-    {
-        internal static string Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.Nombre;
-        }
-    }
-
-    internal static class ControlKeyReader
-    {
-        internal static string Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.Nombre;
-        }
-    }
-
-    internal static class ControlValueReader
-    {
-        internal static int Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.MessageAddress.Direccion.GetValueOrDefault();
-        }
-    }
-
-    internal static class SoundBank
-    {
-        internal static int Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.ValorMinimo;
-        }
-    }
-
-    internal static class ExtraValueReader
-    {
-        internal static int Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.ValorMaximo;
-        }
-    }
-
-    internal static class SingletonHolder098
-    {
-        internal static int? Invoke(SolvoTra.ModeloV1.Control control)
-        {
-            return control.Indice;
-        }
-    }
-
-    internal static class Inlet
-    {
-        internal static System.Windows.Input.Key Invoke(AccionShortcut accionShortcut)
-        {
-            return accionShortcut.Key;
-        }
-    }
-
-    internal static class Hasher
-    {
-        internal static bool Invoke(AccionShortcut accionShortcut)
-        {
-            return accionShortcut.Ctrl;
-        }
-    }
-
-    internal static class ActionShortcutAccessor3
-    {
-        internal static bool Invoke(AccionShortcut accionShortcut)
-        {
-            return accionShortcut.Alt;
-        }
-    }
-
-    internal static class ActionShortcutAccessor4
-    {
-        internal static bool Invoke(AccionShortcut accionShortcut)
-        {
-            return accionShortcut.Shift;
-        }
-    }
-
-    internal static class ControlShortcutAccessor1
-    {
-        internal static System.Windows.Input.Key Invoke(SolvoTra.ModeloV1.ControlShortcut controlShortcut)
-        {
-            return controlShortcut.Key;
-        }
-    }
-
-    internal static class Magnet
-    {
-        internal static bool Invoke(SolvoTra.ModeloV1.ControlShortcut controlShortcut)
-        {
-            return controlShortcut.Ctrl;
-        }
-    }
-
-    internal static class ControlShortcutAccessor3
-    {
-        internal static bool Invoke(SolvoTra.ModeloV1.ControlShortcut controlShortcut)
-        {
-            return controlShortcut.Alt;
-        }
-    }
-
-    internal static class SingletonHolder068
-    {
-        internal static bool Invoke(SolvoTra.ModeloV1.ControlShortcut controlShortcut)
-        {
-            return controlShortcut.Shift;
-        }
-    }
-
-    internal static class MappingFactory
-    {
-        internal static Mapeado Create(Accion accion, ControlMIDI control)
-        {
-            return new Mapeado(accion, control);
-        }
-    }
-
-    internal static class SingletonHolder31
-    {
-        internal static void Invoke(List<Mapeado> mapeados, Mapeado mapeado)
-        {
-            mapeados.Add(mapeado);
-        }
-    }
-
-    internal static class Mapper
-    {
-        internal static string Invoke(Assembly assembly)
-        {
-            return assembly.FullName;
-        }
-    }
-
-    internal static class ResolveNameReader
-    {
-        internal static string Invoke(ResolveEventArgs args)
-        {
-            return args.Name;
-        }
-    }
-
     // Text sources.
-
-    internal static class CatalogLoader
-    {
-        internal static void Load(TextBase catalog, Dictionary<int, string> table)
-        {
-            catalog.Textos = table;
-        }
-    }
 
     internal static class StringEquality
     {
@@ -664,10 +88,6 @@ namespace App.Midi
             return string.Concat(str0, str1, str2);
         }
 
-        internal static string Concat(string str0, string str1, string str2)
-        {
-            return string.Concat(str0, str1, str2);
-        }
     }
 
     internal static class StringConcatenator
@@ -677,15 +97,6 @@ namespace App.Midi
             return string.Concat(str0, str1);
         }
 
-        internal static string Concat(string str0, string str1)
-        {
-            return string.Concat(str0, str1);
-        }
-
-        internal static string caffc9a2e95538a67d93f711baeaee309(string str0, string str1)
-        {
-            return string.Concat(str0, str1);
-        }
     }
 
     internal static class ValueHolder127
@@ -767,10 +178,6 @@ namespace App.Midi
             return enumerator.MoveNext();
         }
 
-        internal static bool Invoke<T>(ref List<T>.Enumerator enumerator)
-        {
-            return enumerator.MoveNext();
-        }
     }
 
     internal static class ValueHolder49
@@ -791,10 +198,6 @@ namespace App.Midi
 
     internal static class StringArrayLengthAccessor
     {
-        internal static string Invoke(string value)
-        {
-            return value.Trim();
-        }
 
         internal static string Call(string value)
         {
@@ -980,14 +383,6 @@ namespace App.Midi
 
     // Windows: the consent window and the small dialogs.
 
-    internal static class SingletonHolder79
-    {
-        internal static void Invoke(ConsentWindow window)
-        {
-            window.InitializeComponent();
-        }
-    }
-
     internal static class StaticHolder68
     {
         internal static void Invoke(Window window, RoutedEventHandler handler)
@@ -1084,45 +479,4 @@ namespace App.Midi
         }
     }
 
-    internal static class ValueHolder8
-    {
-        internal static void Invoke(Window window)
-        {
-            window.Close();
-        }
-
-        internal static void Run(Window window)
-        {
-            window.Close();
-        }
-    }
-
-    internal static class SingletonHolder118
-    {
-        internal static Uri Invoke(string uriString, UriKind uriKind)
-        {
-            return new Uri(uriString, uriKind);
-        }
-    }
-
-    internal static class ComponentLoader
-    {
-        internal static void Invoke(object component, Uri resourceLocator)
-        {
-            Application.LoadComponent(component, resourceLocator);
-        }
-
-        internal static void Load(object component, Uri resourceLocator)
-        {
-            Application.LoadComponent(component, resourceLocator);
-        }
-    }
-
-    internal static class RoutedEventBinder
-    {
-        internal static void Call(Button button, RoutedEventHandler handler)
-        {
-            button.Click += handler;
-        }
-    }
 }

@@ -5,7 +5,7 @@ using System.Windows;
 namespace App.Midi
 {
     /// <summary>
-    /// Interaction logic for UpdateWindow.xaml
+    /// Interaction logic for LicenseWindow.xaml
     /// </summary>
     public partial class LicenseWindow : Window
     {

@@ -13,7 +13,7 @@ namespace App.Midi {
             /// ControllerName must be set before this is called.
             /// </summary>
             internal bool MatchesController(SolvoTra.ModeloV1.Controladora controladora) {
-                return StringCompare.Call(ControllerWrapper.Invoke(controladora), ControllerName);
+                return StringCompare.Call(controladora.Nombre, ControllerName);
             }
         }
         
@@ -29,7 +29,7 @@ namespace App.Midi {
             /// set before this is called.
             /// </summary>
             internal bool MatchesAction(Core.Modelo.Accion accion) {
-                return StringCompare.Call(ActionNameProvider.Call(ShortcutModifierProvider.Invoke(accion)), ControlNameAccessor.Invoke(Control));
+                return StringCompare.Call(ActionNameProvider.Call(ShortcutModifierProvider.Invoke(accion)), Control.Nombre);
             }
         }
         
@@ -43,10 +43,10 @@ namespace App.Midi {
             internal bool MatchesShortcut(Core.Modelo.AccionShortcut accionShortcut) {
                 // All four paired fields must be equal, each compared with ==, for a match; the
                 // first unequal pair stops the checks.
-                if (Inlet.Invoke(accionShortcut) == ControlShortcutAccessor1.Invoke(ControlShortcut)) {
-                    if (Hasher.Invoke(accionShortcut) == Magnet.Invoke(ControlShortcut)) {
-                        if (ActionShortcutAccessor3.Invoke(accionShortcut) == ControlShortcutAccessor3.Invoke(ControlShortcut)) {
-                            return ActionShortcutAccessor4.Invoke(accionShortcut) == SingletonHolder068.Invoke(ControlShortcut);
+                if (accionShortcut.Key == ControlShortcut.Key) {
+                    if (accionShortcut.Ctrl == ControlShortcut.Ctrl) {
+                        if (accionShortcut.Alt == ControlShortcut.Alt) {
+                            return accionShortcut.Shift == ControlShortcut.Shift;
                         }
                     }
                 }

@@ -14,9 +14,9 @@ namespace App.Midi
     private static readonly string nameNoteOff = Alias.cpTablero.noteOff;
     private static readonly string nameAftertouchcontrol = Alias.cpTablero.aftertouchcontrol;
     private static readonly string nameAftertouchnote = Alias.cpTablero.aftertouchnote;
-    private static readonly string nameSufijo1 = "_ON";
-    private static readonly string nameSufijo3 = "_OFF";
-    private static readonly string nameSufijo4 = "_AUTO";
+    private static readonly string nameSufijoOn = "_ON";
+    private static readonly string nameSufijoOff = "_OFF";
+    private static readonly string nameSufijoAuto = "_AUTO";
 
     private void BuildActionValues()
     {
@@ -29,61 +29,61 @@ namespace App.Midi
         // NoteOn_OFF share the noteOn format, and the NoteOff variants share the noteOff format.
         if (Accion.Comprueba(accion, Alias.cpTablero.pitchbend, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.pitchbend.ToString(),
+            Alias.cpMidiHost.pitchbend,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.control, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.control.ToString(),
+            Alias.cpMidiHost.control,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.noteOn, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOn.ToString(),
+            Alias.cpMidiHost.noteOn,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.noteOff, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOff.ToString(),
+            Alias.cpMidiHost.noteOff,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.aftertouchcontrol, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.aftertouchcontrol.ToString(),
+            Alias.cpMidiHost.aftertouchcontrol,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.aftertouchnote, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.aftertouchnote.ToString(),
+            Alias.cpMidiHost.aftertouchnote,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOn_ON, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOn.ToString(),
+            Alias.cpMidiHost.noteOn,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOn_OFF, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOn.ToString(),
+            Alias.cpMidiHost.noteOn,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOff_ON, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOff.ToString(),
+            Alias.cpMidiHost.noteOff,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.NoteOff_OFF, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.noteOff.ToString(),
+            Alias.cpMidiHost.noteOff,
             apuntadorMidiHost));
         else if (Accion.Comprueba(accion, Alias.cpTablero.Aftertouch_Nota_ON, out apuntadorMidiHost))
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, string.Format(
-            Alias.cpMidiHost.aftertouchnote.ToString(),
+            Alias.cpMidiHost.aftertouchnote,
             apuntadorMidiHost));
-        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.cambioDeSet.ToString())
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.cambioDeSet)
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.cambio_de_set");
-        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.Boton_ON.ToString())
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.Boton_ON)
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.boton");
-        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.BotonNotaON.ToString())
+        else if (accion.NombreGUI_CBBox_Actual == Alias.cpTablero.BotonNotaON)
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, $"{Alias.ct_prefijo_osc}.boton");
         else
         {
           // Fallback address: the prefix plus the URL-encoded message, less a trailing "_AUTO".
           // For example, "a_AUTOb_AUTO" becomes "a_AUTOb".
           string apuntador = string.Concat(Alias.ct_prefijo_osc, HttpUtility.UrlEncode(accion.NombreGUI_CBBox_Actual));
-          if (apuntador.EndsWith("_AUTO"))
-            apuntador = apuntador.Substring(0, apuntador.Length - "_AUTO".Length);
+          if (apuntador.EndsWith(nameSufijoAuto))
+            apuntador = apuntador.Substring(0, apuntador.Length - nameSufijoAuto.Length);
           ActionValues.Add(accion.NombreGUI_CBBox_Actual, apuntador);
         }
       }
@@ -112,28 +112,28 @@ namespace App.Midi
             // action was added to actions.
             control.Direccion = ActionValues[accion.NombreGUI_CBBox_Actual];
 
-            bool optional = false;
+            bool mapear = false;
             int value;
             // Only pitchbend and control actions get a mapping; every other action is skipped,
             // even though it has an address in ActionValues.
             if (Accion.Comprueba(accion, Alias.cpTablero.pitchbend, out value) || Accion.Comprueba(accion, Alias.cpTablero.control, out value))
-              optional = true;
+              mapear = true;
 
-            if (optional)
+            if (mapear)
             {
               // The range follows accion.Tipo, not the alias that matched. So a control alias
               // whose Tipo is PitchBend still gets the wide range.
               if (accion.Tipo == TipoAccion.PitchBend)
               {
-                control.ValorMinimo = 0;
+                control.ValorMinimo = System.CONSTANTE_MIDI.VALOR_MINIMO;
                 // 16383 is the largest 14-bit value (2^14 - 1). 127 below is the largest 7-bit
                 // value.
                 control.ValorMaximo = 16383;
               }
               else
               {
-                control.ValorMinimo = 0;
-                control.ValorMaximo = 127;
+                control.ValorMinimo = System.CONSTANTE_MIDI.VALOR_MINIMO;
+                control.ValorMaximo = System.CONSTANTE_MIDI.VALOR_MAXIMO;
               }
               Mapeado mapeado = new Mapeado(accion, control);
               servidorOSC.Mapeados.Add(mapeado);
@@ -218,9 +218,9 @@ namespace App.Midi
       var mensaje = accion.NombreGUI_CBBox_Actual;
       // Matches on suffixes, unlike the other classifiers, which test prefixes.
       return
-        mensaje.EndsWith(nameSufijo3) || 
-        mensaje.EndsWith(nameSufijo4) || 
-        mensaje.EndsWith(nameSufijo1);
+        mensaje.EndsWith(nameSufijoOff) || 
+        mensaje.EndsWith(nameSufijoAuto) || 
+        mensaje.EndsWith(nameSufijoOn);
     }
 
   }

@@ -72,15 +72,15 @@ namespace App.Midi
                 new Accion {NombreGUI_CBBox_Actual = "Right Panel - Show/Hide"},
             };
 
-            actions2.AddRange(misGlobal);
+            globalActions.AddRange(misGlobal);
 
-            // Tipo is forced to Global for every item in actions2, including any that were there
+            // Tipo is forced to Global for every item in globalActions, including any that were there
             // before misGlobal was appended.
-            foreach (Accion accionGlobal in actions2)
+            foreach (Accion accionGlobal in globalActions)
             {
                 accionGlobal.Tipo = TipoAccion.Global;
                 // Add throws on a duplicate key, unlike the indexer used in the later sections. So
-                // this loop fails if actions2 already held an entry whose name is in actions, or
+                // this loop fails if globalActions already held an entry whose name is in actions, or
                 // if this method runs a second time on the same store.
                 actions.Add(accionGlobal.NombreGUI_CBBox_Actual, accionGlobal);
             }
@@ -90,17 +90,17 @@ namespace App.Midi
             // likewise for commands and colour banks: 3 × 128 = 384 entries.
             for (int i = 1; i < 129; i++)
             {
-                Accion tempNCV = new Accion();
-                tempNCV.NombreGUI_CBBox_Actual = ("Play " + i);
-                tempNCV.Tipo = TipoAccion.MEV;
+                Accion tempPlay = new Accion();
+                tempPlay.NombreGUI_CBBox_Actual = ("Play " + i);
+                tempPlay.Tipo = TipoAccion.MEV;
                 // Indexer assignment replaces an existing entry of the same name rather than
                 // throwing.
-                actions[tempNCV.NombreGUI_CBBox_Actual] = tempNCV;
+                actions[tempPlay.NombreGUI_CBBox_Actual] = tempPlay;
 
-                Accion tempNCA = new Accion();
-                tempNCA.NombreGUI_CBBox_Actual = ("Change Commands " + i);
-                tempNCA.Tipo = TipoAccion.MEV;
-                actions[tempNCA.NombreGUI_CBBox_Actual] = tempNCA;
+                Accion tempCommands = new Accion();
+                tempCommands.NombreGUI_CBBox_Actual = ("Change Commands " + i);
+                tempCommands.Tipo = TipoAccion.MEV;
+                actions[tempCommands.NombreGUI_CBBox_Actual] = tempCommands;
 
                 Accion tempColorBank = new Accion();
                 tempColorBank.NombreGUI_CBBox_Actual = ("Change ColorBank " + i);
@@ -131,8 +131,8 @@ namespace App.Midi
             }
 
             // These entries get Pulso as their type, unlike the MEV groups above.
-            string[] pulsoracion = { "Color Remote Up/Down", "Set Color", "Show Pulse", "Pulse Downbeat", "Pulse Beat", "Pulse Subdivision", "Pulse Note", "Play back" };
-            foreach (string unaAccion in pulsoracion)
+            string[] infoPulso = { "Color Remote Up/Down", "Set Color", "Show Pulse", "Pulse Downbeat", "Pulse Beat", "Pulse Subdivision", "Pulse Note", "Play back" };
+            foreach (string unaAccion in infoPulso)
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;
@@ -142,11 +142,11 @@ namespace App.Midi
 
             // The sets go in steps of ten up to "Set 241-250", and the last is "Set 251-256", six
             // wide. With Undo, Redo and History that makes 29 names.
-            string[] Shortcut = { "Undo", "Redo", "History", "Set 1-10", "Set 11-20", "Set 21-30", "Set 31-40" , "Set 41-50" , "Set 51-60" , "Set 61-70"
+            string[] infoShortcut = { "Undo", "Redo", "History", "Set 1-10", "Set 11-20", "Set 21-30", "Set 31-40" , "Set 41-50" , "Set 51-60" , "Set 61-70"
                 , "Set 71-80" , "Set 81-90" , "Set 91-100" , "Set 101-110" , "Set 111-120" , "Set 121-130" , "Set 131-140" , "Set 141-150" , "Set 151-160" , "Set 161-170"
                 , "Set 171-180" , "Set 181-190" , "Set 191-200" , "Set 201-210" , "Set 211-220" , "Set 221-230" , "Set 231-240" , "Set 241-250" , "Set 251-256" };
 
-            foreach (string unaAccion in Shortcut)
+            foreach (string unaAccion in infoShortcut)
             {
                 Accion accion = new Accion();
                 accion.NombreGUI_CBBox_Actual = unaAccion;

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 
+using System.Collections.Generic;
 namespace App.Midi
 {
     using Core;
@@ -18,8 +19,8 @@ namespace App.Midi
         public override void Initialize()
         {
             // Assigned before any profile is built, because every Add below targets this
-            // collection and would otherwise go into whatever commandItems held before.
-            commandItems = PresetStore.Create();
+            // collection and would otherwise go into whatever controllerProfiles held before.
+            controllerProfiles = new List<ControllerProfile>();
             ControllerProfile profile = new ControllerProfile();
             // A new instance per profile is required; reusing one object would add the same
             // reference several times and later assignments would overwrite earlier entries.
@@ -40,7 +41,7 @@ namespace App.Midi
             // Only the first profile sets soft takeover; the others keep the ControllerProfile
             // default for that flag.
             profile.IsSoftTakeover = ConstantTable.GetInt(5652) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5656);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5660);
@@ -52,7 +53,7 @@ namespace App.Midi
             profile.FadersMotorizadosEditable = ConstantTable.GetInt(5684) != 0;
             // Unlike the first profile, IsSoftTakeover is not assigned here, so it keeps the
             // default.
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5688);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5692);
@@ -65,7 +66,7 @@ namespace App.Midi
             profile.HasKorgModoNativo = ConstantTable.GetInt(5708) != 0;
             // HasKorgModoNativo and KorgModoNativo are set only on this profile and the next one.
             profile.KorgModoNativo = ConstantTable.GetInt(5712) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5716);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5720);
@@ -75,7 +76,7 @@ namespace App.Midi
             profile.FadersMotorizados = ConstantTable.GetInt(5732) != 0;
             profile.HasKorgModoNativo = ConstantTable.GetInt(5736) != 0;
             profile.KorgModoNativo = ConstantTable.GetInt(5740) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5744);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5748);
@@ -84,7 +85,7 @@ namespace App.Midi
             profile.Encoders = ConstantTable.GetInt(5756) != 0;
             profile.FadersMotorizados = ConstantTable.GetInt(5760) != 0;
             // The last four profiles set only the Encoders and FadersMotorizados defaults among the flags.
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5764);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5768);
@@ -92,7 +93,7 @@ namespace App.Midi
             profile.NumeroFaders = new System.Nullable<System.Int32>(ConstantTable.GetInt(5772));
             profile.Encoders = ConstantTable.GetInt(5776) != 0;
             profile.FadersMotorizados = ConstantTable.GetInt(5780) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5784);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5788);
@@ -100,7 +101,7 @@ namespace App.Midi
             profile.NumeroFaders = new System.Nullable<System.Int32>(ConstantTable.GetInt(5792));
             profile.Encoders = ConstantTable.GetInt(5796) != 0;
             profile.FadersMotorizados = ConstantTable.GetInt(5800) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5804);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5808);
@@ -108,7 +109,7 @@ namespace App.Midi
             profile.NumeroFaders = new System.Nullable<System.Int32>(ConstantTable.GetInt(5812));
             profile.Encoders = ConstantTable.GetInt(5816) != 0;
             profile.FadersMotorizados = ConstantTable.GetInt(5820) != 0;
-            SettingsCollection.Add(commandItems, profile);
+            controllerProfiles.Add(profile);
         }
     }
 }

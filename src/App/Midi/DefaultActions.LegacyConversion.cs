@@ -63,115 +63,115 @@ namespace App.Midi
             Configuracion c = null;
             // DicSinAlty maps a control key to a format string. The control's index is shifted by
             // a table constant before formatting.
-            Dictionary<string, string> DicSinAlty = DictionaryFactory.Create();
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18570), StringTable.Get(14848));
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18583), StringTable.Get(16159));
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18594), StringTable.Get(16196));
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18615), StringTable.Get(16241));
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18638), StringTable.Get(14867));
-            DictionaryWriter.Set(DicSinAlty, StringTable.Get(18647), StringTable.Get(14884));
+            Dictionary<string, string> DicSinAlty = new Dictionary<string, string>();
+            DicSinAlty[StringTable.Get(18570)] = StringTable.Get(14848);
+            DicSinAlty[StringTable.Get(18583)] = StringTable.Get(16159);
+            DicSinAlty[StringTable.Get(18594)] = StringTable.Get(16196);
+            DicSinAlty[StringTable.Get(18615)] = StringTable.Get(16241);
+            DicSinAlty[StringTable.Get(18638)] = StringTable.Get(14867);
+            DicSinAlty[StringTable.Get(18647)] = StringTable.Get(14884);
             // DicAlty maps a control key to a format string that takes the control's index
             // unshifted.
-            Dictionary<string, string> DicAlty = DictionaryFactory.Create();
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18658), StringTable.Get(16398));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18677), StringTable.Get(16425));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18696), StringTable.Get(16452));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18709), StringTable.Get(16473));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18722), StringTable.Get(16494));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18733), StringTable.Get(16513));
-            DictionaryWriter.Set(DicAlty, StringTable.Get(18746), StringTable.Get(16534));
+            Dictionary<string, string> DicAlty = new Dictionary<string, string>();
+            DicAlty[StringTable.Get(18658)] = StringTable.Get(16398);
+            DicAlty[StringTable.Get(18677)] = StringTable.Get(16425);
+            DicAlty[StringTable.Get(18696)] = StringTable.Get(16452);
+            DicAlty[StringTable.Get(18709)] = StringTable.Get(16473);
+            DicAlty[StringTable.Get(18722)] = StringTable.Get(16494);
+            DicAlty[StringTable.Get(18733)] = StringTable.Get(16513);
+            DicAlty[StringTable.Get(18746)] = StringTable.Get(16534);
             // DicAltyGeneral maps a control key to one fixed action key with no index.
-            Dictionary<string, string> DicAltyGeneral = DictionaryFactory.Create();
-            DictionaryWriter.Set(DicAltyGeneral, StringTable.Get(18761), StringTable.Get(16334));
+            Dictionary<string, string> DicAltyGeneral = new Dictionary<string, string>();
+            DicAltyGeneral[StringTable.Get(18761)] = StringTable.Get(16334);
             // Only the first controller whose name matches is converted. Any later duplicates are
             // ignored.
-            Controladora controldelecturaconfig = ((IEnumerable<Controladora>)ControllerConfig.Current.Items).Where(filtro.MatchesController).FirstOrDefault();
+            Controladora controldelecturaconfig = ControllerConfig.Current.Items.Where(filtro.MatchesController).FirstOrDefault();
             if (null != controldelecturaconfig)
             {
                 c = GetConfiguration();
-                ValueHolder50.Invoke(c, ControllerWrapper.Invoke(controldelecturaconfig));
+                c.Nombre = controldelecturaconfig.Nombre;
                 MidiControllerT1 Registro = new MidiControllerT1();
-                ValueHolder982.Invoke(Registro, ControllerWrapper.Invoke(controldelecturaconfig));
-                PluginIdSetter.Invoke(Registro, MidiVersionReader.Get().ToString());
+                ValueHolder982.Invoke(Registro, controldelecturaconfig.Nombre);
+                Registro.Id = Guid.NewGuid().ToString();
                 // The model is chosen from the stored controller. The serial flag is written only
                 // in the else branch, so in the other branch it keeps whatever the new record
                 // starts with.
-                if (SingletonHolder41.Invoke(controldelecturaconfig))
+                if (controldelecturaconfig.MackieControl)
                 {
-                    ModelSetter.Invoke(Registro, (ModelosControladoresMIDIEnum)ConstantTable.Get(6588));
+                    Registro.Modelo = (ModelosControladoresMIDIEnum)ConstantTable.Get(6588);
                 }
                 else
                 {
-                    ModelSetter.Invoke(Registro, (ModelosControladoresMIDIEnum)ConstantTable.Get(6592));
-                    SerialFlagSetter.Invoke(Registro, (ValueHolder96.Invoke(controldelecturaconfig) ? 1 : 0) == ConstantTable.Get(6596));
+                    Registro.Modelo = (ModelosControladoresMIDIEnum)ConstantTable.Get(6592);
+                    Registro.IgnorarCanal = (controldelecturaconfig.UsarCanal ? 1 : 0) == ConstantTable.Get(6596);
                 }
-                VersionInfo.Invoke(DeviceInputSource.Invoke(c), Registro);
-                foreach (SolvoTra.ModeloV1.Control ControlconMapeo in ControlListReader.Invoke(controldelecturaconfig))
+                DeviceInputSource.Invoke(c).Add(Registro);
+                foreach (SolvoTra.ModeloV1.Control ControlconMapeo in controldelecturaconfig.Controles)
                 {
-                    ControlActionFilter controlaanadir = new ControlActionFilter();
-                    controlaanadir.Control = ControlconMapeo;
+                    ControlActionFilter filtroaccion = new ControlActionFilter();
+                    filtroaccion.Control = ControlconMapeo;
                     ShortcutFilter filtroshortcut = new ShortcutFilter();
-                    ControlMIDI controlclase = ControlMidiFactory.Create();
-                    ControlIdSetter.Invoke(controlclase, DeviceNameReader.Invoke(Registro));
-                    StaticHolder01.Invoke(controlclase, (TiposMensajesMIDIEnum)MessageTypeReader.Invoke(controlaanadir.Control));
+                    ControlMIDI controlclase = new ControlMIDI();
+                    controlclase.IdDispositivo = Registro.Id;
+                    controlclase.TipoMensajeMIDI = (TiposMensajesMIDIEnum)filtroaccion.Control.TipoMensaje;
                     // When the model is zero or the flag is false, the stored value is split. The
                     // quotient goes to the first field and the remainder goes to the second field.
                     // The remainder is skipped for one message type. Otherwise the whole value
                     // goes into the second field and the first field is not set.
-                    if ((int)ModelReader.Invoke(Registro) == 0 || !StaticHolder12.Invoke(Registro))
+                    if (Registro.Modelo == ModelosControladoresMIDIEnum.MackieControlGenerico || !Registro.IgnorarCanal)
                     {
-                        StaticHolder66.Invoke(controlclase, new int?(ControlValueReader.Invoke(controlaanadir.Control) / ConstantTable.Get(6600)));
-                        if ((int)PropertyReader.Invoke(controlclase) != ConstantTable.Get(6604))
+                        controlclase.Canal = new int?(filtroaccion.Control.MessageAddress.Direccion.GetValueOrDefault() / ConstantTable.Get(6600));
+                        if ((int)controlclase.TipoMensajeMIDI != ConstantTable.Get(6604))
                         {
-                            SecondValueSetter.Invoke(controlclase, new int?(ControlValueReader.Invoke(controlaanadir.Control) % ConstantTable.Get(6608)));
+                            controlclase.Direccion = new int?(filtroaccion.Control.MessageAddress.Direccion.GetValueOrDefault() % ConstantTable.Get(6608));
                         }
                     }
                     else
                     {
-                        SecondValueSetter.Invoke(controlclase, new int?(ControlValueReader.Invoke(controlaanadir.Control)));
+                        controlclase.Direccion = new int?(filtroaccion.Control.MessageAddress.Direccion.GetValueOrDefault());
                     }
-                    StaticHolder51.Invoke(controlclase, new int?(SoundBank.Invoke(controlaanadir.Control)));
-                    ExtraValueSetter.Invoke(controlclase, new int?(ExtraValueReader.Invoke(controlaanadir.Control)));
-                    Accion miaccionshortcut = null;
+                    controlclase.ValorMin = new int?(filtroaccion.Control.ValorMinimo);
+                    controlclase.ValorMax = new int?(filtroaccion.Control.ValorMaximo);
+                    Accion miaccion = null;
                     // The assignment inside the condition also primes filtroshortcut. It runs only
                     // for shortcut controls, so for other controls the filter is never used.
-                    if ((filtroshortcut.ControlShortcut = controlaanadir.Control as ControlShortcut) != null)
+                    if ((filtroshortcut.ControlShortcut = filtroaccion.Control as ControlShortcut) != null)
                     {
-                        miaccionshortcut = shortcuts.Cast<AccionShortcut>().Where(filtroshortcut.MatchesShortcut).FirstOrDefault();
+                        miaccion = shortcuts.Where(filtroshortcut.MatchesShortcut).FirstOrDefault();
                     }
                     // Lookup order matters: an explicit shortcut match wins, then the three key
                     // dictionaries in turn, then a generic match over all actions. Reordering
                     // these changes which action a control is bound to.
-                    if (miaccionshortcut == null)
+                    if (miaccion == null)
                     {
-                        if (SingletonHolder06.Invoke(DicSinAlty, ControlKeyReader.Invoke(controlaanadir.Control)))
+                        if (DicSinAlty.ContainsKey(filtroaccion.Control.Nombre))
                         {
                             Dictionary<string, Accion> acciones = actions;
-                            string prefijo = DictionaryReader.Invoke(DicSinAlty, ControlKeyReader.Invoke(controlaanadir.Control));
+                            string prefijo = DicSinAlty[filtroaccion.Control.Nombre];
                             // If SingletonHolder098 returns null, sufijo is null, and the
                             // formatted key carries no index.
-                            int? sufijo = SingletonHolder098.Invoke(controlaanadir.Control) + ConstantTable.Get(6612);
-                            miaccionshortcut = Krypton.Invoke(acciones, StringFormatter.Format(prefijo, (object)sufijo));
+                            int? sufijo = filtroaccion.Control.Indice + ConstantTable.Get(6612);
+                            miaccion = Krypton.Invoke(acciones, StringFormatter.Format(prefijo, sufijo));
                         }
-                        else if (SingletonHolder06.Invoke(DicAlty, ControlKeyReader.Invoke(controlaanadir.Control)))
+                        else if (DicAlty.ContainsKey(filtroaccion.Control.Nombre))
                         {
-                            miaccionshortcut = Krypton.Invoke(actions, StringFormatter.Format(DictionaryReader.Invoke(DicAlty, ControlKeyReader.Invoke(controlaanadir.Control)), (object)SingletonHolder098.Invoke(controlaanadir.Control)));
+                            miaccion = Krypton.Invoke(actions, StringFormatter.Format(DicAlty[filtroaccion.Control.Nombre], filtroaccion.Control.Indice));
                         }
-                        else if (SingletonHolder06.Invoke(DicAltyGeneral, ControlKeyReader.Invoke(controlaanadir.Control)))
+                        else if (DicAltyGeneral.ContainsKey(filtroaccion.Control.Nombre))
                         {
-                            miaccionshortcut = Krypton.Invoke(actions, DictionaryReader.Invoke(DicAltyGeneral, ControlKeyReader.Invoke(controlaanadir.Control)));
+                            miaccion = Krypton.Invoke(actions, DicAltyGeneral[filtroaccion.Control.Nombre]);
                         }
                     }
-                    if (miaccionshortcut == null)
+                    if (miaccion == null)
                     {
-                        miaccionshortcut = ActionValuesReader.Invoke(actions).Cast<Accion>().Where(controlaanadir.MatchesAction).FirstOrDefault();
+                        miaccion = actions.Values.Where(filtroaccion.MatchesAction).FirstOrDefault();
                     }
                     // A control with no matching action is left out of the configuration rather
                     // than mapped to nothing.
-                    if (miaccionshortcut != null)
+                    if (miaccion != null)
                     {
-                        Mapeado newmapeo = MappingFactory.Create(miaccionshortcut, controlclase);
-                        SingletonHolder31.Invoke(ValueHolder146.Invoke(Registro), newmapeo);
+                        Mapeado newmapeo = new Mapeado(miaccion, controlclase);
+                        ValueHolder146.Invoke(Registro).Add(newmapeo);
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace App.Midi
         /// leave the others closed. ok starts from a table value and is only ever reassigned on
         /// failure, never reset.
         /// </summary>
-        public static bool EnableInactiveControls()
+        public static bool OpenMidiPorts()
         {
             bool ok = ConstantTable.Get(6616) != 0;
             // Input ports are processed before output ports. The IsOpen check keeps an already open
@@ -204,9 +204,9 @@ namespace App.Midi
                     }
                 }
             }
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.OutputDevices)
+            foreach (MidiDeviceEntry salidait in MidiDeviceEntry.OutputDevices)
             {
-                MidiOutputPort manejador = entradait.Device as MidiOutputPort;
+                MidiOutputPort manejador = salidait.Device as MidiOutputPort;
                 if (manejador != null)
                 {
                     try
@@ -224,10 +224,10 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// This mirrors EnableInactiveControls: every entry is attempted, failures only change ok,
+        /// This mirrors OpenMidiPorts: every entry is attempted, failures only change ok,
         /// and only open ports are closed.
         /// </summary>
-        public static bool DisableActiveControls()
+        public static bool CloseMidiPorts()
         {
             bool ok = ConstantTable.Get(6628) != 0;
             foreach (MidiDeviceEntry entradait in MidiDeviceEntry.InputDevices)
@@ -246,9 +246,9 @@ namespace App.Midi
                     }
                 }
             }
-            foreach (MidiDeviceEntry entradait in MidiDeviceEntry.OutputDevices)
+            foreach (MidiDeviceEntry salidait in MidiDeviceEntry.OutputDevices)
             {
-                MidiOutputPort manejador = entradait.Device as MidiOutputPort;
+                MidiOutputPort manejador = salidait.Device as MidiOutputPort;
                 if (manejador != null)
                 {
                     try
@@ -277,9 +277,9 @@ namespace App.Midi
             /// Args must be assigned before this method is used as a predicate. The method compares
             /// the assembly's mapped name with the requested name.
             /// </summary>
-            internal bool MatchesAssembly(Assembly DominosLibreriasit)
+            internal bool MatchesAssembly(Assembly assembly)
             {
-                return StringCompare.Equal(Mapper.Invoke(DominosLibreriasit), ResolveNameReader.Invoke(Args));
+                return StringCompare.Equal(assembly.FullName, Args.Name);
             }
         }
 

@@ -5,7 +5,7 @@ namespace App.Midi
     /// Portuguese and Beta is English, so the label written for a toggle reads back as the same
     /// language.
     /// </summary>
-    internal enum ReleaseChannel : int
+    internal enum InterfaceLanguage : int
     {
         Portuguese = 0,
         English = 1,
