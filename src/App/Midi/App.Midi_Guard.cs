@@ -20,7 +20,7 @@ namespace App.Midi
                 || ( (value is string) && (String.Empty == (string)value )  )
                 )
             {
-                throw SingletonHolder015.Invoke();
+                throw new ArgumentException();
             }
         }
 
@@ -35,7 +35,7 @@ namespace App.Midi
         public static void ThrowIfFalse(string name, bool condition)
         {
             if( ! condition )
-                throw ValueHolder662.Invoke(StringTable.Get(87737), name);            
+                throw new ArgumentException(StringTable.Get(87737), name);            
         }
 
         public static void ThrowIfTrue(bool condition)
@@ -46,7 +46,7 @@ namespace App.Midi
         public static void ThrowIfTrue(string name, bool condition)
         {
             if (condition)
-                throw ValueHolder662.Invoke(StringTable.Get(87768), name);
+                throw new ArgumentException(StringTable.Get(87768), name);
         }
 
     }

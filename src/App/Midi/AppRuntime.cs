@@ -89,7 +89,7 @@ namespace App.Midi {
             if (string.IsNullOrEmpty(language)) {
                 // The current culture's name is compared with one language string. On a match that
                 // language is kept, otherwise the other one is used.
-                language = StringCompare.Invoke(CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToLower(), StringTable.GetString(39275)) ? StringTable.GetString(39275) : StringTable.GetString(39280);
+                language = (CultureInfo.CurrentCulture.TwoLetterISOLanguageName.ToLower() == StringTable.GetString(39275)) ? StringTable.GetString(39275) : StringTable.GetString(39280);
                 // The chosen language is saved, so the next start reuses it instead of detecting
                 // it again.
                 settings.Language = language;
@@ -122,10 +122,10 @@ namespace App.Midi {
             _mutex = new Mutex(ConstantTable.GetValue(10308) != 0, _settings.AppName, out createdNew);
             // createdNew is false when another running copy already owns the named mutex.
             if (!createdNew) {
-                string message = StringFormatter.Invoke(StringTable.GetString(39285), Settings.DisplayName);
+                string message = string.Format(StringTable.GetString(39285), Settings.DisplayName);
                 // The message text is picked to match the stored language.
-                if (StringCompare.Invoke(Settings.Language, StringTable.GetString(39280))) {
-                    message = StringFormatter.Invoke(StringTable.GetString(39336), Settings.DisplayName);
+                if (Settings.Language == StringTable.GetString(39280)) {
+                    message = string.Format(StringTable.GetString(39336), Settings.DisplayName);
                 }
                 MessageBox.Show(message, MessageDisplayer.Title, (System.Windows.MessageBoxButton)ConstantTable.GetValue(10312), (System.Windows.MessageBoxImage)ConstantTable.GetValue(10316), (System.Windows.MessageBoxResult)ConstantTable.GetValue(10320), (System.Windows.MessageBoxOptions)ConstantTable.GetValue(10324));
                 // Shutdown failures are ignored so the caller still gets the result below.

@@ -29,240 +29,240 @@ namespace App.Midi
             // modifier flags and key, then add it to the table with its description text. A new
             // control per entry is required because the table keeps each control as a key; reusing
             // one would mutate keys already stored.
-            var keys = SingletonHolder08.caffc9a2e95538a67d93f711baeaee309();
+            var keys = new Dictionary<ControlTeclado, string>();
 
             // The first six entries set their modifier through SingletonHolder034, and later
             // entries through SingletonHolder70, so two groups of combinations differ in which
             // modifier flag they carry.
-            ControlTeclado control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9284) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9288));
+            ControlTeclado control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9284) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9288);
             // If two entries describe the same combination, the behaviour depends on how
             // StaticHolder90 adds to the dictionary; keep every combination in this list unique.
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37118));
+            keys.Add(control, StringTable.Get(37118));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9292) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9296));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37153));
+            control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9292) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9296);
+            keys.Add(control, StringTable.Get(37153));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9300) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9304));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37190));
+            control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9300) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9304);
+            keys.Add(control, StringTable.Get(37190));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9308) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9312));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37229));
+            control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9308) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9312);
+            keys.Add(control, StringTable.Get(37229));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9316) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9320));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37278));
+            control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9316) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9320);
+            keys.Add(control, StringTable.Get(37278));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder034.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9324) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9328));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37305));
+            control = new ControlTeclado();
+            control.Shift = ConstantTable.Get(9324) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9328);
+            keys.Add(control, StringTable.Get(37305));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9332) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9336));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37332));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9332) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9336);
+            keys.Add(control, StringTable.Get(37332));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9340) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9344));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37359));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9340) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9344);
+            keys.Add(control, StringTable.Get(37359));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9348) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9352));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37398));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9348) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9352);
+            keys.Add(control, StringTable.Get(37398));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9356) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9360));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37459));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9356) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9360);
+            keys.Add(control, StringTable.Get(37459));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9364) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9368));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37488));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9364) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9368);
+            keys.Add(control, StringTable.Get(37488));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9372) != 0);
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9372) != 0;
             // This entry, and the others that call AltModifierSetter, carry a second modifier on
             // top of the first, making a three-part combination distinct from the same key with
             // one modifier.
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9376) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9380));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37515));
+            control.Alt = ConstantTable.Get(9376) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9380);
+            keys.Add(control, StringTable.Get(37515));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9384) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9388) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9392));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37562));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9384) != 0;
+            control.Alt = ConstantTable.Get(9388) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9392);
+            keys.Add(control, StringTable.Get(37562));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9396) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9400));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37613));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9396) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9400);
+            keys.Add(control, StringTable.Get(37613));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9404) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9408));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37658));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9404) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9408);
+            keys.Add(control, StringTable.Get(37658));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9412) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9416));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37679));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9412) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9416);
+            keys.Add(control, StringTable.Get(37679));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9420) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9424) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9428));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37708));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9420) != 0;
+            control.Alt = ConstantTable.Get(9424) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9428);
+            keys.Add(control, StringTable.Get(37708));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9432) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9436));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37745));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9432) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9436);
+            keys.Add(control, StringTable.Get(37745));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9440) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9444));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37780));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9440) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9444);
+            keys.Add(control, StringTable.Get(37780));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9448) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9452));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37815));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9448) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9452);
+            keys.Add(control, StringTable.Get(37815));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9456) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9460));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37850));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9456) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9460);
+            keys.Add(control, StringTable.Get(37850));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9464) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9468));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37885));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9464) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9468);
+            keys.Add(control, StringTable.Get(37885));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9472) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9476));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37920));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9472) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9476);
+            keys.Add(control, StringTable.Get(37920));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9480) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9484));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37955));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9480) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9484);
+            keys.Add(control, StringTable.Get(37955));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9488) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9492) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9496));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(37990));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9488) != 0;
+            control.Alt = ConstantTable.Get(9492) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9496);
+            keys.Add(control, StringTable.Get(37990));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9500) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9504) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9508));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38033));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9500) != 0;
+            control.Alt = ConstantTable.Get(9504) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9508);
+            keys.Add(control, StringTable.Get(38033));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9512) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9516) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9520));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38072));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9512) != 0;
+            control.Alt = ConstantTable.Get(9516) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9520);
+            keys.Add(control, StringTable.Get(38072));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9524) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9528) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9532));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38107));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9524) != 0;
+            control.Alt = ConstantTable.Get(9528) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9532);
+            keys.Add(control, StringTable.Get(38107));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9536) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9540));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38142));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9536) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9540);
+            keys.Add(control, StringTable.Get(38142));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9544) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9548));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38163));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9544) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9548);
+            keys.Add(control, StringTable.Get(38163));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9552) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9556));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38188));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9552) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9556);
+            keys.Add(control, StringTable.Get(38188));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9560) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9564) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9568));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38215));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9560) != 0;
+            control.Alt = ConstantTable.Get(9564) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9568);
+            keys.Add(control, StringTable.Get(38215));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9572) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9576));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38254));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9572) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9576);
+            keys.Add(control, StringTable.Get(38254));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9580) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9584));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38277));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9580) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9584);
+            keys.Add(control, StringTable.Get(38277));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9588) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9592));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38332));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9588) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9592);
+            keys.Add(control, StringTable.Get(38332));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9596) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9600));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38355));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9596) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9600);
+            keys.Add(control, StringTable.Get(38355));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9604) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9608));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38374));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9604) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9608);
+            keys.Add(control, StringTable.Get(38374));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9612) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9616) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9620));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38393));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9612) != 0;
+            control.Alt = ConstantTable.Get(9616) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9620);
+            keys.Add(control, StringTable.Get(38393));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9624) != 0);
-            AltModifierSetter.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9628) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9632));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38452));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9624) != 0;
+            control.Alt = ConstantTable.Get(9628) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9632);
+            keys.Add(control, StringTable.Get(38452));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9636) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9640));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38497));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9636) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9640);
+            keys.Add(control, StringTable.Get(38497));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9644) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9648));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38542));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9644) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9648);
+            keys.Add(control, StringTable.Get(38542));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9652) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9656));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38579));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9652) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9656);
+            keys.Add(control, StringTable.Get(38579));
 
-            control = TimerHandle.caffc9a2e95538a67d93f711baeaee309();
-            SingletonHolder70.c6ba73b0d804f6cfc44e43605196f7b7c(control, ConstantTable.Get(9660) != 0);
-            KeySetter2.c6ba73b0d804f6cfc44e43605196f7b7c(control, (Key)ConstantTable.Get(9664));
-            StaticHolder90.c6ba73b0d804f6cfc44e43605196f7b7c(keys, control, StringTable.Get(38598));
+            control = new ControlTeclado();
+            control.Control = ConstantTable.Get(9660) != 0;
+            control.Tecla = (Key)ConstantTable.Get(9664);
+            keys.Add(control, StringTable.Get(38598));
 
             // The field is assigned only after every entry has been added, so readers see either
             // no table or the complete one.
@@ -299,20 +299,18 @@ namespace App.Midi
             var needsKeyMapping = (byte)ConstantTable.Get(9240) != 0;
             // First pass: look for any device whose mappings match the action tested by
             // ActionMatch.
-            var devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
-                DeviceInputSource.caffc9a2e95538a67d93f711baeaee309(this));
+            var devices = this.DispositivosEntrada.GetEnumerator();
             try
             {
-                while (Journal.caffc9a2e95538a67d93f711baeaee309(ref devices))
+                while (devices.MoveNext())
                 {
                     // A fresh ActionMatch per device keeps the out Index written by MatchesAction
                     // from carrying over between devices.
-                    var device = StaticHolder25.caffc9a2e95538a67d93f711baeaee309(ref devices);
+                    var device = devices.Current;
                     var match = new ActionMatch();
                     // The count of matching mappings is compared against a threshold; once one
                     // device exceeds it, scanning stops since the answer cannot change.
-                    if (SingletonHolder076.c6ba73b0d804f6cfc44e43605196f7b7c(
-                            ValueHolder146.c6ba73b0d804f6cfc44e43605196f7b7c(device).Where(match.MatchesAction).ToList()) >
+                    if (device.Mapeados.Where(match.MatchesAction).ToList().Count >
                         ConstantTable.Get(9244))
 
                     {
@@ -333,17 +331,15 @@ namespace App.Midi
             {
                 var found = (byte)ConstantTable.Get(9252) != 0;
                 // A new enumerator is taken because the first one has been consumed and disposed.
-                devices = DeviceEnumeratorGetter.c6ba73b0d804f6cfc44e43605196f7b7c(
-                    DeviceInputSource.caffc9a2e95538a67d93f711baeaee309(this));
+                devices = this.DispositivosEntrada.GetEnumerator();
                 try
                 {
-                    while (Journal.caffc9a2e95538a67d93f711baeaee309(ref devices))
+                    while (devices.MoveNext())
                     {
                         // Finds the first mapping that IsKeyAllowed accepts; one such mapping on
                         // any device is enough to satisfy the requirement.
                         if (
-                            ValueHolder146.c6ba73b0d804f6cfc44e43605196f7b7c(StaticHolder25.caffc9a2e95538a67d93f711baeaee309(
-                                    ref devices)).Where(
+                            devices.Current.Mapeados.Where(
                                     MappingFilters.CachedPredicate ??
                                     (MappingFilters.CachedPredicate = MappingFilters.Instance.IsKeyAllowed)).FirstOrDefault() !=
                             null)
@@ -362,7 +358,7 @@ namespace App.Midi
                 // scan yields a single flag.
                 if (!found)
                 {
-                    ListAdder2.c6ba73b0d804f6cfc44e43605196f7b7c(errors, StringTable.Get(19297));
+                    errors.Add(StringTable.Get(19297));
                 }
             }
         }
@@ -383,15 +379,11 @@ namespace App.Midi
                 // When the base check failed with the action title and the action is a shortcut,
                 // the message is replaced by a formatted text naming the shortcut, so the user
                 // sees which key combination is involved.
-                if (StringCompare.caffc9a2e95538a67d93f711baeaee309(
-                    title, ActionTitle) &&
+                if ((title == ActionTitle) &&
                     action is AccionShortcut)
                 {
                     var shortcut = (AccionShortcut) action;
-                    message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                        StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.Get(9260)),
-                        ActionNameProvider.caffc9a2e95538a67d93f711baeaee309(
-                            ShortcutModifierProvider.c6ba73b0d804f6cfc44e43605196f7b7c(shortcut)));
+                    message = string.Format(SettingsStore.Current.Labels[ConstantTable.Get(9260)], shortcut.NombreGUI_CBBox_Actual.ToString());
                 }
             }
             // The extra checks run only when the base check passed; a base failure keeps its own
@@ -405,14 +397,12 @@ namespace App.Midi
                 {
                     // A keyboard control that fails both of these flag checks has no usable key,
                     // and is rejected before the reserved lookup.
-                    if (!SingletonHolder084.c6ba73b0d804f6cfc44e43605196f7b7c(keyControl))
+                    if (!keyControl.Control)
                     {
-                        if (!ControlFlagReader.c6ba73b0d804f6cfc44e43605196f7b7c(keyControl))
+                        if (!keyControl.Alt)
                         {
                             valid = ConstantTable.Get(9264) != 0;
-                            message = StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(
-                                SettingsStore.Current.Labels,
-                                ConstantTable.Get(9268));
+                            message = SettingsStore.Current.Labels[ConstantTable.Get(9268)];
                             title = StringTable.Get(37058);
                         }
                     }
@@ -423,14 +413,12 @@ namespace App.Midi
                         // The lookup relies on ControlTeclado equality and hashing in the
                         // dictionary; a combination counts as reserved only if it compares equal
                         // to a stored entry.
-                        if (Wicker.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl))
+                        if (ReservedKeys.ContainsKey(keyControl))
                         {
                             valid = ConstantTable.Get(9272) != 0;
                             // The message includes the stored description of the reserved
                             // combination so the user learns what it is already used for.
-                            message = StringFormatter.caffc9a2e95538a67d93f711baeaee309(
-                                StaticHolder60.c6ba73b0d804f6cfc44e43605196f7b7c(SettingsStore.Current.Labels, ConstantTable.Get(9276)),
-                                Loam.c6ba73b0d804f6cfc44e43605196f7b7c(ReservedKeys, keyControl));
+                            message = string.Format(SettingsStore.Current.Labels[ConstantTable.Get(9276)], ReservedKeys[keyControl]);
                             title = StringTable.Get(37081);
                         }
                     }
@@ -460,7 +448,7 @@ namespace App.Midi
             internal bool MatchesAction(Mapeado mapping)
             {
                 return Accion.TryMatchKey(
-                    SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping),
+                    mapping.Accion,
                     StringTable.Get(
                         16159), out
                         Index);
@@ -474,7 +462,7 @@ namespace App.Midi
         [Serializable]
         internal sealed class MappingFilters
         {
-            public static readonly MappingFilters Instance = SingletonHolder51.caffc9a2e95538a67d93f711baeaee309();
+            public static readonly MappingFilters Instance = new ConfiguracionT1.MappingFilters();
             public static Func<Mapeado, bool> CachedPredicate;
 
             /// <summary>
@@ -484,9 +472,8 @@ namespace App.Midi
             internal bool IsKeyAllowed(Mapeado mapping)
             {
                 return
-                    StringCompare.caffc9a2e95538a67d93f711baeaee309(
-                        ValueHolder117.c6ba73b0d804f6cfc44e43605196f7b7c(SingletonHolder065.c6ba73b0d804f6cfc44e43605196f7b7c(mapping)), StringTable.Get(
-                                16334));
+                    mapping.Accion.NombreGUI_CBBox_Actual == StringTable.Get(
+                                16334);
             }
         }
     }

@@ -35,12 +35,12 @@ namespace App.Midi
 
         public bool HasConfigurations
         {
-            get { return !(configurations != null) ? ConstantTable.Get(20188) != 0 : ListCounter.Invoke(configurations) == ConstantTable.Get(20184); }
+            get { return !(configurations != null) ? ConstantTable.Get(20188) != 0 : configurations.Count == ConstantTable.Get(20184); }
         }
 
         public void AddConfiguration(Core.Modelo.Configuracion configuration)
         {
-            TerrainPatch.Invoke(configurations, configuration);
+            configurations.Add(configuration);
         }
 
         /// <summary>
@@ -55,42 +55,42 @@ namespace App.Midi
             configurations = (List<Core.Modelo.Configuracion>)null;
             try
             {
-                if (StaticHolder56.Call(filePath))
+                if (File.Exists(filePath))
                 {
-                    XmlSerializer serializer = Jig.Call(rootType, extraTypes);
-                    StreamReader reader = MasterFader.Call(filePath);
+                    XmlSerializer serializer = new XmlSerializer(rootType, extraTypes);
+                    StreamReader reader = new StreamReader(filePath);
                     try
                     {
-                        Configuraciones stored = (Configuraciones)SerializerReader.Invoke(serializer, (TextReader)reader);
-                        configurations = ValueHolder752.Invoke(stored);
-                        List<Core.Modelo.Configuracion>.Enumerator configurationEnumerator = SpriteSheet.Invoke(configurations);
+                        Configuraciones stored = (Configuraciones)serializer.Deserialize((TextReader)reader);
+                        configurations = stored.Items;
+                        List<Core.Modelo.Configuracion>.Enumerator configurationEnumerator = configurations.GetEnumerator();
                         try
                         {
-                            while (Vector.Call(ref configurationEnumerator))
+                            while (configurationEnumerator.MoveNext())
                             {
-                                List<Core.Modelo.DispositivoEntrada>.Enumerator deviceEnumerator = DeviceEnumeratorGetter.Invoke(DeviceInputSource.Invoke(ConfigCurrentReader.Call(ref configurationEnumerator)));
+                                List<Core.Modelo.DispositivoEntrada>.Enumerator deviceEnumerator = configurationEnumerator.Current.DispositivosEntrada.GetEnumerator();
                                 try
                                 {
-                                    while (Journal.Call(ref deviceEnumerator))
+                                    while (deviceEnumerator.MoveNext())
                                     {
-                                        DispositivoEntrada device = StaticHolder25.Call(ref deviceEnumerator);
+                                        DispositivoEntrada device = deviceEnumerator.Current;
                                         // Devices of one type are skipped entirely, so neither
                                         // their mappings are relinked nor their controller
                                         // defaults applied.
                                         if ((int)device.TipoDispositivo != ConstantTable.Get(20192))
                                         {
-                                            List<Core.Modelo.Mapeado>.Enumerator mappingEnumerator = ParticleEmitter.Invoke(ValueHolder146.Invoke(device));
+                                            List<Core.Modelo.Mapeado>.Enumerator mappingEnumerator = device.Mapeados.GetEnumerator();
                                             try
                                             {
-                                                while (ValueHolder15.Call(ref mappingEnumerator))
+                                                while (mappingEnumerator.MoveNext())
                                                 {
-                                                    Core.Modelo.Mapeado mapeado = MappingCurrentReader.Call(ref mappingEnumerator);
+                                                    Core.Modelo.Mapeado mapeado = mappingEnumerator.Current;
                                                     // Mappings without an action are left as they are;
                                                     // only those with one are pointed at the matching
                                                     // entry in the application's action catalog.
-                                                    if (SingletonHolder065.Invoke(mapeado) != null)
+                                                    if (mapeado.Accion != null)
                                                     {
-                                                        StaticHolder84.Invoke(mapeado, Krypton.Invoke(AppRuntime.Settings.Actions, ValueHolder117.Invoke(SingletonHolder065.Invoke(mapeado))));
+                                                        mapeado.Accion = ActionLookup.Find(AppRuntime.Settings.Actions, mapeado.Accion.NombreGUI_CBBox_Actual);
                                                     }
                                                 }
                                             }
@@ -106,18 +106,18 @@ namespace App.Midi
                                                 // FindProfile returns null when no profile matches
                                                 // the controller's model, so each model in use needs
                                                 // an entry in the profile list.
-                                                ControllerProfile profile = ControllerProfile.FindProfile(ControllerModelGetter.Invoke(controller));
+                                                ControllerProfile profile = ControllerProfile.FindProfile(controller.Modelo);
                                                 // Each default is applied only when its guarding
                                                 // flag on the profile is false; a profile with the
                                                 // flag set keeps the value read from the file.
                                                 if (!profile.LCDsEditable)
-                                                    Formatter.Invoke(controller, profile.LCDs);
+                                                    controller.LCDs = profile.LCDs;
                                                 if (!profile.MetersEditable)
-                                                    SingletonHolder20.Invoke(controller, profile.Meters);
+                                                    controller.Meters = profile.Meters;
                                                 if (!profile.TimecodeDisplayEditable)
-                                                    SingletonHolder036.Invoke(controller, profile.TimecodeDisplay);
+                                                    controller.TimecodeDisplay = profile.TimecodeDisplay;
                                                 if (!profile.AssignmentDisplayEditable)
-                                                    FeedbackSetter.Invoke(controller, profile.AssignmentDisplay);
+                                                    controller.AssignmentDisplay = profile.AssignmentDisplay;
                                             }
                                         }
                                     }
@@ -136,7 +136,7 @@ namespace App.Midi
                     finally
                     {
                         if (reader != null)
-                            ValueHolder1110.Invoke(reader);
+                            reader.Dispose();
                     }
                 }
             }
@@ -144,7 +144,7 @@ namespace App.Midi
             {
                 // Runs even when an exception escapes, so Configurations is never null after Load.
                 if (configurations == null)
-                    configurations = ConfigurationListFactory.Call();
+                    configurations = new List<Configuracion>();
             }
         }
 
@@ -155,35 +155,35 @@ namespace App.Midi
         /// </summary>
         public void Save()
         {
-            string directory = Ivy.Call(filePath);
-            if (!DirectoryChecker.Call(directory))
-                ValueHolder862.Call(directory);
+            string directory = Path.GetDirectoryName(filePath);
+            if (!Directory.Exists(directory))
+                Directory.CreateDirectory(directory);
             SortConfigurations();
-            Configuraciones stored = MouseDriver.Call();
-            SingletonHolder10.Invoke(stored, configurations);
-            SingletonHolder088.Invoke(stored, Configuraciones.VERSION);
+            Configuraciones stored = new Configuraciones();
+            stored.Items = configurations;
+            stored.Version = Configuraciones.VERSION;
             // Records every configuration, including those without a server (stored as null), so
             // the restore loop can look each one up.
-            Dictionary<Core.Modelo.Configuracion, ServidorOSC> servers = ValueHolder129.Call();
-            Dictionary<Core.Modelo.Configuracion, List<Core.Modelo.Mapeado>> serverMappings = MappingDictionaryFactory.Call();
+            Dictionary<Core.Modelo.Configuracion, ServidorOSC> servers = new Dictionary<Configuracion, ServidorOSC>();
+            Dictionary<Core.Modelo.Configuracion, List<Core.Modelo.Mapeado>> serverMappings = new Dictionary<Configuracion, List<Mapeado>>();
             try
             {
-                List<Core.Modelo.Configuracion>.Enumerator detachEnumerator = SpriteSheet.Invoke(configurations);
+                List<Core.Modelo.Configuracion>.Enumerator detachEnumerator = configurations.GetEnumerator();
                 try
                 {
-                    while (Vector.Call(ref detachEnumerator))
+                    while (detachEnumerator.MoveNext())
                     {
-                        Core.Modelo.Configuracion configuration = ConfigCurrentReader.Call(ref detachEnumerator);
+                        Core.Modelo.Configuracion configuration = detachEnumerator.Current;
                         ServidorOSC server = System.Linq.Enumerable.FirstOrDefault<ServidorOSC>((IEnumerable<ServidorOSC>)configuration.GetControlsOfType<ServidorOSC>());
-                        ValueHolder432.Invoke(servers, configuration, server);
+                        servers.Add(configuration, server);
                         if (server != null)
                         {
                             // The server's own mapping list is kept here so the exact same list
                             // object can be reattached after writing.
-                            Grid2.Invoke(serverMappings, configuration, ValueHolder146.Invoke(server));
+                            serverMappings.Add(configuration, server.Mapeados);
                             // The server gets a new list while serializing, so its mappings are
                             // not written into the file.
-                            SingletonHolder14.Invoke(server, Gorse.Call());
+                            server.Mapeados = new List<Mapeado>();
                         }
                     }
                 }
@@ -191,29 +191,29 @@ namespace App.Midi
                 {
                     detachEnumerator.Dispose();
                 }
-                XmlSerializer serializer = Jig.Call(rootType, extraTypes);
-                StreamWriter writer = SingletonHolder086.Call(filePath);
+                XmlSerializer serializer = new XmlSerializer(rootType, extraTypes);
+                StreamWriter writer = new StreamWriter(filePath);
                 try
                 {
-                    StaticHolder44.Invoke(serializer, (TextWriter)writer, stored);
+                    serializer.Serialize((TextWriter)writer, stored);
                 }
                 finally
                 {
                     if (writer != null)
-                        ValueHolder1110.Invoke(writer);
+                        writer.Dispose();
                 }
             }
             finally
             {
-                List<Core.Modelo.Configuracion>.Enumerator restoreEnumerator = SpriteSheet.Invoke(configurations);
+                List<Core.Modelo.Configuracion>.Enumerator restoreEnumerator = configurations.GetEnumerator();
                 try
                 {
-                    while (Vector.Call(ref restoreEnumerator))
+                    while (restoreEnumerator.MoveNext())
                     {
-                        Core.Modelo.Configuracion configuration = ConfigCurrentReader.Call(ref restoreEnumerator);
-                        ServidorOSC server = ServerLookup.Invoke(servers, configuration);
+                        Core.Modelo.Configuracion configuration = restoreEnumerator.Current;
+                        ServidorOSC server = servers[configuration];
                         if (server != null)
-                            SingletonHolder14.Invoke(server, MappingLookup.Invoke(serverMappings, configuration));
+                            server.Mapeados = serverMappings[configuration];
                     }
                 }
                 finally
@@ -238,7 +238,7 @@ namespace App.Midi
             }
             else
                 comparison = ConfigurationStore2.ConfigurationComparerCache.SortComparison;
-            Tokenizer.Invoke(list, comparison);
+            list.Sort(comparison);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace App.Midi
         /// </summary>
         public void RemoveConfiguration(Core.Modelo.Configuracion configuration)
         {
-            bool removed = SingletonHolder30.Invoke(configurations, configuration);
+            bool removed = configurations.Remove(configuration);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace App.Midi
         internal sealed class ConfigurationComparerCache
         {
             public static Comparison<Core.Modelo.Configuracion> SortComparison;
-            public static readonly ConfigurationStore2.ConfigurationComparerCache Instance = ComparerCacheFactory.Call();
+            public static readonly ConfigurationStore2.ConfigurationComparerCache Instance = new ConfigurationStore2.ConfigurationComparerCache();
 
             public ConfigurationComparerCache()
             {
@@ -268,7 +268,7 @@ namespace App.Midi
             /// </summary>
             internal int CompareConfigurations(Core.Modelo.Configuracion first, Core.Modelo.Configuracion second)
             {
-                return SingletonHolder52.Invoke(Kestrel.Invoke(first), Kestrel.Invoke(second));
+                return string.Compare(first.Nombre, second.Nombre);
             }
         }
     }

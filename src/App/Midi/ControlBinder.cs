@@ -21,14 +21,14 @@ namespace App.Midi
         public static bool ApplyMidiValue(InputDevice device, ControlBase target, Core.Modelo.Control control, int value)
         {
             var mapping = target.Mapping;
-            if (SingletonHolder065.Invoke(mapping).Accepts(control))
+            if (mapping.Accion.Accepts(control))
             {
                 var force = ConstantTable.GetInt32(25700) != 0;
                 // A mapping with no control yet, or one whose description matches by name, takes
                 // this control; only then is the second flag read.
                 if (mapping.Control == null || string.Equals(mapping.Control.Describe(), control.Describe()))
                 {
-                    MappingControlSetter.Invoke(mapping, control);
+                    mapping.Control = control;
                     force = ConstantTable.GetInt32(25704) != 0;
                 }
                 var ctrlMIDI = mapping.Control as ControlMIDI;
@@ -41,7 +41,7 @@ namespace App.Midi
                 }
                 if (ctrlMIDI != null)
                 {
-                    if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
+                    if (mapping.Accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || mapping.Accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
                         // For a Pulsador on a MackieControlDriver, the incoming value is replaced by
                         // a fixed table value, chosen separately for pitch bend and CC.
@@ -49,7 +49,7 @@ namespace App.Midi
                         {
                             if ((int)ctrlMIDI.TipoMensajeMIDI == (int)TiposMensajesMIDIEnum.NoteOnOff)
                             {
-                                if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
+                                if (mapping.Accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                                 {
                                     value = ConstantTable.GetInt32(25720);
                                 }
@@ -95,7 +95,7 @@ namespace App.Midi
             }
             // Velocity input also sets the target's value, queued through the application
             // dispatcher rather than run on the calling thread.
-            if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoNota)
+            if (mapping.Accion.ComandosRecibidos == TipoComandos.ComandoNota)
             {
                 Application.Current.Dispatcher.BeginInvoke(new Action(() => target.Valor = value));
             }

@@ -28,7 +28,7 @@ namespace App.Midi
             // Toggle mappings switch the parent panel on or off instead of taking the value;
             // panel is used without a null check, so a toggle item must sit inside a
             // ControlPanel.
-            if (DefaultActions.IsToggleAction(SingletonHolder065.Invoke(item.Mapping)))
+            if (DefaultActions.IsToggleAction(item.Mapping.Accion))
             {
                 var panel = VisualTreeExtensions.FindAncestor<ControlPanel>(item);
                 var resolver = new MappingResolver { Primary = panel.primaryControl.Mapping, Secondary = panel.secondaryControl.Mapping };
@@ -37,12 +37,12 @@ namespace App.Midi
                 var mapping = resolver.Resolve(item.Mapping.Control, value, out int valor);
                 if (mapping != null)
                 {
-                    if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
+                    if (mapping.Accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel)
                     {
                         panel.SetRunning(ConstantTable.GetInt32(25752) != 0);
                         return;
                     }
-                    else if (SingletonHolder065.Invoke(mapping).ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
+                    else if (mapping.Accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                     {
                         panel.SetRunning(ConstantTable.GetInt32(25760) != 0);
                         return;

@@ -68,9 +68,9 @@ namespace App.Midi
         /// </summary>
         public override string ToString()
         {
-            if (!NullableHasValue.Call(ref LabelKey))
+            if (!LabelKey.HasValue)
                 return Label;
-            return StaticHolder60.Invoke(AppRuntime.Translator.Labels, ValueHolder762.Call(ref LabelKey));
+            return AppRuntime.Translator.Labels[LabelKey.Value];
         }
 
         private sealed class ProfileModelFilter

@@ -30,7 +30,7 @@ namespace App.Midi
             // The first two profiles get a label from the text table and a LabelKey, while the later
             // six use a fixed string as label and set NumeroFaders instead, leaving LabelKey
             // unset.
-            profile.Label = StaticHolder60.Format(AppRuntime.Translator.Labels, ConstantTable.GetInt(5628));
+            profile.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt(5628)];
             profile.LabelKey = new System.Nullable<System.Int32>(ConstantTable.GetInt(5632));
             // Every flag is stored as an integer constant and becomes true for any nonzero value,
             // so 1 and -1 both read as true and only 0 reads as false.
@@ -45,7 +45,7 @@ namespace App.Midi
             profile = new ControllerProfile();
             profile.ModelType = (Core.Modelo.ModelosControladoresMIDIEnum)ConstantTable.GetInt(5656);
             profile.ControllerType = (Core.Modelo.TiposControladorasMIDIEnum)ConstantTable.GetInt(5660);
-            profile.Label = StaticHolder60.Format(AppRuntime.Translator.Labels, ConstantTable.GetInt(5664));
+            profile.Label = AppRuntime.Translator.Labels[ConstantTable.GetInt(5664)];
             profile.LabelKey = new System.Nullable<System.Int32>(ConstantTable.GetInt(5668));
             profile.Encoders = ConstantTable.GetInt(5672) != 0;
             profile.EncodersEditable = ConstantTable.GetInt(5676) != 0;

@@ -4,8 +4,7 @@ namespace App.Midi {
     internal partial class DefaultActions : SettingsStore {
         
         /// <summary>
-        /// Matches a controller when its name, read through ControllerWrapper, equals
-        /// ControllerName under StringCompare.
+        /// Matches a controller when its name equals ControllerName.
         /// </summary>
         private sealed partial class ControllerFilter {
             
@@ -13,7 +12,7 @@ namespace App.Midi {
             /// ControllerName must be set before this is called.
             /// </summary>
             internal bool MatchesController(SolvoTra.ModeloV1.Controladora controladora) {
-                return StringCompare.Call(controladora.Nombre, ControllerName);
+                return controladora.Nombre == ControllerName;
             }
         }
         
@@ -29,7 +28,7 @@ namespace App.Midi {
             /// set before this is called.
             /// </summary>
             internal bool MatchesAction(Core.Modelo.Accion accion) {
-                return StringCompare.Call(ActionNameProvider.Call(ShortcutModifierProvider.Invoke(accion)), Control.Nombre);
+                return accion.NombreGUI_CBBox_Actual.ToString() == Control.Nombre;
             }
         }
         

@@ -91,7 +91,7 @@ namespace App.Midi
                 c = GetConfiguration();
                 c.Nombre = controldelecturaconfig.Nombre;
                 MidiControllerT1 Registro = new MidiControllerT1();
-                ValueHolder982.Invoke(Registro, controldelecturaconfig.Nombre);
+                Registro.Nombre = controldelecturaconfig.Nombre;
                 Registro.Id = Guid.NewGuid().ToString();
                 // The model is chosen from the stored controller. The serial flag is written only
                 // in the else branch, so in the other branch it keeps whatever the new record
@@ -105,7 +105,7 @@ namespace App.Midi
                     Registro.Modelo = (ModelosControladoresMIDIEnum)ConstantTable.Get(6592);
                     Registro.IgnorarCanal = (controldelecturaconfig.UsarCanal ? 1 : 0) == ConstantTable.Get(6596);
                 }
-                DeviceInputSource.Invoke(c).Add(Registro);
+                c.DispositivosEntrada.Add(Registro);
                 foreach (SolvoTra.ModeloV1.Control ControlconMapeo in controldelecturaconfig.Controles)
                 {
                     ControlActionFilter filtroaccion = new ControlActionFilter();
@@ -151,15 +151,15 @@ namespace App.Midi
                             // If SingletonHolder098 returns null, sufijo is null, and the
                             // formatted key carries no index.
                             int? sufijo = filtroaccion.Control.Indice + ConstantTable.Get(6612);
-                            miaccion = Krypton.Invoke(acciones, StringFormatter.Format(prefijo, sufijo));
+                            miaccion = ActionLookup.Find(acciones, string.Format(prefijo, sufijo));
                         }
                         else if (DicAlty.ContainsKey(filtroaccion.Control.Nombre))
                         {
-                            miaccion = Krypton.Invoke(actions, StringFormatter.Format(DicAlty[filtroaccion.Control.Nombre], filtroaccion.Control.Indice));
+                            miaccion = ActionLookup.Find(actions, string.Format(DicAlty[filtroaccion.Control.Nombre], filtroaccion.Control.Indice));
                         }
                         else if (DicAltyGeneral.ContainsKey(filtroaccion.Control.Nombre))
                         {
-                            miaccion = Krypton.Invoke(actions, DicAltyGeneral[filtroaccion.Control.Nombre]);
+                            miaccion = ActionLookup.Find(actions, DicAltyGeneral[filtroaccion.Control.Nombre]);
                         }
                     }
                     if (miaccion == null)
@@ -171,7 +171,7 @@ namespace App.Midi
                     if (miaccion != null)
                     {
                         Mapeado newmapeo = new Mapeado(miaccion, controlclase);
-                        ValueHolder146.Invoke(Registro).Add(newmapeo);
+                        Registro.Mapeados.Add(newmapeo);
                     }
                 }
             }
@@ -279,7 +279,7 @@ namespace App.Midi
             /// </summary>
             internal bool MatchesAssembly(Assembly assembly)
             {
-                return StringCompare.Equal(assembly.FullName, Args.Name);
+                return assembly.FullName == Args.Name;
             }
         }
 

@@ -16,14 +16,14 @@ public static partial class ElementParser
         // A spacing child anywhere among the direct children switches to the sequence-aware path;
         // otherwise every child is copied as-is into one container.
         bool blankLinesAllowed = false;
-        { var child = ValueHolder842.Invoke(source); while (child != null) {
+        { var child = source.FirstChild; while (child != null) {
             if (child is XmlElement)
-                if (SpecialNameChecks.IsSpaceName(SingletonHolder099.Invoke((XmlElement)child).ToLower())) {
+                if (SpecialNameChecks.IsSpaceName(((XmlElement)child).LocalName.ToLower())) {
                     blankLinesAllowed = true;
                     break;
                 }
 
-        child = NextSiblingAccessor.Invoke(child); } }
+        child = child.NextSibling; } }
 
         // Without spacing children, content never needs splitting and the simple copy applies.
         if (!blankLinesAllowed) { CopyChildrenInto(parent, source, styles, parser, ancestors); return; }
@@ -32,28 +32,28 @@ public static partial class ElementParser
         Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
         // Target is created before children are walked so ProcessNode can append into it; if
         // creation yields nothing, children go straight into parent instead.
-        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7286), namespaceUri);
+        XmlElement target = parent.OwnerDocument.CreateElement(null, StringTable.Get(7286), namespaceUri);
         ApplyAttributes(target, attributes,
             false);
         // When target falls back to parent, the final append is skipped because target equals
         // parent.
-        if (!NodeNullCheck.Invoke(target))
+        if (!target.HasAttributes)
             target = parent;
 
         {
-        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode child = source.FirstChild;
         XmlNode next = null;
         while (child != null) {
             // ProcessNode returns the last node it consumed, so a sequence it swallows is not
             // visited again; the sibling after that node comes next.
             child = ProcessNode(target, child, childStyles, parser, ancestors);
-            next = child != null ? NextSiblingAccessor.Invoke(child) : null;
+            next = child != null ? child.NextSibling : null;
             child = next;
         }
         }
 
         if (target != parent) {
-            XmlNode appended = ValueHolder1022.Invoke(parent, target);
+            XmlNode appended = parent.AppendChild(target);
         }
     }
 
@@ -61,16 +61,16 @@ public static partial class ElementParser
             List<XmlElement> ancestors) {
         Hashtable attributes;
         var childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
-        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7234), namespaceUri);
+        XmlElement target = parent.OwnerDocument.CreateElement(null, StringTable.Get(7234), namespaceUri);
         ApplyAttributes(target, attributes, false);
 
         {
-        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode child = source.FirstChild;
         while(child!=null) {
             CopyNode(target, child, childStyles, parser, ancestors);
-        child = NextSiblingAccessor.Invoke(child); } }
+        child = child.NextSibling; } }
 
-        XmlNode appended = ValueHolder1022.Invoke(parent, target);
+        XmlNode appended = parent.AppendChild(target);
     }
 
     // returns last processed XmlNode
@@ -78,7 +78,7 @@ public static partial class ElementParser
             List<XmlElement> ancestors) {
         // The container is only appended if something landed in it, so an all-blank run adds
         // nothing.
-        XmlElement container = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(7234), namespaceUri);
+        XmlElement container = parent.OwnerDocument.CreateElement(null, StringTable.Get(7234), namespaceUri);
 
         XmlNode lastNode = null;  // last processed XmlNode
 
@@ -91,16 +91,16 @@ public static partial class ElementParser
             else if (node is XmlText) {
                 // Text nodes whose stripped length is not above the threshold are dropped here,
                 // unlike in CopyNode.
-                if (SingletonHolder02.Invoke(NodeValueAccessor.Invoke(node).Trim()) > ConstantTable.Get(4380))
+                if (node.Value.Trim().Length > ConstantTable.Get(4380))
                     AppendTrimmedText(container,
-                            NodeValueAccessor.Invoke(node));
+                            node.Value);
             }
 
             else if (node is XmlElement) {
                 {
                 // A spacing element ends the run; it is not recorded as lastNode, so the caller
                 // resumes at it.
-                if (SpecialNameChecks.IsSpaceName(SingletonHolder099.Invoke((XmlElement)node).ToLower())){
+                if (SpecialNameChecks.IsSpaceName(((XmlElement)node).LocalName.ToLower())){
                     break;
                 }
                 }
@@ -111,11 +111,11 @@ public static partial class ElementParser
             }
 
             lastNode = node;
-            node = NextSiblingAccessor.Invoke(node);
+            node = node.NextSibling;
         }
 
-        if (ValueHolder842.Invoke(container) != null) {
-            XmlNode appended = ValueHolder1022.Invoke(parent, container);
+        if (container.FirstChild != null) {
+            XmlNode appended = parent.AppendChild(container);
         }
 
         // Null when the very first node was a spacing element or the input was null.
@@ -132,7 +132,7 @@ public static partial class ElementParser
         }
         if (node is XmlText) {
             AppendTrimmedText(parent,
-                    NodeValueAccessor.Invoke(node));
+                    node.Value);
             return;
         }
 
@@ -141,25 +141,24 @@ public static partial class ElementParser
             XmlElement element = (XmlElement)node;
 
             // Elements matching this name are dropped together with all their content.
-            if (Equals(ValueHolder08.Invoke(element), StringTable.Get(8234)))
+            if (Equals(element.NamespaceURI, StringTable.Get(8234)))
                 return;
 
-            string name = SingletonHolder099.Invoke(element).ToLower();
+            string name = element.LocalName.ToLower();
 
             // The element is pushed onto ancestors for the duration of its copy and popped below,
             // so nested copies see their full chain.
-            Compass2.Invoke(ancestors,
-                    element);
-            if (StringCompare.Matches(name, StringTable.Get(9594)))
+            ancestors.Add(element);
+            if (name == StringTable.Get(9594))
             {
                 CopyElementContent(parent,
                     element,
                     styles, parser,
                     ancestors);
-            } else if (StringCompare.Matches(name, StringTable.Get(10022))) {
+            } else if (name == StringTable.Get(10022)) {
                 MergeChildElement(parent, element, styles, parser, ancestors);
-            } else if (StringCompare.Matches(name, StringTable.Get(9994)) ||
-                       StringCompare.Matches(name, StringTable.Get(10017))) {
+            } else if ((name == StringTable.Get(9994)) ||
+                       (name == StringTable.Get(10017))) {
                 AppendWrappedText(parent, name);
             } else {
                 // Unrecognized names that are neither block nor spacing are skipped entirely,
@@ -176,8 +175,7 @@ public static partial class ElementParser
 
             // Truncates ancestors by one entry to undo the push above; the two must stay paired or
             // the chain drifts for later siblings.
-            ListIndexWriter.Invoke(ancestors,
-                    SingletonHolder1012.Invoke(ancestors) - ConstantTable.Get(4384));
+            ancestors.RemoveAt(ancestors.Count - ConstantTable.Get(4384));
         }
     }
 
@@ -187,15 +185,15 @@ public static partial class ElementParser
         // the inline type is used.
         var hasBlockChild = false;
         {
-        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode child = source.FirstChild;
         while (child != null) {
             if (child is XmlElement) {
-                string name = SingletonHolder099.Invoke((XmlElement)child).ToLower();
+                string name = ((XmlElement)child).LocalName.ToLower();
                 if (SpecialNameChecks.IsBlockName(name) ||
                     SpecialNameChecks.IsSpaceName(name) ||
-                    StringCompare.Matches(name, StringTable.Get(10022)) ||
-                    StringCompare.Matches(name, StringTable.Get(9994)) ||
-                    StringCompare.Matches(name, StringTable.Get(10017))
+                    (name == StringTable.Get(10022)) ||
+                    (name == StringTable.Get(9994)) ||
+                    (name == StringTable.Get(10017))
                     )
                 {
                     hasBlockChild = true;
@@ -203,7 +201,7 @@ public static partial class ElementParser
                 }
             }
 
-            child = NextSiblingAccessor.Invoke(child);
+            child = child.NextSibling;
         }
         }
 
@@ -218,16 +216,16 @@ public static partial class ElementParser
         Hashtable attributes;
         Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
 
-        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, elementName, namespaceUri);
+        XmlElement target = parent.OwnerDocument.CreateElement(null, elementName, namespaceUri);
         ApplyAttributes(target, attributes, false);
 
         {
-        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode child = source.FirstChild;
         while(child!=null) {
             CopyNode(target, child, childStyles, parser, ancestors);
-        child = NextSiblingAccessor.Invoke(child); } }
+        child = child.NextSibling; } }
 
-        XmlNode appended = ValueHolder1022.Invoke(parent, target);
+        XmlNode appended = parent.AppendChild(target);
         }
     }
 
@@ -235,23 +233,23 @@ public static partial class ElementParser
         int offset = ConstantTable.Get(4400);
         // Scanning rescans from one step before a removed character, because removal shifts later
         // characters left.
-        while (offset < SingletonHolder02.Invoke(text)) {
-            if (Encoder.Matches(CharAccess.Invoke(text, offset))) {
+        while (offset < text.Length) {
+            if (char.IsControl(text[offset])) {
                 int position = offset;
                 // Offset is stepped back before the loop's increment so the character now at
                 // position is checked again.
                 offset = position - ConstantTable.Get(4404);
-                text = KeyboardDriver.Invoke(text, position, ConstantTable.Get(4408));
+                text = text.Remove(position, ConstantTable.Get(4408));
             }
             offset += ConstantTable.Get(4412);
         }
 
         // Runs after the removal loop, so replaced characters are not subject to it.
-        text = StaticHolder18.Invoke(text, (char)ConstantTable.Get(4416), (char)ConstantTable.Get(4420));
+        text = text.Replace((char)ConstantTable.Get(4416), (char)ConstantTable.Get(4420));
 
         // Text that ended up too short after removal is not appended at all.
-        if (SingletonHolder02.Invoke(text) > ConstantTable.Get(4424)) {
-            ValueHolder1022.Invoke(element, SingletonHolder103.Invoke(SingletonHolder075.Invoke(element), text));
+        if (text.Length > ConstantTable.Get(4424)) {
+            element.AppendChild(element.OwnerDocument.CreateTextNode(text));
         }
     }
 
@@ -267,46 +265,46 @@ public static partial class ElementParser
         Hashtable attributes;
         Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
 
-        XmlElement target = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12920), namespaceUri);
+        XmlElement target = parent.OwnerDocument.CreateElement(null, StringTable.Get(12920), namespaceUri);
         ApplyAttributes(target, attributes, false);
 
         char[] separators = new char[ConstantTable.Get(4432)];
         separators[ConstantTable.Get(4436)] = (char)ConstantTable.Get(4440);
-        string[] parts = StringSplitter.Invoke(value, separators);
+        string[] parts = value.Split(separators);
 
         // The first part becomes an attribute only when non-empty after stripping.
-        if (parts.Length != 0 && SingletonHolder02.Invoke(parts[ConstantTable.Get(4444)].Trim()) > ConstantTable.Get(4448)) {
-            AttributeWriter.Invoke(target, StringTable.Get(12939), parts[ConstantTable.Get(4452)].Trim());
+        if (parts.Length != 0 && parts[ConstantTable.Get(4444)].Trim().Length > ConstantTable.Get(4448)) {
+            target.SetAttribute(StringTable.Get(12939), parts[ConstantTable.Get(4452)].Trim());
         }
         // The second attribute is written only when splitting yields exactly the expected part
         // count; other counts keep only the first.
         if (parts.Length == ConstantTable.Get(4456)) {
-            if (SingletonHolder02.Invoke(parts[ConstantTable.Get(4460)].Trim()) > ConstantTable.Get(4464)) {
-                AttributeWriter.Invoke(target, StringTable.Get(12962), parts[ConstantTable.Get(4468)].Trim());
+            if (parts[ConstantTable.Get(4460)].Trim().Length > ConstantTable.Get(4464)) {
+                target.SetAttribute(StringTable.Get(12962), parts[ConstantTable.Get(4468)].Trim());
             }
         }
 
 
         {
-        XmlNode child = ValueHolder842.Invoke(source);
+        XmlNode child = source.FirstChild;
         while(child!=null) {
             CopyNode(target, child, childStyles, parser, ancestors);
-        child = NextSiblingAccessor.Invoke(child); } }
+        child = child.NextSibling; } }
 
-        ValueHolder1022.Invoke(parent, target);
+        parent.AppendChild(target);
 
     }
 
  private static void HandleComment(XmlComment comment,
                         XmlElement parent) {
         // A start marker always replaces the pending element, even with null, which clears it.
-        if(StringCompare.Matches(NodeValueAccessor.Invoke(comment), StringTable.Get(12983)))
+        if(comment.Value == StringTable.Get(12983))
         {
             pendingComment = parent;
             return;
         }
         // The second marker only fills an empty slot, so an earlier pending element wins.
-        if(StringCompare.Matches(NodeValueAccessor.Invoke(comment), StringTable.Get(13010)) &&
+        if((comment.Value == StringTable.Get(13010)) &&
             pendingComment == null && parent != null)
         {
             pendingComment = parent;

@@ -27,19 +27,19 @@ namespace App.Midi
 		/// </summary>
 		private static ArrayList SelectBestSequence(XmlElement doc, EntryParser parser)
 		{
-			if (!ValueHolder136.Invoke(doc))
+			if (!doc.HasChildNodes)
 			{
 				return null;
 			}
 			bool b = ConstantTable.GetInt(4552) != 0;
-			ArrayList bestMatch = SingletonHolder100.Execute();
-			ArrayList lastMatch = SingletonHolder100.Execute();
-			XmlNode firstChild = ValueHolder842.Invoke(doc);
+			ArrayList bestMatch = new ArrayList();
+			ArrayList lastMatch = new ArrayList();
+			XmlNode firstChild = doc.FirstChild;
 			double max_value = ConstantTable.GetDouble(4556);
 			while (firstChild != null && b)
 			{
-				string name = SingletonHolder099.Invoke(firstChild).ToLower();
-				if (StringCompare.Execute(name, StringTable.Get(9546)))
+				string name = firstChild.LocalName.ToLower();
+				if (name == StringTable.Get(9546))
 				{
 					// A row group yields its widest row end; a sentinel score means the group did
 					// not fit and stops the whole scan.
@@ -53,7 +53,7 @@ namespace App.Midi
 						b = ConstantTable.GetInt(4572) != 0;
 					}
 				}
-				else if (StringCompare.Execute(name, StringTable.Get(9579)))
+				else if (name == StringTable.Get(9579))
 				{
 					double x = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, max_value, parser);
 					if (x > max_value)
@@ -65,7 +65,7 @@ namespace App.Midi
 						b = ConstantTable.GetInt(4584) != 0;
 					}
 				}
-				else if (StringCompare.Execute(name, StringTable.Get(9584)))
+				else if (name == StringTable.Get(9584))
 				{
 					b = ConstantTable.GetInt(4588) != 0;
 				}
@@ -73,7 +73,7 @@ namespace App.Midi
 			}
 			if (b)
 			{
-				ListAdder.Invoke(bestMatch, max_value);
+				bestMatch.Add(max_value);
 				TouchElements(bestMatch);
 			}
 			else
@@ -87,18 +87,18 @@ namespace App.Midi
 		{
 			double num = ConstantTable.GetDouble(4592);
 			bool flag = ConstantTable.GetInt(4600) != 0;
-			if (!ValueHolder136.Invoke(set))
+			if (!set.HasChildNodes)
 			{
 				return num;
 			}
 			// Span counters are reset before and after a group, so spans never carry across group
 			// boundaries.
 			ZeroFill(lastMatch);
-			XmlNode firstChild = ValueHolder842.Invoke(set);
+			XmlNode firstChild = set.FirstChild;
 			while (firstChild != null && flag)
 			{
-				string name = SingletonHolder099.Invoke(firstChild).ToLower();
-				if (StringCompare.Execute(name, StringTable.Get(9579)))
+				string name = firstChild.LocalName.ToLower();
+				if (name == StringTable.Get(9579))
 				{
 					double num2 = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, num, parser);
 					if (num2 > num)
@@ -106,7 +106,7 @@ namespace App.Midi
 						num = num2;
 					}
 				}
-				else if (StringCompare.Execute(name, StringTable.Get(9584)))
+				else if (name == StringTable.Get(9584))
 				{
 					flag = ConstantTable.GetInt(4604) != 0;
 				}
@@ -128,53 +128,53 @@ namespace App.Midi
 		/// </summary>
 		private static double ScoreElement(XmlElement set, ArrayList bestMatch, ArrayList lastMatch, double max_value, EntryParser parser)
 		{
-			if (!ValueHolder136.Invoke(set))
+			if (!set.HasChildNodes)
 			{
 				return ConstantTable.GetDouble(4616);
 			}
 			double width;
 			bool flag = ConstantTable.GetInt(4624) != 0;
 			double position = ConstantTable.GetDouble(4628);
-			XmlNode child = ValueHolder842.Invoke(set);
+			XmlNode child = set.FirstChild;
 			int index = ConstantTable.GetInt(4636);
 			double result = ConstantTable.GetDouble(4640);
 			// When the row starts at a column still covered by a span from an earlier row, this
 			// skips those columns, counting down each one's remaining span and moving the position
 			// to the next recorded column start.
-			if (index < LabelFormat.Invoke(lastMatch) && (double)ChatRelay.Invoke(bestMatch, index) == position)
+			if (index < lastMatch.Count && (double)bestMatch[index] == position)
 			{
-				while (index < LabelFormat.Invoke(lastMatch) && (int)ChatRelay.Invoke(lastMatch, index) > ConstantTable.GetInt(4656))
+				while (index < lastMatch.Count && (int)lastMatch[index] > ConstantTable.GetInt(4656))
 				{
-					ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4648));
+					lastMatch[index] = (int)lastMatch[index] - ConstantTable.GetInt(4648);
 					index += ConstantTable.GetInt(4652);
-					if (index < LabelFormat.Invoke(bestMatch))
+					if (index < bestMatch.Count)
 					{
-						position = (double)ChatRelay.Invoke(bestMatch, index);
+						position = (double)bestMatch[index];
 					}
 				}
 			}
 			while (child != null && flag)
 			{
 				TouchElements(bestMatch);
-				string name = SingletonHolder099.Invoke(child).ToLower();
-				if (StringCompare.Execute(name, StringTable.Get(9584)))
+				string name = child.LocalName.ToLower();
+				if (name == StringTable.Get(9584))
 				{
-					if (index < LabelFormat.Invoke(bestMatch))
+					if (index < bestMatch.Count)
 					{
 						// If a recorded column starts later than this cell, the earlier start
 						// replaces it, keeping the positions list in column order from the left.
-						if (position < (double)ChatRelay.Invoke(bestMatch, index))
+						if (position < (double)bestMatch[index])
 						{
-							ValueHolder134.Invoke(bestMatch, index, position);
-							ValueHolder134.Invoke(lastMatch, index, ConstantTable.GetInt(4660));
+							bestMatch[index] = position;
+							lastMatch[index] = ConstantTable.GetInt(4660);
 						}
 					}
 					else
 					{
 						// Past the last known column, a new column start is appended with a
 						// matching span counter, so both lists stay the same length.
-						ListAdder.Invoke(bestMatch, position);
-						ListAdder.Invoke(lastMatch, ConstantTable.GetInt(4664));
+						bestMatch.Add(position);
+						lastMatch.Add(ConstantTable.GetInt(4664));
 					}
 					width = ReadWidthAttribute((XmlElement)child);
 					// A cell with no readable width cannot be placed, so the row fails.
@@ -191,21 +191,21 @@ namespace App.Midi
 							// table constant, so later rows know to skip it.
 							for (int i = index; i < end; i += ConstantTable.GetInt(4684))
 							{
-								ListWriter.Invoke(lastMatch, i, span - ConstantTable.GetInt(4680));
+								lastMatch[i] = span - ConstantTable.GetInt(4680);
 							}
 							index = end;
 							position += width;
 							// After placing a cell, columns still covered by spans from earlier
 							// rows are skipped in the same way as at row start.
-							if (index < LabelFormat.Invoke(lastMatch) && (double)ChatRelay.Invoke(bestMatch, index) == position)
+							if (index < lastMatch.Count && (double)bestMatch[index] == position)
 							{
-								while (index < LabelFormat.Invoke(lastMatch) && (int)ChatRelay.Invoke(lastMatch, index) > ConstantTable.GetInt(4696))
+								while (index < lastMatch.Count && (int)lastMatch[index] > ConstantTable.GetInt(4696))
 								{
-									ListWriter.Invoke(lastMatch, index, (int)ChatRelay.Invoke(lastMatch, index) - ConstantTable.GetInt(4688));
+									lastMatch[index] = (int)lastMatch[index] - ConstantTable.GetInt(4688);
 									index += ConstantTable.GetInt(4692);
-									if (index < LabelFormat.Invoke(bestMatch))
+									if (index < bestMatch.Count)
 									{
-										position = (double)ChatRelay.Invoke(bestMatch, index);
+										position = (double)bestMatch[index];
 									}
 								}
 							}
@@ -243,7 +243,7 @@ namespace App.Midi
 			int value = default(int);
 			if (text != null)
 			{
-				if (!IntParser.Execute(text, ref value))
+				if (!int.TryParse(text, out value))
 				{
 					value = ConstantTable.GetInt(4716);
 				}
@@ -261,13 +261,13 @@ namespace App.Midi
 		/// </summary>
 		private static int FindSpanEnd(int pos, double width, ArrayList positions, ArrayList spans)
 		{
-			double start = (double)ChatRelay.Invoke(positions, pos);
+			double start = (double)positions[pos];
 			int index = pos + ConstantTable.GetInt(4724);
 			// Spans are read at the same index as positions, so both lists must be the same
 			// length.
-			while (index != ConstantTable.GetInt(4740) && index < LabelFormat.Invoke(positions) && (double)ChatRelay.Invoke(positions, index) < start + width)
+			while (index != ConstantTable.GetInt(4740) && index < positions.Count && (double)positions[index] < start + width)
 			{
-				if ((int)ChatRelay.Invoke(spans, index) > ConstantTable.GetInt(4728))
+				if ((int)spans[index] > ConstantTable.GetInt(4728))
 				{
 					index = ConstantTable.GetInt(4732);
 				}
@@ -283,11 +283,11 @@ namespace App.Midi
 		{
 			for (
 				int num = ConstantTable.GetInt(4744);
-				num < LabelFormat.Invoke(X);
+				num < X.Count;
 				num += ConstantTable.GetInt(4752)
 			)
 			{
-				ListWriter.Invoke(X, num, ConstantTable.GetInt(4748));
+				X[num] = ConstantTable.GetInt(4748);
 			}
 		}
 
@@ -298,7 +298,7 @@ namespace App.Midi
 		{
 			for (int num = ConstantTable.GetInt(4756); num < count; num += ConstantTable.GetInt(4764))
 			{
-				ListAdder.Invoke(X, ConstantTable.GetInt(4760));
+				X.Add(ConstantTable.GetInt(4760));
 			}
 		}
 
@@ -350,9 +350,9 @@ namespace App.Midi
 			int num2 = pos;
 			num = ConstantTable.GetDouble(4816);
 			double num4 = ConstantTable.GetDouble(4824);
-			while (num < max_value && num2 < LabelFormat.Invoke(X) - ConstantTable.GetInt(4840))
+			while (num < max_value && num2 < X.Count - ConstantTable.GetInt(4840))
 			{
-				num4 = (double)ChatRelay.Invoke(X, num2 + ConstantTable.GetInt(4832)) - (double)ChatRelay.Invoke(X, num2);
+				num4 = (double)X[num2 + ConstantTable.GetInt(4832)] - (double)X[num2];
 				num += num4;
 				num2 += ConstantTable.GetInt(4836);
 			}
@@ -361,9 +361,9 @@ namespace App.Midi
 
 		private static void TouchElements(ArrayList X)
 		{
-			for (int num = ConstantTable.GetInt(4844); num < LabelFormat.Invoke(X); num += ConstantTable.GetInt(4848))
+			for (int num = ConstantTable.GetInt(4844); num < X.Count; num += ConstantTable.GetInt(4848))
 			{
-				double value = (double)ChatRelay.Invoke(X, num);
+				double value = (double)X[num];
 			}
 		}
 	}

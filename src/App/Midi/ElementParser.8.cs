@@ -33,7 +33,7 @@ namespace App.Midi
 
         /// <summary>
         /// Each unit branch strips its suffix before parsing; on a parse failure value falls back
-        /// to a constant, so the return value comes only from DoubleCheck.
+        /// to a constant, so the return value comes only from double.IsNaN.
         /// </summary>
         private static bool TryParseLength(string text, out double value)
         {
@@ -43,7 +43,7 @@ namespace App.Midi
                 // The suffix checks below run on the normalised text, so the suffixes must be in
                 // the same form NameFormatter produces.
                 text = text.Trim().ToLower();
-                if (StringEndsWith.Invoke(text, StringTable.Get(5281)))
+                if (text.EndsWith(StringTable.Get(5281)))
                 {
                     text = text.Substring(ConstantTable.GetInt32(5444), text.Length - ConstantTable.GetInt32(5448));
                     if (double.TryParse(text, out value))
@@ -55,7 +55,7 @@ namespace App.Midi
                         value = ConstantTable.GetDouble(5468);
                     }
                 }
-                else if (StringEndsWith.Invoke(text, StringTable.Get(1382)))
+                else if (text.EndsWith(StringTable.Get(1382)))
                 {
                     text = text.Substring(ConstantTable.GetInt32(5476), text.Length - ConstantTable.GetInt32(5480));
                     if (!double.TryParse(text, out value))
@@ -63,7 +63,7 @@ namespace App.Midi
                         value = ConstantTable.GetDouble(5484);
                     }
                 }
-                else if (StringEndsWith.Invoke(text, StringTable.Get(5301)))
+                else if (text.EndsWith(StringTable.Get(5301)))
                 {
                     text = text.Substring(ConstantTable.GetInt32(5492), text.Length - ConstantTable.GetInt32(5496));
                     if (!double.TryParse(text, out value))
@@ -83,7 +83,7 @@ namespace App.Midi
                     value = ConstantTable.GetDouble(5524);
                 }
             }
-            return DoubleCheck.Run(value) == (ConstantTable.GetInt32(5532) != 0);
+            return double.IsNaN(value) == (ConstantTable.GetInt32(5532) != 0);
         }
 
         internal static string Identity(string text)

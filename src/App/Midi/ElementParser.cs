@@ -94,17 +94,17 @@ namespace App.Midi
             else if (node is XmlElement)
             {
                 XmlElement e = (XmlElement) node;
-                string tagName = SingletonHolder099.Invoke(e);
+                string tagName = e.LocalName;
                 // An element whose value matches this table entry is returned at once, before it
                 // is pushed onto the context list or counted.
-                if (Equals(ValueHolder08.Invoke(e), StringTable.Get(8234)))
+                if (Equals(e.NamespaceURI, StringTable.Get(8234)))
                 {
                     return e;
                 }
                 // Pushes the element onto the context list; the writer call at the end of the
                 // element branch adjusts the index again, so every path after this point must
                 // reach it.
-                Compass2.Invoke(context, e);
+                context.Add(e);
                 string lowerTag = tagName.ToLower();
                 if (TagMatches(lowerTag, 8225, 9818, 9858, 9870, 9914, 9797, 9827, 5625, 9842))
                 {
@@ -130,7 +130,7 @@ namespace App.Midi
                 {
                     node = CopyNodeSequence(parent, e, properties, parser, context);
                 }
-                ListIndexWriter.Invoke(context, SingletonHolder1012.Invoke(context) - ConstantTable.Get(4360));
+                context.RemoveAt(context.Count - ConstantTable.Get(4360));
             }
             return node;
         }
@@ -143,7 +143,7 @@ namespace App.Midi
         {
             foreach (int key in keys)
             {
-                if (StringCompare.AreEqual(tag, StringTable.Get(key)))
+                if (tag == StringTable.Get(key))
                 {
                     return true;
                 }
@@ -157,14 +157,14 @@ namespace App.Midi
         /// </summary>
         static void AppendWrappedText(XmlElement parent, string text)
         {
-            XmlElement e = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12847), namespaceUri);
-            XmlNode bg = ValueHolder1022.Invoke(parent, e);
-            if (StringCompare.AreEqual(text, StringTable.Get(10017)))
+            XmlElement e = parent.OwnerDocument.CreateElement(null, StringTable.Get(12847), namespaceUri);
+            XmlNode bg = parent.AppendChild(e);
+            if (text == StringTable.Get(10017))
             {
-                XmlText m = SingletonHolder103.Invoke(SingletonHolder075.Invoke(parent), StringTable.Get(12866));
-                XmlNode bn = ValueHolder1022.Invoke(parent, m);
-                e = SingletonHolder125.Invoke(SingletonHolder075.Invoke(parent), null, StringTable.Get(12847), namespaceUri);
-                XmlNode br = ValueHolder1022.Invoke(parent, e);
+                XmlText m = parent.OwnerDocument.CreateTextNode(StringTable.Get(12866));
+                XmlNode bn = parent.AppendChild(m);
+                e = parent.OwnerDocument.CreateElement(null, StringTable.Get(12847), namespaceUri);
+                XmlNode br = parent.AppendChild(e);
             }
         }
     }

@@ -62,16 +62,16 @@ this.thirdModifierPressed=ConstantTable.GetInt(23020)!=0;
 }else
 if(!pressedKeys.ContainsKey(pressedKey))
 {
-Core.Modelo.ControlTeclado control=TimerHandle.Call();
-KeySetter2.Invoke(control,pressedKey);
-SingletonHolder70.Invoke(control,((int)Keyboard.Modifiers&
-ConstantTable.GetInt(23024))==ConstantTable.GetInt(23028));
-SingletonHolder034.Invoke(control,((int)
+Core.Modelo.ControlTeclado control=new ControlTeclado();
+control.Tecla = pressedKey;
+control.Control = ((int)Keyboard.Modifiers&
+ConstantTable.GetInt(23024))==ConstantTable.GetInt(23028);
+control.Shift = ((int)
 Keyboard.Modifiers&
-ConstantTable.GetInt(23032))==ConstantTable.GetInt(23036));
-AltModifierSetter.Invoke(control,((int)
+ConstantTable.GetInt(23032))==ConstantTable.GetInt(23036);
+control.Alt = ((int)
 Keyboard.Modifiers&
-ConstantTable.GetInt(23040))==ConstantTable.GetInt(23044));
+ConstantTable.GetInt(23040))==ConstantTable.GetInt(23044);
 pressedKeys.Add(pressedKey, control);
 InputDevice.ControlChangedEventArgs args=new
 InputDevice.ControlChangedEventArgs(control,

@@ -76,17 +76,17 @@ Key pressedKey=(int)e.Key==ConstantTable.GetInt(22924)
 if(!ignoredKeys.Contains(pressedKey)&&
 !pressedKeys.ContainsKey(pressedKey))
 {
-Core.Modelo.ControlTeclado control=TimerHandle.Call();
-KeySetter2.Invoke(control,pressedKey);
+Core.Modelo.ControlTeclado control=new ControlTeclado();
+control.Tecla = pressedKey;
 // Each modifier flag is set only when the masked modifier state equals the expected value exactly.
-SingletonHolder70.Invoke(control,((int)Keyboard.Modifiers&
-ConstantTable.GetInt(22928))==ConstantTable.GetInt(22932));
-SingletonHolder034.Invoke(control,((int)
+control.Control = ((int)Keyboard.Modifiers&
+ConstantTable.GetInt(22928))==ConstantTable.GetInt(22932);
+control.Shift = ((int)
 Keyboard.Modifiers&
-ConstantTable.GetInt(22936))==ConstantTable.GetInt(22940));
-AltModifierSetter.Invoke(control,((int)
+ConstantTable.GetInt(22936))==ConstantTable.GetInt(22940);
+control.Alt = ((int)
 Keyboard.Modifiers&
-ConstantTable.GetInt(22944))==ConstantTable.GetInt(22948));
+ConstantTable.GetInt(22944))==ConstantTable.GetInt(22948);
 // Storing the control lets the release handler send the same instance that the press sent.
 pressedKeys.Add(pressedKey, control);
 RaiseControlChanged(this,

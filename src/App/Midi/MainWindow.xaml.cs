@@ -51,16 +51,16 @@ namespace App.Midi
         {
             //-------------------------------------------------------------------
             // Add The Window Title
-            this.Title = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5544));
+            this.Title = SettingsStore.Current.Labels[ConstantTable.GetInt32(5544)];
             //-------------------------------------------------------------------
             // Set The TextBlock Text
-            TitleTextBlock.Text = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5548));
-            SubtitleTextBlock.Text = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5552));
-            FooterTextBlock.Text = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5556));
+            TitleTextBlock.Text = SettingsStore.Current.Labels[ConstantTable.GetInt32(5548)];
+            SubtitleTextBlock.Text = SettingsStore.Current.Labels[ConstantTable.GetInt32(5552)];
+            FooterTextBlock.Text = SettingsStore.Current.Labels[ConstantTable.GetInt32(5556)];
             //-------------------------------------------------------------------
             // Set The Checkbox
-            EnabledCheckBox.Content = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5560));
-            CloseButton.Content = StaticHolder60.Invoke(SettingsStore.Current.Labels, ConstantTable.GetInt32(5564));
+            EnabledCheckBox.Content = SettingsStore.Current.Labels[ConstantTable.GetInt32(5560)];
+            CloseButton.Content = SettingsStore.Current.Labels[ConstantTable.GetInt32(5564)];
             //-------------------------------------------------------------------
         }
 

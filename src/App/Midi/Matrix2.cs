@@ -44,16 +44,16 @@ namespace App.Midi {
         /// </summary>
         public double this[int row, int column] {
             get {
-                return ValueHolder562.caffc9a2e95538a67d93f711baeaee309(this.Data, row, column);
+                return this.Data[row, column];
             }
             set {
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(this.Data, row, column, value);
+                this.Data[row, column] = value;
             }
         }
         
         public bool IsSquare {
             get {
-                return (cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15232)) == cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15236)));
+                return (this.Data.GetLength(ConstantTable.Get(15232)) == this.Data.GetLength(ConstantTable.Get(15236)));
             }
         }
         
@@ -70,33 +70,33 @@ namespace App.Midi {
         
         public int Rows {
             get {
-                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15248));
+                return this.Data.GetLength(ConstantTable.Get(15248));
             }
         }
         
         public int Columns {
             get {
-                return cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15252));
+                return this.Data.GetLength(ConstantTable.Get(15252));
             }
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Add(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15256));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15260));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15264));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15268));
+            int length0 = left.Data.GetLength(ConstantTable.Get(15256));
+            int length1 = right.Data.GetLength(ConstantTable.Get(15260));
+            int length2 = left.Data.GetLength(ConstantTable.Get(15264));
+            int length3 = right.Data.GetLength(ConstantTable.Get(15268));
             // Both dimensions must match; this check does not accept matching only the element
             // count.
             if (((length0 != length1) 
                         || (length2 != length3))) {
                 throw new ArgumentException(StringTable.Get(88091));
             }
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
+            double[,] result = new double[length0, length2];
             for (int i = ConstantTable.Get(15272); (i < length0); i = (i + ConstantTable.Get(15284))) {
                 for (int j = ConstantTable.Get(15276); (j < length2); j = (j + ConstantTable.Get(15280))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) 
-                                    + ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j)));
+                    result[i, j] = (left.Data[i, j] 
+                                    + right.Data[i, j]);
                 }
             }
             return new Matrix2(result);
@@ -104,19 +104,19 @@ namespace App.Midi {
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Subtract(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15288));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15292));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15296));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15300));
+            int length0 = left.Data.GetLength(ConstantTable.Get(15288));
+            int length1 = right.Data.GetLength(ConstantTable.Get(15292));
+            int length2 = left.Data.GetLength(ConstantTable.Get(15296));
+            int length3 = right.Data.GetLength(ConstantTable.Get(15300));
             if (((length0 != length1) 
                         || (length2 != length3))) {
                 throw new ArgumentException(StringTable.Get(88091));
             }
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length2);
+            double[,] result = new double[length0, length2];
             for (int i = ConstantTable.Get(15304); (i < length0); i = (i + ConstantTable.Get(15316))) {
                 for (int j = ConstantTable.Get(15308); (j < length2); j = (j + ConstantTable.Get(15312))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) 
-                                    - ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j)));
+                    result[i, j] = (left.Data[i, j] 
+                                    - right.Data[i, j]);
                 }
             }
             return new Matrix2(result);
@@ -124,22 +124,22 @@ namespace App.Midi {
         
         [System.Runtime.CompilerServices.SpecialName()]
         public static Matrix2 Multiply(Matrix2 left, Matrix2 right) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15320));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15324));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15328));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15332));
+            int length0 = left.Data.GetLength(ConstantTable.Get(15320));
+            int length1 = right.Data.GetLength(ConstantTable.Get(15324));
+            int length2 = left.Data.GetLength(ConstantTable.Get(15328));
+            int length3 = right.Data.GetLength(ConstantTable.Get(15332));
             if ((length2 != length1)) {
                 throw new ArgumentException(StringTable.Get(88152));
             }
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length3);
+            double[,] result = new double[length0, length3];
             for (int i = ConstantTable.Get(15336); (i < length0); i = (i + ConstantTable.Get(15356))) {
                 for (int j = ConstantTable.Get(15340); (j < length3); j = (j + ConstantTable.Get(15352))) {
                     for (int k = ConstantTable.Get(15344); (k < length1); k = (k + ConstantTable.Get(15348))) {
                         // Adds into the result cell already there, so each new result cell must
                         // start at zero before the k loop runs.
-                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(result, i, j) 
-                                        + (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, k) 
-                                        * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, k, j))));
+                        result[i, j] = (result[i, j] 
+                                        + (left.Data[i, k] 
+                                        * right.Data[k, j]));
                     }
                 }
             }
@@ -154,10 +154,10 @@ namespace App.Midi {
         [System.Runtime.CompilerServices.SpecialName()]
         public static bool AreEqual(Matrix2 left, Matrix2 right) {
             bool result = true;
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15364));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15368));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(left.Data, ConstantTable.Get(15372));
-            int length3 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(right.Data, ConstantTable.Get(15376));
+            int length0 = left.Data.GetLength(ConstantTable.Get(15364));
+            int length1 = right.Data.GetLength(ConstantTable.Get(15368));
+            int length2 = left.Data.GetLength(ConstantTable.Get(15372));
+            int length3 = right.Data.GetLength(ConstantTable.Get(15376));
             if (((length0 != length1) 
                         || (length2 != length3))) {
                 return false;
@@ -168,7 +168,7 @@ namespace App.Midi {
                 for (int j = ConstantTable.Get(15388); (j < length2); j = (j + ConstantTable.Get(15396))) {
                     // Exact double inequality: values that differ only by rounding make the
                     // matrices unequal, and a NaN cell never equals anything.
-                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(left.Data, i, j) != ValueHolder562.caffc9a2e95538a67d93f711baeaee309(right.Data, i, j))) {
+                    if ((left.Data[i, j] != right.Data[i, j])) {
                         result = false;
                     }
                 }
@@ -192,22 +192,22 @@ namespace App.Midi {
         }
         
         public override int GetHashCode() {
-            return SingletonHolder090.caffc9a2e95538a67d93f711baeaee309(this);
+            return RuntimeHelpers.GetHashCode(this);
         }
         
         /// <summary>
         /// Writes one line per row, then one extra empty line after the last row.
         /// </summary>
         public void Print() {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15412));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15416));
+            int length0 = this.Data.GetLength(ConstantTable.Get(15412));
+            int length1 = this.Data.GetLength(ConstantTable.Get(15416));
             for (int i = ConstantTable.Get(15420); (i < length0); i = (i + ConstantTable.Get(15432))) {
                 for (int j = ConstantTable.Get(15424); (j < length1); j = (j + ConstantTable.Get(15428))) {
-                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(string.Concat(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], StringTable.Get(88211)), StringTable.Get(88216)));
+                    Console.Write(string.Concat(this.Data[i, j].ToString(StringTable.Get(88211)), StringTable.Get(88216)));
                 }
-                Buffer.caffc9a2e95538a67d93f711baeaee309();
+                Console.WriteLine();
             }
-            Buffer.caffc9a2e95538a67d93f711baeaee309();
+            Console.WriteLine();
         }
         
         /// <summary>
@@ -215,15 +215,15 @@ namespace App.Midi {
         /// of the built-in one.
         /// </summary>
         public void Print(string format) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15436));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(this.Data, ConstantTable.Get(15440));
+            int length0 = this.Data.GetLength(ConstantTable.Get(15436));
+            int length1 = this.Data.GetLength(ConstantTable.Get(15440));
             for (int i = ConstantTable.Get(15444); (i < length0); i = (i + ConstantTable.Get(15456))) {
                 for (int j = ConstantTable.Get(15448); (j < length1); j = (j + ConstantTable.Get(15452))) {
-                    SingletonHolder102.caffc9a2e95538a67d93f711baeaee309(string.Concat(ValueHolder141.caffc9a2e95538a67d93f711baeaee309(ref this.Data[i, j], format), StringTable.Get(88216)));
+                    Console.Write(string.Concat(this.Data[i, j].ToString(format), StringTable.Get(88216)));
                 }
-                Buffer.caffc9a2e95538a67d93f711baeaee309();
+                Console.WriteLine();
             }
-            Buffer.caffc9a2e95538a67d93f711baeaee309();
+            Console.WriteLine();
         }
         
         /// <summary>
@@ -245,11 +245,11 @@ namespace App.Midi {
         }
         
         public static Matrix2 Create(int size) {
-            return new Matrix2(c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(size, size));
+            return new Matrix2(new double[size, size]);
         }
         
         public static Matrix2 Create(int rows, int columns) {
-            return new Matrix2(c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(rows, columns));
+            return new Matrix2(new double[rows, columns]);
         }
         
         /// <summary>
@@ -276,34 +276,34 @@ namespace App.Midi {
         /// place, restored from "copy" before every return, and the returned array is a new one.
         /// </summary>
         private static double[,] InvertArray(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15460));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15464));
+            int length0 = matrix.GetLength(ConstantTable.Get(15460));
+            int length1 = matrix.GetLength(ConstantTable.Get(15464));
             // A shape mismatch is thrown and caught right here, so it is only logged and the
             // method goes on with unequal dimensions.
             try {
                 if ((length0 != length1)) {
-                    throw ValueHolder93.caffc9a2e95538a67d93f711baeaee309();
+                    throw new Exception();
                 }
             }
             catch {
-                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.Get(88423));
+                Console.WriteLine(StringTable.Get(88423));
             }
             // Snapshot of the input taken before any row operation. It is used to restore the
             // input at the end and as the input to the adjugate fallback.
-            double[,] copy = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
+            double[,] copy = new double[length0, length1];
             double[,] identity = CreateIdentity(length0);
             for (int i = ConstantTable.Get(15468); (i < length0); i = (i + ConstantTable.Get(15480))) {
                 for (int j = ConstantTable.Get(15472); (j < length1); j = (j + ConstantTable.Get(15476))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(copy, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
+                    copy[i, j] = matrix[i, j];
                 }
             }
             double sign = ConstantTable.GetDouble(15484);
             // When the first pivot is zero, the first lower row with a nonzero entry in that
             // column is swapped up. The same swap is applied to the identity side so the two stay
             // in step.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15492), ConstantTable.Get(15496)) == ConstantTable.GetDouble(15500))) {
+            if ((matrix[ConstantTable.Get(15492), ConstantTable.Get(15496)] == ConstantTable.GetDouble(15500))) {
                 for (int i = ConstantTable.Get(15508); (i < length0); i = (i + ConstantTable.Get(15540))) {
-                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, ConstantTable.Get(15512)) != ConstantTable.GetDouble(15516))) {
+                    if ((matrix[i, ConstantTable.Get(15512)] != ConstantTable.GetDouble(15516))) {
                         SwapRows(matrix, ConstantTable.Get(15524), i);
                         SwapRows(identity, ConstantTable.Get(15528), i);
                         // Each swap flips the running product, as a row swap does to a
@@ -313,12 +313,12 @@ namespace App.Midi {
                     }
                 }
             }
-            sign = (sign * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15544), ConstantTable.Get(15548)));
+            sign = (sign * matrix[ConstantTable.Get(15544), ConstantTable.Get(15548)]);
             // The identity row must be divided first: the divisor is read from matrix, and
             // dividing matrix's row first would turn that pivot into one before the identity side
             // sees it.
-            DivideRow(identity, ConstantTable.Get(15552), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15556), ConstantTable.Get(15560)));
-            DivideRow(matrix, ConstantTable.Get(15564), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15568), ConstantTable.Get(15572)));
+            DivideRow(identity, ConstantTable.Get(15552), matrix[ConstantTable.Get(15556), ConstantTable.Get(15560)]);
+            DivideRow(matrix, ConstantTable.Get(15564), matrix[ConstantTable.Get(15568), ConstantTable.Get(15572)]);
             // Forward pass. Row j first clears its entries left of the diagonal using the rows
             // above, which are already normalized; then row j is itself normalized.
             for (int j = ConstantTable.Get(15576); (j < length0); j = (j + ConstantTable.Get(15636))) {
@@ -326,26 +326,26 @@ namespace App.Midi {
                     // Order matters for the same reason. The factor matrix[j,i] is read again for
                     // the second call, so identity must be updated while that value is still
                     // uncleared.
-                    SubtractRow(identity, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
-                    SubtractRow(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
+                    SubtractRow(identity, j, i, matrix[j, i]);
+                    SubtractRow(matrix, j, i, matrix[j, i]);
                 }
                 // Only a nonzero pivot is divided out. A zero pivot is left for the check below.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.GetDouble(15588))) {
-                    sign = (sign * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
-                    DivideRow(identity, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
-                    DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
+                if ((matrix[j, j] != ConstantTable.GetDouble(15588))) {
+                    sign = (sign * matrix[j, j]);
+                    DivideRow(identity, j, matrix[j, j]);
+                    DivideRow(matrix, j, matrix[j, j]);
                 }
                 // A zero pivot with a nonzero entry further right in the same row stops the
                 // elimination. The input is restored from the snapshot and the result comes from
                 // the cofactor method instead.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(15596))) {
+                if ((matrix[j, j] == ConstantTable.GetDouble(15596))) {
                     // Bounded by the column count. Only entries to the right of the diagonal in
                     // row j are checked.
                     for (int i = (j + ConstantTable.Get(15604)); (i < length1); i = (i + ConstantTable.Get(15632))) {
-                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i) != ConstantTable.GetDouble(15608))) {
+                        if ((matrix[j, i] != ConstantTable.GetDouble(15608))) {
                             for (int k = ConstantTable.Get(15616); (k < length0); k = (k + ConstantTable.Get(15628))) {
                                 for (int l = ConstantTable.Get(15620); (l < length1); l = (l + ConstantTable.Get(15624))) {
-                                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, k, l, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(copy, k, l));
+                                    matrix[k, l] = copy[k, l];
                                 }
                             }
                             return InvertByAdjugate(copy);
@@ -358,15 +358,15 @@ namespace App.Midi {
             for (int j = (length0 - ConstantTable.Get(15640)); (j > ConstantTable.Get(15660)); j = (j - ConstantTable.Get(15656))) {
                 for (int i = (j - ConstantTable.Get(15644)); (i >= ConstantTable.Get(15652)); i = (i - ConstantTable.Get(15648))) {
                     // The identity side goes first, before matrix[i,j] is zeroed by the next call.
-                    SubtractRow(identity, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
-                    SubtractRow(matrix, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
+                    SubtractRow(identity, i, j, matrix[i, j]);
+                    SubtractRow(matrix, i, j, matrix[i, j]);
                 }
             }
             // Puts the caller's original values back into the input array, undoing the swaps and
             // row operations above.
             for (int j = ConstantTable.Get(15664); (j < length0); j = (j + ConstantTable.Get(15676))) {
                 for (int i = ConstantTable.Get(15668); (i < length1); i = (i + ConstantTable.Get(15672))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(copy, j, i));
+                    matrix[j, i] = copy[j, i];
                 }
             }
             return identity;
@@ -377,23 +377,23 @@ namespace App.Midi {
         /// determinant, and the whole grid is transposed at the end.
         /// </summary>
         private static double[,] InvertByAdjugate(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15680));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15684));
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
+            int length0 = matrix.GetLength(ConstantTable.Get(15680));
+            int length1 = matrix.GetLength(ConstantTable.Get(15684));
+            double[,] result = new double[length0, length1];
             for (int i = ConstantTable.Get(15688); (i < length0); i = (i + ConstantTable.Get(15708))) {
                 for (int j = ConstantTable.Get(15692); (j < length1); j = (j + ConstantTable.Get(15704))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15696));
+                    result[i, j] = ConstantTable.GetDouble(15696);
                 }
             }
             // A non-square input is only logged here. MinorOf then sizes the minors from the row
             // count alone.
             try {
                 if ((length0 != length1)) {
-                    throw ValueHolder93.caffc9a2e95538a67d93f711baeaee309();
+                    throw new Exception();
                 }
             }
             catch {
-                Iris.caffc9a2e95538a67d93f711baeaee309(StringTable.Get(88423));
+                Console.WriteLine(StringTable.Get(88423));
             }
             // Computed once and reused as the divisor for every cell.
             double determinant = DeterminantOf(matrix);
@@ -406,7 +406,7 @@ namespace App.Midi {
                 }
             }
             catch (System.Exception ex) {
-                Iris.caffc9a2e95538a67d93f711baeaee309(string.Concat(StringTable.Get(88595), c0b7c75e074984de54ee0e9feedf5f360.c6ba73b0d804f6cfc44e43605196f7b7c(ex)));
+                Console.WriteLine(string.Concat(StringTable.Get(88595), ex.Message));
             }
             for (int i = ConstantTable.Get(15720); (i < length0); i = (i + ConstantTable.Get(15744))) {
                 for (int j = ConstantTable.Get(15724); (j < length1); j = (j + ConstantTable.Get(15740))) {
@@ -415,8 +415,8 @@ namespace App.Midi {
                     double minorDeterminant = DeterminantOf(MinorOf(matrix, i, j));
                     // The power term depends on i + j, which gives the checkerboard sign pattern
                     // of cofactors.
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ((JobDispatcher.caffc9a2e95538a67d93f711baeaee309(ConstantTable.GetDouble(15728), ((i + j) + ConstantTable.Get(15736))) 
-                                    * minorDeterminant) / determinant));
+                    result[i, j] = ((Math.Pow(ConstantTable.GetDouble(15728), ((i + j) + ConstantTable.Get(15736))) 
+                                    * minorDeterminant) / determinant);
                 }
             }
             // The cofactor grid is transposed, so cell (i, j) of the result holds the cofactor of
@@ -430,9 +430,9 @@ namespace App.Midi {
         /// row and does not throw.
         /// </summary>
         private static void DivideRow(double[,] matrix, int row, double divisor) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15748));
+            int length1 = matrix.GetLength(ConstantTable.Get(15748));
             for (int j = ConstantTable.Get(15752); (j < length1); j = (j + ConstantTable.Get(15756))) {
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, row, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, row, j) / divisor));
+                matrix[row, j] = (matrix[row, j] / divisor);
             }
         }
         
@@ -442,10 +442,10 @@ namespace App.Midi {
         /// that cell.
         /// </summary>
         private static void SubtractRow(double[,] matrix, int targetRow, int sourceRow, double factor) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15760));
+            int length1 = matrix.GetLength(ConstantTable.Get(15760));
             for (int j = ConstantTable.Get(15764); (j < length1); j = (j + ConstantTable.Get(15768))) {
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, targetRow, j, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, targetRow, j) 
-                                - (factor * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, sourceRow, j))));
+                matrix[targetRow, j] = (matrix[targetRow, j] 
+                                - (factor * matrix[sourceRow, j]));
             }
         }
         
@@ -454,13 +454,13 @@ namespace App.Midi {
         /// itself leaves it unchanged.
         /// </summary>
         private static double[,] SwapRows(double[,] matrix, int firstRow, int secondRow) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15772));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15776));
+            int length1 = matrix.GetLength(ConstantTable.Get(15772));
+            int length2 = matrix.GetLength(ConstantTable.Get(15776));
             double temp = ConstantTable.GetDouble(15780);
             for (int j = ConstantTable.Get(15788); (j < length2); j = (j + ConstantTable.Get(15792))) {
-                temp = ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, firstRow, j);
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, firstRow, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, secondRow, j));
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, secondRow, j, temp);
+                temp = matrix[firstRow, j];
+                matrix[firstRow, j] = matrix[secondRow, j];
+                matrix[secondRow, j] = temp;
             }
             return matrix;
         }
@@ -469,14 +469,14 @@ namespace App.Midi {
         /// Square identity matrix of the given size, with ones on the diagonal and zeros elsewhere.
         /// </summary>
         private static double[,] CreateIdentity(int size) {
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(size, size);
+            double[,] result = new double[size, size];
             for (int i = ConstantTable.Get(15796); (i < size); i = (i + ConstantTable.Get(15824))) {
                 for (int j = ConstantTable.Get(15800); (j < size); j = (j + ConstantTable.Get(15820))) {
                     if ((i == j)) {
-                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15804));
+                        result[i, j] = ConstantTable.GetDouble(15804);
                     }
                     else {
-                        c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ConstantTable.GetDouble(15812));
+                        result[i, j] = ConstantTable.GetDouble(15812);
                     }
                 }
             }
@@ -487,12 +487,12 @@ namespace App.Midi {
         /// New array, each cell multiplied by the scalar. The input is not modified.
         /// </summary>
         private static double[,] ScaleArray(double scalar, double[,] matrix) {
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15828));
-            int length2 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15832));
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length1, length2);
+            int length1 = matrix.GetLength(ConstantTable.Get(15828));
+            int length2 = matrix.GetLength(ConstantTable.Get(15832));
+            double[,] result = new double[length1, length2];
             for (int i = ConstantTable.Get(15836); (i < length1); i = (i + ConstantTable.Get(15848))) {
                 for (int j = ConstantTable.Get(15840); (j < length2); j = (j + ConstantTable.Get(15844))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, (scalar * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j)));
+                    result[i, j] = (scalar * matrix[i, j]);
                 }
             }
             return result;
@@ -504,16 +504,16 @@ namespace App.Midi {
         /// </summary>
         private static double DeterminantOf(double[,] matrix) {
             int i = ConstantTable.Get(15852);
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15856));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(15860));
+            int length0 = matrix.GetLength(ConstantTable.Get(15856));
+            int length1 = matrix.GetLength(ConstantTable.Get(15860));
             // Backup of the input. It is copied back before the returns that come after the
             // elimination loop.
-            double[,] m = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length0, length1);
+            double[,] m = new double[length0, length1];
             int n;
             double s;
             for (int j = ConstantTable.Get(15864); (j < length0); j = (j + ConstantTable.Get(15876))) {
                 for (i = ConstantTable.Get(15868); (i < length1); i = (i + ConstantTable.Get(15872))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(m, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
+                    m[j, i] = matrix[j, i];
                 }
             }
             n = ConstantTable.Get(15880);
@@ -526,7 +526,7 @@ namespace App.Midi {
                 }
             }
             catch (System.Exception ex) {
-                Iris.caffc9a2e95538a67d93f711baeaee309(c0b7c75e074984de54ee0e9feedf5f360.c6ba73b0d804f6cfc44e43605196f7b7c(ex));
+                Console.WriteLine(ex.Message);
             }
             try {
                 if ((length0 == 0)) {
@@ -534,21 +534,21 @@ namespace App.Midi {
                 }
             }
             catch (System.Exception ex) {
-                Iris.caffc9a2e95538a67d93f711baeaee309(c0b7c75e074984de54ee0e9feedf5f360.c6ba73b0d804f6cfc44e43605196f7b7c(ex));
+                Console.WriteLine(ex.Message);
             }
             // A shortcut for one fixed size: the result is the difference of two cross products,
             // with no elimination and no changes to the input.
             if ((length0 == ConstantTable.Get(15892))) {
-                return ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15896), ConstantTable.Get(15900)) 
-                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15904), ConstantTable.Get(15908))) 
-                            - (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15912), ConstantTable.Get(15916)) 
-                            * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15920), ConstantTable.Get(15924))));
+                return ((matrix[ConstantTable.Get(15896), ConstantTable.Get(15900)] 
+                            * matrix[ConstantTable.Get(15904), ConstantTable.Get(15908)]) 
+                            - (matrix[ConstantTable.Get(15912), ConstantTable.Get(15916)] 
+                            * matrix[ConstantTable.Get(15920), ConstantTable.Get(15924)]));
             }
             // Zero first pivot: swap in the first lower row whose entry in that column is nonzero,
             // and flip the sign of s.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15928), ConstantTable.Get(15932)) == ConstantTable.GetDouble(15936))) {
+            if ((matrix[ConstantTable.Get(15928), ConstantTable.Get(15932)] == ConstantTable.GetDouble(15936))) {
                 for (n = ConstantTable.Get(15944); (n < length0); n = (n + ConstantTable.Get(15972))) {
-                    if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, n, ConstantTable.Get(15948)) != ConstantTable.GetDouble(15952))) {
+                    if ((matrix[n, ConstantTable.Get(15948)] != ConstantTable.GetDouble(15952))) {
                         SwapRows(matrix, ConstantTable.Get(15960), n);
                         s = (s * ConstantTable.GetDouble(15964));
                         break;
@@ -556,42 +556,42 @@ namespace App.Midi {
                 }
             }
             // If no such row was found, the first column is all zero and the determinant is zero.
-            if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(15976), ConstantTable.Get(15980)) == ConstantTable.GetDouble(15984))) {
+            if ((matrix[ConstantTable.Get(15976), ConstantTable.Get(15980)] == ConstantTable.GetDouble(15984))) {
                 return ConstantTable.GetDouble(15992);
             }
             // The pivot is multiplied into s before its row is divided by it. Reversing the two
             // steps would multiply in a one instead of the pivot.
-            s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(16000), ConstantTable.Get(16004)));
-            DivideRow(matrix, ConstantTable.Get(16008), ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, ConstantTable.Get(16012), ConstantTable.Get(16016)));
+            s = (s * matrix[ConstantTable.Get(16000), ConstantTable.Get(16004)]);
+            DivideRow(matrix, ConstantTable.Get(16008), matrix[ConstantTable.Get(16012), ConstantTable.Get(16016)]);
             // Row j is cleared left of the diagonal by the normalized rows above it. A nonzero
             // pivot is then multiplied into s and divided out.
             for (int j = ConstantTable.Get(16020); (j < length0); j = (j + ConstantTable.Get(16088))) {
                 for (i = ConstantTable.Get(16024); (i < j); i = (i + ConstantTable.Get(16028))) {
-                    SubtractRow(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
+                    SubtractRow(matrix, j, i, matrix[j, i]);
                 }
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) != ConstantTable.GetDouble(16032))) {
-                    s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
-                    DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
+                if ((matrix[j, j] != ConstantTable.GetDouble(16032))) {
+                    s = (s * matrix[j, j]);
+                    DivideRow(matrix, j, matrix[j, j]);
                 }
                 // A zero pivot falls back to a column operation: a nonzero entry further right in
                 // the row is combined into the diagonal column, and the new pivot is then
                 // multiplied into s and divided out.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(16040))) {
+                if ((matrix[j, j] == ConstantTable.GetDouble(16040))) {
                     for (int k = (j + ConstantTable.Get(16048)); (k < length1); k = (k + ConstantTable.Get(16068))) {
-                        if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, k) != ConstantTable.GetDouble(16052))) {
+                        if ((matrix[j, k] != ConstantTable.GetDouble(16052))) {
                             SubtractColumn(matrix, j, k, ConstantTable.GetDouble(16060));
-                            s = (s * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
-                            DivideRow(matrix, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j));
+                            s = (s * matrix[j, j]);
+                            DivideRow(matrix, j, matrix[j, j]);
                             break;
                         }
                     }
                 }
                 // A pivot that is still zero means the matrix is singular. The input is restored
                 // from the backup before the return.
-                if ((ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, j) == ConstantTable.GetDouble(16072))) {
+                if ((matrix[j, j] == ConstantTable.GetDouble(16072))) {
                     for (int row = 0; (row < length0); row = (row + 1)) {
                         for (int column = 0; (column < length1); column = (column + 1)) {
-                            c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, row, column, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(m, row, column));
+                            matrix[row, column] = m[row, column];
                         }
                     }
                     return ConstantTable.GetDouble(16080);
@@ -600,7 +600,7 @@ namespace App.Midi {
             // Restores the input before the determinant is returned.
             for (int j = ConstantTable.Get(16092); (j < length0); j = (j + ConstantTable.Get(16104))) {
                 for (i = ConstantTable.Get(16096); (i < length1); i = (i + ConstantTable.Get(16100))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, j, i, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(m, j, i));
+                    matrix[j, i] = m[j, i];
                 }
             }
             return s;
@@ -611,8 +611,8 @@ namespace App.Midi {
         /// Only the row count is read, so the input is taken to be square.
         /// </summary>
         private static double[,] MinorOf(double[,] matrix, int excludedRow, int excludedColumn) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16108));
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309((length0 - ConstantTable.Get(16112)), (length0 - ConstantTable.Get(16116)));
+            int length0 = matrix.GetLength(ConstantTable.Get(16108));
+            double[,] result = new double[(length0 - ConstantTable.Get(16112)), (length0 - ConstantTable.Get(16116))];
             // p counts output rows and advances only for rows that are kept. q restarts for each
             // kept row and skips the excluded column.
             int p = ConstantTable.Get(16120);
@@ -621,7 +621,7 @@ namespace App.Midi {
                 if ((i != excludedRow)) {
                     for (int j = ConstantTable.Get(16132); (j < length0); j = (j + ConstantTable.Get(16140))) {
                         if ((j != excludedColumn)) {
-                            c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, p, q, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, j));
+                            result[p, q] = matrix[i, j];
                             q = (q + ConstantTable.Get(16136));
                         }
                     }
@@ -635,12 +635,12 @@ namespace App.Midi {
         /// New array with the dimensions swapped, so 2x3 becomes 3x2. Cell (j, i) moves to (i, j).
         /// </summary>
         private static double[,] TransposeArray(double[,] matrix) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16152));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16156));
-            double[,] result = c48a446ba6af5eb2fb8a02c714932534a.caffc9a2e95538a67d93f711baeaee309(length1, length0);
+            int length0 = matrix.GetLength(ConstantTable.Get(16152));
+            int length1 = matrix.GetLength(ConstantTable.Get(16156));
+            double[,] result = new double[length1, length0];
             for (int j = ConstantTable.Get(16160); (j < length0); j = (j + ConstantTable.Get(16172))) {
                 for (int i = ConstantTable.Get(16164); (i < length1); i = (i + ConstantTable.Get(16168))) {
-                    c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(result, i, j, ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, j, i));
+                    result[i, j] = matrix[j, i];
                 }
             }
             return result;
@@ -650,11 +650,11 @@ namespace App.Midi {
         /// In place: target column minus factor times source column, for every row.
         /// </summary>
         private static void SubtractColumn(double[,] matrix, int targetColumn, int sourceColumn, double factor) {
-            int length0 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16176));
-            int length1 = cb13ad30f307dc5bac17f9a919a8ddbf8.c6ba73b0d804f6cfc44e43605196f7b7c(matrix, ConstantTable.Get(16180));
+            int length0 = matrix.GetLength(ConstantTable.Get(16176));
+            int length1 = matrix.GetLength(ConstantTable.Get(16180));
             for (int i = ConstantTable.Get(16184); (i < length0); i = (i + ConstantTable.Get(16188))) {
-                c472b088a48855122e7ee990d201716cd.caffc9a2e95538a67d93f711baeaee309(matrix, i, targetColumn, (ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, targetColumn) 
-                                - (factor * ValueHolder562.caffc9a2e95538a67d93f711baeaee309(matrix, i, sourceColumn))));
+                matrix[i, targetColumn] = (matrix[i, targetColumn] 
+                                - (factor * matrix[i, sourceColumn]));
             }
         }
     }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 namespace App.Midi
 {
 	public class PatternMatch
@@ -41,7 +43,7 @@ namespace App.Midi
 		{
 			if (text == null)
 				throw new global::System.ArgumentNullException(StringTable.Get(89239));
-			if (SingletonHolder02.Invoke(text) == 0)
+			if (text.Length == 0)
 				throw new global::System.ArgumentException(StringTable.Get(89266));
 			int position = ConstantTable.Get(16568);
 			head = Fragment.Parse(text, ref position);
@@ -50,10 +52,10 @@ namespace App.Midi
 			// text or is followed by the separator wins, so a symbol that is a prefix of another
 			// must come after it.
 			foreach (ChordPattern layout in Layouts)
-				if (position + SingletonHolder02.Invoke(layout.Symbol) <= SingletonHolder02.Invoke(text)
-					&& Scanner.Call(text, position, layout.Symbol, ConstantTable.Get(16576), SingletonHolder02.Invoke(layout.Symbol)) == 0
-					&& (position + SingletonHolder02.Invoke(layout.Symbol) == SingletonHolder02.Invoke(text) || CharAccess.Invoke(text, position + SingletonHolder02.Invoke(layout.Symbol)) == ConstantTable.Get(16580))) {
-					position += SingletonHolder02.Invoke(layout.Symbol);
+				if (position + layout.Symbol.Length <= text.Length
+					&& string.Compare(text, position, layout.Symbol, ConstantTable.Get(16576), layout.Symbol.Length) == 0
+					&& (position + layout.Symbol.Length == text.Length || text[position + layout.Symbol.Length] == ConstantTable.Get(16580))) {
+					position += layout.Symbol.Length;
 					baseLayout = layout;
 					break;
 				}
@@ -66,13 +68,13 @@ namespace App.Midi
 			index = ConstantTable.Get(16592);
 			// Text left after the symbol must start with the separator and hold exactly one bass
 			// fragment; anything after the bass is rejected.
-			if (position < SingletonHolder02.Invoke(text)) {
-				if (CharAccess.Invoke(text, position) != ConstantTable.Get(16596))
-					throw new global::System.ArgumentException(StringFormatter.Call(StringTable.Get(89380), (object) CharAccess.Invoke(text, position)));
+			if (position < text.Length) {
+				if (text[position] != ConstantTable.Get(16596))
+					throw new global::System.ArgumentException(string.Format(StringTable.Get(89380), (object) text[position]));
 				position += ConstantTable.Get(16600);
 				Fragment bass = Fragment.Parse(text, ref position);
-				if (SingletonHolder02.Invoke(text) > position)
-					throw new global::System.ArgumentException(StringFormatter.Call(StringTable.Get(89380), (object) CharAccess.Invoke(text, position)));
+				if (text.Length > position)
+					throw new global::System.ArgumentException(string.Format(StringTable.Get(89380), (object) text[position]));
 				// The bass after the slash must be one of the chord's own spelled notes; its
 				// position there becomes the inversion index.
 				index = global::System.Array.IndexOf(notes, bass);
@@ -89,8 +91,8 @@ namespace App.Midi
 				// Root position prints only root and symbol; an inversion also prints the bass
 				// note.
 				if (index == 0)
-					return SingletonHolder95.Call(StringTable.Get(89095), (object) head, baseLayout.Symbol);
-				return PatternFormatter.Call(StringTable.Get(89108), (object) head, baseLayout.Symbol, (object) fragments[ConstantTable.Get(16404)]);
+					return string.Format(StringTable.Get(89095), (object) head, baseLayout.Symbol);
+				return string.Format(StringTable.Get(89108), (object) head, baseLayout.Symbol, (object) fragments[ConstantTable.Get(16404)]);
 			}
 		}
 		
@@ -136,12 +138,12 @@ namespace App.Midi
 		
 		public static global::System.Collections.Generic.List<PatternMatch> FindMatches(global::System.Collections.Generic.List<Pitch> values)
 		{
-			Pitch[] sorted = RankSorter.Invoke(values);
+			Pitch[] sorted = values.ToArray();
 			global::System.Array.Sort(sorted);
 			var offsets = new int[sorted.Length];
 			for (int i = ConstantTable.Get(16412); i < sorted.Length; i += ConstantTable.Get(16420))
 				offsets[i] = (int) sorted[i] - (int) sorted[ConstantTable.Get(16416)];
-			global::System.Collections.Generic.List<PatternMatch> matches = ValueHolder962.Call();
+			global::System.Collections.Generic.List<PatternMatch> matches = new List<PatternMatch>();
 			foreach (ChordPattern layout in Layouts) {
 				int[] intervals = layout.Intervals;
 				// Only layouts with as many intervals as there are distinct input values can
@@ -172,12 +174,12 @@ namespace App.Midi
 							// inversion it is the first sorted value.
 							Pitch bass = (i == 0) ? sorted[ConstantTable.Get(16472)] : sorted[sorted.Length - i];
 							Fragment primary = RankHelper.GetPrimary(bass);
-							ListAdder.Invoke(matches, new PatternMatch(primary, layout, i));
+							matches.Add(new PatternMatch(primary, layout, i));
 							// A bass value with two spellings yields two matches, one per
 							// spelling; a single spelling is added once.
 							if (RankHelper.GetAlternate(bass) != primary) {
 								Fragment alternate = RankHelper.GetAlternate(bass);
-								ListAdder.Invoke(matches, new PatternMatch(alternate, layout, i));
+								matches.Add(new PatternMatch(alternate, layout, i));
 							}
 						}
 					}
@@ -198,14 +200,14 @@ namespace App.Midi
 		public static bool operator ==(PatternMatch left, PatternMatch right)
 		{
 			if ((object) left != (object) right)
-				return SingletonHolder55.Invoke(left, right);
+				return object.Equals(left, right);
 			return ConstantTable.Get(16484) != 0;
 		}
 		
 		public static bool operator !=(PatternMatch left, PatternMatch right)
 		{
 			if ((object) left != (object) right)
-				return (SingletonHolder55.Invoke(left, right) ? 1 : 0) == ConstantTable.Get(16488);
+				return (object.Equals(left, right) ? 1 : 0) == ConstantTable.Get(16488);
 			return ConstantTable.Get(16492) != 0;
 		}
 		
@@ -214,7 +216,7 @@ namespace App.Midi
 			PatternMatch other = obj as PatternMatch;
 			if ((object) other == null)
 				return ConstantTable.Get(16496) != 0;
-			if (SingletonHolder55.Call(this, obj))
+			if (object.ReferenceEquals(this, obj))
 				return ConstantTable.Get(16504) != 0;
 			// Two matches are equal when root, layout and inversion agree; the spelled fragments
 			// are derived from these.
@@ -225,8 +227,8 @@ namespace App.Midi
 		public override int GetHashCode()
 		{
 			return head.GetHashCode()
-				+ SingletonHolder004.Call(ref index)
-				+ SingletonHolder090.Invoke(baseLayout);
+				+ index.GetHashCode()
+				+ baseLayout.GetHashCode();
 		}
 		
 		static void FillFragments(Fragment head, ChordPattern baseLayout, bool[] used, Fragment[] fragments)
@@ -257,16 +259,16 @@ namespace App.Midi
 		static void Rotate(global::System.Array source, global::System.Array target, int offset)
 		{
 			// Source and target must have the same length.
-			if (ValueHolder1310.Invoke(source) != ValueHolder1310.Invoke(target))
-				throw NetworkProbe.Call(StringTable.Get(89129));
+			if (source.Length != target.Length)
+				throw new ArgumentException(StringTable.Get(89129));
 			if (offset == 0) {
-				ArrayCopier.Invoke(source, target, ConstantTable.Get(16548));
+				source.CopyTo(target, ConstantTable.Get(16548));
 				// A zero offset is a plain copy; otherwise slot i takes source element (offset +
 				// i) modulo the length, so offset 1 on [a, b, c] gives [b, c, a].
 				return;
 			}
-			for (int i = ConstantTable.Get(16552); i < ValueHolder1310.Invoke(source); i += ConstantTable.Get(16556))
-				ValueHolder109.Invoke(target, IndexCalculator.Invoke(source, (offset + i) % ValueHolder1310.Invoke(source)), i);
+			for (int i = ConstantTable.Get(16552); i < source.Length; i += ConstantTable.Get(16556))
+				target.SetValue(source.GetValue((offset + i) % source.Length), i);
 		}
 		
 	}

@@ -42,7 +42,7 @@ namespace App.Midi
             foreach (AccionShortcut item in ((DefaultActions)AppRuntime.Settings).Shortcuts)
             {
                 MappedControl control = new MappedControl();
-                control.Titulo = ActionNameProvider.GetName(ShortcutModifierProvider.GetModifier(item));
+                control.Titulo = item.NombreGUI_CBBox_Actual.ToString();
                 // The shortcut itself is set as the mapping's Accion, rather than an action looked
                 // up by key.
                 Mapeado mapeado = new Mapeado();

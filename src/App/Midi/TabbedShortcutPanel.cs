@@ -37,11 +37,11 @@ namespace App.Midi
         /// </summary>
         private void ApplyTabHeaders()
         {
-            FirstTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7256));
-            SecondTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7260));
-            ThirdTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7264));
-            FourthTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7268));
-            FifthTabItem.Header = StaticHolder60.Apply(SettingsStore.Current.Labels, ConstantTable.GetInt(7272));
+            FirstTabItem.Header = SettingsStore.Current.Labels[ConstantTable.GetInt(7256)];
+            SecondTabItem.Header = SettingsStore.Current.Labels[ConstantTable.GetInt(7260)];
+            ThirdTabItem.Header = SettingsStore.Current.Labels[ConstantTable.GetInt(7264)];
+            FourthTabItem.Header = SettingsStore.Current.Labels[ConstantTable.GetInt(7268)];
+            FifthTabItem.Header = SettingsStore.Current.Labels[ConstantTable.GetInt(7272)];
         }
     }
 }

@@ -355,7 +355,7 @@ namespace App.Midi
             }
             char[] separators = new char[ConstantTable.Get(52)];
             separators[ConstantTable.Get(56)] = (char)ConstantTable.Get(60);
-            string[] parts = StringSplitter.Split(combined, separators);
+            string[] parts = combined.Split(separators);
             // Each part must split into exactly the expected number of pieces. Parts with a
             // missing or extra pair separator, including empty parts, are skipped without any
             // error.
@@ -363,102 +363,102 @@ namespace App.Midi
             {
                 char[] pairSeparators = new char[ConstantTable.Get(68)];
                 pairSeparators[ConstantTable.Get(72)] = (char)ConstantTable.Get(76);
-                string[] pair = StringSplitter.Split(parts[i], pairSeparators);
+                string[] pair = parts[i].Split(pairSeparators);
                 if (pair.Length != ConstantTable.Get(80))
                 {
                     continue;
                 }
                 // Keys are normalised and then formatted, so each comparison below matches against
                 // the formatted form of the key.
-                string key = TextNormalizer.Normalize(pair[ConstantTable.Get(84)]).ToLower();
+                string key = pair[ConstantTable.Get(84)].Trim().ToLower();
                 // The value is normalised, decoded and formatted in that order. The readers
                 // compare characters exactly against this result.
-                string value = ElementParser.Identity(TextNormalizer.Normalize(pair[ConstantTable.Get(88)])).ToLower();
+                string value = ElementParser.Identity(pair[ConstantTable.Get(88)].Trim()).ToLower();
                 // Every reader for this pair shares one cursor into the value text and advances it
                 // as it consumes words.
                 int index = ConstantTable.Get(92);
-                if (StringCompare.AreEqual(key, StringTable.Get(112)))
+                if (key == StringTable.Get(112))
                 {
                     ReadOptionA(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(133)))
+                else if (key == StringTable.Get(133))
                 {
                     ReadOptionC(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(156)))
+                else if (key == StringTable.Get(156))
                 {
                     ReadOptionB(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(269)))
+                else if (key == StringTable.Get(269))
                 {
                     ReadFlags(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(300)))
+                else if (key == StringTable.Get(300))
                 {
                     ReadOptionD(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(329)))
+                else if (key == StringTable.Get(329))
                 {
                     StoreValue(value, ref index, settings, StringTable.Get(329));
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(362)))
+                else if (key == StringTable.Get(362))
                 {
                     IgnoreValue(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(383)))
+                else if (key == StringTable.Get(383))
                 {
                     ReadOptionE(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(404)))
+                else if (key == StringTable.Get(404))
                 {
                     ReadOptionF(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(433)))
+                else if (key == StringTable.Get(433))
                 {
                     // The second argument to StoreNumber differs between branches. It decides
                     // whether ReadNumber turns a leading marker character into the fixed relative
                     // result.
                     StoreNumber(value, ref index, settings, StringTable.Get(433), ConstantTable.Get(388) != 0);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(456)) || StringCompare.AreEqual(key, StringTable.Get(467)))
+                else if ((key == StringTable.Get(456)) || (key == StringTable.Get(467)))
                 {
                     // Branches that handle several option names store under the matched key
                     // itself, so each name keeps its own entry in settings.
                     StoreNumber(value, ref index, settings, key, ConstantTable.Get(392) != 0);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(480)))
+                else if (key == StringTable.Get(480))
                 {
                     ReadValueSeries(value, ref index, settings, key);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(493)) || StringCompare.AreEqual(key, StringTable.Get(514)) || StringCompare.AreEqual(key, StringTable.Get(539)) || StringCompare.AreEqual(key, StringTable.Get(566)))
+                else if ((key == StringTable.Get(493)) || (key == StringTable.Get(514)) || (key == StringTable.Get(539)) || (key == StringTable.Get(566)))
                 {
                     StoreNumber(value, ref index, settings, key, ConstantTable.Get(396) != 0);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(589)))
+                else if (key == StringTable.Get(589))
                 {
                     ReadValueSeries(value, ref index, settings, key);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(604)) || StringCompare.AreEqual(key, StringTable.Get(627)) || StringCompare.AreEqual(key, StringTable.Get(654)) || StringCompare.AreEqual(key, StringTable.Get(683)))
+                else if ((key == StringTable.Get(604)) || (key == StringTable.Get(627)) || (key == StringTable.Get(654)) || (key == StringTable.Get(683)))
                 {
                     StoreNumber(value, ref index, settings, key, ConstantTable.Get(400) != 0);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(708)))
+                else if (key == StringTable.Get(708))
                 {
                     ReadValueGroups(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(721)) || StringCompare.AreEqual(key, StringTable.Get(746)) || StringCompare.AreEqual(key, StringTable.Get(771)))
+                else if ((key == StringTable.Get(721)) || (key == StringTable.Get(746)) || (key == StringTable.Get(771)))
                 {
                     ReadValueSeries(value, ref index, settings, key);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(1339)))
+                else if (key == StringTable.Get(1339))
                 {
                     ReadOptionG(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(1350)))
+                else if (key == StringTable.Get(1350))
                 {
                     ReadOptionH(value, ref index, settings);
                 }
-                else if (StringCompare.AreEqual(key, StringTable.Get(1361)))
+                else if (key == StringTable.Get(1361))
                 {
                     ParseList(value, settings);
                 }
@@ -466,12 +466,12 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Advances while the character passes Summit.Test. The length check comes first, so the
+        /// Advances while the character is white space. The length check comes first, so the
         /// cursor never goes past the end of the text.
         /// </summary>
         private static void SkipBlanks(string text, ref int index)
         {
-            while (index < SingletonHolder02.GetLength(text) && Summit.Test(CharReader.CharAt(text, index)))
+            while (index < text.Length && char.IsWhiteSpace(text[index]))
             {
                 index = index + ConstantTable.Get(408);
             }
@@ -486,9 +486,9 @@ namespace App.Midi
         {
             SkipBlanks(text, ref index);
             int offset = ConstantTable.Get(412);
-            while (offset < SingletonHolder02.GetLength(word))
+            while (offset < word.Length)
             {
-                if (index + offset >= SingletonHolder02.GetLength(text) || CharReader.CharAt(word, offset) != CharReader.CharAt(text, index + offset))
+                if (index + offset >= text.Length || word[offset] != text[index + offset])
                 {
                     return ConstantTable.Get(416) != 0;
                 }
@@ -497,14 +497,14 @@ namespace App.Midi
             // When the following character passes TerminatorTest, the match is rejected, so a word
             // that is only the start of a longer token does not match. When the word reaches the
             // very end of the text, this check is skipped.
-            if (index + SingletonHolder02.GetLength(word) < SingletonHolder02.GetLength(text))
+            if (index + word.Length < text.Length)
             {
-                if (TerminatorTest.Test(CharReader.CharAt(text, index + SingletonHolder02.GetLength(word))))
+                if (char.IsLetterOrDigit(text[index + word.Length]))
                 {
                     return ConstantTable.Get(424) != 0;
                 }
             }
-            index = index + SingletonHolder02.GetLength(word);
+            index = index + word.Length;
             return ConstantTable.Get(428) != 0;
         }
 
@@ -534,13 +534,13 @@ namespace App.Midi
             string match = MatchAny(words, text, ref index);
             if (match != null)
             {
-                SingletonHolder135.Set(settings, key, match);
+                settings[key] = match;
             }
         }
 
         /// <summary>
         /// Accepts an optional leading marker character, then a run of characters that pass
-        /// ValueHolder116.Test or equal the constant-452 character. Returns null when no such run
+        /// char.IsDigit or equal the constant-452 character. Returns null when no such run
         /// starts at the cursor. The cursor still stays past the blanks and past a lone marker
         /// character.
         /// </summary>
@@ -548,18 +548,18 @@ namespace App.Midi
         {
             SkipBlanks(text, ref index);
             int start = index;
-            if (index < SingletonHolder02.GetLength(text))
+            if (index < text.Length)
             {
-                if (CharReader.CharAt(text, index) == ConstantTable.Get(440))
+                if (text[index] == ConstantTable.Get(440))
                 {
                     index = index + ConstantTable.Get(444);
                 }
             }
-            if (index < SingletonHolder02.GetLength(text))
+            if (index < text.Length)
             {
-                if (ValueHolder116.Test(CharReader.CharAt(text, index)))
+                if (char.IsDigit(text[index]))
                 {
-                    while (index < SingletonHolder02.GetLength(text) && (ValueHolder116.Test(CharReader.CharAt(text, index)) || CharReader.CharAt(text, index) == ConstantTable.Get(452)))
+                    while (index < text.Length && (char.IsDigit(text[index]) || text[index] == ConstantTable.Get(452)))
                     {
                         index = index + ConstantTable.Get(448);
                     }
@@ -577,7 +577,7 @@ namespace App.Midi
                     }
                     // The suffix has already been consumed at this point. The fixed relative
                     // result therefore still leaves the cursor after the suffix.
-                    if (relative && CharReader.CharAt(text, start) == ConstantTable.Get(456))
+                    if (relative && text[start] == ConstantTable.Get(456))
                     {
                         return StringTable.Get(1387);
                     }
@@ -596,7 +596,7 @@ namespace App.Midi
             string number = ReadNumber(text, ref index, relative);
             if (number != null)
             {
-                SingletonHolder135.Set(settings, key, number);
+                settings[key] = number;
             }
         }
 
@@ -609,18 +609,18 @@ namespace App.Midi
         {
             SkipBlanks(text, ref index);
             string result = null;
-            if (index < SingletonHolder02.GetLength(text))
+            if (index < text.Length)
             {
                 int start = index;
-                char current = CharReader.CharAt(text, index);
+                char current = text[index];
                 if (current == ConstantTable.Get(460))
                 {
                     index = index + ConstantTable.Get(464);
-                    while (index < SingletonHolder02.GetLength(text))
+                    while (index < text.Length)
                     {
                         // Characters are converted only for the range test; the substring below is
                         // taken from the original text.
-                        current = StaticHolder99.Convert(CharReader.CharAt(text, index));
+                        current = char.ToUpper(text[index]);
                         if ((ConstantTable.Get(468) > current || current > ConstantTable.Get(472)) && (ConstantTable.Get(476) > current || current > ConstantTable.Get(480)))
                         {
                             break;
@@ -635,22 +635,22 @@ namespace App.Midi
                         result = text.Substring(start, index - start);
                     }
                 }
-                else if (index + ConstantTable.Get(492) <= SingletonHolder02.GetLength(text) && StringCompare.AreEqual(text.Substring(index, ConstantTable.Get(492)).ToLower(), StringTable.Get(1390)))
+                else if (index + ConstantTable.Get(492) <= text.Length && (text.Substring(index, ConstantTable.Get(492)).ToLower() == StringTable.Get(1390)))
                 {
                     // Skips to the closing character and past it. When there is no closing
                     // character, the cursor ends at the end of the text. Either way the result is
                     // the fixed string 1397, whatever the enclosed text holds.
-                    while (index < SingletonHolder02.GetLength(text) && CharReader.CharAt(text, index) != ConstantTable.Get(500))
+                    while (index < text.Length && text[index] != ConstantTable.Get(500))
                     {
                         index = index + ConstantTable.Get(496);
                     }
-                    if (index < SingletonHolder02.GetLength(text))
+                    if (index < text.Length)
                     {
                         index = index + ConstantTable.Get(504);
                     }
                     result = StringTable.Get(1397);
                 }
-                else if (SingletonHolder80.Test(current))
+                else if (char.IsLetter(current))
                 {
                     // NamedValues is tried before AlternateNamedValues. A match in the alternate
                     // list is replaced by string 1406, so callers only see the substitute, not the
@@ -678,7 +678,7 @@ namespace App.Midi
             string value = ReadValue(text, ref index);
             if (value != null)
             {
-                SingletonHolder135.Set(settings, key, value);
+                settings[key] = value;
             }
         }
 
@@ -709,18 +709,18 @@ namespace App.Midi
         private static void ParseList(string text, Hashtable settings)
         {
             int index = ConstantTable.Get(592);
-            while (index < SingletonHolder02.GetLength(text))
+            while (index < text.Length)
             {
                 string keyword = ReadListKeyword(text, ref index);
                 if (keyword != null)
                 {
-                    SingletonHolder135.Set(settings, StringTable.Get(1420), keyword);
+                    settings[StringTable.Get(1420)] = keyword;
                     continue;
                 }
                 string modifier = ReadListModifier(text, ref index);
                 if (modifier != null)
                 {
-                    SingletonHolder135.Set(settings, StringTable.Get(1451), modifier);
+                    settings[StringTable.Get(1451)] = modifier;
                     continue;
                 }
                 string extra = ReadListExtra(text, ref index);
@@ -728,7 +728,7 @@ namespace App.Midi
                 {
                     break;
                 }
-                SingletonHolder135.Set(settings, StringTable.Get(1490), extra);
+                settings[StringTable.Get(1490)] = extra;
             }
         }
 
@@ -756,9 +756,9 @@ namespace App.Midi
         {
             for (int i = ConstantTable.Get(596); i < Flags.Length; i += ConstantTable.Get(600))
             {
-                SingletonHolder135.Set(settings, string.Concat(StringTable.Get(1523), Flags[i]), StringTable.Get(1556));
+                settings[string.Concat(StringTable.Get(1523), Flags[i])] = StringTable.Get(1556);
             }
-            while (index < SingletonHolder02.GetLength(text))
+            while (index < text.Length)
             {
                 string flag = MatchAny(Flags, text, ref index);
                 // An unrecognised word also ends the list, so later flags are not read.
@@ -769,11 +769,11 @@ namespace App.Midi
                 // Reading stops at the entry equal to string 1567, and any words after it are
                 // ignored. That entry's own key keeps the reset value, because the loop exits
                 // before setting it.
-                if (StringCompare.AreEqual(flag, StringTable.Get(1567)))
+                if (flag == StringTable.Get(1567))
                 {
                     break;
                 }
-                SingletonHolder135.Set(settings, string.Concat(StringTable.Get(1523), flag), StringTable.Get(1576));
+                settings[string.Concat(StringTable.Get(1523), flag)] = StringTable.Get(1576);
             }
         }
 
@@ -813,26 +813,26 @@ namespace App.Midi
         {
             // The key picks the reader. Key 771 uses ReadValue, key 721 uses ReadAlternateValue,
             // and any other key uses ReadNumber.
-            string value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(604) != 0);
+            string value = (key == StringTable.Get(771)) ? ReadValue(text, ref index) : (key == StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(604) != 0);
             if (value != null)
             {
-                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1585)), value);
-                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1594)), value);
-                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1609)), value);
-                SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
-                value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(608) != 0);
+                settings[string.Concat(key, StringTable.Get(1585))] = value;
+                settings[string.Concat(key, StringTable.Get(1594))] = value;
+                settings[string.Concat(key, StringTable.Get(1609))] = value;
+                settings[string.Concat(key, StringTable.Get(1622))] = value;
+                value = (key == StringTable.Get(771)) ? ReadValue(text, ref index) : (key == StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(608) != 0);
                 if (value != null)
                 {
-                    SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1609)), value);
-                    SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
-                    value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(612) != 0);
+                    settings[string.Concat(key, StringTable.Get(1609))] = value;
+                    settings[string.Concat(key, StringTable.Get(1622))] = value;
+                    value = (key == StringTable.Get(771)) ? ReadValue(text, ref index) : (key == StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(612) != 0);
                     if (value != null)
                     {
-                        SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1594)), value);
-                        value = StringCompare.AreEqual(key, StringTable.Get(771)) ? ReadValue(text, ref index) : StringCompare.AreEqual(key, StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(616) != 0);
+                        settings[string.Concat(key, StringTable.Get(1594))] = value;
+                        value = (key == StringTable.Get(771)) ? ReadValue(text, ref index) : (key == StringTable.Get(721)) ? ReadAlternateValue(text, ref index) : ReadNumber(text, ref index, ConstantTable.Get(616) != 0);
                         if (value != null)
                         {
-                            SingletonHolder135.Set(settings, string.Concat(key, StringTable.Get(1622)), value);
+                            settings[string.Concat(key, StringTable.Get(1622))] = value;
                         }
                     }
                 }

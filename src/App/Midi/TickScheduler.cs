@@ -71,7 +71,7 @@ namespace App.Midi
 					Monitor.Enter(lockObject, ref lockTaken);
 					// The clock in ticks is the stopwatch reading plus the offset, divided by ms
 					// per tick. The offset carries the position across rate changes.
-					return (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
+					return (_stopwatch.ElapsedMilliseconds + _offset) / _msPerTick;
 				}
 				finally
 				{
@@ -110,7 +110,7 @@ namespace App.Midi
 				{
 					Monitor.Enter(lockObject, ref lockTaken);
 					float msPerTick = ConstantTable.GetSingle(16812) / value;
-					long elapsedMs = Lantern.Run(_stopwatch);
+					long elapsedMs = _stopwatch.ElapsedMilliseconds;
 					// Rebases the offset so the elapsed time in ticks stays the same across the
 					// rate change: the old tick position times the new ms per tick, minus the raw
 					// stopwatch reading. Without this the playback position would jump whenever
@@ -134,7 +134,7 @@ namespace App.Midi
 					Monitor.Enter(lockObject, ref lockTaken);
 					// Called after the rate change so the worker thread, which may be sleeping on
 					// a delay computed with the old ms per tick, works out its wait again.
-					SingletonHolder105.Invoke(_queueLock);
+					Monitor.PulseAll(_queueLock);
 				}
 				finally
 				{
@@ -189,12 +189,12 @@ namespace App.Midi
 				{
 					throw new InvalidOperationException(StringTable.Get(89610));
 				}
-				Espy.Run(_stopwatch);
+				_stopwatch.Start();
 				_stopRequested = ConstantTable.GetInt32(16832) != 0;
 				// The worker is created and started while the state lock is held, so a concurrent
 				// Stop cannot see _running set before the thread exists.
-				_thread = StaticHolder47.Invoke(new ThreadStart(WorkerLoop));
-				ThreadLauncher.Run(_thread);
+				_thread = new Thread(new ThreadStart(WorkerLoop));
+				_thread.Start();
 				_running = ConstantTable.GetInt32(16836) != 0;
 			}
 			finally
@@ -228,7 +228,7 @@ namespace App.Midi
 						// worker reads the lockTaken under the same lock, so it cannot miss the signal.
 						Monitor.Enter(queueLockObject, ref queueLockTaken);
 						_stopRequested = ConstantTable.GetInt32(16848) != 0;
-						SingletonHolder105.Invoke(_queueLock);
+						Monitor.PulseAll(_queueLock);
 					}
 					finally
 					{
@@ -239,9 +239,9 @@ namespace App.Midi
 					}
 					// Join happens while the state lock is still held, so Start cannot create a
 					// second worker before this one exits.
-					ThreadJoiner.Run(_thread);
+					_thread.Join();
 					_thread = null;
-					StaticHolder109.Run(_stopwatch);
+					_stopwatch.Stop();
 					_running = ConstantTable.GetInt32(16852) != 0;
 					return;
 				}
@@ -273,7 +273,7 @@ namespace App.Midi
 				{
 					throw new InvalidOperationException(StringTable.Get(89787));
 				}
-				SingletonHolder97.Run(_stopwatch);
+				_stopwatch.Reset();
 				_offset = ConstantTable.GetInt32(16860);
 				object queueLockObject = _queueLock;
 				bool queueLockTaken = ConstantTable.GetInt32(16864) != 0;
@@ -281,7 +281,7 @@ namespace App.Midi
 				{
 					Monitor.Enter(queueLockObject, ref queueLockTaken);
 					_queue.Clear();
-					SingletonHolder105.Invoke(_queueLock);
+					Monitor.PulseAll(_queueLock);
 					return;
 				}
 				finally
@@ -309,7 +309,7 @@ namespace App.Midi
 			{
 				Monitor.Enter(lockObject, ref lockTaken);
 				_queue.Add(item);
-				SingletonHolder105.Invoke(_queueLock);
+				Monitor.PulseAll(_queueLock);
 			}
 			finally
 			{
@@ -332,12 +332,12 @@ namespace App.Midi
 				// item is shifted by timeOffset first.
 				if (timeOffset == ConstantTable.GetSingle(16876))
 				{
-					enumerator = LocaleTable.Run(items);
+					enumerator = items.GetEnumerator();
 					try
 					{
 						while (enumerator.MoveNext())
 						{
-							WorkItem item = Mortar.Invoke(ref enumerator);
+							WorkItem item = enumerator.Current;
 							_queue.Add(item);
 						}
 					}
@@ -348,12 +348,12 @@ namespace App.Midi
 				}
 				else
 				{
-					enumerator = LocaleTable.Run(items);
+					enumerator = items.GetEnumerator();
 					try
 					{
 						while (enumerator.MoveNext())
 						{
-							WorkItem item = Mortar.Invoke(ref enumerator);
+							WorkItem item = enumerator.Current;
 							_queue.Add(item.WithTimeOffset(timeOffset));
 						}
 					}
@@ -364,7 +364,7 @@ namespace App.Midi
 				}
 				// Signalled once after the whole batch, so the worker sees every item before it
 				// recomputes its wait.
-				SingletonHolder105.Invoke(_queueLock);
+				Monitor.PulseAll(_queueLock);
 			}
 			finally
 			{
@@ -384,8 +384,8 @@ namespace App.Midi
 			// The offset and ms per tick are read under the time lock, as a rate change sets both.
 			lock (_timeLock)
 			{
-				float currentTicks = (Lantern.Run(_stopwatch) + _offset) / _msPerTick;
-				return LongMath.Invoke(ConstantTable.GetInt32(16880), (long)((time - currentTicks) * _msPerTick));
+				float currentTicks = (_stopwatch.ElapsedMilliseconds + _offset) / _msPerTick;
+				return Math.Max(ConstantTable.GetInt32(16880), (long)((time - currentTicks) * _msPerTick));
 			}
 		}
 
@@ -409,7 +409,7 @@ namespace App.Midi
 					{
 						// Waits with the queue lock released until Enqueue, a rate change, Reset
 						// or Stop signals.
-						Wedge.Invoke(_queueLock);
+						Monitor.Wait(_queueLock);
 					}
 					else
 					{
@@ -418,21 +418,21 @@ namespace App.Midi
 						{
 							// A timed wait for the delay; a signal that arrives first wakes it
 							// early, so the delay is recomputed.
-							SingletonHolder40.Invoke(_queueLock, (int)delay);
+							Monitor.Wait(_queueLock, (int)delay);
 						}
 						else
 						{
 							// Set before the due items run, so ElapsedTime read inside Execute
 							// returns this item time.
 							_currentTime = _queue.NextTime;
-							List<WorkItem>.Enumerator enumerator = LocaleTable.Run(_queue.TakeDue());
+							List<WorkItem>.Enumerator enumerator = _queue.TakeDue().GetEnumerator();
 							try
 							{
 								while (enumerator.MoveNext())
 								{
 									// Items run while the queue lock is held, so Enqueue calls
 									// from other threads block until the batch finishes.
-									Mortar.Invoke(ref enumerator).Execute();
+									enumerator.Current.Execute();
 								}
 							}
 							finally

@@ -16,7 +16,7 @@ namespace App.Midi
     {
 
         public Timestamp()
-            :this(ValueHolder77.Invoke())
+            :this(DateTime.UtcNow)
             {;}
 
         public Timestamp(System.DateTime date)
@@ -69,7 +69,7 @@ namespace App.Midi
             get
             {
                 TimeSpan span = (time - Epoch);                
-                return (uint)ValueHolder64.Invoke(ref span);
+                return (uint)span.TotalSeconds;
             }
         }
 
@@ -78,7 +78,7 @@ namespace App.Midi
             get
             {
                 TimeSpan span = (time - Epoch);                
-                return (uint)SingletonHolder15.Invoke(ref span);
+                return (uint)span.Milliseconds;
             }
         }
 

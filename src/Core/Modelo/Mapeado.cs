@@ -18,8 +18,8 @@ namespace Core.Modelo
 
         public Mapeado(Accion accion, Control control)
         {
-            App.Midi.StaticHolder84.Call(this, accion);
-            App.Midi.MappingControlSetter.Call(this, control);
+            this.Accion = accion;
+            this.Control = control;
         }
 
         public Accion Accion

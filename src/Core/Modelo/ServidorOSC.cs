@@ -20,9 +20,9 @@ namespace Core.Modelo
 
 		public ServidorOSC()
 		{
-			DeviceIdSetter.Invoke(this,StringTable.GetString(18460));
-			ValueHolder982.Invoke(this,StringTable.GetString(96577));
-			PropertySetter.Invoke(this,StringTable.GetString(96598));
+			this.Id = StringTable.GetString(18460);
+			this.Nombre = StringTable.GetString(96577);
+			this.Color = StringTable.GetString(96598);
 		}
 
 		public int ListenPort
@@ -58,7 +58,7 @@ namespace Core.Modelo
 		/// </summary>
 		public new object Clone()
 		{
-			return ObjectCloner.Invoke(this);
+			return Utiles.Clonar(this);
 		}
 	}
 }

@@ -45,12 +45,10 @@ namespace App.Midi
 
     internal static class SingletonHolder16
     {
-
         internal static string Call(object value)
         {
             return value.ToString();
         }
-
     }
 
     internal static class StaticHolder96
@@ -87,7 +85,6 @@ namespace App.Midi
         {
             return string.Concat(str0, str1, str2);
         }
-
     }
 
     internal static class StringConcatenator
@@ -96,7 +93,6 @@ namespace App.Midi
         {
             return string.Concat(str0, str1);
         }
-
     }
 
     internal static class ValueHolder127
@@ -177,7 +173,6 @@ namespace App.Midi
         {
             return enumerator.MoveNext();
         }
-
     }
 
     internal static class ValueHolder49
@@ -198,7 +193,6 @@ namespace App.Midi
 
     internal static class StringArrayLengthAccessor
     {
-
         internal static string Call(string value)
         {
             return value.Trim();
