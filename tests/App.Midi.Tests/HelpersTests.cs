@@ -156,10 +156,10 @@ namespace App.Midi.Tests
             Assert.True(DataHelper.ContainsFlags(AttributeTargets.Class | AttributeTargets.Method, AttributeTargets.Method));
             Assert.False(DataHelper.ContainsFlags(AttributeTargets.Class, AttributeTargets.Method));
             // True only when the gap is larger than the threshold.
-            Assert.False(DataHelper.IsWithinTolerance(10, 7, 3));
-            Assert.True(DataHelper.IsWithinTolerance(10, 6, 3));
-            Assert.True(DataHelper.IsWithinTolerance(1.0, double.NaN, 3.0));
-            Assert.False(DataHelper.IsWithinTolerance(new DateTime(2020, 1, 1), new DateTime(2020, 1, 1, 0, 0, 3), TimeSpan.FromSeconds(3)));
+            Assert.False(DataHelper.ExceedsTolerance(10, 7, 3));
+            Assert.True(DataHelper.ExceedsTolerance(10, 6, 3));
+            Assert.True(DataHelper.ExceedsTolerance(1.0, double.NaN, 3.0));
+            Assert.False(DataHelper.ExceedsTolerance(new DateTime(2020, 1, 1), new DateTime(2020, 1, 1, 0, 0, 3), TimeSpan.FromSeconds(3)));
         }
 
         [Fact]

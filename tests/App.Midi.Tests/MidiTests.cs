@@ -138,7 +138,7 @@ namespace App.Midi.Tests
             Assert.Equal(0, offset);
 
             // A keyboard control at its minimum (key released) yields no mapping at all.
-            Assert.Null(resolver.Resolve(new ControlTeclado(), ControlTeclado.MinKeyCode, out offset));
+            Assert.Null(resolver.Resolve(new ControlTeclado(), ControlTeclado.ValorTeclaSoltada, out offset));
         }
 
         [Theory]

@@ -21,9 +21,9 @@ namespace App.Midi.Tests
         }
 
         // The store as AppRuntime.BuildModel makes it, with the two types DefaultActions.Bootstrap adds.
-        private static ConfigurationStore2 Store(string path)
+        private static ConfigurationStore Store(string path)
         {
-            return new ConfigurationStore2(path, typeof(Configuraciones), new[]
+            return new ConfigurationStore(path, typeof(Configuraciones), new[]
             {
                 typeof(ConfiguracionT1), typeof(MidiControllerT1),
                 typeof(AccionShortcut), typeof(ControlMIDI), typeof(ControlTeclado), typeof(ControlXBox),
@@ -101,8 +101,8 @@ namespace App.Midi.Tests
             Assert.Same(controller, configuracion.FindInputDevice(controller.Id));
             Assert.Same(keyboard, configuracion.FindInputDevice(new ControlTeclado().IdDispositivo));
             Assert.Null(configuracion.FindInputDevice("none"));
-            Assert.Equal(new[] { keyboard }, configuracion.GetControlsOfType<Teclado>());
-            Assert.Equal(2, configuracion.GetControlsOfType<DispositivoEntrada>().Count);
+            Assert.Equal(new[] { keyboard }, configuracion.GetDevicesOfType<Teclado>());
+            Assert.Equal(2, configuracion.GetDevicesOfType<DispositivoEntrada>().Count);
             Assert.True(configuracion.HasKeyboard && configuracion.HasMidiController && !configuracion.HasOscServer);
             Assert.Equal(Mode.ControladorMIDI, controller.TipoDispositivo);
         }
@@ -124,7 +124,7 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void BuildMappingsReportsEachRepeatedControlOncePerDevice()
+        public void CheckMappingsReportsEachRepeatedControlOncePerDevice()
         {
             var accion = new Accion { NombreGUI_CBBox_Actual = "Play 1" };
             var controller = new ControladorMIDI();
@@ -143,7 +143,7 @@ namespace App.Midi.Tests
             var errors = new List<string> { "old" };
             var alerts = new List<string> { "old" };
 
-            configuracion.BuildMappings(details, errors, alerts);
+            configuracion.CheckMappings(details, errors, alerts);
 
             // The same CC on another shift is a different control; the same one repeated is listed once.
             Assert.Equal(new[] { Cc(controller.Id, 8, 0).Describe() }, details[controller.Id]);
@@ -156,7 +156,7 @@ namespace App.Midi.Tests
         [Theory]
         [InlineData(52, 0)]
         [InlineData(53, 1)]
-        public void BuildMappingsGivesOneErrorWhenADeviceRepeatsMoreThan52Controls(int repeated, int expectedErrors)
+        public void CheckMappingsGivesOneErrorWhenADeviceRepeatsMoreThan52Controls(int repeated, int expectedErrors)
         {
             var accion = new Accion { NombreGUI_CBBox_Actual = "Play 1" };
             var configuracion = new Configuracion();
@@ -172,9 +172,9 @@ namespace App.Midi.Tests
             }
             var errors = new List<string>();
 
-            configuracion.BuildMappings(new Dictionary<string, List<string>>(), errors, new List<string>());
+            configuracion.CheckMappings(new Dictionary<string, List<string>>(), errors, new List<string>());
 
-            Assert.Equal(Enumerable.Repeat(Configuracion.UnmappedControlKey, expectedErrors), errors);
+            Assert.Equal(Enumerable.Repeat(Configuracion.TagEnvioActivoAsumiendoControles, expectedErrors), errors);
         }
 
         [Fact]

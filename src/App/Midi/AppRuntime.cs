@@ -11,7 +11,7 @@ namespace App.Midi {
         public static string StatusText;
         public static int MaxRetries;
         private static SettingsStore _settings;
-        private static ConfigurationStore2 _model;
+        private static ConfigurationStore _model;
         private static UpdateClient _paths;
         private static System.Type[] _knownTypes;
         private static Translator _translator;
@@ -44,7 +44,7 @@ namespace App.Midi {
                 return _settings;
             }
         }
-        public static ConfigurationStore2 Model {
+        public static ConfigurationStore Model {
             get {
                 return _model;
             }
@@ -59,7 +59,7 @@ namespace App.Midi {
         /// and server model types. Every concrete type stored in the configuration file has to be
         /// listed here.
         /// </summary>
-        public static ConfigurationStore2 BuildModel(string path) {
+        public static ConfigurationStore BuildModel(string path) {
             System.Collections.Generic.List<System.Type> types = new List<Type>(_knownTypes);
             types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.AccionShortcut).TypeHandle));
             types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControlMIDI).TypeHandle));
@@ -69,7 +69,7 @@ namespace App.Midi {
             types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.Teclado).TypeHandle));
             types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ControladorMIDI).TypeHandle));
             types.Add(Type.GetTypeFromHandle(typeof(Core.Modelo.ServidorOSC).TypeHandle));
-            return new ConfigurationStore2(path, Type.GetTypeFromHandle(typeof(Core.Modelo.Configuraciones).TypeHandle), types.ToArray());
+            return new ConfigurationStore(path, Type.GetTypeFromHandle(typeof(Core.Modelo.Configuraciones).TypeHandle), types.ToArray());
         }
         /// <summary>
         /// Order matters here. The translator is built before any settings are read. _settings is

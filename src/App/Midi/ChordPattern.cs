@@ -1,7 +1,7 @@
 namespace App.Midi
 {
 	/// <summary>
-	/// A chord layout for PatternMatch: its symbol, the semitone intervals of its notes above the
+	/// A chord layout for Chord: its symbol, the semitone intervals of its notes above the
 	/// root, and how many letters each note lies above the root's letter.
 	/// </summary>
 	public class ChordPattern

@@ -289,12 +289,12 @@ namespace App.Midi
         /// Adds to the base checks an error that is reported when some device has mappings that
         /// require a key-type mapping but none of the devices provides one.
         /// </summary>
-        public override void BuildMappings(
+        public override void CheckMappings(
             Dictionary<string, List<string>> details, List<string> errors,
             List<string> warnings)
         {
             // Base checks run first so their errors and warnings precede the ones added here.
-            base.BuildMappings(details, errors, warnings);
+            base.CheckMappings(details, errors, warnings);
             // Starts from the table's initial flag; the first scan below may change it.
             var needsKeyMapping = (byte)ConstantTable.Get(9240) != 0;
             // First pass: look for any device whose mappings match the action tested by
@@ -379,7 +379,7 @@ namespace App.Midi
                 // When the base check failed with the action title and the action is a shortcut,
                 // the message is replaced by a formatted text naming the shortcut, so the user
                 // sees which key combination is involved.
-                if ((title == ActionTitle) &&
+                if ((title == TagEnvioInactivo) &&
                     action is AccionShortcut)
                 {
                     var shortcut = (AccionShortcut) action;

@@ -61,10 +61,11 @@ namespace App.Midi
                 StatusText);
 
             // Keys and texts come from lookup tables, so the label text follows the loaded
-            // settings language. The base constructor already added the note label, so its text
-            // is replaced here rather than added again.
+            // settings language. The base constructor already added the
+            // TagErrorEsInactivoTieneControles label, so its text is replaced here rather than
+            // added again.
             ConfigLabels.Add(StringTable.Get(19297), SettingsStore.Current.Labels[ConstantTable.Get(7416)]);
-            ConfigLabels[Configuracion.NoteLabel] = SettingsStore.Current.Labels[ConstantTable.Get(7420)];
+            ConfigLabels[Configuracion.TagErrorEsInactivoTieneControles] = SettingsStore.Current.Labels[ConstantTable.Get(7420)];
 
             Loaded += OnLoaded;
         }

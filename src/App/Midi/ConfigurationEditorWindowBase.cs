@@ -88,13 +88,13 @@ namespace App.Midi
             this.Closing += new CancelEventHandler(OnClosing);
             this.ConfigDescriptions = new Dictionary<string, string>
             {
-                { Core.Modelo.Configuracion.DuplicateTag, AppRuntime.Translator.Labels[ConstantTable.GetValue(25628)] },
-                { Core.Modelo.Configuracion.ConflictTag, AppRuntime.Translator.Labels[ConstantTable.GetValue(25632)] }
+                { Core.Modelo.Configuracion.TagDispositivoSinControles, AppRuntime.Translator.Labels[ConstantTable.GetValue(25628)] },
+                { Core.Modelo.Configuracion.TagNoControlesQueEnviar, AppRuntime.Translator.Labels[ConstantTable.GetValue(25632)] }
             };
-            // ConfigLabels holds only the note label here; the error handling below looks up error
-            // keys in it, so other keys must be added elsewhere.
+            // ConfigLabels holds only the TagErrorEsInactivoTieneControles label here; the error
+            // handling below looks up error keys in it, so other keys must be added elsewhere.
             this.ConfigLabels = new Dictionary<string, string>();
-            this.ConfigLabels.Add(Core.Modelo.Configuracion.NoteLabel, AppRuntime.Translator.Labels[ConstantTable.GetValue(25636)]);
+            this.ConfigLabels.Add(Core.Modelo.Configuracion.TagErrorEsInactivoTieneControles, AppRuntime.Translator.Labels[ConstantTable.GetValue(25636)]);
         }
 
         public bool EsModoSeleccionable
@@ -320,13 +320,13 @@ namespace App.Midi
                 configurationTree.Validate(true);
                 if (configurationTree.Errors.Count > 0)
                 {
-                    // Shows at most one message: the first error that is the unmapped-control key
-                    // or has an entry in ConfigLabels. Errors with neither are skipped silently,
+                    // Shows at most one message: the first error that is the
+                    // TagEnvioActivoAsumiendoControles key or has an entry in ConfigLabels. Errors with neither are skipped silently,
                     // yet still fail the save.
                     foreach (string error in configurationTree.Errors)
                     {
                         string message = null;
-                        if (error == Core.Modelo.Configuracion.UnmappedControlKey)
+                        if (error == Core.Modelo.Configuracion.TagEnvioActivoAsumiendoControles)
                         {
                             message = AppRuntime.Translator.Labels[ConstantTable.GetValue(25280)];
                         }
@@ -564,7 +564,7 @@ namespace App.Midi
             if (openDialog.ShowDialog() == true)
             {
                 bool proceed = true;
-                ConfigurationStore2 importedStore = null;
+                ConfigurationStore importedStore = null;
                 try
                 {
                     importedStore = AppRuntime.BuildModel(openDialog.FileName);
@@ -665,7 +665,7 @@ namespace App.Midi
                     {
                         // Only the selected configurations from the current model are written; the
                         // target file is built fresh from the chosen path.
-                        ConfigurationStore2 exportStore = AppRuntime.BuildModel(saveDialog.FileName);
+                        ConfigurationStore exportStore = AppRuntime.BuildModel(saveDialog.FileName);
                         foreach (var configuration in AppRuntime.Model.Configurations.Where(selection.IsInSelection).ToList())
                         {
                             exportStore.AddConfiguration(configuration);
@@ -955,9 +955,9 @@ namespace App.Midi
                 }
                 foreach (string error in configurationTree.Errors)
                 {
-                    // Every error except the unmapped-control key must have a ConfigLabels entry,
-                    // otherwise the indexer throws.
-                    if (error != Core.Modelo.Configuracion.UnmappedControlKey)
+                    // Every error except the TagEnvioActivoAsumiendoControles key must have a
+                    // ConfigLabels entry, otherwise the indexer throws.
+                    if (error != Core.Modelo.Configuracion.TagEnvioActivoAsumiendoControles)
                     {
                         errorMessages.Add(ConfigLabels[error]);
                     }
@@ -1113,7 +1113,7 @@ namespace App.Midi
             this.ShowMessages(this.errorMessages, this.errorText);
             this.errorText.Visibility = BoolConversions.ToVisibility((this.errorMessages.Count > 0));
             // The border follows the total error count, so it can show even when the only error is
-            // the unmapped key, which has no text in errorText.
+            // the TagEnvioActivoAsumiendoControles key, which has no text in errorText.
             this.errorBorder.Visibility = BoolConversions.ToVisibility((configurationTree.Errors.Count > 0));            
         }
 

@@ -216,7 +216,7 @@ namespace App.Midi
         public void Validate(bool accept)
         {
             this.ApplyChanges();
-            this.configuracion.BuildMappings(this.details, this.errors, this.checkedTags);
+            this.configuracion.CheckMappings(this.details, this.errors, this.checkedTags);
             if (accept)
             {
                 this.DismissMessages();

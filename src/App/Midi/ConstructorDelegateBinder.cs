@@ -23,17 +23,14 @@ namespace App.Midi
             Type delegateType;
             ConstructorInfo constructor;
             try {
-                var typeModule = moduleHandle;
-                delegateType = Type.GetTypeFromHandle(typeModule.ResolveTypeHandle(((int)typeToken)));
+                delegateType = Type.GetTypeFromHandle(moduleHandle.ResolveTypeHandle(typeToken));
                 // With this sentinel the constructor is resolved without type context. Any other
                 // value names the declaring type, as needed for generic types.
                 if (declaringTypeToken == 16777215) {
                     
-                        var methodModule = moduleHandle;
-                        constructor = (ConstructorInfo)MethodBase.GetMethodFromHandle(methodModule.ResolveMethodHandle(((int)constructorToken)));
+                        constructor = (ConstructorInfo)MethodBase.GetMethodFromHandle(moduleHandle.ResolveMethodHandle(constructorToken));
                 } else {
-                        var genericModule = moduleHandle;
-                        constructor = (ConstructorInfo)MethodBase.GetMethodFromHandle(genericModule.ResolveMethodHandle(((int)constructorToken)), moduleHandle.ResolveTypeHandle(((int)declaringTypeToken)));
+                        constructor = (ConstructorInfo)MethodBase.GetMethodFromHandle(moduleHandle.ResolveMethodHandle(constructorToken), moduleHandle.ResolveTypeHandle(declaringTypeToken));
                 }
             }
             catch (Exception) {

@@ -15,10 +15,9 @@ namespace App.Midi
         /// <summary>
         /// Return the receiver as a Base64 string.
         /// </summary>
-        public static String ComputeHexDigest(Byte[] receiver)
+        public static String ToBase64String(Byte[] receiver)
         {
-            // A null array yields an empty string rather than an exception. Despite the method
-            // name, the output is Base64, not hexadecimal.
+            // A null array yields an empty string rather than an exception.
             if (receiver == null) { return String.Empty; }
             return Convert.ToBase64String(receiver);
         }
@@ -26,7 +25,7 @@ namespace App.Midi
         /// <summary>
         /// Return the receiver as a hexadecimal string.
         /// </summary>
-        public static String ComputeHexDigestAlternate(Byte[] receiver)
+        public static String ToHexString(Byte[] receiver)
         {
             if (receiver == null) { return String.Empty; }
             // Output is pairs of uppercase hex digits joined by dashes, e.g. { 0x1A, 0x2B } gives
@@ -42,11 +41,11 @@ namespace App.Midi
         /// <param name="value">Second operand.</param>
         /// <param name="threshold">Threshold comparison of difference against.</param>
         /// <returns>True if the difference is greater than the value.</returns>
-        public static Boolean IsWithinTolerance(Int32 receiver, Int32 value, Int32 threshold)
+        public static Boolean ExceedsTolerance(Int32 receiver, Int32 value, Int32 threshold)
         {
             // Returns true only when the gap strictly exceeds the threshold, e.g. (10, 7, 3) is
             // false and (10, 6, 3) is true.
-            return (Math.Abs(receiver - value) > threshold) == true;
+            return Math.Abs(receiver - value) > threshold;
         }
 
         /// <summary>
@@ -57,11 +56,11 @@ namespace App.Midi
         /// <param name="value">Second operand.</param>
         /// <param name="threshold">Threshold comparison of difference against.</param>
         /// <returns>True if the difference is greater than the value.</returns>
-        public static Boolean IsWithinTolerance(Double receiver, Double value, Double threshold)
+        public static Boolean ExceedsTolerance(Double receiver, Double value, Double threshold)
         {
             // Written as "not <=" so that a NaN operand or threshold makes the result true,
             // because any comparison with NaN is false.
-            return (!(Math.Abs(receiver - value) <= threshold)) == true;
+            return !(Math.Abs(receiver - value) <= threshold);
         }
 
         /// <summary>
@@ -71,14 +70,14 @@ namespace App.Midi
         /// <param name="value">Operand for test.</param>
         /// <param name="threshold">Test against the threshold.</param>
         /// <returns>True if the span of operators is greater than the threshold.</returns>
-        public static Boolean IsWithinTolerance(DateTime receiver, DateTime value, TimeSpan threshold)
+        public static Boolean ExceedsTolerance(DateTime receiver, DateTime value, TimeSpan threshold)
         {
             // Subtracting the earlier time from the later keeps the span non-negative, since
             // TimeSpan has no absolute-value step here. Kind is not considered; only ticks are
             // compared.
             var span = receiver > value ? receiver - value : value - receiver;
             // An exact match of span and threshold returns false.
-            return (span > threshold) == true;
+            return span > threshold;
         }
 
         /// <summary>

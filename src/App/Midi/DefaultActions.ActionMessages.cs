@@ -91,7 +91,7 @@ namespace App.Midi
 
     public override void OnConfigurationChanged(Configuracion configuracion)
     {
-      var servidorOSC = configuracion.GetControlsOfType<ServidorOSC>().FirstOrDefault();
+      var servidorOSC = configuracion.GetDevicesOfType<ServidorOSC>().FirstOrDefault();
       // Without an OSC server control, the method returns and nothing is changed.
       if (servidorOSC == null)
         return;

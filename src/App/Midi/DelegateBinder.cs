@@ -23,17 +23,14 @@ namespace App.Midi
             Type delegateType;
             MethodInfo method;
             try {
-                var typeModule = moduleHandle;
-                delegateType = Type.GetTypeFromHandle(typeModule.ResolveTypeHandle(((int)typeToken)));
+                delegateType = Type.GetTypeFromHandle(moduleHandle.ResolveTypeHandle(typeToken));
                 // With this sentinel the method is resolved without type context. Any other value
                 // is resolved as the declaring type, which generic types need.
                 if (declaringTypeToken == 16777215) {
                     
-                        var methodModule = moduleHandle;
-                        method = (MethodInfo)MethodBase.GetMethodFromHandle(methodModule.ResolveMethodHandle(((int)methodToken)));
+                        method = (MethodInfo)MethodBase.GetMethodFromHandle(moduleHandle.ResolveMethodHandle(methodToken));
                 } else {
-                        var genericModule = moduleHandle;
-                        method = (MethodInfo)MethodBase.GetMethodFromHandle(genericModule.ResolveMethodHandle(((int)methodToken)), moduleHandle.ResolveTypeHandle(((int)declaringTypeToken)));
+                        method = (MethodInfo)MethodBase.GetMethodFromHandle(moduleHandle.ResolveMethodHandle(methodToken), moduleHandle.ResolveTypeHandle(declaringTypeToken));
                 }
             }
             catch (Exception) {

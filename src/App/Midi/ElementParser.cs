@@ -15,14 +15,14 @@ namespace App.Midi
         /// <summary>
         /// Element marked by a start comment; ResolveTargetElement takes it as the target.
         /// </summary>
-        private static XmlElement pendingComment;
+        private static XmlElement fragmentParent;
 
         /// <summary>
         /// Names of the created elements that hold text: the container CopyChildrenInto and
         /// CopyNodeSequence fill, the one CopyElementContent makes for mixed content and the one
         /// MergeSplitValues makes. An image placed in one of them gets the inline container.
         /// </summary>
-        private static readonly List<string> preservedNames = new List<string> { StringTable.Get(7234), StringTable.Get(7168), StringTable.Get(12920) };
+        private static readonly List<string> textContainerNames = new List<string> { StringTable.Get(7234), StringTable.Get(7168), StringTable.Get(12920) };
 
         /// <summary>
         /// Returns the value of the attribute whose name matches regardless of case, or null when
@@ -116,15 +116,15 @@ namespace App.Midi
                 }
                 else if (TagMatches(lowerTag, 9909, 9954, 9851, 4649))
                 {
-                    MergeChildren(parent, e, properties, parser, context);
+                    AddList(parent, e, properties, parser, context);
                 }
                 else if (TagMatches(lowerTag, 9538))
                 {
-                    node = MergeMatchingSiblings(parent, e, properties, parser, context);
+                    node = AddOrphanListItems(parent, e, properties, parser, context);
                 }
                 else if (TagMatches(lowerTag, 10022))
                 {
-                    MergeChildElement(parent, e, properties, parser, context);
+                    AddImage(parent, e, properties, parser, context);
                 }
                 else if (!TagMatches(lowerTag, 9921, 47, 10055, 10122, 10254, 10228))
                 {
@@ -152,19 +152,19 @@ namespace App.Midi
         }
 
         /// <summary>
-        /// Always appends one line-break element; when the text equals the table entry, a text node
-        /// and a second break follow it.
+        /// Always appends one line-break element; when the element name equals the table entry, a
+        /// text node and a second break follow it.
         /// </summary>
-        static void AppendWrappedText(XmlElement parent, string text)
+        static void AddLineBreak(XmlElement parent, string elementName)
         {
             XmlElement e = parent.OwnerDocument.CreateElement(null, StringTable.Get(12847), namespaceUri);
-            XmlNode bg = parent.AppendChild(e);
-            if (text == StringTable.Get(10017))
+            parent.AppendChild(e);
+            if (elementName == StringTable.Get(10017))
             {
                 XmlText m = parent.OwnerDocument.CreateTextNode(StringTable.Get(12866));
-                XmlNode bn = parent.AppendChild(m);
+                parent.AppendChild(m);
                 e = parent.OwnerDocument.CreateElement(null, StringTable.Get(12847), namespaceUri);
-                XmlNode br = parent.AppendChild(e);
+                parent.AppendChild(e);
             }
         }
     }

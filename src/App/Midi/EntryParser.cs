@@ -124,13 +124,13 @@ namespace App.Midi
             return string.Concat(line.Substring(0, pos), "\n", RemoveComment(line.Substring(endlinePos + 1)));
         }
 
-        public void AddEntries(string linePattern, string linePrograms)
+        public void AddEntries(string pattern, string value)
         {
             // Key and value are lowercased so stored patterns compare in lower case.
-            linePattern = linePattern.Trim().ToLower();
-            linePrograms = linePrograms.Trim().ToLower();
+            pattern = pattern.Trim().ToLower();
+            value = value.Trim().ToLower();
             // A blank pattern or value adds nothing.
-            if (linePattern.Length == 0 || linePrograms.Length == 0)
+            if (pattern.Length == 0 || value.Length == 0)
             {
                 return;
             }
@@ -140,13 +140,13 @@ namespace App.Midi
             }
             // Only the even-numbered pieces of a '*'-separated pattern become keys. For "a*b*c"
             // the keys "a" and "c" each get the value, and "b" is dropped.
-            string[] names = linePattern.Split(new char[] { '*' });
-            for (int ix = 0; ix < names.Length; ix += 2)
+            string[] keys = pattern.Split(new char[] { '*' });
+            for (int i = 0; i < keys.Length; i += 2)
             {
-                string nameValue = names[ix].Trim();
-                if (nameValue.Length > 0)
+                string key = keys[i].Trim();
+                if (key.Length > 0)
                 {
-                    _entryList.Add(new Entry(nameValue, linePrograms));
+                    _entryList.Add(new Entry(key, value));
                 }
             }
 
@@ -157,19 +157,19 @@ namespace App.Midi
             {
                 // Walks from the end so the most recently added entry wins when several patterns
                 // match the same element.
-                for (int inputIndex = _entryList.Count - 1; inputIndex >= 0; inputIndex--)
+                for (int index = _entryList.Count - 1; index >= 0; index--)
                 {
-                    string patternList = _entryList[inputIndex].Key;
+                    string pattern = _entryList[index].Key;
                     char[] delims = { '*' };
-                    string[] splitPatternList = patternList.Split(delims);
-                    int patternListIndex = splitPatternList.Length - 1;
+                    string[] patternParts = pattern.Split(delims);
+                    int lastPartIndex = patternParts.Length - 1;
 
-                    string strippedInputName = splitPatternList[patternListIndex].Trim();
+                    string lastPart = patternParts[lastPartIndex].Trim();
                     // Only the innermost element, the last in the list, is tested, so the list
                     // must not be empty.
-                    if (Matches(strippedInputName, elements[elements.Count - 1]))
+                    if (Matches(lastPart, elements[elements.Count - 1]))
                     {
-                        return _entryList[inputIndex].Value;
+                        return _entryList[index].Value;
                     }
                 }
             }
@@ -181,54 +181,54 @@ namespace App.Midi
         /// part after is compared with the Tag_Id attribute. With '&amp;', the part after is
         /// compared with the Tag_Omni attribute. '|' takes precedence when both appear.
         /// </summary>
-        private bool Matches(string patternList, XmlElement element)
+        private bool Matches(string pattern, XmlElement element)
         {
-            if (patternList.Length == 0)
+            if (pattern.Length == 0)
             {
                 return true;
             }
-            int uIndex = patternList.IndexOf('|');
-            int starOp = patternList.IndexOf('&');
-            string unionList = null;
-            string starOpList = null;
-            string trialList = null;
-            if (uIndex >= 0)
+            int idMarkIndex = pattern.IndexOf('|');
+            int omniMarkIndex = pattern.IndexOf('&');
+            string id = null;
+            string omni = null;
+            string tagName = null;
+            if (idMarkIndex >= 0)
             {
-                if (uIndex > 0)
+                if (idMarkIndex > 0)
                 {
-                    trialList = patternList.Substring(0, uIndex);
+                    tagName = pattern.Substring(0, idMarkIndex);
                 }
-                unionList = patternList.Substring(uIndex + 1);
+                id = pattern.Substring(idMarkIndex + 1);
             }
-            else if (starOp >= 0)
+            else if (omniMarkIndex >= 0)
             {
-                if (starOp > 0)
+                if (omniMarkIndex > 0)
                 {
-                    trialList = patternList.Substring(0, starOp);
+                    tagName = pattern.Substring(0, omniMarkIndex);
                 }
-                starOpList = patternList.Substring(starOp + 1);
+                omni = pattern.Substring(omniMarkIndex + 1);
             }
             else
             {
-                trialList = patternList;
+                tagName = pattern;
             }
-            if (trialList != null)
+            if (tagName != null)
             {
-                if (trialList == element.Name.ToLower())
+                if (tagName == element.Name.ToLower())
                 {
                     return true;
                 }
             }
-            if (starOpList != null)
+            if (omni != null)
             {
-                if (element.GetAttribute(DBConstants.Tag_Omni).ToLower() == starOpList)
+                if (element.GetAttribute(DBConstants.Tag_Omni).ToLower() == omni)
                 {
                     return true;
                 }
             }
-            if (unionList != null)
+            if (id != null)
             {
-                if (element.GetAttribute(DBConstants.Tag_Id).ToLower() == unionList)
+                if (element.GetAttribute(DBConstants.Tag_Id).ToLower() == id)
                 {
                     return true;
                 }

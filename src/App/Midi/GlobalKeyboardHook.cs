@@ -26,8 +26,8 @@ public GlobalKeyboardHook()
 this.deviceType=(Mode)ConstantTable.GetInt(23128);
 this.key=StringTable.GetString(42147);
 // Keyboard controls tell a press from a release by the values this hook sends.
-Core.Modelo.ControlTeclado.MaxKeyCode=ConstantTable.GetInt(23048);
-Core.Modelo.ControlTeclado.MinKeyCode=ConstantTable.GetInt(23088);
+Core.Modelo.ControlTeclado.ValorTeclaPulsada=ConstantTable.GetInt(23048);
+Core.Modelo.ControlTeclado.ValorTeclaSoltada=ConstantTable.GetInt(23088);
 this.monitor=new KeyboardMonitor();
 this.monitor.KeyPressed+=
 new EventHandler<KeyMonitorEventArgs>(this.OnKeyPressed);

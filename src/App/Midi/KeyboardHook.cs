@@ -23,8 +23,8 @@ public KeyboardHook()
 this.deviceType=(Mode)ConstantTable.GetInt(22976);
 this.key=StringTable.GetString(42147);
 // Keyboard controls tell a press from a release by the values this hook sends.
-Core.Modelo.ControlTeclado.MaxKeyCode=ConstantTable.GetInt(22952);
-Core.Modelo.ControlTeclado.MinKeyCode=ConstantTable.GetInt(22960);
+Core.Modelo.ControlTeclado.ValorTeclaPulsada=ConstantTable.GetInt(22952);
+Core.Modelo.ControlTeclado.ValorTeclaSoltada=ConstantTable.GetInt(22960);
 }
 /// <summary>
 /// Indica si el teclado se pulsa con todas las ventanas del programa o sólo con una concreta.

@@ -204,7 +204,7 @@ namespace App.Midi
         private void LoadConfiguration()
         {
             valueTextBox.Text = configuration.Nombre;
-            System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+            System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
             controllerNumberUpDown.Value = new System.Nullable<int>(controllers.Count);
             MidiControlPanel[] panels = this.ControlesControladoresMIDI;
             int i;
@@ -215,8 +215,8 @@ namespace App.Midi
                 panels[i].ControladorMIDI = controllers[i];
             }
             enabledCheckBox.IsChecked = new System.Nullable<bool>(configuration.HasKeyboard);
-            keyboard = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.Teclado>(configuration.GetControlsOfType<Core.Modelo.Teclado>());
-            oscServer = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.ServidorOSC>(configuration.GetControlsOfType<Core.Modelo.ServidorOSC>());
+            keyboard = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.Teclado>(configuration.GetDevicesOfType<Core.Modelo.Teclado>());
+            oscServer = System.Linq.Enumerable.FirstOrDefault<Core.Modelo.ServidorOSC>(configuration.GetDevicesOfType<Core.Modelo.ServidorOSC>());
             oscTargets.Clear();
             oscCheckBox.IsChecked = new System.Nullable<bool>(configuration.HabServidorOSCSolvoTraApp);
             midiCheckBox.IsChecked = new System.Nullable<bool>(configuration.HabServidorOSCOtrasApps);
@@ -466,7 +466,7 @@ namespace App.Midi
                     System.Collections.Generic.List<int> changedModels = new System.Collections.Generic.List<int>();
                     System.Collections.Generic.List<int> changedModes = new System.Collections.Generic.List<int>();
                     int count = controllerNumberUpDown.Value.Value;
-                    System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+                    System.Collections.Generic.List<Core.Modelo.ControladorMIDI> controllers = configuration.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
                     MidiControlPanel[] panels = this.ControlesControladoresMIDI;
                     int i;
                     // Old and new controllers are paired by Id, not by slot, so a reordered
@@ -551,7 +551,7 @@ namespace App.Midi
                         // The list is read again after saving, because SaveConfiguration rebuilt
                         // Controls in panel order, so each slot in changedOptions addresses the
                         // controller of that panel.
-                        controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+                        controllers = configuration.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
                         foreach (int index in changedOptions)
                         {
                             if ((index < controllers.Count))

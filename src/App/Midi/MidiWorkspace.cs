@@ -94,7 +94,7 @@ namespace App.Midi
 
         private void ApplyFeedbackMappings()
         {
-            foreach (Core.Modelo.ControladorMIDI controller in configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>())
+            foreach (Core.Modelo.ControladorMIDI controller in configuration.GetDevicesOfType<Core.Modelo.ControladorMIDI>())
             {
                 // Feedback mappings are pushed only to controllers of one kind that report
                 // feedback. Devices not present as IMotorFaderFeedback are skipped.
@@ -130,7 +130,7 @@ namespace App.Midi
             }
             pickupLatches = new Dictionary<string, PickupLatch>();
             int controlNumber = ConstantTable.GetInt32(7900);
-            List<Core.Modelo.ControladorMIDI> controllers = configuration.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+            List<Core.Modelo.ControladorMIDI> controllers = configuration.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
             for (int i = ConstantTable.GetInt32(7904); i < controllers.Count; i += ConstantTable.GetInt32(7920))
             {
                 Core.Modelo.ControladorMIDI controller = controllers[i];

@@ -81,7 +81,7 @@ namespace App.Midi
         /// </summary>
         protected override void OnAfterStart()
         {
-            bool pickupEnabled = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>().Any(controller =>
+            bool pickupEnabled = settings.GetDevicesOfType<Core.Modelo.ControladorMIDI>().Any(controller =>
             {
                 ControllerProfile profile = ControllerProfile.FindProfile(controller.Modelo);
                 return profile != null && profile.IsSoftTakeover && !controller.FadersMotorizados;

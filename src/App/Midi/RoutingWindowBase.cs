@@ -328,7 +328,7 @@ namespace App.Midi
 
             settings = (Core.Modelo.Configuracion)configurationComboBox.SelectedItem;
             AppRuntime.Settings.OnConfigurationChanged(settings);
-            List<Core.Modelo.ControladorMIDI> controllers = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+            List<Core.Modelo.ControladorMIDI> controllers = settings.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
 
             for (int i = 0; i < controllers.Count; i++)
             {
@@ -682,7 +682,7 @@ namespace App.Midi
             {
                 // This uses the settings field set by the selection handler, which matches
                 // SelectedItem once the null check above has passed.
-                controllers = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+                controllers = settings.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
                 List<MidiDeviceEntry> usedInputs = new List<MidiDeviceEntry>();
                 ComboBox[] inputComboBoxes = GetInputComboBoxes();
                 for (int i = 0; i < controllers.Count; i++)
@@ -738,7 +738,7 @@ namespace App.Midi
         {
             ComboBox[] inputComboBoxes = GetInputComboBoxes();
             ComboBox[] outputComboBoxes = GetOutputComboBoxes();
-            List<Core.Modelo.ControladorMIDI> controllers = settings.GetControlsOfType<Core.Modelo.ControladorMIDI>();
+            List<Core.Modelo.ControladorMIDI> controllers = settings.GetDevicesOfType<Core.Modelo.ControladorMIDI>();
 
             for (int i = 0; i < controllers.Count; i++)
             {

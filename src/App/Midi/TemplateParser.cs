@@ -5,8 +5,9 @@ using System.Xml;
 namespace App.Midi
 {
     /// <summary>
-    /// Parses MIDI template option text into settings entries. All state is read-only lookup lists
-    /// built once in the static constructor, so a single Hashtable is the only thing a call
+    /// Parses the style text of one element (the EntryParser entry for it plus its inline style
+    /// attribute) into the formatting settings ElementParser applies. All state is read-only lookup
+    /// lists built once in the static constructor, so a single Hashtable is the only thing a call
     /// changes.
     /// </summary>
     internal static class TemplateParser
@@ -371,7 +372,7 @@ namespace App.Midi
                 // Keys are normalised and then formatted, so each comparison below matches against
                 // the formatted form of the key.
                 string key = pair[ConstantTable.Get(84)].Trim().ToLower();
-                // The value is normalised, decoded and formatted in that order. The readers
+                // The value is normalised and then formatted. The readers
                 // compare characters exactly against this result.
                 string value = ElementParser.Identity(pair[ConstantTable.Get(88)].Trim()).ToLower();
                 // Every reader for this pair shares one cursor into the value text and advances it

@@ -20,11 +20,11 @@ namespace Core.Modelo
             DispositivosEntrada = new List<DispositivoEntrada>();
         }
 
-        public static string ActionTitle = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_INACTIVO;
-        public static string UnmappedControlKey = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_ACTIVO_ASUMIENDO_CONTROLES;
-        public static string NoteLabel = Recursos.Cadenas.CONFIGURACION_TAG_ERROR_ES_INACTIVO_TIENE_CONTROLES;
-        public static string DuplicateTag = Recursos.Cadenas.CONFIGURACION_TAG_DISPOSITIVO_SIN_CONTROLES;
-        public static string ConflictTag = Recursos.Cadenas.CONFIGURACION_TAG_NO_CONTROLES_QUE_ENVIAR;
+        public static string TagEnvioInactivo = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_INACTIVO;
+        public static string TagEnvioActivoAsumiendoControles = Recursos.Cadenas.CONFIGURACION_TAG_ENVIO_ACTIVO_ASUMIENDO_CONTROLES;
+        public static string TagErrorEsInactivoTieneControles = Recursos.Cadenas.CONFIGURACION_TAG_ERROR_ES_INACTIVO_TIENE_CONTROLES;
+        public static string TagDispositivoSinControles = Recursos.Cadenas.CONFIGURACION_TAG_DISPOSITIVO_SIN_CONTROLES;
+        public static string TagNoControlesQueEnviar = Recursos.Cadenas.CONFIGURACION_TAG_NO_CONTROLES_QUE_ENVIAR;
        
         string nombre;
         /// <summary>
@@ -70,7 +70,7 @@ namespace Core.Modelo
         {
             get
             {
-                return GetControlsOfType<Teclado>().Count > 0;
+                return GetDevicesOfType<Teclado>().Count > 0;
             }
         }
 
@@ -83,7 +83,7 @@ namespace Core.Modelo
             {
                 // Both conditions must hold: at least one OSC server device exists, and at least
                 // one of the two server flags is enabled.
-                return (this.GetControlsOfType<ServidorOSC>().Count > 0) &&
+                return (this.GetDevicesOfType<ServidorOSC>().Count > 0) &&
                     ((HabServidorOSCSolvoTraApp) || (HabServidorOSCOtrasApps));
             }
         }
@@ -96,19 +96,19 @@ namespace Core.Modelo
         {
             get
             {
-                return GetControlsOfType<ControladorMIDI>().Count > 0;
+                return GetDevicesOfType<ControladorMIDI>().Count > 0;
             }
         }
         /// <summary>
-        /// Obtiene el dispositivo a partir de su nombre.
+        /// Obtiene el dispositivo a partir de su Id.
         /// </summary>
-        /// <param name="nombre">Nombre del dispositivo a obtener</param>
-        /// <returns>DispositivoEntrada con el nombre buscado</returns>
-        public DispositivoEntrada FindInputDevice(string nombre)
+        /// <param name="id">Id del dispositivo a obtener</param>
+        /// <returns>DispositivoEntrada con el Id buscado</returns>
+        public DispositivoEntrada FindInputDevice(string id)
         {
-            // Returns null when no device has this tag; if several match, the first in list order
+            // Returns null when no device has this Id; if several match, the first in list order
             // wins.
-            return DispositivosEntrada.Where(dispositivo => dispositivo.Id == nombre).FirstOrDefault();
+            return DispositivosEntrada.Where(dispositivo => dispositivo.Id == id).FirstOrDefault();
         }
 
         /// <summary>
@@ -116,25 +116,24 @@ namespace Core.Modelo
         /// </summary>
         /// <typeparam name="TipoBuscado">El tipo buscado en todos los dispositivos</typeparam>
         /// <returns>Colección de dispositivos de entrada con el tipo buscado</returns>
-        public List<TipoBuscado> GetControlsOfType<TipoBuscado>()
+        public List<TipoBuscado> GetDevicesOfType<TipoBuscado>()
         {
-            var colDispositivos = DispositivosEntrada.OfType<TipoBuscado>();
             // Each call builds a new list, so changing the result leaves DispositivosEntrada
             // untouched.
-            return colDispositivos.Select(x => x).ToList();
+            return DispositivosEntrada.OfType<TipoBuscado>().ToList();
         }       
 
         /// <summary>
-        /// Obtiene el color según el nombre del dispositivo de entrada
+        /// Obtiene el color según el Id del dispositivo de entrada
         /// </summary>
-        /// <param name="tag">Nombre del dispositivo buscado</param>
+        /// <param name="id">Id del dispositivo buscado</param>
         /// <returns>Color del dispositivo</returns>
-        public System.Windows.Media.Color GetDeviceColor(string tag)
+        public System.Windows.Media.Color GetDeviceColor(string id)
         {
-            // Transparent is returned whenever no device matches the tag, or the device has no
+            // Transparent is returned whenever no device matches the Id, or the device has no
             // colour (the keyboard and converted legacy controllers have none).
             System.Windows.Media.Color color = System.Windows.Media.Colors.Transparent;
-            DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.Id == tag).FirstOrDefault();
+            DispositivoEntrada disp = DispositivosEntrada.Where(dispositivo => dispositivo.Id == id).FirstOrDefault();
             if (disp != null && disp.Color != null)
                 color = ParseColor(disp.Color);
 
@@ -161,14 +160,14 @@ namespace Core.Modelo
         }
 
         /// <summary>
-        /// Método que actualiza el mapeo basándose en la lista de dispositivos de entrada. 
+        /// Método que comprueba los mapeos de los dispositivos de entrada: controles repetidos, errores y alertas.
         /// </summary>
-        public virtual void BuildMappings(Dictionary<string, List<string>> dispositivosNoExistentes, List<string> eliminados, List<string> alertas)
+        public virtual void CheckMappings(Dictionary<string, List<string>> repetidosPorDispositivo, List<string> errores, List<string> alertas)
         {
             // All three output lists are emptied first, so after the call they hold only this
             // run's results.
-            dispositivosNoExistentes.Clear();
-            eliminados.Clear(); 
+            repetidosPorDispositivo.Clear();
+            errores.Clear(); 
             alertas.Clear();
 
             //Clave el nombre del control y valor el mapeo
@@ -177,10 +176,10 @@ namespace Core.Modelo
             // collection is replaced or changed while it runs.
             foreach (DispositivoEntrada dispEntrada in DispositivosEntrada.ToList())
             {
-                List<string> noEncontrados = new List<string>();
-                // Dictionary.Add throws ArgumentException if two devices return the same tag, so
+                List<string> repetidos = new List<string>();
+                // Dictionary.Add throws ArgumentException if two devices have the same Id, so
                 // this relies on the class rule that device names are unique.
-                dispositivosNoExistentes.Add(dispEntrada.Id, noEncontrados);
+                repetidosPorDispositivo.Add(dispEntrada.Id, repetidos);
                 foreach (Mapeado mapeo in dispEntrada.Mapeados)
                 {
                     Control control = mapeo.Control;
@@ -199,7 +198,7 @@ namespace Core.Modelo
                             ControlTeclado cTeclado = mapeo.Control as ControlTeclado;
                             // A repeat is only let through when both the new and the reference
                             // actions are active and the controls differ. That means a different
-                            // MIDI port, or keyboard controls that are not Equal. Every other
+                            // MIDI shift, or keyboard controls that are not Equal. Every other
                             // repeat is recorded.
                             if (mapeo.Accion.EsActivo())
                             {
@@ -214,21 +213,21 @@ namespace Core.Modelo
                             }
                             // Each control name is recorded at most once per device, even if it
                             // repeats several times within that device.
-                            if (!noEncontrados.Contains(control.Describe()))
-                                noEncontrados.Add(control.Describe());
+                            if (!repetidos.Contains(control.Describe()))
+                                repetidos.Add(control.Describe());
                         }
                     }
 
                 }
             }
 
-            // The break means at most one UnmappedControlKey entry is added, however many devices
-            // pass the threshold.
-            foreach (KeyValuePair<string, List<string>> listaEliminados in dispositivosNoExistentes)
+            // The break means at most one TagEnvioActivoAsumiendoControles entry is added, however
+            // many devices pass the threshold.
+            foreach (KeyValuePair<string, List<string>> repetidosDispositivo in repetidosPorDispositivo)
             {
-                if (listaEliminados.Value.Count > 52)
+                if (repetidosDispositivo.Value.Count > 52)
                 {
-                    eliminados.Add(UnmappedControlKey);
+                    errores.Add(TagEnvioActivoAsumiendoControles);
                     break;
                 }
             }
@@ -250,8 +249,8 @@ namespace Core.Modelo
             {
                 // Only mappings whose action receives note commands are checked; other command
                 // types never produce these alerts.
-                List<Mapeado> mapeosAux = dispEntrada.Mapeados.Where(c => c.Accion.ComandosRecibidos == TipoComandos.ComandoNota).ToList().ToList();
-                foreach (Mapeado mapeo in mapeosAux.ToList())
+                List<Mapeado> mapeosAux = dispEntrada.Mapeados.Where(c => c.Accion.ComandosRecibidos == TipoComandos.ComandoNota).ToList();
+                foreach (Mapeado mapeo in mapeosAux)
                 {
                     ControlMIDI control = mapeo.Control as ControlMIDI;
 
@@ -262,7 +261,7 @@ namespace Core.Modelo
                             if (!(control.Direccion == Teclado.NOTA_B0.Direccion && control.Shift == Teclado.NOTA_B0.Shift))
                             {
                                 controlNotaINI = true;
-                                alertas.Add(DuplicateTag);
+                                alertas.Add(TagDispositivoSinControles);
                                 // Once the start-note alert is raised, the end-note check is
                                 // skipped for this same mapping. Later mappings can still raise
                                 // it.
@@ -273,14 +272,14 @@ namespace Core.Modelo
                         if (!controlNotaFIN && control.TipoMensajeMIDI == TiposMensajesMIDIEnum.NoteOnOff)
                         {
                             // A mapping passes this check only if its note equals NOTA_C8's note
-                            // and its port lies within the inclusive range from NOTA_B0's port to
-                            // NOTA_C8's port.
+                            // and its Shift lies within the inclusive range from NOTA_B0's Shift to
+                            // NOTA_C8's Shift.
                             if (!(control.Direccion == Teclado.NOTA_C8.Direccion
                                 && control.Shift >= Teclado.NOTA_B0.Shift
                                 && control.Shift <= Teclado.NOTA_C8.Shift))
                             {
                                 controlNotaFIN = true;
-                                alertas.Add(ConflictTag);
+                                alertas.Add(TagNoControlesQueEnviar);
                             }
                         }
                     }
@@ -297,7 +296,7 @@ namespace Core.Modelo
         {
             foreach (DispositivoEntrada dispEntrada in DispositivosEntrada.ToList())
             {
-                // Clearing the control makes BuildMappings skip this mapping, since it ignores
+                // Clearing the control makes CheckMappings skip this mapping, since it ignores
                 // mappings with a null control.
                 foreach (Mapeado mapeado in dispEntrada.Mapeados.ToList())
                     mapeado.Control = null;
@@ -324,13 +323,13 @@ namespace Core.Modelo
 
             // The control's device id must name an existing device. FindInputDevice returns
             // null otherwise, and reading TipoDispositivo then throws NullReferenceException.
-            Mode comando = FindInputDevice(control.IdDispositivo).TipoDispositivo;
+            Mode tipoDispositivo = FindInputDevice(control.IdDispositivo).TipoDispositivo;
             //si el nombre ya existia comprobamos el mapeado
             if (accion.DispositivoEntrada != null)
             {
                 // An action whose own device has the same type as the control's device is
                 // rejected.
-                if (accion.DispositivoEntrada.TipoDispositivo == comando)
+                if (accion.DispositivoEntrada.TipoDispositivo == tipoDispositivo)
                 {
                     bRet = false;
                 }
@@ -338,14 +337,14 @@ namespace Core.Modelo
 
             // This branch only runs when the action was not already rejected by the device type
             // check.
-            if (bRet && comando == Mode.Promiscuo)
+            if (bRet && tipoDispositivo == Mode.Promiscuo)
             {
                 // Pitch wheel and control change actions are accepted with marks and a result set;
                 // all other commands are judged by the triggering velocity.
                 if (accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoPitchWheel || accion.ComandosRecibidos == TipoComandos.ComandoAbsolutoControlChange)
                 {
-                    marcas = ActionTitle;
-                    resultado = DuplicateTag;
+                    marcas = TagEnvioInactivo;
+                    resultado = TagDispositivoSinControles;
                     bRet = true;
                 }
                 else
@@ -354,12 +353,12 @@ namespace Core.Modelo
                     // rejected; any non-zero velocity is accepted.
                     if (accion.ControlMIDIDesencadenante.Valor == 0)
                     {
-                        resultado = NoteLabel;
+                        resultado = TagErrorEsInactivoTieneControles;
                         tipoResultado = TipoResultadosProceso.valorIncoherente;
                         bRet = false;
                     }
                     else
-                        marcas = UnmappedControlKey;
+                        marcas = TagEnvioActivoAsumiendoControles;
                 }
             }
 

@@ -37,9 +37,7 @@ namespace Core.Modelo
         /// </summary>
         public virtual string Describe()
         {
-            string nombreTipo = this.GetType().Name;
-            string descripcion = nombreTipo + " " + this.IdDispositivo;
-            return descripcion;
+            return this.GetType().Name + " " + this.IdDispositivo;
         }
 
         /// <summary>
@@ -48,8 +46,7 @@ namespace Core.Modelo
         public object Clone()
         {
             // The clone keeps the runtime subclass type.
-            object clon = Utiles.Clonar(this);
-            return clon;
+            return Utiles.Clonar(this);
         }
         #endregion Metodos
     }

@@ -83,60 +83,39 @@ namespace Core.Modelo
             partes[0] = base.Describe();
             partes[1] = " ";
             partes[2] = this.TipoMensajeMIDI.ToString();
-            // This alias points at the same array as partes, so writing through it fills partes.
-            string[] partesCanal = partes;
-            int indiceCanal = 3;
-            string textoCanal;
             if (this.Canal == null)
             {
-                textoCanal = "";
+                partes[3] = "";
             }
             else
             {
-                string separadorCanal = " ";
-                int? nullable = this.Canal;
                 // For example, channel 3 and address 7 give "... NoteOn 3 7", and with no address
                 // it gives "... NoteOn 3".
-                textoCanal = separadorCanal + nullable.ToString();
+                partes[3] = " " + this.Canal.ToString();
             }
-            partesCanal[indiceCanal] = textoCanal;
-            string[] partesDireccion = partes;
-            int indiceDireccion = 4;
-            string textoDireccion;
             if (this.Direccion == null)
             {
-                textoDireccion = "";
+                partes[4] = "";
             }
             else
             {
-                string separadorDireccion = " ";
-                int? nullable = this.Direccion;
-                textoDireccion = separadorDireccion + nullable.ToString();
+                partes[4] = " " + this.Direccion.ToString();
             }
-            partesDireccion[indiceDireccion] = textoDireccion;
             // Parts are joined with no extra separator, because each optional part already carries
             // its own leading space.
-            string descripcion = String.Concat(partes);
-            return descripcion;
+            return String.Concat(partes);
         }
 
         public override bool MatchesMinValue(int valor)
         {
-            int? nullable = this.ValorMin;
-            int valorBuscado = valor;
-            // An unset ValorMin never matches. Without the null check, GetValueOrDefault would
-            // return 0 and an input of 0 would match.
-            bool coincide = nullable.GetValueOrDefault() == valorBuscado & nullable != null;
-            return coincide;
+            // An unset ValorMin never matches, not even an input of 0.
+            return this.ValorMin == valor;
         }
 
         public override bool MatchesMaxValue(int valor)
         {
-            int? nullable = this.ValorMax;
-            int valorBuscado = valor;
             // Same rule as the minimum: a null ValorMax never matches, even when the value is 0.
-            bool coincide = nullable.GetValueOrDefault() == valorBuscado & nullable != null;
-            return coincide;
+            return this.ValorMax == valor;
         }
         #endregion Métodos
     }

@@ -56,14 +56,12 @@ namespace Core.Modelo
 
         public override bool MatchesMinValue(int valor)
         {
-            int? nullable = this.ValorMinimo;
-            return nullable.GetValueOrDefault() == valor & nullable != null;
+            return this.ValorMinimo == valor;
         }
 
         public override bool MatchesMaxValue(int valor)
         {
-            int? nullable = this.ValorMaximo;
-            return nullable.GetValueOrDefault() == valor & nullable != null;
+            return this.ValorMaximo == valor;
         }
         #endregion Métodos
     }

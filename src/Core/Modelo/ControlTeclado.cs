@@ -14,8 +14,8 @@ namespace Core.Modelo
         /// These key-code limits are static and shared by all keyboard controls: the values the
         /// keyboard hook sends on a release and on a press, set when the hook is made.
         /// </summary>
-        public static int MinKeyCode;
-        public static int MaxKeyCode;
+        public static int ValorTeclaSoltada;
+        public static int ValorTeclaPulsada;
 
         private Key _Tecla;
         private bool _Control;
@@ -79,21 +79,18 @@ namespace Core.Modelo
             }
 
             teclas.Add(this.Tecla.ToString());
-            string descripcion = base.Describe() + " " + string.Join(" ", teclas);
-            return descripcion;
+            return base.Describe() + " " + string.Join(" ", teclas);
         }
 
         public override bool MatchesMinValue(int valor)
         {
-            // Compares against the shared static MinKeyCode, not a per-control value.
-            bool coincide = valor == ControlTeclado.MinKeyCode;
-            return coincide;
+            // Compares against the shared static ValorTeclaSoltada, not a per-control value.
+            return valor == ControlTeclado.ValorTeclaSoltada;
         }
 
         public override bool MatchesMaxValue(int valor)
         {
-            bool coincide = ControlTeclado.MaxKeyCode == valor;
-            return coincide;
+            return ControlTeclado.ValorTeclaPulsada == valor;
         }
 
         /// <summary>
@@ -111,14 +108,12 @@ namespace Core.Modelo
                     {
                         if (this.Shift == otro.Shift)
                         {
-                            bool iguales = this._Tecla == otro._Tecla;
-                            return iguales;
+                            return this._Tecla == otro._Tecla;
                         }
                     }
                 }
             }
-            bool distintos = false;
-            return distintos;
+            return false;
         }
 
         public override int GetHashCode()

@@ -142,10 +142,7 @@ namespace Core.Modelo
 
         public object Clone()
         {
-            // The cast returns the result typed as ControladorMIDI, and it throws
-            // InvalidCastException if Clonar gives back another type.
-            object clon = Utiles.Clonar(this);
-            return (ControladorMIDI)clon;
+            return Utiles.Clonar(this);
         }
         #endregion
     }

@@ -52,11 +52,7 @@ namespace Core.Modelo
 			}
 		}
 
-		/// <summary>
-		/// Hides the base Clone with new, so a call through a DispositivoEntrada reference runs the
-		/// base version, not this one.
-		/// </summary>
-		public new object Clone()
+		public object Clone()
 		{
 			return Utiles.Clonar(this);
 		}

@@ -120,7 +120,7 @@ namespace SolvoTra.ModeloV1
 				if(cc.TipoMensaje== TiposMensajesMIDI.ControlChange)
 				{
 					// A control change must have note 0 and a controller number from 0 to 127.
-					if ((cc.Nota != 0) || (cc.Controlador < 0 ) || (cc.Controlador > 127))
+					if ((cc.Nota != 0) || (cc.Controlador < System.CONSTANTE_MIDI.VALOR_MINIMO) || (cc.Controlador > System.CONSTANTE_MIDI.VALOR_MAXIMO))
 					{
 						return eErrorValidacion.ControladorFueraRangos;
 					}

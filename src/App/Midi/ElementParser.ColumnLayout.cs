@@ -11,11 +11,11 @@ namespace App.Midi
 		/// ProcessNode may return a different node than it was given; walking continues from that
 		/// node's next sibling, and a null return ends the walk.
 		/// </summary>
-		private static void WalkNodes(XmlElement doc, XmlNode node, Hashtable tagMap, EntryParser tagType, List<XmlElement> stylelist)
+		private static void WalkNodes(XmlElement parent, XmlNode node, Hashtable properties, EntryParser parser, List<XmlElement> elementStack)
 		{
 			while (node != null)
 			{
-				node = ProcessNode(doc, node, tagMap, tagType, stylelist);
+				node = ProcessNode(parent, node, properties, parser, elementStack);
 				node = (node != null) ? node.NextSibling : null;
 			}
 		}
@@ -25,204 +25,205 @@ namespace App.Midi
 		/// Returns the column start positions for the table, with the widest row end appended as
 		/// the last entry, or null when any row fails to fit the shared layout.
 		/// </summary>
-		private static ArrayList SelectBestSequence(XmlElement doc, EntryParser parser)
+		private static ArrayList FindColumnStarts(XmlElement doc, EntryParser parser)
 		{
 			if (!doc.HasChildNodes)
 			{
 				return null;
 			}
-			bool b = ConstantTable.GetInt(4552) != 0;
-			ArrayList bestMatch = new ArrayList();
-			ArrayList lastMatch = new ArrayList();
+			bool columnsFit = ConstantTable.GetInt(4552) != 0;
+			ArrayList columnStarts = new ArrayList();
+			ArrayList activeRowSpans = new ArrayList();
 			XmlNode firstChild = doc.FirstChild;
-			double max_value = ConstantTable.GetDouble(4556);
-			while (firstChild != null && b)
+			double tableWidth = ConstantTable.GetDouble(4556);
+			while (firstChild != null && columnsFit)
 			{
 				string name = firstChild.LocalName.ToLower();
 				if (name == StringTable.Get(9546))
 				{
 					// A row group yields its widest row end; a sentinel score means the group did
 					// not fit and stops the whole scan.
-					double x = ScoreChildren((XmlElement)firstChild, bestMatch, lastMatch, max_value, parser);
-					if (x > max_value)
+					double rowWidth = MeasureRowGroup((XmlElement)firstChild, columnStarts, activeRowSpans, tableWidth, parser);
+					if (rowWidth > tableWidth)
 					{
-						max_value = x;
+						tableWidth = rowWidth;
 					}
-					else if (x == ConstantTable.GetDouble(4564))
+					else if (rowWidth == ConstantTable.GetDouble(4564))
 					{
-						b = ConstantTable.GetInt(4572) != 0;
+						columnsFit = ConstantTable.GetInt(4572) != 0;
 					}
 				}
 				else if (name == StringTable.Get(9579))
 				{
-					double x = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, max_value, parser);
-					if (x > max_value)
+					double rowWidth = MeasureRow((XmlElement)firstChild, columnStarts, activeRowSpans, tableWidth, parser);
+					if (rowWidth > tableWidth)
 					{
-						max_value = x;
+						tableWidth = rowWidth;
 					}
-					else if (x == ConstantTable.GetDouble(4576))
+					else if (rowWidth == ConstantTable.GetDouble(4576))
 					{
-						b = ConstantTable.GetInt(4584) != 0;
+						columnsFit = ConstantTable.GetInt(4584) != 0;
 					}
 				}
 				else if (name == StringTable.Get(9584))
 				{
-					b = ConstantTable.GetInt(4588) != 0;
+					columnsFit = ConstantTable.GetInt(4588) != 0;
 				}
 				firstChild = firstChild.NextSibling;
 			}
-			if (b)
+			if (columnsFit)
 			{
-				bestMatch.Add(max_value);
-				TouchElements(bestMatch);
+				columnStarts.Add(tableWidth);
+				TouchElements(columnStarts);
 			}
 			else
 			{
-				bestMatch = null;
+				columnStarts = null;
 			}
-			return bestMatch;
+			return columnStarts;
 		}
 
-		private static double ScoreChildren(XmlElement set, ArrayList bestMatch, ArrayList lastMatch, double max_value, EntryParser parser)
+		private static double MeasureRowGroup(XmlElement rowGroup, ArrayList columnStarts, ArrayList activeRowSpans, double tableWidth, EntryParser parser)
 		{
-			double num = ConstantTable.GetDouble(4592);
-			bool flag = ConstantTable.GetInt(4600) != 0;
-			if (!set.HasChildNodes)
+			double rowGroupWidth = ConstantTable.GetDouble(4592);
+			bool columnsFit = ConstantTable.GetInt(4600) != 0;
+			if (!rowGroup.HasChildNodes)
 			{
-				return num;
+				return rowGroupWidth;
 			}
 			// Span counters are reset before and after a group, so spans never carry across group
 			// boundaries.
-			ZeroFill(lastMatch);
-			XmlNode firstChild = set.FirstChild;
-			while (firstChild != null && flag)
+			ZeroFill(activeRowSpans);
+			XmlNode firstChild = rowGroup.FirstChild;
+			while (firstChild != null && columnsFit)
 			{
 				string name = firstChild.LocalName.ToLower();
 				if (name == StringTable.Get(9579))
 				{
-					double num2 = ScoreElement((XmlElement)firstChild, bestMatch, lastMatch, num, parser);
-					if (num2 > num)
+					double rowWidth = MeasureRow((XmlElement)firstChild, columnStarts, activeRowSpans, rowGroupWidth, parser);
+					if (rowWidth > rowGroupWidth)
 					{
-						num = num2;
+						rowGroupWidth = rowWidth;
 					}
 				}
 				else if (name == StringTable.Get(9584))
 				{
-					flag = ConstantTable.GetInt(4604) != 0;
+					columnsFit = ConstantTable.GetInt(4604) != 0;
 				}
 				firstChild = firstChild.NextSibling;
 			}
-			ZeroFill(lastMatch);
+			ZeroFill(activeRowSpans);
 			// Any failing row makes the whole group return the failure score instead of a partial
 			// width.
-			if (!flag)
+			if (!columnsFit)
 			{
 				return ConstantTable.GetDouble(4608);
 			}
-			return num;
+			return rowGroupWidth;
 		}
 
 		/// <summary>
-		/// Scores one row: returns the end position of its last cell, or a failure value if a cell
-		/// has no usable width or collides with a spanned column. Both lists are updated in place.
+		/// Measures one row: returns the end position of its last cell, or a failure value if a
+		/// cell has no usable width or collides with a spanned column. Both lists are updated in
+		/// place.
 		/// </summary>
-		private static double ScoreElement(XmlElement set, ArrayList bestMatch, ArrayList lastMatch, double max_value, EntryParser parser)
+		private static double MeasureRow(XmlElement row, ArrayList columnStarts, ArrayList activeRowSpans, double max_value, EntryParser parser)
 		{
-			if (!set.HasChildNodes)
+			if (!row.HasChildNodes)
 			{
 				return ConstantTable.GetDouble(4616);
 			}
 			double width;
-			bool flag = ConstantTable.GetInt(4624) != 0;
+			bool columnsFit = ConstantTable.GetInt(4624) != 0;
 			double position = ConstantTable.GetDouble(4628);
-			XmlNode child = set.FirstChild;
+			XmlNode child = row.FirstChild;
 			int index = ConstantTable.GetInt(4636);
 			double result = ConstantTable.GetDouble(4640);
 			// When the row starts at a column still covered by a span from an earlier row, this
 			// skips those columns, counting down each one's remaining span and moving the position
 			// to the next recorded column start.
-			if (index < lastMatch.Count && (double)bestMatch[index] == position)
+			if (index < activeRowSpans.Count && (double)columnStarts[index] == position)
 			{
-				while (index < lastMatch.Count && (int)lastMatch[index] > ConstantTable.GetInt(4656))
+				while (index < activeRowSpans.Count && (int)activeRowSpans[index] > ConstantTable.GetInt(4656))
 				{
-					lastMatch[index] = (int)lastMatch[index] - ConstantTable.GetInt(4648);
+					activeRowSpans[index] = (int)activeRowSpans[index] - ConstantTable.GetInt(4648);
 					index += ConstantTable.GetInt(4652);
-					if (index < bestMatch.Count)
+					if (index < columnStarts.Count)
 					{
-						position = (double)bestMatch[index];
+						position = (double)columnStarts[index];
 					}
 				}
 			}
-			while (child != null && flag)
+			while (child != null && columnsFit)
 			{
-				TouchElements(bestMatch);
+				TouchElements(columnStarts);
 				string name = child.LocalName.ToLower();
 				if (name == StringTable.Get(9584))
 				{
-					if (index < bestMatch.Count)
+					if (index < columnStarts.Count)
 					{
 						// If a recorded column starts later than this cell, the earlier start
 						// replaces it, keeping the positions list in column order from the left.
-						if (position < (double)bestMatch[index])
+						if (position < (double)columnStarts[index])
 						{
-							bestMatch[index] = position;
-							lastMatch[index] = ConstantTable.GetInt(4660);
+							columnStarts[index] = position;
+							activeRowSpans[index] = ConstantTable.GetInt(4660);
 						}
 					}
 					else
 					{
 						// Past the last known column, a new column start is appended with a
 						// matching span counter, so both lists stay the same length.
-						bestMatch.Add(position);
-						lastMatch.Add(ConstantTable.GetInt(4664));
+						columnStarts.Add(position);
+						activeRowSpans.Add(ConstantTable.GetInt(4664));
 					}
 					width = ReadWidthAttribute((XmlElement)child);
 					// A cell with no readable width cannot be placed, so the row fails.
 					if (width != ConstantTable.GetDouble(4668))
 					{
-						int span = ReadIntAttribute((XmlElement)child);
+						int span = ReadRowSpan((XmlElement)child);
 						// The end index is the first column at or past this cell's right edge,
 						// found by stepping over recorded starts; a sentinel end means the cell
 						// overran a column still held by a span.
-						int end = FindSpanEnd(index, width, bestMatch, lastMatch);
+						int end = FindSpanEnd(index, width, columnStarts, activeRowSpans);
 						if (end != ConstantTable.GetInt(4676))
 						{
 							// Every column the cell covers records the cell's span, adjusted by a
 							// table constant, so later rows know to skip it.
 							for (int i = index; i < end; i += ConstantTable.GetInt(4684))
 							{
-								lastMatch[i] = span - ConstantTable.GetInt(4680);
+								activeRowSpans[i] = span - ConstantTable.GetInt(4680);
 							}
 							index = end;
 							position += width;
 							// After placing a cell, columns still covered by spans from earlier
 							// rows are skipped in the same way as at row start.
-							if (index < lastMatch.Count && (double)bestMatch[index] == position)
+							if (index < activeRowSpans.Count && (double)columnStarts[index] == position)
 							{
-								while (index < lastMatch.Count && (int)lastMatch[index] > ConstantTable.GetInt(4696))
+								while (index < activeRowSpans.Count && (int)activeRowSpans[index] > ConstantTable.GetInt(4696))
 								{
-									lastMatch[index] = (int)lastMatch[index] - ConstantTable.GetInt(4688);
+									activeRowSpans[index] = (int)activeRowSpans[index] - ConstantTable.GetInt(4688);
 									index += ConstantTable.GetInt(4692);
-									if (index < bestMatch.Count)
+									if (index < columnStarts.Count)
 									{
-										position = (double)bestMatch[index];
+										position = (double)columnStarts[index];
 									}
 								}
 							}
 						}
 						else
 						{
-							flag = ConstantTable.GetInt(4700) != 0;
+							columnsFit = ConstantTable.GetInt(4700) != 0;
 						}
 					}
 					else
 					{
-						flag = ConstantTable.GetInt(4704) != 0;
+						columnsFit = ConstantTable.GetInt(4704) != 0;
 					}
 				}
 				child = child.NextSibling;
 			}
-			if (flag)
+			if (columnsFit)
 			{
 				result = position;
 			}
@@ -237,7 +238,7 @@ namespace App.Midi
 		/// A missing or unparsable attribute falls back to a table default instead of failing the
 		/// row.
 		/// </summary>
-		private static int ReadIntAttribute(XmlElement element)
+		private static int ReadRowSpan(XmlElement element)
 		{
 			string text = GetAttributeValue(element, StringTable.Get(13137));
 			int value = default(int);
@@ -279,26 +280,26 @@ namespace App.Midi
 			return index;
 		}
 
-		private static void ZeroFill(ArrayList X)
+		private static void ZeroFill(ArrayList rowSpans)
 		{
 			for (
-				int num = ConstantTable.GetInt(4744);
-				num < X.Count;
-				num += ConstantTable.GetInt(4752)
+				int i = ConstantTable.GetInt(4744);
+				i < rowSpans.Count;
+				i += ConstantTable.GetInt(4752)
 			)
 			{
-				X[num] = ConstantTable.GetInt(4748);
+				rowSpans[i] = ConstantTable.GetInt(4748);
 			}
 		}
 
 		/// <summary>
 		/// Appends count zero-valued entries; it appends and never overwrites existing ones.
 		/// </summary>
-		private static void PadWithZeros(ArrayList X, int count)
+		private static void PadWithZeros(ArrayList rowSpans, int count)
 		{
-			for (int num = ConstantTable.GetInt(4756); num < count; num += ConstantTable.GetInt(4764))
+			for (int i = ConstantTable.GetInt(4756); i < count; i += ConstantTable.GetInt(4764))
 			{
-				X.Add(ConstantTable.GetInt(4760));
+				rowSpans.Add(ConstantTable.GetInt(4760));
 			}
 		}
 
@@ -341,29 +342,29 @@ namespace App.Midi
 		}
 
 		/// <summary>
-		/// Sums gaps between neighbouring column starts from pos until the total reaches max_value
-		/// or the last gap is used; returns how many gaps were taken.
+		/// Sums gaps between neighbouring column starts from columnIndex until the total reaches
+		/// width or the last gap is used; returns how many gaps were taken.
 		/// </summary>
-		private static int CountFittingItems(int pos, double max_value, ArrayList X)
+		private static int CountSpannedColumns(int columnIndex, double width, ArrayList columnStarts)
 		{
-			double num;
-			int num2 = pos;
-			num = ConstantTable.GetDouble(4816);
-			double num4 = ConstantTable.GetDouble(4824);
-			while (num < max_value && num2 < X.Count - ConstantTable.GetInt(4840))
+			double spannedWidth;
+			int index = columnIndex;
+			spannedWidth = ConstantTable.GetDouble(4816);
+			double columnWidth = ConstantTable.GetDouble(4824);
+			while (spannedWidth < width && index < columnStarts.Count - ConstantTable.GetInt(4840))
 			{
-				num4 = (double)X[num2 + ConstantTable.GetInt(4832)] - (double)X[num2];
-				num += num4;
-				num2 += ConstantTable.GetInt(4836);
+				columnWidth = (double)columnStarts[index + ConstantTable.GetInt(4832)] - (double)columnStarts[index];
+				spannedWidth += columnWidth;
+				index += ConstantTable.GetInt(4836);
 			}
-			return num2 - pos;
+			return index - columnIndex;
 		}
 
-		private static void TouchElements(ArrayList X)
+		private static void TouchElements(ArrayList columnStarts)
 		{
-			for (int num = ConstantTable.GetInt(4844); num < X.Count; num += ConstantTable.GetInt(4848))
+			for (int i = ConstantTable.GetInt(4844); i < columnStarts.Count; i += ConstantTable.GetInt(4848))
 			{
-				double value = (double)X[num];
+				double value = (double)columnStarts[i];
 			}
 		}
 	}

@@ -57,9 +57,9 @@ namespace App.Midi
         {
             get
             {
-                string[] _keyArray = new string[entries.Keys.Count];
-                entries.Keys.CopyTo(_keyArray, 0);
-                return _keyArray;
+                string[] keys = new string[entries.Keys.Count];
+                entries.Keys.CopyTo(keys, 0);
+                return keys;
             }
         }
 
@@ -67,9 +67,9 @@ namespace App.Midi
         {
             get
             {
-                string[] _valueArray = new string[entries.Values.Count];
-                entries.Values.CopyTo(_valueArray, 0);
-                return _valueArray;
+                string[] values = new string[entries.Values.Count];
+                entries.Values.CopyTo(values, 0);
+                return values;
             }
         }
 
@@ -88,7 +88,7 @@ namespace App.Midi
                     builder.Append(EntrySeparator);
                 }
 
-                StringBuilder trimmed = builder.Remove(builder.Length - 1, 1);
+                builder.Remove(builder.Length - 1, 1);
             }
             return builder.ToString();
         }

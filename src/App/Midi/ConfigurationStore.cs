@@ -14,14 +14,14 @@ namespace App.Midi
     /// Holds the configurations read from one XML file and writes them back sorted, using the root
     /// and extra types passed to the constructor for both reading and writing.
     /// </summary>
-    public class ConfigurationStore2
+    public class ConfigurationStore
     {
         private string filePath;
         private Type rootType;
         private Type[] extraTypes;
         private List<Core.Modelo.Configuracion> configurations = new List<Core.Modelo.Configuracion>();
 
-        public ConfigurationStore2(string filePath, Type rootType, Type[] extraTypes)
+        public ConfigurationStore(string filePath, Type rootType, Type[] extraTypes)
         {
             this.filePath = filePath;
             this.rootType = rootType;
@@ -174,7 +174,7 @@ namespace App.Midi
                     while (detachEnumerator.MoveNext())
                     {
                         Core.Modelo.Configuracion configuration = detachEnumerator.Current;
-                        ServidorOSC server = System.Linq.Enumerable.FirstOrDefault<ServidorOSC>((IEnumerable<ServidorOSC>)configuration.GetControlsOfType<ServidorOSC>());
+                        ServidorOSC server = System.Linq.Enumerable.FirstOrDefault<ServidorOSC>((IEnumerable<ServidorOSC>)configuration.GetDevicesOfType<ServidorOSC>());
                         servers.Add(configuration, server);
                         if (server != null)
                         {
@@ -231,13 +231,13 @@ namespace App.Midi
         {
             List<Core.Modelo.Configuracion> list = configurations;
             Comparison<Core.Modelo.Configuracion> comparison;
-            if (ConfigurationStore2.ConfigurationComparerCache.SortComparison == null)
+            if (ConfigurationStore.ConfigurationComparerCache.SortComparison == null)
             {
-                comparison = new Comparison<Core.Modelo.Configuracion>(ConfigurationStore2.ConfigurationComparerCache.Instance.CompareConfigurations);
-                ConfigurationStore2.ConfigurationComparerCache.SortComparison = comparison;
+                comparison = new Comparison<Core.Modelo.Configuracion>(ConfigurationStore.ConfigurationComparerCache.Instance.CompareConfigurations);
+                ConfigurationStore.ConfigurationComparerCache.SortComparison = comparison;
             }
             else
-                comparison = ConfigurationStore2.ConfigurationComparerCache.SortComparison;
+                comparison = ConfigurationStore.ConfigurationComparerCache.SortComparison;
             list.Sort(comparison);
         }
 
@@ -257,7 +257,7 @@ namespace App.Midi
         internal sealed class ConfigurationComparerCache
         {
             public static Comparison<Core.Modelo.Configuracion> SortComparison;
-            public static readonly ConfigurationStore2.ConfigurationComparerCache Instance = new ConfigurationStore2.ConfigurationComparerCache();
+            public static readonly ConfigurationStore.ConfigurationComparerCache Instance = new ConfigurationStore.ConfigurationComparerCache();
 
             public ConfigurationComparerCache()
             {

@@ -13,20 +13,20 @@ public static partial class ElementParser
             Hashtable styles, EntryParser parser,
             List<XmlElement> ancestors)
     {
-        // A spacing child anywhere among the direct children switches to the sequence-aware path;
+        // A block child anywhere among the direct children switches to the sequence-aware path;
         // otherwise every child is copied as-is into one container.
-        bool blankLinesAllowed = false;
+        bool hasBlockChild = false;
         { var child = source.FirstChild; while (child != null) {
             if (child is XmlElement)
-                if (SpecialNameChecks.IsSpaceName(((XmlElement)child).LocalName.ToLower())) {
-                    blankLinesAllowed = true;
+                if (SpecialNameChecks.IsBlockName(((XmlElement)child).LocalName.ToLower())) {
+                    hasBlockChild = true;
                     break;
                 }
 
         child = child.NextSibling; } }
 
-        // Without spacing children, content never needs splitting and the simple copy applies.
-        if (!blankLinesAllowed) { CopyChildrenInto(parent, source, styles, parser, ancestors); return; }
+        // Without block children, content never needs splitting and the simple copy applies.
+        if (!hasBlockChild) { CopyChildrenInto(parent, source, styles, parser, ancestors); return; }
 
         Hashtable attributes;
         Hashtable childStyles = ParseElement(source, styles, out attributes, parser, ancestors);
@@ -42,18 +42,16 @@ public static partial class ElementParser
 
         {
         XmlNode child = source.FirstChild;
-        XmlNode next = null;
         while (child != null) {
             // ProcessNode returns the last node it consumed, so a sequence it swallows is not
             // visited again; the sibling after that node comes next.
             child = ProcessNode(target, child, childStyles, parser, ancestors);
-            next = child != null ? child.NextSibling : null;
-            child = next;
+            child = child != null ? child.NextSibling : null;
         }
         }
 
         if (target != parent) {
-            XmlNode appended = parent.AppendChild(target);
+            parent.AppendChild(target);
         }
     }
 
@@ -70,7 +68,7 @@ public static partial class ElementParser
             CopyNode(target, child, childStyles, parser, ancestors);
         child = child.NextSibling; } }
 
-        XmlNode appended = parent.AppendChild(target);
+        parent.AppendChild(target);
     }
 
     // returns last processed XmlNode
@@ -98,9 +96,9 @@ public static partial class ElementParser
 
             else if (node is XmlElement) {
                 {
-                // A spacing element ends the run; it is not recorded as lastNode, so the caller
+                // A block element ends the run; it is not recorded as lastNode, so the caller
                 // resumes at it.
-                if (SpecialNameChecks.IsSpaceName(((XmlElement)node).LocalName.ToLower())){
+                if (SpecialNameChecks.IsBlockName(((XmlElement)node).LocalName.ToLower())){
                     break;
                 }
                 }
@@ -115,10 +113,10 @@ public static partial class ElementParser
         }
 
         if (container.FirstChild != null) {
-            XmlNode appended = parent.AppendChild(container);
+            parent.AppendChild(container);
         }
 
-        // Null when the very first node was a spacing element or the input was null.
+        // Null when the very first node was a block element or the input was null.
         return lastNode;
     }
 
@@ -156,15 +154,15 @@ public static partial class ElementParser
                     styles, parser,
                     ancestors);
             } else if (name == StringTable.Get(10022)) {
-                MergeChildElement(parent, element, styles, parser, ancestors);
+                AddImage(parent, element, styles, parser, ancestors);
             } else if ((name == StringTable.Get(9994)) ||
                        (name == StringTable.Get(10017))) {
-                AppendWrappedText(parent, name);
+                AddLineBreak(parent, name);
             } else {
-                // Unrecognized names that are neither block nor spacing are skipped entirely,
+                // Unrecognized names that are neither inline nor block are skipped entirely,
                 // children included.
-                if (SpecialNameChecks.IsBlockName(name) ||
-                    SpecialNameChecks.IsSpaceName(name))
+                if (SpecialNameChecks.IsInlineName(name) ||
+                    SpecialNameChecks.IsBlockName(name))
                 {
                     CopyElementContent(parent,
                         element,
@@ -181,22 +179,22 @@ public static partial class ElementParser
 
     private static void CopyElementContent(XmlElement parent, XmlElement source, Hashtable styles, EntryParser parser,
             List<XmlElement> ancestors) {
-        // Any block, spacing or specially named child forces the block container type; otherwise
-        // the inline type is used.
-        var hasBlockChild = false;
+        // Any inline, block or specially named child forces the container type; otherwise the
+        // plain type is used.
+        var hasChildElements = false;
         {
         XmlNode child = source.FirstChild;
         while (child != null) {
             if (child is XmlElement) {
                 string name = ((XmlElement)child).LocalName.ToLower();
-                if (SpecialNameChecks.IsBlockName(name) ||
-                    SpecialNameChecks.IsSpaceName(name) ||
+                if (SpecialNameChecks.IsInlineName(name) ||
+                    SpecialNameChecks.IsBlockName(name) ||
                     (name == StringTable.Get(10022)) ||
                     (name == StringTable.Get(9994)) ||
                     (name == StringTable.Get(10017))
                     )
                 {
-                    hasBlockChild = true;
+                    hasChildElements = true;
                     break;
                 }
             }
@@ -206,7 +204,7 @@ public static partial class ElementParser
         }
 
         string elementName;
-        if (hasBlockChild)
+        if (hasChildElements)
             elementName = StringTable.Get(7168);
         else
             elementName = StringTable.Get(7161);
@@ -225,7 +223,7 @@ public static partial class ElementParser
             CopyNode(target, child, childStyles, parser, ancestors);
         child = child.NextSibling; } }
 
-        XmlNode appended = parent.AppendChild(target);
+        parent.AppendChild(target);
         }
     }
 
@@ -300,14 +298,14 @@ public static partial class ElementParser
         // A start marker always replaces the pending element, even with null, which clears it.
         if(comment.Value == StringTable.Get(12983))
         {
-            pendingComment = parent;
+            fragmentParent = parent;
             return;
         }
         // The second marker only fills an empty slot, so an earlier pending element wins.
         if((comment.Value == StringTable.Get(13010)) &&
-            pendingComment == null && parent != null)
+            fragmentParent == null && parent != null)
         {
-            pendingComment = parent;
+            fragmentParent = parent;
         }
     }
 

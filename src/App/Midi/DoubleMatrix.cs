@@ -6,7 +6,7 @@ namespace App.Midi {
     /// Dense matrix of doubles. Most operations return a new instance, but the inverse and
     /// determinant helpers work on the backing array in place while they run.
     /// </summary>
-    public class Matrix2 {
+    public class DoubleMatrix {
         
         /// <summary>
         /// Public and writable, so callers can replace or edit the array directly. Row and column
@@ -14,13 +14,13 @@ namespace App.Midi {
         /// </summary>
         public double[,] Data;
         
-        private static Matrix2 empty;
+        private static DoubleMatrix empty;
         
-        public Matrix2(int size) {
+        public DoubleMatrix(int size) {
             this.Data = new double[size, size];
         }
         
-        public Matrix2(int rows, int columns) {
+        public DoubleMatrix(int rows, int columns) {
             this.Data = new double[rows, columns];
         }
         
@@ -28,11 +28,11 @@ namespace App.Midi {
         /// Keeps the caller's array by reference without copying it. Later edits through either
         /// side are seen by both.
         /// </summary>
-        public Matrix2(double[,] data) {
+        public DoubleMatrix(double[,] data) {
             this.Data = data;
         }
         
-        public static Matrix2 Empty {
+        public static DoubleMatrix Empty {
             get {
                 return empty;
             }
@@ -81,7 +81,7 @@ namespace App.Midi {
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static Matrix2 Add(Matrix2 left, Matrix2 right) {
+        public static DoubleMatrix Add(DoubleMatrix left, DoubleMatrix right) {
             int length0 = left.Data.GetLength(ConstantTable.Get(15256));
             int length1 = right.Data.GetLength(ConstantTable.Get(15260));
             int length2 = left.Data.GetLength(ConstantTable.Get(15264));
@@ -99,11 +99,11 @@ namespace App.Midi {
                                     + right.Data[i, j]);
                 }
             }
-            return new Matrix2(result);
+            return new DoubleMatrix(result);
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static Matrix2 Subtract(Matrix2 left, Matrix2 right) {
+        public static DoubleMatrix Subtract(DoubleMatrix left, DoubleMatrix right) {
             int length0 = left.Data.GetLength(ConstantTable.Get(15288));
             int length1 = right.Data.GetLength(ConstantTable.Get(15292));
             int length2 = left.Data.GetLength(ConstantTable.Get(15296));
@@ -119,11 +119,11 @@ namespace App.Midi {
                                     - right.Data[i, j]);
                 }
             }
-            return new Matrix2(result);
+            return new DoubleMatrix(result);
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static Matrix2 Multiply(Matrix2 left, Matrix2 right) {
+        public static DoubleMatrix Multiply(DoubleMatrix left, DoubleMatrix right) {
             int length0 = left.Data.GetLength(ConstantTable.Get(15320));
             int length1 = right.Data.GetLength(ConstantTable.Get(15324));
             int length2 = left.Data.GetLength(ConstantTable.Get(15328));
@@ -143,16 +143,16 @@ namespace App.Midi {
                     }
                 }
             }
-            return new Matrix2(result);
+            return new DoubleMatrix(result);
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static Matrix2 ScalarMultiply(double scalar, Matrix2 matrix) {
-            return new Matrix2(ScaleArray(scalar, matrix.Data));
+        public static DoubleMatrix ScalarMultiply(double scalar, DoubleMatrix matrix) {
+            return new DoubleMatrix(ScaleArray(scalar, matrix.Data));
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static bool AreEqual(Matrix2 left, Matrix2 right) {
+        public static bool AreEqual(DoubleMatrix left, DoubleMatrix right) {
             bool result = true;
             int length0 = left.Data.GetLength(ConstantTable.Get(15364));
             int length1 = right.Data.GetLength(ConstantTable.Get(15368));
@@ -177,18 +177,18 @@ namespace App.Midi {
         }
         
         [System.Runtime.CompilerServices.SpecialName()]
-        public static bool NotEqual(Matrix2 left, Matrix2 right) {
+        public static bool NotEqual(DoubleMatrix left, DoubleMatrix right) {
             // Defined as the negation of AreEqual, so the two always agree, including on a shape
             // mismatch.
-            return ((AreEqual(left, right) ? 1 : 0) == 0);
+            return !AreEqual(left, right);
         }
         
         public override bool Equals(object other) {
-            // A null or non-Matrix2 argument gives false, because "is" is false for null.
-            if (!(other is Matrix2)) {
+            // A null or non-DoubleMatrix argument gives false, because "is" is false for null.
+            if (!(other is DoubleMatrix)) {
                 return false;
             }
-            return AreEqual(this, ((Matrix2)(other)));
+            return AreEqual(this, ((DoubleMatrix)(other)));
         }
         
         public override int GetHashCode() {
@@ -230,33 +230,33 @@ namespace App.Midi {
         /// Both conditions are needed: IsSingular calls Determinant, which throws on a non-square
         /// matrix. Because &amp;&amp; short-circuits, IsSquare guards that call.
         /// </summary>
-        public Matrix2 Inverse() {
+        public DoubleMatrix Inverse() {
             if ((this.IsSquare 
                         && (this.IsSingular == false))) {
                 // Passes this.Data itself. InvertArray edits it during elimination and copies the
                 // saved values back before it returns.
-                return new Matrix2(InvertArray(this.Data));
+                return new DoubleMatrix(InvertArray(this.Data));
             }
             throw new ArgumentException(StringTable.Get(88223));
         }
         
-        public Matrix2 Transpose() {
-            return new Matrix2(TransposeArray(this.Data));
+        public DoubleMatrix Transpose() {
+            return new DoubleMatrix(TransposeArray(this.Data));
         }
         
-        public static Matrix2 Create(int size) {
-            return new Matrix2(new double[size, size]);
+        public static DoubleMatrix Create(int size) {
+            return new DoubleMatrix(new double[size, size]);
         }
         
-        public static Matrix2 Create(int rows, int columns) {
-            return new Matrix2(new double[rows, columns]);
+        public static DoubleMatrix Create(int rows, int columns) {
+            return new DoubleMatrix(new double[rows, columns]);
         }
         
         /// <summary>
         /// The arguments are used in this order: the inverse of the first, multiplied by the
         /// second. Any exception from Inverse is passed on.
         /// </summary>
-        public Matrix2 Divide(Matrix2 dividend, Matrix2 divisor) {
+        public DoubleMatrix Divide(DoubleMatrix dividend, DoubleMatrix divisor) {
             return Multiply(dividend.Inverse(), divisor);
         }
         

@@ -69,28 +69,28 @@ namespace App.Midi {
             }
         }
         static void AddColumnGroup(XmlElement targetTable, XmlElement columnGroup, Hashtable properties, EntryParser parser, List<XmlElement> elementStack) {
-            Hashtable inheritedProperties;
-            Hashtable localProperties = ParseElement(columnGroup, properties, out inheritedProperties, parser, elementStack);
+            Hashtable localProperties;
+            Hashtable currentProperties = ParseElement(columnGroup, properties, out localProperties, parser, elementStack);
             // Columns inside a group inherit the group's parsed properties, not the table's.
             // Non-column children are ignored.
             for (XmlNode child = columnGroup.FirstChild ; child != null ; child = child.NextSibling) {
                 if (child is XmlElement) {
                     if (child.LocalName.ToLower() == StringTable.Get(9999)) {
-                        AddColumn(targetTable, (XmlElement) child, localProperties, parser, elementStack);
+                        AddColumn(targetTable, (XmlElement) child, currentProperties, parser, elementStack);
                     }
                 }
             }
         }
         static void AddColumn(XmlElement targetTable, XmlElement sourceColumn, Hashtable properties, EntryParser parser, List<XmlElement> elementStack) {
-            Hashtable inheritedProperties;
-            Hashtable localProperties = ParseElement(sourceColumn, properties, out inheritedProperties, parser, elementStack);
+            Hashtable localProperties;
+            Hashtable currentProperties = ParseElement(sourceColumn, properties, out localProperties, parser, elementStack);
             XmlElement column = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7312), namespaceUri);
             targetTable.AppendChild(column);
         }
-        static XmlNode AddRowGroups(XmlElement targetTable, XmlNode firstChild, Hashtable properties, ArrayList columnStarts, EntryParser parser, List<XmlElement> elementStack) {
+        static XmlNode AddRows(XmlElement rowGroup, XmlNode firstChild, Hashtable properties, ArrayList columnStarts, EntryParser parser, List<XmlElement> elementStack) {
             XmlNode node = firstChild;
             // rowSpans exists only when columnStarts is given, with one entry per column start.
-            // One list is shared by every group in this table, so a span that starts in one group
+            // One list is shared by every row this call adds, so a span that starts in one row
             // still blocks columns in the next.
             ArrayList rowSpans = null;
             if (columnStarts != null) {
@@ -101,28 +101,28 @@ namespace App.Midi {
             // that point.
             while (node != null && node.LocalName.ToLower() != StringTable.Get(9546)) {
                 if (node.LocalName.ToLower() == StringTable.Get(9579)) {
-                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
-                    // The node is pushed before ParseElement and AddRows so that both see it on
+                    XmlElement row = rowGroup.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
+                    // The node is pushed before ParseElement and AddCells so that both see it on
                     // the element stack. The RemoveAt below must stay paired with this Add.
                     elementStack.Add((XmlElement) node);
-                    Hashtable inheritedProperties;
-                    Hashtable localProperties = ParseElement((XmlElement) node, properties, out inheritedProperties, parser, elementStack);
-                    XmlNode lastNode = AddRows(rowGroup, node.FirstChild, localProperties, columnStarts, rowSpans, parser, elementStack);
-                    // Groups that end up with no rows are left out of the target.
-                    if (rowGroup.HasChildNodes) {
-                        targetTable.AppendChild(rowGroup);
+                    Hashtable localProperties;
+                    Hashtable currentProperties = ParseElement((XmlElement) node, properties, out localProperties, parser, elementStack);
+                    AddCells(row, node.FirstChild, currentProperties, columnStarts, rowSpans, parser, elementStack);
+                    // Rows that end up with no cells are left out of the target.
+                    if (row.HasChildNodes) {
+                        rowGroup.AppendChild(row);
                     }
                     elementStack.RemoveAt(elementStack.Count - ConstantTable.GetInt(4508));
                     node = node.NextSibling;
                 }
                 else if (node.LocalName.ToLower() == StringTable.Get(9584)) {
-                    XmlElement rowGroup = targetTable.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
-                    // Matching nodes that sit outside any group are wrapped in a new group.
-                    // AddRows returns the node where it stopped, so the loop moves on from there
+                    XmlElement row = rowGroup.OwnerDocument.CreateElement(null, StringTable.Get(7362), namespaceUri);
+                    // Cells outside any row are wrapped in a new row.
+                    // AddCells returns the node where it stopped, so the loop moves on from there
                     // rather than from NextSibling.
-                    node = AddRows(rowGroup, node, properties, columnStarts, rowSpans, parser, elementStack);
-                    if (rowGroup.HasChildNodes) {
-                        XmlNode appended = targetTable.AppendChild(rowGroup);
+                    node = AddCells(row, node, properties, columnStarts, rowSpans, parser, elementStack);
+                    if (row.HasChildNodes) {
+                        rowGroup.AppendChild(row);
                     }
                 }
                 else
@@ -130,22 +130,22 @@ namespace App.Midi {
             }
             return node;
         }
-        static XmlNode AddRows(XmlElement rowGroup, XmlNode firstNode, Hashtable properties, ArrayList columnStarts, ArrayList rowSpans, EntryParser parser, List<XmlElement> elementStack) {
+        static XmlNode AddCells(XmlElement row, XmlNode firstNode, Hashtable properties, ArrayList columnStarts, ArrayList rowSpans, EntryParser parser, List<XmlElement> elementStack) {
             XmlNode node = firstNode;
             double cellWidth = ConstantTable.GetDouble(4512);
             // The column position is not reset between matched nodes in this call, so each one
             // continues from where the previous one ended.
             int columnIndex = ConstantTable.GetInt(4520);
             int columnSpan = ConstantTable.GetInt(4524);
-            // Stops at any group-boundary name and returns that node unchanged, so AddRowGroups
-            // can handle it instead of dropping it.
+            // Stops at any group-boundary name and returns that node unchanged, so AddRows can
+            // handle it instead of dropping it.
             while (node != null && node.LocalName.ToLower() != StringTable.Get(9579) && node.LocalName.ToLower() != StringTable.Get(9546) && node.LocalName.ToLower() != StringTable.Get(9568) && node.LocalName.ToLower() != StringTable.Get(9557)) {
                 if (node.LocalName.ToLower() == StringTable.Get(9584) || node.LocalName.ToLower() == StringTable.Get(9589)) {
-                    XmlElement row = rowGroup.OwnerDocument.CreateElement(null, StringTable.Get(7379), namespaceUri);
+                    XmlElement cell = row.OwnerDocument.CreateElement(null, StringTable.Get(7379), namespaceUri);
                     elementStack.Add((XmlElement) node);
-                    Hashtable inheritedProperties;
-                    Hashtable localProperties = ParseElement((XmlElement) node, properties, out inheritedProperties, parser, elementStack);
-                    CopyLayoutAttributes((XmlElement) node, row);
+                    Hashtable localProperties;
+                    Hashtable currentProperties = ParseElement((XmlElement) node, properties, out localProperties, parser, elementStack);
+                    CopyLayoutAttributes((XmlElement) node, cell);
                     if (columnStarts != null) {
                         // Before placing a cell, skip the columns that an earlier row span still
                         // occupies, and count each one down by a step. The bound check stops the
@@ -158,9 +158,9 @@ namespace App.Midi {
                         cellWidth = ReadWidthAttribute((XmlElement) node);
                         // The span comes from the node's width and the column starts, counted from
                         // the current column.
-                        columnSpan = CountFittingItems(columnIndex, cellWidth, columnStarts);
-                        int rowSpan = ReadIntAttribute((XmlElement) node);
-                        row.SetAttribute(StringTable.Get(6605), columnSpan.ToString());
+                        columnSpan = CountSpannedColumns(columnIndex, cellWidth, columnStarts);
+                        int rowSpan = ReadRowSpan((XmlElement) node);
+                        cell.SetAttribute(StringTable.Get(6605), columnSpan.ToString());
                         // Record the remaining row span on every column this cell covers, so later
                         // rows skip those columns in the loop above.
                         for (int spannedIndex = columnIndex ; spannedIndex < columnIndex + columnSpan ; spannedIndex += ConstantTable.GetInt(4544)) {
@@ -168,10 +168,10 @@ namespace App.Midi {
                         }
                         columnIndex += columnSpan;
                     }
-                    WalkNodes(row, node.FirstChild, localProperties, parser, elementStack);
-                    // Rows with no content are left out of the target.
-                    if (row.HasChildNodes) {
-                        rowGroup.AppendChild(row);
+                    WalkNodes(cell, node.FirstChild, currentProperties, parser, elementStack);
+                    // Cells with no content are left out of the target.
+                    if (cell.HasChildNodes) {
+                        row.AppendChild(cell);
                     }
                     elementStack.RemoveAt(elementStack.Count - ConstantTable.GetInt(4548));
                     node = node.NextSibling;

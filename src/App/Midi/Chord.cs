@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 namespace App.Midi
 {
-	public class PatternMatch
+	public class Chord
 	{
 		
 		public static ChordPattern DefaultLayout;
@@ -15,136 +15,136 @@ namespace App.Midi
 		
 		public static ChordPattern ReferenceLayout;
 		
-		public static ChordPattern[] Layouts;
-		private readonly Fragment head;
-		private readonly ChordPattern baseLayout;
-		private int index;
-		private readonly bool[] used;
-		private readonly Fragment[] fragments;
+		public static ChordPattern[] Patterns;
+		private readonly Note root;
+		private readonly ChordPattern pattern;
+		private int inversion;
+		private readonly bool[] containsPitchClass;
+		private readonly Note[] notes;
 		
-		public PatternMatch(Fragment head, ChordPattern baseLayout, int index)
+		public Chord(Note root, ChordPattern pattern, int inversion)
 		{
-			if (baseLayout == null)
+			if (pattern == null)
 				throw new global::System.ArgumentNullException();
-			// The inversion index must name one of the layout's intervals.
-			if (index < ConstantTable.Get(16560) || index >= baseLayout.Intervals.Length)
+			// The inversion must name one of the pattern's intervals.
+			if (inversion < ConstantTable.Get(16560) || inversion >= pattern.Intervals.Length)
 				throw new global::System.ArgumentOutOfRangeException(StringTable.Get(89192));
-			this.head = head;
-			this.baseLayout = baseLayout;
-			this.index = index;
-			used = new bool[ConstantTable.Get(16564)];
-			var notes = new Fragment[baseLayout.Intervals.Length];
-			FillFragments(head, baseLayout, used, notes);
-			fragments = new Fragment[baseLayout.Intervals.Length];
-			Rotate(notes, fragments, index);
+			this.root = root;
+			this.pattern = pattern;
+			this.inversion = inversion;
+			containsPitchClass = new bool[ConstantTable.Get(16564)];
+			var spelledNotes = new Note[pattern.Intervals.Length];
+			FillNotes(root, pattern, containsPitchClass, spelledNotes);
+			notes = new Note[pattern.Intervals.Length];
+			Rotate(spelledNotes, notes, inversion);
 		}
 		
-		public PatternMatch(string text)
+		public Chord(string text)
 		{
 			if (text == null)
 				throw new global::System.ArgumentNullException(StringTable.Get(89239));
 			if (text.Length == 0)
 				throw new global::System.ArgumentException(StringTable.Get(89266));
 			int position = ConstantTable.Get(16568);
-			head = Fragment.Parse(text, ref position);
-			baseLayout = null;
-			// Layouts are tried in array order and the first whose symbol matches and ends the
+			root = Note.Parse(text, ref position);
+			pattern = null;
+			// Patterns are tried in array order and the first whose symbol matches and ends the
 			// text or is followed by the separator wins, so a symbol that is a prefix of another
 			// must come after it.
-			foreach (ChordPattern layout in Layouts)
+			foreach (ChordPattern layout in Patterns)
 				if (position + layout.Symbol.Length <= text.Length
 					&& string.Compare(text, position, layout.Symbol, ConstantTable.Get(16576), layout.Symbol.Length) == 0
 					&& (position + layout.Symbol.Length == text.Length || text[position + layout.Symbol.Length] == ConstantTable.Get(16580))) {
 					position += layout.Symbol.Length;
-					baseLayout = layout;
+					pattern = layout;
 					break;
 				}
-			if (baseLayout == null)
+			if (pattern == null)
 				throw new global::System.ArgumentException(StringTable.Get(89295));
-			used = new bool[ConstantTable.Get(16588)];
-			var notes = new Fragment[baseLayout.Intervals.Length];
-			FillFragments(head, baseLayout, used, notes);
-			fragments = new Fragment[baseLayout.Intervals.Length];
-			index = ConstantTable.Get(16592);
+			containsPitchClass = new bool[ConstantTable.Get(16588)];
+			var spelledNotes = new Note[pattern.Intervals.Length];
+			FillNotes(root, pattern, containsPitchClass, spelledNotes);
+			notes = new Note[pattern.Intervals.Length];
+			inversion = ConstantTable.Get(16592);
 			// Text left after the symbol must start with the separator and hold exactly one bass
 			// fragment; anything after the bass is rejected.
 			if (position < text.Length) {
 				if (text[position] != ConstantTable.Get(16596))
 					throw new global::System.ArgumentException(string.Format(StringTable.Get(89380), (object) text[position]));
 				position += ConstantTable.Get(16600);
-				Fragment bass = Fragment.Parse(text, ref position);
+				Note bass = Note.Parse(text, ref position);
 				if (text.Length > position)
 					throw new global::System.ArgumentException(string.Format(StringTable.Get(89380), (object) text[position]));
 				// The bass after the slash must be one of the chord's own spelled notes; its
-				// position there becomes the inversion index.
-				index = global::System.Array.IndexOf(notes, bass);
-				if (index == ConstantTable.Get(16604))
+				// position there becomes the inversion.
+				inversion = global::System.Array.IndexOf(spelledNotes, bass);
+				if (inversion == ConstantTable.Get(16604))
 					throw new global::System.ArgumentException(StringTable.Get(89451));
 			}
-			Rotate(notes, fragments, index);
+			Rotate(spelledNotes, notes, inversion);
 		}
 		
 		public string Text
 		{
 			get
 			{
-				// Root position prints only root and symbol; an inversion also prints the bass
+				// Root position prints only the root and symbol; an inversion also prints the bass
 				// note.
-				if (index == 0)
-					return string.Format(StringTable.Get(89095), (object) head, baseLayout.Symbol);
-				return string.Format(StringTable.Get(89108), (object) head, baseLayout.Symbol, (object) fragments[ConstantTable.Get(16404)]);
+				if (inversion == 0)
+					return string.Format(StringTable.Get(89095), (object) root, pattern.Symbol);
+				return string.Format(StringTable.Get(89108), (object) root, pattern.Symbol, (object) notes[ConstantTable.Get(16404)]);
 			}
 		}
 		
-		public Fragment HeadFragment
+		public Note Root
 		{
 			get
 			{
-				return head;
+				return root;
 			}
 		}
 		
-		public Fragment SecondFragment
+		public Note Bass
 		{
 			get
 			{
-				return fragments[ConstantTable.Get(16408)];
+				return notes[ConstantTable.Get(16408)];
 			}
 		}
 		
-		public ChordPattern BaseLayout
+		public ChordPattern Pattern
 		{
 			get
 			{
-				return baseLayout;
+				return pattern;
 			}
 		}
 		
-		public int Index
+		public int Inversion
 		{
 			get
 			{
-				return index;
+				return inversion;
 			}
 		}
 		
-		public Fragment[] Fragments
+		public Note[] Notes
 		{
 			get
 			{
-				return fragments;
+				return notes;
 			}
 		}
 		
-		public static global::System.Collections.Generic.List<PatternMatch> FindMatches(global::System.Collections.Generic.List<Pitch> values)
+		public static global::System.Collections.Generic.List<Chord> FindMatches(global::System.Collections.Generic.List<Pitch> values)
 		{
 			Pitch[] sorted = values.ToArray();
 			global::System.Array.Sort(sorted);
 			var offsets = new int[sorted.Length];
 			for (int i = ConstantTable.Get(16412); i < sorted.Length; i += ConstantTable.Get(16420))
 				offsets[i] = (int) sorted[i] - (int) sorted[ConstantTable.Get(16416)];
-			global::System.Collections.Generic.List<PatternMatch> matches = new List<PatternMatch>();
-			foreach (ChordPattern layout in Layouts) {
+			global::System.Collections.Generic.List<Chord> matches = new List<Chord>();
+			foreach (ChordPattern layout in Patterns) {
 				int[] intervals = layout.Intervals;
 				// Only layouts with as many intervals as there are distinct input values can
 				// match.
@@ -173,13 +173,13 @@ namespace App.Midi
 							// sorting sits i places from the end of the sorted input; with no
 							// inversion it is the first sorted value.
 							Pitch bass = (i == 0) ? sorted[ConstantTable.Get(16472)] : sorted[sorted.Length - i];
-							Fragment primary = RankHelper.GetPrimary(bass);
-							matches.Add(new PatternMatch(primary, layout, i));
+							Note primary = PitchSpelling.NotePreferringSharps(bass);
+							matches.Add(new Chord(primary, layout, i));
 							// A bass value with two spellings yields two matches, one per
 							// spelling; a single spelling is added once.
-							if (RankHelper.GetAlternate(bass) != primary) {
-								Fragment alternate = RankHelper.GetAlternate(bass);
-								matches.Add(new PatternMatch(alternate, layout, i));
+							if (PitchSpelling.NotePreferringFlats(bass) != primary) {
+								Note alternate = PitchSpelling.NotePreferringFlats(bass);
+								matches.Add(new Chord(alternate, layout, i));
 							}
 						}
 					}
@@ -187,9 +187,9 @@ namespace App.Midi
 			return matches;
 		}
 		
-		public bool IsUsed(Pitch value)
+		public bool Contains(Pitch value)
 		{
-			return used[RankHelper.ToIndex(value)];
+			return containsPitchClass[PitchSpelling.PositionInOctave(value)];
 		}
 
 		public override string ToString()
@@ -197,14 +197,14 @@ namespace App.Midi
 			return Text;
 		}
 		
-		public static bool operator ==(PatternMatch left, PatternMatch right)
+		public static bool operator ==(Chord left, Chord right)
 		{
 			if ((object) left != (object) right)
 				return object.Equals(left, right);
 			return ConstantTable.Get(16484) != 0;
 		}
 		
-		public static bool operator !=(PatternMatch left, PatternMatch right)
+		public static bool operator !=(Chord left, Chord right)
 		{
 			if ((object) left != (object) right)
 				return (object.Equals(left, right) ? 1 : 0) == ConstantTable.Get(16488);
@@ -213,46 +213,46 @@ namespace App.Midi
 		
 		public override bool Equals(object obj)
 		{
-			PatternMatch other = obj as PatternMatch;
+			Chord other = obj as Chord;
 			if ((object) other == null)
 				return ConstantTable.Get(16496) != 0;
 			if (object.ReferenceEquals(this, obj))
 				return ConstantTable.Get(16504) != 0;
-			// Two matches are equal when root, layout and inversion agree; the spelled fragments
+			// Two matches are equal when root, pattern and inversion agree; the spelled notes
 			// are derived from these.
-			return head == other.head && baseLayout == other.baseLayout
-				&& index == other.index;
+			return root == other.root && pattern == other.pattern
+				&& inversion == other.inversion;
 		}
 		
 		public override int GetHashCode()
 		{
-			return head.GetHashCode()
-				+ index.GetHashCode()
-				+ baseLayout.GetHashCode();
+			return root.GetHashCode()
+				+ inversion.GetHashCode()
+				+ pattern.GetHashCode();
 		}
 		
-		static void FillFragments(Fragment head, ChordPattern baseLayout, bool[] used, Fragment[] fragments)
+		static void FillNotes(Note root, ChordPattern pattern, bool[] containsPitchClass, Note[] notes)
 		{
-			// Every used flag is reset before the chord notes are marked, so the array only
+			// Every pitch-class flag is reset before the chord notes are marked, so the array only
 			// reflects this chord.
-			Pitch root = head.GetValue(ConstantTable.Get(16524));
+			Pitch rootPitch = root.PitchInOctave(ConstantTable.Get(16524));
 			for (int k = ConstantTable.Get(16508); k < ConstantTable.Get(16520); k += ConstantTable.Get(16516))
-				used[k] = ConstantTable.Get(16512) != 0;
-			for (int i = ConstantTable.Get(16528); i < baseLayout.Intervals.Length; i += ConstantTable.Get(16544)) {
+				containsPitchClass[k] = ConstantTable.Get(16512) != 0;
+			for (int i = ConstantTable.Get(16528); i < pattern.Intervals.Length; i += ConstantTable.Get(16544)) {
 				Pitch note = default(Pitch);
-				// The sum of root and interval is cast without overflow checks.
+				// The sum of the root pitch and interval is cast without overflow checks.
 				unchecked {
-					note = (Pitch) ((int) root + baseLayout.Intervals[i]);
+					note = (Pitch) ((int) rootPitch + pattern.Intervals[i]);
 				}
 				// Letters are counted from the root's letter and wrapped while past the upper
-				// bound, so spelling follows the layout's letter steps and not the pitch alone.
-				char letter = (char) (baseLayout.LetterOffsets[i] + head.Letter);
+				// bound, so spelling follows the pattern's letter steps and not the pitch alone.
+				char letter = (char) (pattern.LetterOffsets[i] + root.Letter);
 				while (letter > ConstantTable.Get(16536))
 					unchecked {
 						letter -= (char)ConstantTable.Get(16532);
 					}
-				fragments[i] = RankHelper.Create(note, letter);
-				used[RankHelper.ToIndex(note)] = ConstantTable.Get(16540) != 0;
+				notes[i] = PitchSpelling.NoteWithLetter(note, letter);
+				containsPitchClass[PitchSpelling.PositionInOctave(note)] = ConstantTable.Get(16540) != 0;
 			}
 		}
 

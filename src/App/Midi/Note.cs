@@ -6,14 +6,14 @@ namespace App.Midi
 	/// A spelled note: a letter from A to G and its accidental (sharps above zero, flats below).
 	/// Two fragments are equal when letter and accidental agree, so C# and Db differ.
 	/// </summary>
-	public class Fragment
+	public class Note
 	{
 		private static readonly int[] LetterOffsets = { 9, 11, 0, 2, 4, 5, 7 };
 
 		private readonly char letter;
 		private readonly int accidental;
 
-		internal Fragment(char letter, int accidental)
+		internal Note(char letter, int accidental)
 		{
 			if (letter < 'A' || letter > 'G')
 				throw new ArgumentOutOfRangeException("letter");
@@ -38,7 +38,7 @@ namespace App.Midi
 		/// Reads a letter and any number of '#' or 'b' signs at position and moves position past
 		/// them.
 		/// </summary>
-		public static Fragment Parse(string text, ref int position)
+		public static Note Parse(string text, ref int position)
 		{
 			if (text == null)
 				throw new ArgumentNullException("text");
@@ -52,13 +52,13 @@ namespace App.Midi
 				accidental += text[position] == '#' ? 1 : -1;
 				position++;
 			}
-			return new Fragment(letter, accidental);
+			return new Note(letter, accidental);
 		}
 
 		/// <summary>
 		/// The note in the given octave, counted so that C in octave 4 is note 60.
 		/// </summary>
-		public Pitch GetValue(int octave)
+		public Pitch PitchInOctave(int octave)
 		{
 			return (Pitch) ((octave + 1) * 12 + OffsetOf(letter) + accidental);
 		}
@@ -70,7 +70,7 @@ namespace App.Midi
 
 		public override bool Equals(object obj)
 		{
-			Fragment other = obj as Fragment;
+			Note other = obj as Note;
 			if ((object) other == null)
 				return false;
 			return letter == other.letter && accidental == other.accidental;
@@ -81,7 +81,7 @@ namespace App.Midi
 			return letter.GetHashCode() ^ accidental.GetHashCode();
 		}
 
-		public static bool operator ==(Fragment left, Fragment right)
+		public static bool operator ==(Note left, Note right)
 		{
 			if ((object) left == (object) right)
 				return true;
@@ -90,7 +90,7 @@ namespace App.Midi
 			return left.Equals(right);
 		}
 
-		public static bool operator !=(Fragment left, Fragment right)
+		public static bool operator !=(Note left, Note right)
 		{
 			return !(left == right);
 		}
