@@ -60,7 +60,7 @@ namespace App.Midi.Tests
         }
 
         [Fact]
-        public void StateLabelsReadNamedTextsFromTheResources()
+        public void TranslatorReadsNamedTextsFromTheResources()
         {
             // As DefaultActions joins it: ResourceTexts as the table of a language.
             var labels = new Translator(new Dictionary<InterfaceLanguage, TextBase> { { Translator.CurrentLanguage, new ResourceTexts() } });

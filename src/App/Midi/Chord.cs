@@ -67,7 +67,7 @@ namespace App.Midi
 			notes = new Note[pattern.Intervals.Length];
 			inversion = ConstantTable.Get(16592);
 			// Text left after the symbol must start with the separator and hold exactly one bass
-			// fragment; anything after the bass is rejected.
+			// note; anything after the bass is rejected.
 			if (position < text.Length) {
 				if (text[position] != ConstantTable.Get(16596))
 					throw new global::System.ArgumentException(string.Format(StringTable.Get(89380), (object) text[position]));
